@@ -1,0 +1,9 @@
+namespace Ui.Mmc.Implementation.Behaviors
+{
+    public enum ProfileCentralizationVariety
+    {
+        Centralized,
+        NonCentralized,
+        CentralizedOnly
+    }
+}

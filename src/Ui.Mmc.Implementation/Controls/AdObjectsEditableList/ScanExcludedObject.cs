@@ -1,0 +1,9 @@
+namespace Ui.Mmc.Implementation.Controls.AdObjectsEditableList
+{
+    public enum ScanExcludedItemType
+    {
+        Manual,
+        AdItem,
+        AdContainer
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
+{
+    public enum OnDemandScanningItemType
+    {
+        UserMailbox,
+        PublicFolder
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel
+{
+    public enum DashboardDatabaseType
+    {
+        Antivirus,
+        Antispam
+    }
+}

@@ -1,0 +1,6 @@
+namespace Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport {
+    public interface ISettingsToFileWriter
+    {
+        void WriteToFile(string filePath);
+    }
+}

@@ -1,0 +1,5 @@
+namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel {
+    public enum ReportViewModelEvents {
+        ReportGenerationTaskLoaded
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Ui.Mmc.Implementation.Nodes.Protection.AttachmentFiltering.ViewModel
+{
+    public sealed class MacrosConditionViewModel : BooleanConditionViewModel
+    {
+        public MacrosConditionViewModel(string description, string menuName, Action<bool> setter, Func<bool> getter)
+            : base(description, menuName, setter, getter)
+        {
+        }
+    }
+}
