@@ -11,11 +11,6 @@ using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
 namespace Ui.Mmc.Implementation.Dialogs
 {
-	public interface IFileFormatsChooseDialog
-	{
-		void ChooseRecognizedFormats(IList<UInt32> chosenFormats);
-	}
-
 	public sealed class FileFormatsChooseDialog : IFileFormatsChooseDialog
 	{
 		private readonly IResourceProvider _resourceProvider;

@@ -12,11 +12,6 @@ using Ui.Mmc.Implementation.Nodes.Protection.View;
 
 namespace Ui.Mmc.Implementation.Dialogs
 {
-	public interface IFileMasksEditor
-	{
-		void Edit(IList<String> namePatterns);
-	}
-
 	public sealed class FileMasksEditor : IFileMasksEditor
 	{
 		private readonly IResourceProvider _resourceProvider;

@@ -1,0 +1,23 @@
+// Stand-in for the maker's framework (Enterprise.Common): argument guards over named values.
+using System;
+
+namespace Enterprise.Common
+{
+    public static class AdvancedGuard
+    {
+        public static void CheckValuesNotNull(object namedValues)
+        {
+            if (namedValues == null)
+            {
+                throw new ArgumentNullException("namedValues");
+            }
+            foreach (var property in namedValues.GetType().GetProperties())
+            {
+                if (property.GetValue(namedValues, null) == null)
+                {
+                    throw new ArgumentNullException(property.Name);
+                }
+            }
+        }
+    }
+}
