@@ -41,6 +41,15 @@ namespace Microsoft.ManagementConsole
             OnInitialize();
         }
 
+        internal void LoadCustomData(string[] data)
+        {
+            OnLoadCustomData(data);
+        }
+
+        protected virtual void OnLoadCustomData(string[] data)
+        {
+        }
+
         internal void Shutdown()
         {
             OnShutdown();

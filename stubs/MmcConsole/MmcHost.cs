@@ -1,19 +1,26 @@
 // Stand-in for mmc.exe: loads a snap-in class the way MMC does and prints the scope tree.
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Microsoft.ManagementConsole;
+using Microsoft.ManagementConsole.Advanced;
 
 namespace MmcConsole
 {
     public static class MmcHost
     {
-        public static SnapIn Load(Assembly snapInAssembly)
+        public static SnapIn Load(Type snapInType, params string[] connections)
         {
-            var type = snapInAssembly.GetExportedTypes().Single(t => typeof(SnapIn).IsAssignableFrom(t) && !t.IsAbstract);
-            var snapIn = (SnapIn)Activator.CreateInstance(type);
+            return Load(snapInType, null, connections);
+        }
+
+        public static SnapIn Load(Type snapInType, Func<MessageBoxParameters, DialogResult> messageBoxAnswerer, params string[] connections)
+        {
+            var snapIn = (SnapIn)Activator.CreateInstance(snapInType);
+            snapIn.MessageBoxAnswerer = messageBoxAnswerer;
             snapIn.Initialize();
+            snapIn.LoadCustomData(connections);
             return snapIn;
         }
 

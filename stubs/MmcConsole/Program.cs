@@ -1,7 +1,9 @@
 // Stand-in for mmc.exe: the console's start.
 using System;
-using System.IO;
-using System.Reflection;
+using System.Configuration;
+using Configuration.SecurityForExchange;
+using Enterprise.Configuration.Persistence;
+using SecurityForExchange.Servers;
 
 namespace MmcConsole
 {
@@ -9,8 +11,11 @@ namespace MmcConsole
     {
         public static int Main(string[] args)
         {
-            var path = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ui.Mmc.Implementation.dll");
-            var snapIn = MmcHost.Load(Assembly.LoadFrom(path));
+            var snapInType = Type.GetType(ConfigurationManager.AppSettings["SnapIn"], true);
+            var server = ConfigurationManager.AppSettings["Server"];
+            server = string.IsNullOrEmpty(server) ? Environment.MachineName : server;
+            Network.Start(new SecurityServer(server, DefaultSubsets.Create(new SubsetObjectCreator()), SecurityServer.AllComponents));
+            var snapIn = MmcHost.Load(snapInType, server);
             Console.Write(MmcHost.PrintTree(snapIn));
             MmcHost.Unload(snapIn);
             return 0;

@@ -1,5 +1,3 @@
-using MmcConsole;
-using Ui.Mmc.Implementation;
 using Xunit;
 
 namespace Ui.Mmc.Implementation.Tests
@@ -7,12 +5,18 @@ namespace Ui.Mmc.Implementation.Tests
     public class StartTests
     {
         [Fact]
-        public void MmcLoadsTheSnapInAndTheScopeTreeShowsTheRootNode()
+        public void MmcLoadsTheSnapInAndTheScopeTreeShowsTheRootAndTheConnectedServer()
         {
-            var snapIn = MmcHost.Load(typeof(SecurityForExchangeSnapIn).Assembly);
+            using (var console = new RunningConsole())
+            {
+                console.StartServer("mail1");
+                console.Start("mail1");
 
-            Assert.Equal(MmcIcons.Logotype, snapIn.RootNode.ImageIndex);
-            Assert.StartsWith(snapIn.RootNode.DisplayName + " [icon 0]", MmcHost.PrintTree(snapIn));
+                Assert.Equal(MmcIcons.Server, console.Node("mail1").ImageIndex);
+                Assert.Equal(
+                    "Renvilia Security for Exchange [icon 0]\n  mail1 [icon 1]\n",
+                    MmcConsole.MmcHost.PrintTree(console.SnapIn).Replace("\r", ""));
+            }
         }
     }
 }

@@ -19,5 +19,16 @@ namespace Enterprise.Common
                 }
             }
         }
+
+        public static void CheckValuesNotNull(params object[] values)
+        {
+            for (var index = 0; index < values.Length; index++)
+            {
+                if (values[index] == null)
+                {
+                    throw new ArgumentNullException("value #" + index);
+                }
+            }
+        }
     }
 }

@@ -1,0 +1,216 @@
+// Stand-in for the maker's framework (Enterprise.Common): guards, no-op actions, weak handlers, base exceptions.
+using System;
+using System.ComponentModel;
+using System.Runtime.Serialization;
+
+namespace Enterprise.Common
+{
+    public static class Actions
+    {
+        public static void DoNothing()
+        {
+        }
+
+        public static void DoNothing<T>(T argument)
+        {
+        }
+
+        public static void DoNothing<T1, T2>(T1 first, T2 second)
+        {
+        }
+    }
+
+    public static class Guard
+    {
+        public static void CheckNotEmpty(string value, string name)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                throw new ArgumentException("Value must not be empty.", name);
+            }
+        }
+
+        public static void CheckTrue(bool condition, string message)
+        {
+            if (!condition)
+            {
+                throw new ContractViolationException(message);
+            }
+        }
+
+        public static T GetNotNull<T>(T value, string name) where T : class
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(name);
+            }
+            return value;
+        }
+    }
+
+    public static class GuardExtensions
+    {
+        public static T GetNotNull<T>(this T value, Func<Exception> createException) where T : class
+        {
+            if (value == null)
+            {
+                throw createException();
+            }
+            return value;
+        }
+    }
+
+    public sealed class DisposedObjectGuard
+    {
+        private readonly object _owner;
+        private int _disposed;
+
+        public DisposedObjectGuard(object owner)
+        {
+            _owner = owner;
+        }
+
+        public bool IsDisposed
+        {
+            get { return _disposed != 0; }
+        }
+
+        public void DisposeOnce(Action dispose)
+        {
+            if (System.Threading.Interlocked.Exchange(ref _disposed, 1) == 0)
+            {
+                dispose();
+            }
+        }
+
+        public void CheckNotDisposed()
+        {
+            if (IsDisposed)
+            {
+                throw new ObjectDisposedException(_owner.GetType().Name);
+            }
+        }
+    }
+
+    public static class Weak
+    {
+        public static Action Action(Action action)
+        {
+            var target = new WeakReference(action.Target);
+            var method = action.Method;
+            if (action.Target == null)
+            {
+                return action;
+            }
+            return () =>
+            {
+                var instance = target.Target;
+                if (instance != null)
+                {
+                    method.Invoke(instance, null);
+                }
+            };
+        }
+
+        public static PropertyChangedEventHandler PropertyChangedEventHandler(PropertyChangedEventHandler handler)
+        {
+            var target = new WeakReference(handler.Target);
+            var method = handler.Method;
+            if (handler.Target == null)
+            {
+                return handler;
+            }
+            return (sender, args) =>
+            {
+                var instance = target.Target;
+                if (instance != null)
+                {
+                    method.Invoke(instance, new[] { sender, args });
+                }
+            };
+        }
+    }
+
+    public static class ExceptionHandling
+    {
+        public static bool IsCritical(Exception exception)
+        {
+            return exception is OutOfMemoryException || exception is StackOverflowException || exception is System.Threading.ThreadAbortException;
+        }
+
+        public static T CriticalExceptionSafeHandle<T>(Func<T> action, Func<Exception, T> onError)
+        {
+            try
+            {
+                return action();
+            }
+            catch (Exception exception) when (!IsCritical(exception))
+            {
+                return onError(exception);
+            }
+        }
+    }
+
+    [Serializable]
+    public class HumanReadableException : Exception
+    {
+        public HumanReadableException(string message)
+            : base(message)
+        {
+        }
+
+        public HumanReadableException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        protected HumanReadableException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+
+    [Serializable]
+    public class ContractViolationException : Exception
+    {
+        public ContractViolationException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    [Serializable]
+    public class InvalidEnumValueException : Exception
+    {
+        public InvalidEnumValueException(object value)
+            : base(string.Format("Unexpected enum value: {0}", value))
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue)]
+    public sealed class NullIsOkAttribute : Attribute
+    {
+    }
+
+    public interface ICurrentTimeProvider
+    {
+        DateTime GetCurrentUtcTime();
+    }
+
+    public sealed class LocalTimeProvider : ICurrentTimeProvider
+    {
+        public DateTime GetCurrentUtcTime()
+        {
+            return DateTime.UtcNow;
+        }
+    }
+
+    public static class ObjectExtensions
+    {
+        public static T To<T>(this object value)
+        {
+            return (T)value;
+        }
+    }
+}

@@ -1,0 +1,326 @@
+// Stand-in for the maker's framework (Enterprise.Common.Threading): background jobs, delayed jobs and the one UI thread.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace Enterprise.Common.Threading
+{
+    public sealed class Job
+    {
+        public Job(Action action)
+        {
+            Action = action;
+        }
+
+        public Action Action { get; private set; }
+    }
+
+    public interface IJobExecuter : IDisposable
+    {
+        void Add(Job job);
+    }
+
+    public static class JobExecuterExtensions
+    {
+        public static void Add(this IJobExecuter executer, Action action)
+        {
+            executer.Add(new Job(action));
+        }
+    }
+
+    public interface ICancelableDelayedJob
+    {
+        void Cancel();
+
+        void BlockingCancel();
+    }
+
+    public interface IDelayedJobExecuter
+    {
+        ICancelableDelayedJob AddDelayedJob(TimeSpan delay, Action action);
+    }
+
+    public interface ISynchronizationContext : IDisposable
+    {
+        void Send(Action action);
+
+        void Post(Action action);
+    }
+
+    public interface IUiJobExecuter : IJobExecuter
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ConcurrentAttribute : Attribute
+    {
+    }
+
+    public sealed class ThreadPoolJobExecuter : IJobExecuter
+    {
+        private readonly Action<Exception> _onError;
+        private int _pending;
+        private readonly object _sync = new object();
+
+        public ThreadPoolJobExecuter(Action<Exception> onError)
+        {
+            _onError = onError;
+        }
+
+        public void Add(Job job)
+        {
+            lock (_sync)
+            {
+                _pending++;
+            }
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                try
+                {
+                    job.Action();
+                }
+                catch (Exception exception)
+                {
+                    _onError(exception);
+                }
+                finally
+                {
+                    lock (_sync)
+                    {
+                        _pending--;
+                        Monitor.PulseAll(_sync);
+                    }
+                }
+            });
+        }
+
+        public bool WaitForIdle(TimeSpan timeout)
+        {
+            var deadline = DateTime.UtcNow + timeout;
+            lock (_sync)
+            {
+                while (_pending > 0)
+                {
+                    var left = deadline - DateTime.UtcNow;
+                    if (left <= TimeSpan.Zero)
+                    {
+                        return false;
+                    }
+                    Monitor.Wait(_sync, left);
+                }
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public sealed class LimitedDegreeOfParallelismJobExecuterWrapper : IJobExecuter
+    {
+        private readonly IJobExecuter _executer;
+        private readonly int _degreeOfParallelism;
+        private readonly Queue<Job> _waiting = new Queue<Job>();
+        private int _running;
+        private bool _disposed;
+
+        public LimitedDegreeOfParallelismJobExecuterWrapper(IJobExecuter executer, int degreeOfParallelism)
+        {
+            _executer = executer;
+            _degreeOfParallelism = degreeOfParallelism;
+        }
+
+        public void Add(Job job)
+        {
+            lock (_waiting)
+            {
+                if (_disposed)
+                {
+                    return;
+                }
+                if (_running >= _degreeOfParallelism)
+                {
+                    _waiting.Enqueue(job);
+                    return;
+                }
+                _running++;
+            }
+            Start(job);
+        }
+
+        private void Start(Job job)
+        {
+            _executer.Add(() =>
+            {
+                try
+                {
+                    job.Action();
+                }
+                finally
+                {
+                    Job next = null;
+                    lock (_waiting)
+                    {
+                        if (_waiting.Count > 0 && !_disposed)
+                        {
+                            next = _waiting.Dequeue();
+                        }
+                        else
+                        {
+                            _running--;
+                        }
+                    }
+                    if (next != null)
+                    {
+                        Start(next);
+                    }
+                }
+            });
+        }
+
+        public void Dispose()
+        {
+            lock (_waiting)
+            {
+                _disposed = true;
+                _waiting.Clear();
+            }
+        }
+    }
+
+    public sealed class TimerDelayedJobExecuter : IDelayedJobExecuter
+    {
+        private readonly IJobExecuter _executer;
+
+        public TimerDelayedJobExecuter(IJobExecuter executer)
+        {
+            _executer = executer;
+        }
+
+        public ICancelableDelayedJob AddDelayedJob(TimeSpan delay, Action action)
+        {
+            return new DelayedJob(_executer, delay < TimeSpan.Zero ? TimeSpan.Zero : delay, action);
+        }
+
+        private sealed class DelayedJob : ICancelableDelayedJob
+        {
+            private readonly Timer _timer;
+            private int _state;
+
+            public DelayedJob(IJobExecuter executer, TimeSpan delay, Action action)
+            {
+                _timer = new Timer(_ =>
+                {
+                    if (Interlocked.CompareExchange(ref _state, 1, 0) == 0)
+                    {
+                        executer.Add(action);
+                    }
+                }, null, delay, Timeout.InfiniteTimeSpan);
+            }
+
+            public void Cancel()
+            {
+                Interlocked.CompareExchange(ref _state, 2, 0);
+                _timer.Dispose();
+            }
+
+            public void BlockingCancel()
+            {
+                Cancel();
+            }
+        }
+    }
+
+    public sealed class UiThread : ISynchronizationContext, IUiJobExecuter
+    {
+        private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+        private readonly Thread _thread;
+        private readonly Action<Exception> _onError;
+
+        public UiThread(Action<Exception> onError)
+        {
+            _onError = onError;
+            _thread = new Thread(Run) { IsBackground = true, Name = "UI" };
+            _thread.SetApartmentState(ApartmentState.STA);
+            _thread.Start();
+        }
+
+        public bool IsCurrent
+        {
+            get { return Thread.CurrentThread == _thread; }
+        }
+
+        private void Run()
+        {
+            foreach (var action in _queue.GetConsumingEnumerable())
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception exception)
+                {
+                    _onError(exception);
+                }
+            }
+        }
+
+        public void Send(Action action)
+        {
+            if (IsCurrent)
+            {
+                action();
+                return;
+            }
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                _queue.Add(() =>
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception exception)
+                    {
+                        error = exception;
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
+            if (error != null)
+            {
+                throw new System.Reflection.TargetInvocationException(error);
+            }
+        }
+
+        public void Post(Action action)
+        {
+            _queue.Add(action);
+        }
+
+        public void Add(Job job)
+        {
+            Post(job.Action);
+        }
+
+        public void WaitForIdle()
+        {
+            if (!IsCurrent)
+            {
+                Send(Actions.DoNothing);
+            }
+        }
+
+        public void Dispose()
+        {
+            _queue.CompleteAdding();
+        }
+    }
+}

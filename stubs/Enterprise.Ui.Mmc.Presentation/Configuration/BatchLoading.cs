@@ -1,0 +1,141 @@
+// Stand-in for the maker's framework (Enterprise.Configuration.BatchLoading, .UpdateNotifications, .Validation): loading a viewmodel's subsets and reloading them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Enterprise.Common.Threading;
+
+namespace Enterprise.Configuration.BatchLoading
+{
+    public interface IBatchLoadable
+    {
+        void OnStartBatchLoading();
+
+        void OnBatchLoaded();
+    }
+
+    public sealed class BatchLoader
+    {
+        private readonly IConfigurationManager _configurationManager;
+        private readonly ISynchronizationContext _uiContext;
+        private readonly ConditionalWeakTable<object, List<object>> _loaded = new ConditionalWeakTable<object, List<object>>();
+
+        public BatchLoader(IConfigurationManager configurationManager, ISynchronizationContext uiContext)
+        {
+            _configurationManager = configurationManager;
+            _uiContext = uiContext;
+        }
+
+        public static bool IsSubsetType(Type type)
+        {
+            return type.IsInterface && type.Namespace != null &&
+                (type.Namespace.StartsWith("Configuration.SecurityForExchange", StringComparison.Ordinal) || type.Namespace.StartsWith("Enterprise.Configuration.Subsets", StringComparison.Ordinal));
+        }
+
+        public static IEnumerable<PropertyInfo> GetSubsetProperties(object target)
+        {
+            return target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(property => property.GetSetMethod() != null && property.GetIndexParameters().Length == 0 && IsSubsetType(property.PropertyType));
+        }
+
+        public bool Loads(object target, Type subsetType)
+        {
+            return GetSubsetProperties(target).Any(property => property.PropertyType == subsetType);
+        }
+
+        public void Load(object target)
+        {
+            var subsets = GetSubsetProperties(target).Select(property => new { property, subset = _configurationManager.Load(property.PropertyType) }).ToList();
+            _loaded.Remove(target);
+            _loaded.Add(target, subsets.Select(item => item.subset).ToList());
+            _uiContext.Send(() =>
+            {
+                var loadable = target as IBatchLoadable;
+                if (loadable != null)
+                {
+                    loadable.OnStartBatchLoading();
+                }
+                foreach (var item in subsets)
+                {
+                    item.property.SetValue(target, item.subset, null);
+                }
+                if (loadable != null)
+                {
+                    loadable.OnBatchLoaded();
+                }
+            });
+        }
+
+        public void Save(object target)
+        {
+            List<object> subsets;
+            if (_loaded.TryGetValue(target, out subsets))
+            {
+                foreach (var subset in subsets)
+                {
+                    _configurationManager.Save(subset);
+                }
+            }
+        }
+    }
+}
+
+namespace Enterprise.Configuration.UpdateNotifications
+{
+    public interface ISubsetUpdatedEventRaiser
+    {
+        void RaiseSubsetUpdated(Type subsetType);
+    }
+
+    public sealed class SubsetUpdateNotifier : ISubsetUpdatedEventRaiser
+    {
+        public event Action<Type> SubsetUpdated = delegate { };
+
+        public void RaiseSubsetUpdated(Type subsetType)
+        {
+            SubsetUpdated(subsetType);
+        }
+    }
+
+    public abstract class SubsetsPeriodicReloader
+    {
+        private readonly ISubsetUpdatedEventRaiser _eventRaiser;
+        private readonly IDelayedJobExecuter _delayedJobExecuter;
+
+        protected SubsetsPeriodicReloader(ISubsetUpdatedEventRaiser eventRaiser, IDelayedJobExecuter delayedJobExecuter)
+        {
+            _eventRaiser = eventRaiser;
+            _delayedJobExecuter = delayedJobExecuter;
+        }
+
+        protected void SetPeriodicSubsetReloading(Type subsetType, TimeSpan period)
+        {
+            _delayedJobExecuter.AddDelayedJob(period, () =>
+            {
+                _eventRaiser.RaiseSubsetUpdated(subsetType);
+                SetPeriodicSubsetReloading(subsetType, period);
+            });
+        }
+    }
+}
+
+namespace Enterprise.Configuration.Validation
+{
+    public class ValidationResult
+    {
+        public static readonly ValidationResult Valid = new ValidationResult(null);
+
+        public ValidationResult(string message)
+        {
+            Message = message;
+        }
+
+        public string Message { get; private set; }
+
+        public bool IsValid
+        {
+            get { return Message == null; }
+        }
+    }
+}

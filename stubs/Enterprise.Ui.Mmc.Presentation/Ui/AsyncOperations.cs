@@ -1,0 +1,154 @@
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.AsyncOperations): commands run on a background job, events raised on the UI thread.
+using System;
+using System.Threading;
+using System.Windows.Input;
+using Enterprise.Common.Threading;
+using Enterprise.Common.Ui;
+
+namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
+{
+    public interface IAsyncCommandExecuter : ICommand
+    {
+        event Action OperationStarted;
+
+        event Action<Exception> OperationFailed;
+
+        event Action OperationCompleted;
+    }
+
+    public class AsyncCommandExecuter : IAsyncCommandExecuter
+    {
+        private readonly IUiJobExecuter _uiJobExecuter;
+        private readonly ICommand _command;
+        private readonly IJobExecuter _executer;
+        private readonly IGeneralErrorPresenter _errorPresenter;
+        private int _running;
+
+        public AsyncCommandExecuter(IUiJobExecuter uiJobExecuter, ICommand command, IJobExecuter executer, IGeneralErrorPresenter errorPresenter)
+        {
+            _uiJobExecuter = uiJobExecuter;
+            _command = command;
+            _executer = executer;
+            _errorPresenter = errorPresenter;
+            _command.CanExecuteChanged += (sender, args) => CanExecuteChanged(this, args);
+        }
+
+        public AsyncCommandExecuter(IUiJobExecuter uiJobExecuter, ICommand command, IJobExecuter executer)
+            : this(uiJobExecuter, command, executer, null)
+        {
+        }
+
+        public event Action OperationStarted = delegate { };
+
+        public event Action<Exception> OperationFailed = delegate { };
+
+        public event Action OperationCompleted = delegate { };
+
+        public event EventHandler CanExecuteChanged = delegate { };
+
+        public bool CanExecute(object parameter)
+        {
+            return _running == 0 && _command.CanExecute(parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            GetAwaiter(parameter);
+        }
+
+        protected Action GetAwaiter(object parameter)
+        {
+            var done = new ManualResetEventSlim();
+            Interlocked.Increment(ref _running);
+            _uiJobExecuter.Add(() => OperationStarted());
+            _executer.Add(() =>
+            {
+                Exception error = null;
+                try
+                {
+                    _command.Execute(parameter);
+                }
+                catch (Exception exception)
+                {
+                    error = exception;
+                }
+                _uiJobExecuter.Add(() =>
+                {
+                    Interlocked.Decrement(ref _running);
+                    try
+                    {
+                        if (error == null)
+                        {
+                            OperationCompleted();
+                        }
+                        else
+                        {
+                            OperationFailed(error);
+                            if (_errorPresenter != null)
+                            {
+                                _errorPresenter.PresentError(error);
+                            }
+                        }
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+            });
+            return () => done.Wait();
+        }
+    }
+
+    public interface IOperationTracker
+    {
+        int TotalWork { get; set; }
+
+        int WorkProcessed { get; set; }
+
+        string CurrentStageCaption { get; set; }
+
+        bool ShouldStop { get; }
+    }
+
+    public class AsyncOperation
+    {
+        private readonly Func<IOperationTracker, Action> _body;
+        private readonly Action _onComplete;
+
+        public AsyncOperation(string caption, Func<IOperationTracker, Action> body, Action onComplete = null)
+        {
+            Caption = caption;
+            _body = body;
+            _onComplete = onComplete;
+        }
+
+        public string Caption { get; private set; }
+
+        public Action ExecuteOperationBody(IOperationTracker tracker)
+        {
+            return _body(tracker);
+        }
+
+        public void SynchronouslyExecuteOnComplete()
+        {
+            if (_onComplete != null)
+            {
+                _onComplete();
+            }
+        }
+    }
+
+    public interface ITrackableAsyncOperationPerformer
+    {
+        void Execute(AsyncOperation asyncOperation);
+    }
+}
+
+namespace Enterprise.Common.Ui
+{
+    public interface IGeneralErrorPresenter
+    {
+        void PresentError(Exception exception);
+    }
+}

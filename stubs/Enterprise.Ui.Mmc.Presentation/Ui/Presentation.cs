@@ -1,0 +1,103 @@
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation): view factories, action-pane items, periodic refresh, converters.
+using System;
+using System.Globalization;
+using System.Threading;
+using System.Windows;
+using System.Windows.Data;
+using Enterprise.Common.Threading;
+
+namespace Enterprise.Ui.Mmc.Presentation
+{
+    public interface IViewFactory
+    {
+        FrameworkElement CreateView();
+    }
+
+    public interface IEmailConfigurationProvider
+    {
+        bool HasAdministratorAddressesSet { get; }
+
+        bool IsMailServerConfigured { get; }
+
+        bool IsOutboundMailSenderSet { get; }
+
+        string CorrectedAdministratorEmailAddresses { get; }
+
+        event Action OnConfigurationChanged;
+    }
+}
+
+namespace Enterprise.Ui.Mmc.Presentation.MmcActions
+{
+    public class MmcActionsPaneItem
+    {
+        public MmcActionsPaneItem(Microsoft.ManagementConsole.Action action)
+        {
+            Action = action;
+        }
+
+        public Microsoft.ManagementConsole.Action Action { get; private set; }
+
+        public bool Visible { get; set; }
+    }
+}
+
+namespace Enterprise.Ui.Mmc.Presentation.ResultPane
+{
+    public sealed class PeriodicTriggerer
+    {
+        private readonly IMmcControlHost _host;
+        private readonly ISynchronizationContext _uiContext;
+        private readonly IDelayedJobExecuter _delayedJobExecuter;
+
+        public PeriodicTriggerer(IMmcControlHost host, ISynchronizationContext uiContext, IDelayedJobExecuter delayedJobExecuter)
+        {
+            _host = host;
+            _uiContext = uiContext;
+            _delayedJobExecuter = delayedJobExecuter;
+        }
+
+        public void SetToPeriodicallyTriggerInUiThreadWhilePageShowing(Action trigger, TimeSpan period)
+        {
+            ICancelableDelayedJob job = null;
+            Action schedule = null;
+            schedule = () => job = _delayedJobExecuter.AddDelayedJob(period, () => _uiContext.Post(() =>
+            {
+                trigger();
+                schedule();
+            }));
+            _host.Showing += () => schedule();
+            _host.Hiding += () =>
+            {
+                if (job != null)
+                {
+                    job.Cancel();
+                }
+            };
+        }
+    }
+}
+
+namespace Enterprise.Ui.Mmc.Presentation.Converters
+{
+    public sealed class EnumToVisibilityConverter : IValueConverter
+    {
+        public EnumToVisibilityConverter()
+        {
+            NotPresentVisibility = Visibility.Collapsed;
+        }
+
+        public Visibility NotPresentVisibility { get; set; }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var names = ((string)parameter).Split(',');
+            return Array.Exists(names, name => name.Trim() == value.ToString()) ? Visibility.Visible : NotPresentVisibility;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the network of servers that run the product's service: the servers this machine can reach, by name.
+using System;
+using System.Collections.Generic;
+
+namespace SecurityForExchange.Servers
+{
+    public static class Network
+    {
+        private static readonly Dictionary<string, SecurityServer> Servers = new Dictionary<string, SecurityServer>(StringComparer.OrdinalIgnoreCase);
+
+        public static void Start(SecurityServer server)
+        {
+            lock (Servers)
+            {
+                Servers[server.Name] = server;
+            }
+        }
+
+        public static void Stop(string name)
+        {
+            lock (Servers)
+            {
+                Servers.Remove(name);
+            }
+        }
+
+        public static SecurityServer Find(string name)
+        {
+            lock (Servers)
+            {
+                SecurityServer server;
+                return Servers.TryGetValue(name, out server) ? server : null;
+            }
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Configuration.SecurityForExchange;
+using Enterprise.Configuration.Persistence;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
+using Microsoft.ManagementConsole;
+using Microsoft.ManagementConsole.Advanced;
+using MmcConsole;
+using SecurityForExchange.Servers;
+using Xunit;
+using Action = System.Action;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Ui.Mmc.Implementation.Tests
+{
+    internal sealed class RunningConsole : IDisposable
+    {
+        private readonly List<string> _servers = new List<string>();
+
+        public RunningConsole()
+        {
+            Home = Path.Combine(Path.GetTempPath(), "console-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable(SecurityForExchangeSnapIn.ConsoleHomeVariable, Home);
+            MessageBoxes = new List<MessageBoxParameters>();
+            Answer = parameters => parameters.GetDefaultResult();
+        }
+
+        public string Home { get; private set; }
+
+        public SnapIn SnapIn { get; private set; }
+
+        public List<MessageBoxParameters> MessageBoxes { get; private set; }
+
+        public Func<MessageBoxParameters, DialogResult> Answer { get; set; }
+
+        public SecurityServer StartServer(string name, params string[] components)
+        {
+            var server = new SecurityServer(name, DefaultSubsets.Create(new SubsetObjectCreator()), components.Length == 0 ? SecurityServer.AllComponents : components);
+            Network.Start(server);
+            _servers.Add(name);
+            return server;
+        }
+
+        public RunningConsole Start(params string[] connections)
+        {
+            SnapIn = MmcHost.Load(typeof(SecurityForExchangeSnapIn), parameters =>
+            {
+                MessageBoxes.Add(parameters);
+                return Answer(parameters);
+            }, connections);
+            return this;
+        }
+
+        public ResultPaneNode Node(params string[] path)
+        {
+            ScopeNode node = SnapIn.RootNode;
+            foreach (var name in path)
+            {
+                node = node.Children.Single(child => child.DisplayName == name);
+            }
+            return (ResultPaneNode)node;
+        }
+
+        public ResultPaneNode Show(params string[] path)
+        {
+            var node = Node(path);
+            Await(node.LoadCommand, () => SnapIn.SelectScopeNode(node));
+            return node;
+        }
+
+        public static void Await(IAsyncCommandExecuter command, Action start)
+        {
+            using (var done = new ManualResetEventSlim())
+            {
+                Action completed = done.Set;
+                Action<Exception> failed = _ => done.Set();
+                command.OperationCompleted += completed;
+                command.OperationFailed += failed;
+                start();
+                Assert.True(done.Wait(TimeSpan.FromSeconds(20)), "the operation did not end");
+                command.OperationCompleted -= completed;
+                command.OperationFailed -= failed;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (SnapIn != null)
+            {
+                MmcHost.Unload(SnapIn);
+            }
+            _servers.ForEach(Network.Stop);
+            Environment.SetEnvironmentVariable(SecurityForExchangeSnapIn.ConsoleHomeVariable, null);
+            if (Directory.Exists(Home))
+            {
+                Directory.Delete(Home, true);
+            }
+        }
+    }
+}
