@@ -83,11 +83,11 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
                         }
                         else
                         {
-                            OperationFailed(error);
                             if (_errorPresenter != null)
                             {
                                 _errorPresenter.PresentError(error);
                             }
+                            OperationFailed(error);
                         }
                     }
                     finally

@@ -52,6 +52,14 @@ namespace SecurityForExchange.Servers
             return (T)GetSubset(typeof(T));
         }
 
+        public void SetSubset<T>(T subset)
+        {
+            lock (_subsets)
+            {
+                _subsets[typeof(T)] = _creator.CloneObject(subset);
+            }
+        }
+
         private object GetSubset(Type subsetType)
         {
             lock (_subsets)
