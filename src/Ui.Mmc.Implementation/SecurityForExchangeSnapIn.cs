@@ -1,12 +1,18 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Threading;
 
+using Common.ActiveDirectoryConfigurationStorage;
 using Common.Logging;
 using Common.Services;
 
 using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.ExchangeServer;
+using Configuration.SecurityForExchange.Profiles;
 
+using Enterprise.Common;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Patterns;
@@ -22,6 +28,8 @@ using Enterprise.Ui.Mmc.ConnectionManagement;
 using Enterprise.Ui.Mmc.HelpPresenting;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Commands;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.ResultPane;
 using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
@@ -31,10 +39,18 @@ using Microsoft.ManagementConsole;
 using Resources.Strings;
 
 using Ui.Mmc.Implementation.Application;
+using Ui.Mmc.Implementation.AsyncBatchRemoteOperations;
 using Ui.Mmc.Implementation.Commands;
 using Ui.Mmc.Implementation.ConnectionManagement;
 using Ui.Mmc.Implementation.Controls.Backup.Services;
+using Ui.Mmc.Implementation.Dialogs;
+using Ui.Mmc.Implementation.Dialogs.EntityRequester;
+using Ui.Mmc.Implementation.Dialogs.ProfileWizard.ViewModel;
 using Ui.Mmc.Implementation.Logging;
+using Ui.Mmc.Implementation.Nodes.ProfileList;
+using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;
+using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel;
+using Ui.Mmc.Implementation.Nodes.ProfileList.ViewModel;
 using Ui.Mmc.Implementation.ViewModel;
 using Ui.Mmc.Implementation.ViewModel.Features;
 
@@ -46,6 +62,10 @@ namespace Ui.Mmc.Implementation {
         public const string ConsoleHomeVariable = "SECURITY_FOR_EXCHANGE_CONSOLE_HOME";
 
         private static readonly TimeSpan PaneRefreshPeriod = TimeSpan.FromMinutes(1);
+        private static readonly TimeSpan SingleServerRequestTimeout = TimeSpan.FromSeconds(30);
+        private static readonly TimeSpan AntivirusBasesObsolescenceThreshold = TimeSpan.FromDays(7);
+        private static readonly TimeSpan AntispamBasesObsolescenceThreshold = TimeSpan.FromDays(1);
+        private const int ServerRequestsParallelism = 8;
 
         private IResourceProvider _resourceProvider;
         private UiThread _uiThread;
@@ -60,6 +80,14 @@ namespace Ui.Mmc.Implementation {
         private ConfigurationViewModels.UiRemoteConfigurationManagerFactory _configurationManagerFactory;
         private ConnectionManager _connectionManager;
         private IHelpPresenter _helpPresenter;
+        private ComponentLogger<ConsoleLogEvents> _consoleLogger;
+        private IDialogPresenter _dialogPresenter;
+        private IConfigurationManager _activeDirectoryConfiguration;
+        private BatchLoader _activeDirectoryLoader;
+        private ActiveDirectoryConfigurationManager _activeDirectory;
+        private ProfileManager _profileManager;
+        private ProfileListNode _profileListNode;
+        private IAsyncBatchRemoteOperationsPerformer _asyncBatchRemoteOperationsPerformer;
 
         protected override void OnInitialize()
         {
@@ -72,7 +100,7 @@ namespace Ui.Mmc.Implementation {
             var consoleConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, defaultSubsetProvider);
 
             _logger = new MmcLogger(() => new FileLogger(Path.Combine(consoleHome, "console.log")), new ComponentLogger(new TraceLogger(), "Console"));
-            var consoleLogger = new ComponentLogger<ConsoleLogEvents>(_logger);
+            var consoleLogger = _consoleLogger = new ComponentLogger<ConsoleLogEvents>(_logger);
             _verboseLogger = new MmcVerboseLogger(consoleLogger);
             _uiThread = new UiThread(consoleLogger.WriteException);
             _jobExecuter = new ThreadPoolJobExecuter(consoleLogger.WriteException);
@@ -99,6 +127,120 @@ namespace Ui.Mmc.Implementation {
             _connectionManager.ConnectionAdded += AddServerNode;
 
             RootNode = new ScopeNode { DisplayName = productName, ImageIndex = MmcIcons.Logotype, SelectedImageIndex = MmcIcons.Logotype };
+            _dialogPresenter = new DialogPresenter(ShowMessageBox, ShowDialog);
+            RootNode.Children.Add(CreateProfileListNode(productName));
+        }
+
+        private ProfileListNode CreateProfileListNode(string productName)
+        {
+            _activeDirectory = new ActiveDirectoryConfigurationManager();
+            _activeDirectoryConfiguration = new ConfigurationViewModels.ProvidingNiceErrorsConfigurationManagerWrapper(_activeDirectory, _resourceProvider);
+            _activeDirectoryLoader = new BatchLoader(_activeDirectoryConfiguration, _uiThread);
+            _asyncBatchRemoteOperationsPerformer = new AsyncBatchRemoteOperationsPerformer(_jobExecuter, _delayedJobExecuter, _jobExecuter, new LocalTimeProvider(), SingleServerRequestTimeout, ServerRequestsParallelism, _uiThread);
+            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            var profileNameRequesterFactory = new StringRequesterFactory(_resourceProvider.GetString_Profiles_ProfileNameDescription(), "ProfilesNode_General", _resourceProvider);
+            _profileListNode = new ProfileListNode(CreateProfileNode, FindServerNode) { DisplayName = _resourceProvider.GetString_Profiles_NodeName(), ImageIndex = MmcIcons.Profiles, SelectedImageIndex = MmcIcons.Profiles };
+            _profileListNode.ProfileNodeRemoved += profileNode => ((IDisposable)profileNode.Tag).Dispose();
+            var profilesListed = new ManualResetEventSlim();
+            _uiThread.Send(() =>
+            {
+                _profileManager = new ProfileManager(
+                    new ProfileConfigurationManager(_activeDirectoryConfiguration),
+                    _objectCreator,
+                    _activeDirectory,
+                    operationPerformer,
+                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_CreateProfileCaption(), dataEditDialogPresenter, profileNameRequesterFactory)),
+                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_RenameProfileCaption(), dataEditDialogPresenter, profileNameRequesterFactory)),
+                    new AddEntitiesToProfileWizard(_activeDirectoryConfiguration, _dialogPresenter, new HelpExecuter(_helpPresenter), _helpPresenter, _resourceProvider, operationPerformer, _uiThread, new ComponentLogger<NavigationWindowViewModelEvents>(_logger)),
+                    new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                    _jobExecuter,
+                    _uiThread,
+                    _resourceProvider,
+                    _objectCreator,
+                    _dialogPresenter,
+                    new DefaultNameGenerator(_resourceProvider.GetString_Profiles_NewProfileDefaultName()),
+                    _activeDirectory,
+                    false);
+                _profileManager.ProfileListModified += () =>
+                {
+                    _profileListNode.Rebuild(_profileManager.Profiles);
+                    ReloadShownPane(_profileListNode);
+                    profilesListed.Set();
+                };
+                _profileManager.ProfileModified += ReloadProfileNode;
+            });
+            var profileList = new ProfileListViewModel(_profileManager, _profileListNode, _profileListNode, _activeDirectory.CreateUserRoles(), _activeDirectory);
+            SetUpPane(_profileListNode, profileList, () => _activeDirectoryLoader.Load(profileList), () => _activeDirectoryLoader.Save(profileList));
+            if (_profileManager.IsActiveDirectoryAccessible)
+            {
+                profilesListed.Wait(SingleServerRequestTimeout);
+            }
+            return _profileListNode;
+        }
+
+        private ResultPaneNode CreateProfileNode(IProfileSettings profile)
+        {
+            var profileNode = new ResultPaneNode { DisplayName = profile.DisplayName, ImageIndex = MmcIcons.Profile, SelectedImageIndex = MmcIcons.Profile };
+            var serverStates = new ServerStatesListViewModel(profile.Name, _profileManager, _profileListNode, _resourceProvider, _uiThread, new LocalTimeProvider(), _providerFactory, profileNode,
+                _asyncBatchRemoteOperationsPerformer, AntivirusBasesObsolescenceThreshold, AntispamBasesObsolescenceThreshold, _consoleLogger);
+            profileNode.Tag = serverStates;
+            SetUpPane(profileNode, new ProfileViewModel(profile.DisplayName, null, serverStates), () => _activeDirectoryLoader.Load(serverStates), Actions.DoNothing);
+
+            var serversNode = new ResultPaneNode { DisplayName = _resourceProvider.GetString_Profile_ServersNodeName(), ImageIndex = MmcIcons.Servers, SelectedImageIndex = MmcIcons.Servers };
+            var serverList = new ServerListViewModel(_resourceProvider, _profileManager, _profileListNode, serversNode, profile.Name, _activeDirectory.CreateUserRoles(profile).IsProductAdministrator);
+            SetUpPane(serversNode, serverList, () => _activeDirectoryLoader.Load(serverList), Actions.DoNothing);
+            profileNode.Children.Add(serversNode);
+            AddDagNodes(serversNode, profile);
+            return profileNode;
+        }
+
+        private void AddDagNodes(ScopeNode serversNode, IProfileSettings profile)
+        {
+            var installations = _activeDirectoryConfiguration.Load<IServerProductInstallationList3>();
+            foreach (var member in profile.Members.Where(member => installations.GetServerByIdentifier(member.ServerIdentity).IsUnknown() && installations.GetDagClusterMembers(member.ServerIdentity).Any()))
+            {
+                var dagNode = new ResultPaneNode { DisplayName = member.ServerIdentity, ImageIndex = MmcIcons.Servers, SelectedImageIndex = MmcIcons.Servers };
+                var dagMembers = new DagMemberListViewModel(member.ServerIdentity, _profileListNode, dagNode, _resourceProvider);
+                SetUpPane(dagNode, dagMembers, () => _activeDirectoryLoader.Load(dagMembers), Actions.DoNothing);
+                serversNode.Children.Add(dagNode);
+            }
+        }
+
+        private void ReloadProfileNode(IProfileSettings profile)
+        {
+            ScopeNode profileNode;
+            if (!_profileListNode.TryFindProfileNode(profile.Name, out profileNode))
+            {
+                return;
+            }
+            var serversNode = profileNode.Children[0];
+            while (serversNode.Children.Count > 0)
+            {
+                serversNode.Children.RemoveAt(0);
+            }
+            AddDagNodes(serversNode, _profileManager.Profiles.GetProfileByName(profile.Name));
+            ReloadShownPane((ResultPaneNode)profileNode);
+            ReloadShownPane((ResultPaneNode)serversNode);
+        }
+
+        private void ReloadShownPane(ResultPaneNode node)
+        {
+            if (SelectedNode == node)
+            {
+                node.LoadCommand.Execute(null);
+            }
+        }
+
+        private ScopeNode FindServerNode(string serverIdentity)
+        {
+            Func<ScopeNode> find = () => RootNode.Children.FirstOrDefault(node => !(node is ProfileListNode) && string.Equals(node.DisplayName, serverIdentity, StringComparison.OrdinalIgnoreCase));
+            var serverNode = find();
+            if (serverNode == null && _connectionManager.AddConnection(serverIdentity))
+            {
+                serverNode = find();
+            }
+            return serverNode;
         }
 
         protected override void OnLoadCustomData(string[] data)
@@ -122,7 +264,10 @@ namespace Ui.Mmc.Implementation {
             var configuration = _configurationManagerFactory.GetConfigurationManager(_providerFactory.GetProvider(serverName).GetService<ISettingsService>(), subsetUpdateNotifier);
             var loader = new BatchLoader(configuration, _uiThread);
 
-            var serverNode = CreatePaneNode(serverName, MmcIcons.Server, loader, new FeaturesViewModel(), new ConfigurationViewModels.ProfileCentralizationViewModel());
+            var serverNode = new ResultPaneNode { DisplayName = serverName, ImageIndex = MmcIcons.Server, SelectedImageIndex = MmcIcons.Server };
+            var viewModels = new object[] { new FeaturesViewModel(), new ConfigurationViewModels.ProfileCentralizationViewModel() };
+            serverNode.Tag = viewModels;
+            SetUpPane(serverNode, viewModels[0], () => Array.ForEach(viewModels, loader.Load), () => loader.Save(viewModels));
             new ConfigurationViewModels.MmcSubsetsPeriodicReloader(subsetUpdateNotifier, _delayedJobExecuter);
             subsetUpdateNotifier.SubsetUpdated += subsetType => ReloadPanes(serverNode, loader, subsetType);
             RootNode.Children.Add(serverNode);
@@ -141,18 +286,32 @@ namespace Ui.Mmc.Implementation {
             }
         }
 
-        private ResultPaneNode CreatePaneNode(string name, int imageIndex, BatchLoader loader, params object[] viewModels)
+        private void SetUpPane(ResultPaneNode node, object paneViewModel, System.Action load, System.Action save)
         {
-            var node = new ResultPaneNode { DisplayName = name, ImageIndex = imageIndex, SelectedImageIndex = imageIndex, PaneViewModel = viewModels[0], Tag = viewModels };
+            node.PaneViewModel = paneViewModel;
             var errorPresenter = new ViewModelBasedErrorPresenter(_errorFilter);
-            var loadCommand = new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(() => Array.ForEach(viewModels, loader.Load)), _jobExecuter, errorPresenter);
+            var loadCommand = new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(load), _jobExecuter, errorPresenter);
             var refreshingManager = new ResultPaneRefreshingManager(node, () => loadCommand);
             refreshingManager.Initialize();
             new PaneRefresher(refreshingManager, new PeriodicTriggerer(node, _uiThread, _delayedJobExecuter)).SetupAutomaticPageRefreshWithErrorIndication(PaneRefreshPeriod);
             node.ErrorPaneViewModel = new RefreshingErrorPaneViewModel(errorPresenter, refreshingManager);
             node.LoadCommand = loadCommand;
-            node.SaveCommand = new AsyncSaveCommand(new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(() => Array.ForEach(viewModels, loader.Save)), _jobExecuter, errorPresenter), node);
-            return node;
+            node.SaveCommand = new AsyncSaveCommand(new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(save), _jobExecuter, errorPresenter), node);
+        }
+
+        private sealed class DeferredEntityRequester<T> : IEntityRequester<T>
+        {
+            private readonly Func<IEntityRequester<T>> _createRequester;
+
+            public DeferredEntityRequester(Func<IEntityRequester<T>> createRequester)
+            {
+                _createRequester = createRequester;
+            }
+
+            public void Request(Action<T> entityProvidedContinuation, T proposedEntityObject = default(T))
+            {
+                _createRequester().Request(entityProvidedContinuation, proposedEntityObject);
+            }
         }
     }
 }

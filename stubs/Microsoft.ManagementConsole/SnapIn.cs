@@ -26,6 +26,8 @@ namespace Microsoft.ManagementConsole
 
         public Func<MessageBoxParameters, DialogResult> MessageBoxAnswerer { get; set; }
 
+        public Func<object, DialogResult> DialogAnswerer { get; set; }
+
         public event Action<ScopeNode> NodeSelected;
 
         protected virtual void OnInitialize()
@@ -73,6 +75,12 @@ namespace Microsoft.ManagementConsole
             {
                 handler(node);
             }
+        }
+
+        public DialogResult ShowDialog(object dialog)
+        {
+            var answerer = DialogAnswerer;
+            return answerer != null ? answerer(dialog) : DialogResult.Cancel;
         }
 
         public DialogResult ShowMessageBox(MessageBoxParameters parameters)

@@ -14,6 +14,8 @@ namespace MmcConsole
             var snapInType = Type.GetType(ConfigurationManager.AppSettings["SnapIn"], true);
             var server = ConfigurationManager.AppSettings["Server"];
             server = string.IsNullOrEmpty(server) ? Environment.MachineName : server;
+            ActiveDirectory.Current = new Domain(Environment.UserName);
+            ActiveDirectory.Current.ProductAdministrators.Add(Environment.UserName);
             Network.Start(new SecurityServer(server, DefaultSubsets.Create(new SubsetObjectCreator()), SecurityServer.AllComponents));
             var snapIn = MmcHost.Load(snapInType, server);
             Console.Write(MmcHost.PrintTree(snapIn));

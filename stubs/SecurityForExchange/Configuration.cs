@@ -25,6 +25,12 @@ namespace Configuration.SecurityForExchange.Antivirus
 
 namespace Configuration.SecurityForExchange.Profiles
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using BackupServices.ClientFacade.Common;
+    using ExchangeServer;
+
     public enum ProfileCentralizationState
     {
         Disabled,
@@ -45,11 +51,115 @@ namespace Configuration.SecurityForExchange.Profiles
     {
         ProfileCentralizationEnvironment ProfileEnvironment { get; set; }
     }
+
+    public interface IProfileMember
+    {
+        string ServerIdentity { get; set; }
+    }
+
+    public interface IProfileSettings
+    {
+        string Name { get; set; }
+
+        string DisplayName { get; set; }
+
+        IList<IProfileMember> Members { get; set; }
+    }
+
+    public interface IProfilesListSubset
+    {
+        IList<IProfileSettings> Profiles { get; }
+    }
+
+    public static class ProfileSettingsExtensions
+    {
+        public static IProfileSettings GetProfileByName(this IEnumerable<IProfileSettings> profiles, string profileName)
+        {
+            return profiles.Single(profile => profile.ProfileEquals(profileName));
+        }
+
+        public static IProfileSettings GetProfileByName(this IProfilesListSubset profilesList, string profileName)
+        {
+            return profilesList.Profiles.GetProfileByName(profileName);
+        }
+
+        public static void TryGetProfileByName(this IEnumerable<IProfileSettings> profiles, string profileName, Action<IProfileSettings> onFound)
+        {
+            var profile = profiles.SingleOrDefault(item => item.ProfileEquals(profileName));
+            if (profile != null)
+            {
+                onFound(profile);
+            }
+        }
+
+        public static string GetProfileDisplayName(this IEnumerable<IProfileSettings> profiles, string profileName)
+        {
+            return profiles.GetProfileByName(profileName).DisplayName;
+        }
+
+        public static string GetProfileDisplayName(this IProfilesListSubset profilesList, string profileName)
+        {
+            return profilesList.Profiles.GetProfileDisplayName(profileName);
+        }
+
+        public static IProfileSettings GetServerProfile(this IEnumerable<IProfileSettings> profiles, string serverIdentity)
+        {
+            return profiles.SingleOrDefault(profile => profile.ContainsServer(serverIdentity));
+        }
+
+        public static bool ProfileEquals(this IProfileSettings profile, string profileName)
+        {
+            return string.Equals(profile.Name, profileName, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public static bool ContainsServer(this IProfileSettings profile, string serverIdentity)
+        {
+            return profile.Members.Any(member => member.ProfileMemberEquals(serverIdentity));
+        }
+
+        public static bool ProfileMemberEquals(this IProfileMember member, string serverIdentity)
+        {
+            return string.Equals(member.ServerIdentity, serverIdentity, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public static IEnumerable<IServerProductInstallation3> Members(this IProfileSettings profile, IServerProductInstallationList3 installations)
+        {
+            return installations.LocalSubsets.Where(installation => profile.ContainsServer(installation.ServerFqdn)
+                || installation.ClusterType.IsClustered() && profile.ContainsServer(installation.ClusterName));
+        }
+    }
+}
+
+namespace Configuration.SecurityForExchange.Notifications
+{
+    public interface ILicenseNotificationsSettings
+    {
+        int ExpirationDays { get; set; }
+    }
+
+    public interface INotificationListSubset5
+    {
+        ILicenseNotificationsSettings LicenseNotificationsSettings { get; set; }
+    }
+}
+
+namespace Configuration.SecurityForExchange.GlobalStorage
+{
+    using System.Collections.Generic;
+
+    public interface IGlobalListSubset<T>
+    {
+        IList<T> LocalSubsets { get; }
+    }
 }
 
 namespace Configuration.SecurityForExchange.ExchangeServer
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using ClusterAwareness.Interfaces;
+    using GlobalStorage;
 
     public interface IServerProductInstallation3
     {
@@ -61,6 +171,41 @@ namespace Configuration.SecurityForExchange.ExchangeServer
 
         IRenviliaDeploymentInformation DeploymentInformation { get; set; }
     }
+
+    public interface IServerProductInstallationList3 : IGlobalListSubset<IServerProductInstallation3>
+    {
+    }
+
+    public static class ServerProductInstallationListExtensions
+    {
+        private static readonly IServerProductInstallation3 Unknown = new UnknownInstallation();
+
+        public static IServerProductInstallation3 GetServerByIdentifier(this IServerProductInstallationList3 list, string identity)
+        {
+            return list.LocalSubsets.FirstOrDefault(installation => string.Equals(installation.ServerFqdn, identity, StringComparison.OrdinalIgnoreCase)) ?? Unknown;
+        }
+
+        public static bool IsUnknown(this IServerProductInstallation3 installation)
+        {
+            return ReferenceEquals(installation, Unknown);
+        }
+
+        public static IEnumerable<IServerProductInstallation3> GetDagClusterMembers(this IServerProductInstallationList3 list, string dagClusterName)
+        {
+            return list.LocalSubsets.Where(installation => installation.ClusterType == ClusterType.DatabaseAvailabilityGroup && string.Equals(installation.ClusterName, dagClusterName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private sealed class UnknownInstallation : IServerProductInstallation3
+        {
+            public string ServerFqdn { get; set; }
+
+            public string ClusterName { get; set; }
+
+            public ClusterType ClusterType { get; set; }
+
+            public IRenviliaDeploymentInformation DeploymentInformation { get; set; }
+        }
+    }
 }
 
 namespace ClusterAwareness.Interfaces
@@ -68,6 +213,22 @@ namespace ClusterAwareness.Interfaces
     public enum ClusterType
     {
         NonClustered,
-        MicrosoftExchange2007Or2010Or2013
+        MicrosoftExchange2007Or2010Or2013,
+        Standalone = NonClustered,
+        MicrosoftCluster = MicrosoftExchange2007Or2010Or2013,
+        DatabaseAvailabilityGroup = MicrosoftExchange2007Or2010Or2013
+    }
+}
+
+namespace BackupServices.ClientFacade.Common
+{
+    using ClusterAwareness.Interfaces;
+
+    public static class ClusterTypeExtensions
+    {
+        public static bool IsClustered(this ClusterType clusterType)
+        {
+            return clusterType != ClusterType.NonClustered;
+        }
     }
 }

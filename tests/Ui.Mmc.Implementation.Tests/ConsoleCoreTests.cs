@@ -60,7 +60,7 @@ namespace Ui.Mmc.Implementation.Tests
             {
                 console.Start("offline");
 
-                Assert.Empty(console.SnapIn.RootNode.Children);
+                Assert.DoesNotContain(console.SnapIn.RootNode.Children, node => node.DisplayName == "offline");
                 var message = console.MessageBoxes.Single().Text;
                 Assert.Contains("offline", message);
                 Assert.Contains(ResourceProvider.GetString_AdminConsole_ConnectionFailedMessage(), message);
@@ -69,7 +69,7 @@ namespace Ui.Mmc.Implementation.Tests
             {
                 console.Start("offline");
 
-                Assert.Equal("offline", console.SnapIn.RootNode.Children.Single().DisplayName);
+                Assert.Equal("offline", console.Node("offline").DisplayName);
             }
         }
 

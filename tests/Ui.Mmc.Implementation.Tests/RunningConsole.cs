@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.Profiles;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
@@ -38,6 +39,37 @@ namespace Ui.Mmc.Implementation.Tests
         public List<MessageBoxParameters> MessageBoxes { get; private set; }
 
         public Func<MessageBoxParameters, DialogResult> Answer { get; set; }
+
+        public Domain Domain { get; private set; }
+
+        public Domain StartDomain(string currentUser = "admin")
+        {
+            Domain = ActiveDirectory.Current = new Domain(currentUser);
+            return Domain;
+        }
+
+        public IProfileSettings AddProfile(string displayName, params string[] members)
+        {
+            var creator = new SubsetObjectCreator();
+            var profiles = Domain.Load<IProfilesListSubset>();
+            var profile = creator.CreateObject<IProfileSettings>();
+            profile.Name = displayName.Replace(" ", "") + "-" + Guid.NewGuid().ToString("N");
+            profile.DisplayName = displayName;
+            foreach (var member in members)
+            {
+                var profileMember = creator.CreateObject<IProfileMember>();
+                profileMember.ServerIdentity = member;
+                profile.Members.Add(profileMember);
+            }
+            profiles.Profiles.Add(profile);
+            Domain.Save(profiles);
+            return profile;
+        }
+
+        public IProfileSettings[] StoredProfiles
+        {
+            get { return Domain.Load<IProfilesListSubset>().Profiles.ToArray(); }
+        }
 
         public SecurityServer StartServer(string name, params string[] components)
         {
@@ -96,6 +128,7 @@ namespace Ui.Mmc.Implementation.Tests
                 MmcHost.Unload(SnapIn);
             }
             _servers.ForEach(Network.Stop);
+            ActiveDirectory.Current = null;
             Environment.SetEnvironmentVariable(SecurityForExchangeSnapIn.ConsoleHomeVariable, null);
             if (Directory.Exists(Home))
             {

@@ -14,7 +14,7 @@ namespace Ui.Mmc.Implementation.Tests
 
                 Assert.Equal(MmcIcons.Server, console.Node("mail1").ImageIndex);
                 Assert.Equal(
-                    "Renvilia Security for Exchange [icon 0]\n  mail1 [icon 1]\n",
+                    "Renvilia Security for Exchange [icon 0]\n  Profiles [icon 17]\n  mail1 [icon 1]\n",
                     MmcConsole.MmcHost.PrintTree(console.SnapIn).Replace("\r", ""));
             }
         }

@@ -11,6 +11,10 @@ namespace Enterprise.Common
             {
                 throw new ArgumentNullException("namedValues");
             }
+            if (!namedValues.GetType().Name.Contains("AnonymousType"))
+            {
+                return;
+            }
             foreach (var property in namedValues.GetType().GetProperties())
             {
                 if (property.GetValue(namedValues, null) == null)

@@ -324,3 +324,43 @@ namespace Enterprise.Common.Threading
         }
     }
 }
+
+namespace Enterprise.Common.Threading
+{
+    public interface IBlockingQueue<T>
+    {
+        void Enqueue(T item);
+
+        T Dequeue(TimeSpan timeout);
+
+        void DropQueueContent();
+    }
+
+    public sealed class BlockingQueue<T> : IBlockingQueue<T>
+    {
+        private readonly BlockingCollection<T> _items = new BlockingCollection<T>();
+
+        public void Enqueue(T item)
+        {
+            _items.Add(item);
+        }
+
+        public T Dequeue(TimeSpan timeout)
+        {
+            T item;
+            if (!_items.TryTake(out item, timeout))
+            {
+                throw new TimeoutException("Nothing was queued in time.");
+            }
+            return item;
+        }
+
+        public void DropQueueContent()
+        {
+            T item;
+            while (_items.TryTake(out item))
+            {
+            }
+        }
+    }
+}

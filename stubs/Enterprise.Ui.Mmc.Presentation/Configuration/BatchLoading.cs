@@ -47,10 +47,10 @@ namespace Enterprise.Configuration.BatchLoading
         public void Load(object target)
         {
             var subsets = GetSubsetProperties(target).Select(property => new { property, subset = _configurationManager.Load(property.PropertyType) }).ToList();
-            _loaded.Remove(target);
-            _loaded.Add(target, subsets.Select(item => item.subset).ToList());
             _uiContext.Send(() =>
             {
+                _loaded.Remove(target);
+                _loaded.Add(target, subsets.Select(item => item.subset).ToList());
                 var loadable = target as IBatchLoadable;
                 if (loadable != null)
                 {
@@ -67,16 +67,18 @@ namespace Enterprise.Configuration.BatchLoading
             });
         }
 
-        public void Save(object target)
+        public void Save(params object[] targets)
         {
-            List<object> subsets;
-            if (_loaded.TryGetValue(target, out subsets))
+            var subsets = new List<object>();
+            foreach (var target in targets)
             {
-                foreach (var subset in subsets)
+                List<object> loaded;
+                if (_loaded.TryGetValue(target, out loaded))
                 {
-                    _configurationManager.Save(subset);
+                    subsets.AddRange(loaded);
                 }
             }
+            subsets.ForEach(_configurationManager.Save);
         }
     }
 }

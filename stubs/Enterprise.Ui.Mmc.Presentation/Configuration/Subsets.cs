@@ -90,6 +90,11 @@ namespace Enterprise.Configuration.Persistence
             {
                 return Activator.CreateInstance(subsetType);
             }
+            var itemType = SubsetTypes.GetItemType(subsetType);
+            if (itemType != null)
+            {
+                return Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
+            }
             return Generator.CreateInterfaceProxyWithoutTarget(subsetType, new[] { typeof(ISubsetObject) }, new SubsetInterceptor(this, subsetType));
         }
 
@@ -133,7 +138,7 @@ namespace Enterprise.Configuration.Persistence
             {
                 return Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
             }
-            return null;
+            return type.IsInterface ? CreateObject(type) : null;
         }
 
         private sealed class SubsetInterceptor : IInterceptor

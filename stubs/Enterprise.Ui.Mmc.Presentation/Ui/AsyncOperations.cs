@@ -143,6 +143,80 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
     {
         void Execute(AsyncOperation asyncOperation);
     }
+
+    public static class TrackableAsyncOperationPerformerExtensions
+    {
+        public static void Execute(this ITrackableAsyncOperationPerformer performer, string caption, Action action)
+        {
+            performer.Execute(new AsyncOperation(caption, tracker =>
+            {
+                action();
+                return Enterprise.Common.Actions.DoNothing;
+            }));
+        }
+
+        public static IAsyncCommandExecuter CreateAsyncCommandExecutor(this ITrackableAsyncOperationPerformer performer, string caption, Func<IOperationTracker, Action> body, ISynchronizationContext context)
+        {
+            return new TrackedCommand(performer, caption, body, context);
+        }
+
+        private sealed class TrackedCommand : IAsyncCommandExecuter
+        {
+            private readonly ITrackableAsyncOperationPerformer _performer;
+            private readonly string _caption;
+            private readonly Func<IOperationTracker, Action> _body;
+            private readonly ISynchronizationContext _context;
+
+            public TrackedCommand(ITrackableAsyncOperationPerformer performer, string caption, Func<IOperationTracker, Action> body, ISynchronizationContext context)
+            {
+                _performer = performer;
+                _caption = caption;
+                _body = body;
+                _context = context;
+            }
+
+            public event Action OperationStarted = delegate { };
+
+            public event Action<Exception> OperationFailed = delegate { };
+
+            public event Action OperationCompleted = delegate { };
+
+            public event EventHandler CanExecuteChanged = delegate { };
+
+            public bool CanExecute(object parameter)
+            {
+                return true;
+            }
+
+            public void Execute(object parameter)
+            {
+                _context.Send(() => OperationStarted());
+                _performer.Execute(new AsyncOperation(_caption, _body, () => _context.Send(() => OperationCompleted())));
+            }
+        }
+    }
+
+    public sealed class EmptyAsyncCommand : IAsyncCommandExecuter
+    {
+        public event Action OperationStarted = delegate { };
+
+        public event Action<Exception> OperationFailed = delegate { };
+
+        public event Action OperationCompleted = delegate { };
+
+        public event EventHandler CanExecuteChanged = delegate { };
+
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object parameter)
+        {
+            OperationStarted();
+            OperationCompleted();
+        }
+    }
 }
 
 namespace Enterprise.Common.Ui

@@ -44,10 +44,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Commands
 
         public void Execute(object parameter)
         {
-            if (CanExecute(parameter))
-            {
-                _execute(parameter);
-            }
+            _execute(parameter);
         }
 
         public void RaiseCanExecuteChanged()

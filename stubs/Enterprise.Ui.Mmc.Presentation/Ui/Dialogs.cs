@@ -1,9 +1,13 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Dialogs): modal dialogs and message boxes, answered without a window.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc, Enterprise.Ui.Mmc.Presentation.Dialogs): modal dialogs, data-edit dialogs and message boxes, answered without a window.
 using System;
+using System.Windows;
 using System.Windows.Forms;
+using Enterprise.Common.Threading;
+using Enterprise.Ui.Mmc.Presentation.Commands;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Microsoft.ManagementConsole.Advanced;
 
-namespace Enterprise.Ui.Mmc.Presentation.Dialogs
+namespace Enterprise.Ui.Mmc
 {
     public interface IDialogPresenter
     {
@@ -15,13 +19,13 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
     public sealed class DialogPresenter : IDialogPresenter
     {
         private readonly Func<MessageBoxParameters, DialogResult> _showMessageBox;
+        private readonly Func<object, DialogResult> _showDialog;
 
-        public DialogPresenter(Func<MessageBoxParameters, DialogResult> showMessageBox)
+        public DialogPresenter(Func<MessageBoxParameters, DialogResult> showMessageBox, Func<object, DialogResult> showDialog)
         {
             _showMessageBox = showMessageBox;
+            _showDialog = showDialog;
         }
-
-        public event Func<Form, DialogResult> FormShown;
 
         public DialogResult ShowDialog(MessageBoxParameters parameters)
         {
@@ -30,8 +34,180 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 
         public DialogResult ShowDialog(Form dialog)
         {
-            var answer = FormShown;
-            return answer != null ? answer(dialog) : DialogResult.Cancel;
+            return _showDialog(dialog);
+        }
+    }
+}
+
+namespace Enterprise.Ui.Mmc.Presentation.Dialogs
+{
+    public sealed class MessageBoxErrorPresenter : Enterprise.Common.Ui.IGeneralErrorPresenter
+    {
+        private readonly Enterprise.Common.Patterns.IHandler<Exception, ErrorViewModel> _errorFilter;
+        private readonly IDialogPresenter _dialogPresenter;
+
+        public MessageBoxErrorPresenter(Enterprise.Common.Patterns.IHandler<Exception, ErrorViewModel> errorFilter, IDialogPresenter dialogPresenter)
+        {
+            _errorFilter = errorFilter;
+            _dialogPresenter = dialogPresenter;
+        }
+
+        public void PresentError(Exception exception)
+        {
+            var message = _errorFilter.CanHandle(exception) ? _errorFilter.Handle(exception).Message : exception.Message;
+            _dialogPresenter.ShowDialog(new MessageBoxParameters { Text = message, Buttons = MessageBoxButtons.OK, Icon = MessageBoxIcon.Error });
+        }
+    }
+
+    public interface IDialogCloser
+    {
+        void Close(DialogResult result);
+    }
+
+    public interface IEntityRequester<T>
+    {
+        void Request(Action<T> entityProvidedContinuation, T proposedEntityObject = default(T));
+    }
+
+    public sealed class EditingDialogViewModel
+    {
+        private readonly Action<DialogResult> _close;
+
+        public EditingDialogViewModel(Func<ViewModelBase> edited, Action<DialogResult> close)
+        {
+            _close = close;
+            OkCommand = new CommandSkeleton(() => close(DialogResult.OK), () => edited().ValidationInformation.IsValid);
+            CancelCommand = new CommandSkeleton(() => close(DialogResult.Cancel));
+        }
+
+        public IRaisableCommand OkCommand { get; private set; }
+
+        public IRaisableCommand CancelCommand { get; private set; }
+    }
+
+    public sealed class EditingViewModel<T> where T : ViewModelBase
+    {
+        private readonly System.Threading.ManualResetEventSlim _closed = new System.Threading.ManualResetEventSlim();
+
+        public EditingViewModel(string caption, T edited)
+        {
+            Caption = caption;
+            Edited = edited;
+            Dialog = new EditingDialogViewModel(() => Edited, result =>
+            {
+                Result = result;
+                _closed.Set();
+            });
+        }
+
+        public string Caption { get; private set; }
+
+        public T Edited { get; private set; }
+
+        public EditingDialogViewModel Dialog { get; private set; }
+
+        public DialogResult Result { get; private set; }
+
+        internal bool WaitClosed(TimeSpan timeout)
+        {
+            return _closed.Wait(timeout);
+        }
+    }
+
+    public interface IDataEditDialogPresenter
+    {
+        void EditData<T>(string caption, T viewModel, object view, Action<T> onOk, IBlockingQueue<EditingViewModel<T>> editStartedQueue) where T : ViewModelBase;
+    }
+
+    public sealed class DataEditDialogPresenter : IDataEditDialogPresenter
+    {
+        private static readonly TimeSpan AnswerTimeout = TimeSpan.FromSeconds(30);
+
+        private readonly Func<object, DialogResult> _showDialog;
+
+        public DataEditDialogPresenter(Func<object, DialogResult> showDialog)
+        {
+            _showDialog = showDialog;
+        }
+
+        public void EditData<T>(string caption, T viewModel, object view, Action<T> onOk, IBlockingQueue<EditingViewModel<T>> editStartedQueue) where T : ViewModelBase
+        {
+            var editing = new EditingViewModel<T>(caption, viewModel);
+            _showDialog(editing);
+            if (!editing.WaitClosed(TimeSpan.Zero) && editStartedQueue != null)
+            {
+                editStartedQueue.Enqueue(editing);
+                editing.WaitClosed(AnswerTimeout);
+            }
+            if (editing.Result == DialogResult.OK)
+            {
+                onOk(viewModel);
+            }
+        }
+    }
+
+    public abstract class DialogBasedRequesterBase<TEntity, TViewModel> : IEntityRequester<TEntity> where TViewModel : ViewModelBase
+    {
+        private readonly string _dialogCaption;
+        private readonly IBlockingQueue<EditingViewModel<TViewModel>> _editsQueue;
+        private readonly IDataEditDialogPresenter _dataEditDialogPresenter;
+
+        protected DialogBasedRequesterBase(string dialogCaption, IDataEditDialogPresenter dataEditDialogPresenter)
+            : this(dialogCaption, null, dataEditDialogPresenter)
+        {
+        }
+
+        protected DialogBasedRequesterBase(string dialogCaption, IBlockingQueue<EditingViewModel<TViewModel>> editsQueue, IDataEditDialogPresenter dataEditDialogPresenter)
+        {
+            _dialogCaption = dialogCaption;
+            _editsQueue = editsQueue;
+            _dataEditDialogPresenter = dataEditDialogPresenter;
+        }
+
+        public void Request(Action<TEntity> entityProvidedContinuation, TEntity proposedEntityObject = default(TEntity))
+        {
+            _dataEditDialogPresenter.EditData(_dialogCaption, CreateViewModel(proposedEntityObject), (Func<FrameworkElement>)CreateView,
+                viewModel => entityProvidedContinuation(GetSuccessResult(viewModel)), _editsQueue);
+        }
+
+        protected abstract FrameworkElement CreateView();
+
+        protected abstract TViewModel CreateViewModel(TEntity proposedEntityObject = default(TEntity));
+
+        protected abstract TEntity GetSuccessResult(TViewModel viewModel);
+    }
+
+    public class CancelableWindowsFormHostingWpfView : Form
+    {
+        public CancelableWindowsFormHostingWpfView(string title)
+        {
+            Text = title;
+            DialogCloser = new FormCloser(this);
+        }
+
+        public IDialogCloser DialogCloser { get; private set; }
+
+        public object HostedViewModel { get; private set; }
+
+        public void Initialize(UIElement view, object viewModel)
+        {
+            HostedViewModel = viewModel;
+        }
+
+        private sealed class FormCloser : IDialogCloser
+        {
+            private readonly Form _form;
+
+            public FormCloser(Form form)
+            {
+                _form = form;
+            }
+
+            public void Close(DialogResult result)
+            {
+                _form.DialogResult = result;
+                _form.Close();
+            }
         }
     }
 }

@@ -9,6 +9,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        public virtual Enterprise.Configuration.Validation.ValidationResult ValidationInformation
+        {
+            get { return Enterprise.Configuration.Validation.ValidationResult.Valid; }
+        }
+
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
         {
             OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
@@ -21,6 +26,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             {
                 handler(this, new PropertyChangedEventArgs(propertyName));
             }
+        }
+
+        protected void OnThisPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        {
+            OnPropertyChanged(propertyName);
         }
 
         protected void OnPropertiesChanged()

@@ -14,6 +14,10 @@ namespace SecurityForExchange.Servers
             {
                 Servers[server.Name] = server;
             }
+            if (ActiveDirectory.Current != null)
+            {
+                ActiveDirectory.Current.Register(server);
+            }
         }
 
         public static void Stop(string name)

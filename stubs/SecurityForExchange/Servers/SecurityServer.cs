@@ -2,7 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ClusterAwareness.Interfaces;
+using Common.Dashboard;
 using Configuration.SecurityForExchange;
+using Enterprise.Eka.Interfaces.Licensing;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Storage;
 using Enterprise.Configuration.Subsets.DeploymentInformation;
@@ -10,7 +13,7 @@ using Enterprise.Configuration.Transport;
 
 namespace SecurityForExchange.Servers
 {
-    public class SecurityServer : ISettingsService
+    public class SecurityServer : ISettingsService, IDashboardDataProvider
     {
         public static readonly string[] AllComponents = { "Antispam", "Antivirus", "AntivirusEws", "AntivirusTransport" };
 
@@ -38,13 +41,53 @@ namespace SecurityForExchange.Servers
 
         public string Name { get; private set; }
 
+        public ClusterType ClusterType { get; set; }
+
+        public string ClusterName { get; set; }
+
+        public string ProductVersion { get; set; } = "9.0.1000";
+
+        public DateTime BasesIssueDate { get; set; } = DateTime.UtcNow.AddHours(-2);
+
+        public LicensingService Licensing { get; } = new LicensingService();
+
         public virtual T GetService<T>()
         {
-            if (typeof(T) == typeof(ISettingsService))
+            if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider))
             {
                 return (T)(object)this;
             }
             throw new NotSupportedException(typeof(T).Name);
+        }
+
+        public DashboardBriefData ProvideBriefData(bool requestedByScom)
+        {
+            var deployment = GetSubset<IRenviliaDeploymentInformation>();
+            Func<string, ProductComponentStateWithDescription> state = componentId => new ProductComponentStateWithDescription(
+                deployment.Components.Any(component => component.ComponentId == componentId) ? ProductComponentState.Working : ProductComponentState.NotInstalled, string.Empty);
+            var licensing = Licensing.GetLicensingStatus();
+            return new DashboardBriefData(
+                new DeploymentDetails
+                {
+                    Antispam = state("Antispam"),
+                    TransportAntivirus = state("AntivirusTransport"),
+                    MailboxAntivirus = state("AntivirusEws"),
+                    AttachmentFiltering = state("AntivirusTransport"),
+                    SqlServer = new ProductComponentStateWithDescription(ProductComponentState.Working, string.Empty),
+                    ProductVersion = ProductVersion
+                },
+                new LicensingDetails
+                {
+                    LicenseIsFullyFunctional = licensing.FunctionalityLevel == FunctionalityLevel.Full,
+                    LicenseFunctionality = licensing.FunctionalityLevel,
+                    LicenseStatus = licensing.InvalidityReason,
+                    AdditionalLicenseStatus = AdditionalLicenseStatus.NotLicensed
+                },
+                new[]
+                {
+                    new DatabaseUpdateStatus(DatabaseType.Antivirus, true, true, BasesIssueDate),
+                    new DatabaseUpdateStatus(DatabaseType.Antispam, true, true, BasesIssueDate)
+                });
         }
 
         public T GetSubset<T>()

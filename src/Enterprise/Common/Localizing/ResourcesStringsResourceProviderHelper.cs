@@ -1164,6 +1164,11 @@ namespace Enterprise.Common.Localizing
             return string.Format(CultureInfo.CurrentCulture, (string)resourceProvider.GetResource("Profile_ServersList"), profileName);
         }
 
+        public static string GetString_Profile_ServersNodeName(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Profile_ServersNodeName");
+        }
+
         public static string GetString_Profile_VersionWarning(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Profile_VersionWarning");
@@ -1214,9 +1219,24 @@ namespace Enterprise.Common.Localizing
             return string.Format(CultureInfo.CurrentCulture, (string)resourceProvider.GetResource("Profiles_DeleteProfileCaption"), profileName);
         }
 
+        public static string GetString_Profiles_NewProfileDefaultName(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Profiles_NewProfileDefaultName");
+        }
+
+        public static string GetString_Profiles_NodeName(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Profiles_NodeName");
+        }
+
         public static string GetString_Profiles_ProfileCannotBeCreatedOnEdge(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Profiles_ProfileCannotBeCreatedOnEdge");
+        }
+
+        public static string GetString_Profiles_ProfileNameDescription(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Profiles_ProfileNameDescription");
         }
 
         public static string GetString_Profiles_ProfileNotFound(this IResourceProvider resourceProvider)

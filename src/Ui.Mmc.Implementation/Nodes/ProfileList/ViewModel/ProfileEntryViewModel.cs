@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using Common.Configuration;
+using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Profiles;
 using Enterprise.Common.Collections;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
@@ -17,6 +18,18 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.ViewModel
 		private bool _isSelected;
 		private readonly ReadOnlyCollection<ProfileMemberViewModel> _members;
 		private string _filterString;
+
+		public ProfileEntryViewModel(IProfileSettings profileSettings, IServerProductInstallationList3 serverProductInstallationList)
+		{
+			Name = profileSettings.Name;
+			DisplayName = profileSettings.DisplayName;
+			_members = profileSettings.Members(serverProductInstallationList).Select(installation => new ProfileMemberViewModel(installation)).ToReadOnlyCollection();
+			foreach (var member in _members)
+			{
+				member.PropertyChanged += OnMembersPropertiesChange;
+			}
+			MembersWithSearchQuery = new ObservableCollection<ProfileMemberViewModel>(_members);
+		}
 
 		public string Name { get; set; }
 

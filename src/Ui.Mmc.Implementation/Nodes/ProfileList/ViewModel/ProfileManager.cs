@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Configuration.SecurityForExchange.Profiles;
 using Enterprise.Common;
-using Enterprise.Common.Actions;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Collections;
 using Enterprise.Common.Localizing;

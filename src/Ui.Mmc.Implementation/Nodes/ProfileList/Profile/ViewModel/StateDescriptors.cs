@@ -33,6 +33,7 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
                     return ComponentState.Running;
                 }
                 case FunctionalityLevel.Demo:
+                case FunctionalityLevel.KeyExpired:
                 case FunctionalityLevel.AntivirusOnly:
                 case FunctionalityLevel.AntispamOnly:
                 {
@@ -77,6 +78,7 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
             {
                 case ProductComponentState.Undefined:
                 case ProductComponentState.NotInstalled:
+                case ProductComponentState.NotApplicable:
                 {
                     return ComponentState.Undefined;
                 }

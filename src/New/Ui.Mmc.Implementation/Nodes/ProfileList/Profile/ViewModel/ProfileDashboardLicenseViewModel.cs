@@ -36,8 +36,8 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
             WillTicketExpireSoon = LicensingHelper.WillTicketExpireSoon(licensingStatus.ActiveKey.DaysTillExpirationDate);
             LicensedMailboxNumber = (uint)licensingStatus.ActiveKey.LicensesCount;
             SetAdditionalLicenseStatus(licensingStatus.AdditionalKey.IsInstalled
-                ? AdditionalLicenseStatus.Active
-                : AdditionalLicenseStatus.NotLicensed);
+                ? Common.Dashboard.AdditionalLicenseStatus.Active
+                : Common.Dashboard.AdditionalLicenseStatus.NotLicensed);
         }
     }
 }

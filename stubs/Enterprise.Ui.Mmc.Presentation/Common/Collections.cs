@@ -1,0 +1,76 @@
+// Stand-in for the maker's framework (Enterprise.Common.Collections, .Extensions): collection helpers and user roles.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Enterprise.Common.Collections
+{
+    public static class CollectionExtensions
+    {
+        public static void ReplaceContentWithRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            var newItems = items.ToList();
+            collection.Clear();
+            foreach (var item in newItems)
+            {
+                collection.Add(item);
+            }
+        }
+
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items.ToList())
+            {
+                collection.Add(item);
+            }
+        }
+
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+            {
+                action(item);
+            }
+        }
+
+        public static string JoinToString(this IEnumerable<string> items, string separator)
+        {
+            return string.Join(separator, items);
+        }
+
+        public static ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> items)
+        {
+            return items.ToList().AsReadOnly();
+        }
+    }
+}
+
+namespace Enterprise.Common
+{
+    public interface IProductUserRoles : IDisposable
+    {
+        bool IsProductAdministrator { get; }
+
+        bool IsProfileAdministrator { get; }
+    }
+
+    public static class ProductUserRolesNavigation
+    {
+        public static bool IsNavigationAllowed(this IProductUserRoles roles)
+        {
+            return roles.IsProductAdministrator || roles.IsProfileAdministrator;
+        }
+    }
+}
+
+namespace Enterprise.Common.Extensions
+{
+    public static class ProductUserRolesExtensions
+    {
+        public static bool HasUserAccess(this IProductUserRoles roles)
+        {
+            return roles.IsProductAdministrator || roles.IsProfileAdministrator;
+        }
+    }
+}
