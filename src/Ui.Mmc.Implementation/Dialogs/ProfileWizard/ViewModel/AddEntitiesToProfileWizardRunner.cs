@@ -150,7 +150,7 @@ namespace Ui.Mmc.Implementation.Dialogs.ProfileWizard.ViewModel {
             }
 
             public override int GetHashCode() {
-                return Name.GetHashCode();
+                return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
             }
 
             private string MakeDisplayName(IEnumerable<IServerProductInstallation3> entries) {
