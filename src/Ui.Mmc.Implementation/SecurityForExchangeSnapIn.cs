@@ -100,16 +100,16 @@ namespace Ui.Mmc.Implementation {
             var consoleConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, defaultSubsetProvider);
 
             _logger = new MmcLogger(() => new FileLogger(Path.Combine(consoleHome, "console.log")), new ComponentLogger(new TraceLogger(), "Console"));
-            var consoleLogger = _consoleLogger = new ComponentLogger<ConsoleLogEvents>(_logger);
-            _verboseLogger = new MmcVerboseLogger(consoleLogger);
-            _uiThread = new UiThread(consoleLogger.WriteException);
-            _jobExecuter = new ThreadPoolJobExecuter(consoleLogger.WriteException);
+            _consoleLogger = new ComponentLogger<ConsoleLogEvents>(_logger);
+            _verboseLogger = new MmcVerboseLogger(_consoleLogger);
+            _uiThread = new UiThread(_consoleLogger.WriteException);
+            _jobExecuter = new ThreadPoolJobExecuter(_consoleLogger.WriteException);
             _delayedJobExecuter = new TimerDelayedJobExecuter(_jobExecuter);
             var consoleLoader = new BatchLoader(consoleConfiguration, _uiThread);
             consoleLoader.Load(_logger);
             consoleLoader.Load(_verboseLogger);
 
-            _errorFilter = new MmcErrorFilterFactory(consoleLogger, _resourceProvider).CreateErrorFilter();
+            _errorFilter = new MmcErrorFilterFactory(_consoleLogger, _resourceProvider).CreateErrorFilter();
             _providerFactory = new RemoteProviderFactory();
             _configurationManagerFactory = new ConfigurationViewModels.UiRemoteConfigurationManagerFactory(_providerFactory, _serializerProvider, _objectCreator, defaultSubsetProvider, _resourceProvider);
             _helpPresenter = OnlineHelpPresenterFactory.CreateOnlineHelpPresenter(CultureInfo.CurrentUICulture, _resourceProvider);
