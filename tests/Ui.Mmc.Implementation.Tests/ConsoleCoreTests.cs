@@ -50,6 +50,12 @@ namespace Ui.Mmc.Implementation.Tests
                 var cached = ConsoleConfiguration(console).Load<IConnectedServerDetailsList>().ConnectedServers.Single();
                 Assert.Equal("mail1", cached.Server);
                 Assert.Equal(new[] { "Antispam", "AntivirusTransport" }, cached.DeploymentInformation.Components.Select(component => component.ComponentId));
+
+                MmcConsole.MmcHost.Unload(console.SnapIn);
+                console.StartServer("mail1", "Antispam");
+                console.Start("mail1");
+                cached = ConsoleConfiguration(console).Load<IConnectedServerDetailsList>().ConnectedServers.Single();
+                Assert.Equal(new[] { "Antispam" }, cached.DeploymentInformation.Components.Select(component => component.ComponentId));
             }
         }
 
