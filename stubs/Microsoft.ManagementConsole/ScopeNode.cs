@@ -8,7 +8,7 @@ namespace Microsoft.ManagementConsole
         public ScopeNode()
         {
             Children = new ScopeNodeCollection(this);
-            ActionsPaneItems = new ActionsPaneItemCollection(this);
+            ActionsPaneItems = new ActionsPaneItemCollection();
         }
 
         public string DisplayName { get; set; }
@@ -19,21 +19,18 @@ namespace Microsoft.ManagementConsole
 
         public object Tag { get; set; }
 
-        public ScopeNode Parent { get; private set; }
-
         public SnapIn SnapIn { get; private set; }
 
         public ScopeNodeCollection Children { get; private set; }
 
         public ActionsPaneItemCollection ActionsPaneItems { get; private set; }
 
-        internal void Attach(SnapIn snapIn, ScopeNode parent)
+        internal void Attach(SnapIn snapIn)
         {
             SnapIn = snapIn;
-            Parent = parent;
             foreach (var child in Children)
             {
-                child.Attach(snapIn, this);
+                child.Attach(snapIn);
             }
         }
 
@@ -46,10 +43,6 @@ namespace Microsoft.ManagementConsole
         }
 
         protected internal virtual void OnRefresh()
-        {
-        }
-
-        protected internal virtual void OnAction(Action action)
         {
         }
 
@@ -71,13 +64,13 @@ namespace Microsoft.ManagementConsole
         protected override void InsertItem(int index, ScopeNode item)
         {
             base.InsertItem(index, item);
-            item.Attach(_owner.SnapIn, _owner);
+            item.Attach(_owner.SnapIn);
         }
 
         protected override void SetItem(int index, ScopeNode item)
         {
             base.SetItem(index, item);
-            item.Attach(_owner.SnapIn, _owner);
+            item.Attach(_owner.SnapIn);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Microsoft.ManagementConsole
                 _rootNode = value;
                 if (value != null)
                 {
-                    value.Attach(this, null);
+                    value.Attach(this);
                 }
             }
         }
@@ -27,8 +27,6 @@ namespace Microsoft.ManagementConsole
         public Func<MessageBoxParameters, DialogResult> MessageBoxAnswerer { get; set; }
 
         public Func<object, DialogResult> DialogAnswerer { get; set; }
-
-        public event Action<ScopeNode> NodeSelected;
 
         protected virtual void OnInitialize()
         {
@@ -70,11 +68,6 @@ namespace Microsoft.ManagementConsole
                 previous.OnHide();
             }
             node.OnShow();
-            var handler = NodeSelected;
-            if (handler != null)
-            {
-                handler(node);
-            }
         }
 
         public DialogResult ShowDialog(object dialog)

@@ -62,12 +62,10 @@ namespace Enterprise.Common
 
     public sealed class DisposedObjectGuard
     {
-        private readonly object _owner;
         private int _disposed;
 
         public DisposedObjectGuard(object owner)
         {
-            _owner = owner;
         }
 
         public bool IsDisposed
@@ -80,14 +78,6 @@ namespace Enterprise.Common
             if (System.Threading.Interlocked.Exchange(ref _disposed, 1) == 0)
             {
                 dispose();
-            }
-        }
-
-        public void CheckNotDisposed()
-        {
-            if (IsDisposed)
-            {
-                throw new ObjectDisposedException(_owner.GetType().Name);
             }
         }
     }

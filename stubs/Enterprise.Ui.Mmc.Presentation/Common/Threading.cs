@@ -95,24 +95,6 @@ namespace Enterprise.Common.Threading
             });
         }
 
-        public bool WaitForIdle(TimeSpan timeout)
-        {
-            var deadline = DateTime.UtcNow + timeout;
-            lock (_sync)
-            {
-                while (_pending > 0)
-                {
-                    var left = deadline - DateTime.UtcNow;
-                    if (left <= TimeSpan.Zero)
-                    {
-                        return false;
-                    }
-                    Monitor.Wait(_sync, left);
-                }
-            }
-            return true;
-        }
-
         public void Dispose()
         {
         }
@@ -308,14 +290,6 @@ namespace Enterprise.Common.Threading
         public void Add(Job job)
         {
             Post(job.Action);
-        }
-
-        public void WaitForIdle()
-        {
-            if (!IsCurrent)
-            {
-                Send(Actions.DoNothing);
-            }
         }
 
         public void Dispose()

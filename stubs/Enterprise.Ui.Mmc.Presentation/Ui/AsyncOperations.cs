@@ -118,12 +118,9 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 
         public AsyncOperation(string caption, Func<IOperationTracker, Action> body, Action onComplete = null)
         {
-            Caption = caption;
             _body = body;
             _onComplete = onComplete;
         }
-
-        public string Caption { get; private set; }
 
         public Action ExecuteOperationBody(IOperationTracker tracker)
         {

@@ -110,16 +110,9 @@ namespace Enterprise.Ui.Mmc.ConnectionManagement
 
     public sealed class ConnectionManager
     {
-        private readonly List<string> _connections = new List<string>();
-
         public event EventHandler<ConnectionAddingEventArgs> ConnectionAdding = delegate { };
 
         public event Action<string> ConnectionAdded = delegate { };
-
-        public IEnumerable<string> Connections
-        {
-            get { return _connections.ToArray(); }
-        }
 
         public bool AddConnection(string serverName)
         {
@@ -129,7 +122,6 @@ namespace Enterprise.Ui.Mmc.ConnectionManagement
             {
                 return false;
             }
-            _connections.Add(serverName);
             ConnectionAdded(serverName);
             return true;
         }

@@ -31,13 +31,6 @@ namespace Enterprise.Ui.Mmc.Presentation.MmcActions
 {
     public class MmcActionsPaneItem
     {
-        public MmcActionsPaneItem(Microsoft.ManagementConsole.Action action)
-        {
-            Action = action;
-        }
-
-        public Microsoft.ManagementConsole.Action Action { get; private set; }
-
         public bool Visible { get; set; }
     }
 }

@@ -26,7 +26,6 @@ namespace SecurityForExchange.Servers
             ProductAdministrators = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             ProfileAdministrators = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
             ProfileArtifacts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            Licensing = new LicensingService();
         }
 
         public string CurrentUser { get; set; }
@@ -36,8 +35,6 @@ namespace SecurityForExchange.Servers
         public Dictionary<string, HashSet<string>> ProfileAdministrators { get; private set; }
 
         public HashSet<string> ProfileArtifacts { get; private set; }
-
-        public LicensingService Licensing { get; private set; }
 
         public object Load(Type subsetType)
         {
