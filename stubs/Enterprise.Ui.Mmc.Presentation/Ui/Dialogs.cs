@@ -89,9 +89,8 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
     {
         private readonly System.Threading.ManualResetEventSlim _closed = new System.Threading.ManualResetEventSlim();
 
-        public EditingViewModel(string caption, T edited)
+        public EditingViewModel(T edited)
         {
-            Caption = caption;
             Edited = edited;
             Dialog = new EditingDialogViewModel(() => Edited, result =>
             {
@@ -99,8 +98,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
                 _closed.Set();
             });
         }
-
-        public string Caption { get; private set; }
 
         public T Edited { get; private set; }
 
@@ -132,7 +129,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 
         public void EditData<T>(string caption, T viewModel, object view, Action<T> onOk, IBlockingQueue<EditingViewModel<T>> editStartedQueue) where T : ViewModelBase
         {
-            var editing = new EditingViewModel<T>(caption, viewModel);
+            var editing = new EditingViewModel<T>(viewModel);
             _showDialog(editing);
             if (!editing.WaitClosed(TimeSpan.Zero) && editStartedQueue != null)
             {
