@@ -57,7 +57,7 @@ using Ui.Mmc.Implementation.ViewModel.Features;
 using ConfigurationViewModels = Ui.Mmc.Implementation.Configuration;
 
 namespace Ui.Mmc.Implementation {
-    public class SecurityForExchangeSnapIn : SnapIn
+    public partial class SecurityForExchangeSnapIn : SnapIn
     {
         public const string ConsoleHomeVariable = "SECURITY_FOR_EXCHANGE_CONSOLE_HOME";
 

@@ -13,7 +13,7 @@ using Enterprise.Configuration.Transport;
 
 namespace SecurityForExchange.Servers
 {
-    public class SecurityServer : ISettingsService, IDashboardDataProvider
+    public partial class SecurityServer : ISettingsService, IDashboardDataProvider
     {
         public static readonly string[] AllComponents = { "Antispam", "Antivirus", "AntivirusEws", "AntivirusTransport" };
 
