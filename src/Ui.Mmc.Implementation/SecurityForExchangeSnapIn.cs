@@ -46,6 +46,7 @@ using Ui.Mmc.Implementation.Controls.Backup.Services;
 using Ui.Mmc.Implementation.Dialogs;
 using Ui.Mmc.Implementation.Dialogs.EntityRequester;
 using Ui.Mmc.Implementation.Dialogs.ProfileWizard.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Ui.Mmc.Implementation.Logging;
 using Ui.Mmc.Implementation.Nodes.ProfileList;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;
@@ -192,6 +193,10 @@ namespace Ui.Mmc.Implementation {
             SetUpPane(serversNode, serverList, () => _activeDirectoryLoader.Load(serverList), Actions.DoNothing);
             profileNode.Children.Add(serversNode);
             AddDagNodes(serversNode, profile);
+            var profileNodes = new ProfileNodes(profile, profileNode, _resourceProvider, _profileListNode);
+            AddProfileBackupPanes(profileNodes);
+            AddProfileReportsAndUpdatesPanes(profileNodes);
+            AddProfileLicensingAndSettingsPanes(profileNodes);
             return profileNode;
         }
 
@@ -265,18 +270,120 @@ namespace Ui.Mmc.Implementation {
             var loader = new BatchLoader(configuration, _uiThread);
 
             var serverNode = new ResultPaneNode { DisplayName = serverName, ImageIndex = MmcIcons.Server, SelectedImageIndex = MmcIcons.Server };
-            var viewModels = new object[] { new FeaturesViewModel(), new ConfigurationViewModels.ProfileCentralizationViewModel() };
+            var server = new ServerNodes(serverName, configuration, loader, serverNode, _resourceProvider, _profileListNode);
+            var viewModels = new object[] { server.Features, server.ProfileCentralization };
             serverNode.Tag = viewModels;
             SetUpPane(serverNode, viewModels[0], () => Array.ForEach(viewModels, loader.Load), () => loader.Save(viewModels));
+            AddProtectionPanes(server);
+            AddBackupPanes(server);
+            AddReportsAndUpdatesPanes(server);
+            AddLicensingNotificationsAndSettingsPanes(server);
             new ConfigurationViewModels.MmcSubsetsPeriodicReloader(subsetUpdateNotifier, _delayedJobExecuter);
             subsetUpdateNotifier.SubsetUpdated += subsetType => ReloadPanes(serverNode, loader, subsetType);
             RootNode.Children.Add(serverNode);
         }
 
+        partial void AddProtectionPanes(ServerNodes server);
+
+        partial void AddBackupPanes(ServerNodes server);
+
+        partial void AddReportsAndUpdatesPanes(ServerNodes server);
+
+        partial void AddLicensingNotificationsAndSettingsPanes(ServerNodes server);
+
+        partial void AddProfileBackupPanes(ProfileNodes profile);
+
+        partial void AddProfileReportsAndUpdatesPanes(ProfileNodes profile);
+
+        partial void AddProfileLicensingAndSettingsPanes(ProfileNodes profile);
+
+        private static ResultPaneNode AddNode(ScopeNode parent, string displayName, int icon)
+        {
+            var node = new ResultPaneNode { DisplayName = displayName, ImageIndex = icon, SelectedImageIndex = icon };
+            parent.Children.Add(node);
+            return node;
+        }
+
+        private class ChildNodes
+        {
+            public ChildNodes(ScopeNode node, IResourceProvider resourceProvider, ScopeNode profilesNode, bool withNotifications)
+            {
+                Protection = AddNode(node, resourceProvider.GetString_Nodes_ServerProtection(), MmcIcons.ServerProtection);
+                Backup = AddNode(node, resourceProvider.GetString_Nodes_Backup(), MmcIcons.Quarantine);
+                Reports = AddNode(node, resourceProvider.GetString_Nodes_Reports(), MmcIcons.Reports);
+                Updates = AddNode(node, resourceProvider.GetString_Nodes_Updates(), MmcIcons.UpdaterSettings);
+                AntivirusUpdates = AddNode(Updates, resourceProvider.GetString_Nodes_AntivirusUpdates(), MmcIcons.UpdateAv);
+                AntispamUpdates = AddNode(Updates, resourceProvider.GetString_Nodes_AntispamUpdates(), MmcIcons.UpdateAs);
+                Licensing = AddNode(node, resourceProvider.GetString_Nodes_Licensing(), MmcIcons.Licensing);
+                Notifications = withNotifications ? AddNode(node, resourceProvider.GetString_Nodes_Notifications(), MmcIcons.Notifications) : null;
+                Settings = AddNode(node, resourceProvider.GetString_Nodes_Settings(), MmcIcons.Settings);
+                Navigation = new ResultPaneNavigationManagerFactory(Licensing, AntivirusUpdates, AntispamUpdates, Protection, Settings, profilesNode);
+            }
+
+            public ResultPaneNode Protection { get; private set; }
+
+            public ResultPaneNode Backup { get; private set; }
+
+            public ResultPaneNode Reports { get; private set; }
+
+            public ResultPaneNode Updates { get; private set; }
+
+            public ResultPaneNode AntivirusUpdates { get; private set; }
+
+            public ResultPaneNode AntispamUpdates { get; private set; }
+
+            public ResultPaneNode Licensing { get; private set; }
+
+            public ResultPaneNode Notifications { get; private set; }
+
+            public ResultPaneNode Settings { get; private set; }
+
+            public IResultPaneNavigationManagerFactory Navigation { get; private set; }
+        }
+
+        private sealed class ServerNodes : ChildNodes
+        {
+            public ServerNodes(string name, IConfigurationManager configuration, BatchLoader loader, ResultPaneNode node, IResourceProvider resourceProvider, ScopeNode profilesNode)
+                : base(node, resourceProvider, profilesNode, true)
+            {
+                Name = name;
+                Configuration = configuration;
+                Loader = loader;
+                Node = node;
+            }
+
+            public string Name { get; private set; }
+
+            public IConfigurationManager Configuration { get; private set; }
+
+            public BatchLoader Loader { get; private set; }
+
+            public ResultPaneNode Node { get; private set; }
+
+            public FeaturesViewModel Features { get; } = new FeaturesViewModel();
+
+            public ConfigurationViewModels.ProfileCentralizationViewModel ProfileCentralization { get; } = new ConfigurationViewModels.ProfileCentralizationViewModel();
+        }
+
+        private sealed class ProfileNodes : ChildNodes
+        {
+            public ProfileNodes(IProfileSettings profile, ResultPaneNode node, IResourceProvider resourceProvider, ScopeNode profilesNode)
+                : base(node, resourceProvider, profilesNode, false)
+            {
+                Profile = profile;
+                Node = node;
+            }
+
+            public IProfileSettings Profile { get; private set; }
+
+            public ResultPaneNode Node { get; private set; }
+        }
+
         private void ReloadPanes(ScopeNode node, BatchLoader loader, Type subsetType)
         {
             var paneNode = node as ResultPaneNode;
-            if (paneNode != null && Array.Exists((object[])paneNode.Tag, target => loader.Loads(target, subsetType)))
+            var targets = node.Tag as object[];
+            if (paneNode != null && targets != null && Array.Exists(targets, target => loader.Loads(target, subsetType)))
             {
                 paneNode.LoadCommand.Execute(null);
             }

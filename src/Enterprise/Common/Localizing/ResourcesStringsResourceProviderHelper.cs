@@ -1039,6 +1039,51 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("Licensing_WrongKeyFormat");
         }
 
+        public static string GetString_Nodes_AntispamUpdates(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_AntispamUpdates");
+        }
+
+        public static string GetString_Nodes_AntivirusUpdates(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_AntivirusUpdates");
+        }
+
+        public static string GetString_Nodes_Backup(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_Backup");
+        }
+
+        public static string GetString_Nodes_Licensing(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_Licensing");
+        }
+
+        public static string GetString_Nodes_Notifications(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_Notifications");
+        }
+
+        public static string GetString_Nodes_Reports(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_Reports");
+        }
+
+        public static string GetString_Nodes_ServerProtection(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_ServerProtection");
+        }
+
+        public static string GetString_Nodes_Settings(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_Settings");
+        }
+
+        public static string GetString_Nodes_Updates(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Nodes_Updates");
+        }
+
         public static string GetString_Notification_Recipients(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Notification_Recipients");
