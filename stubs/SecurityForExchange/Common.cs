@@ -71,13 +71,20 @@ namespace Common.Services
 
 namespace Common.Configuration
 {
-    public class RemoteConfigurationManagerFactory
+    public class RemoteConfigurationManagerFactory : IRemoteConfigurationManagerFactory
     {
+        private readonly Services.IProviderFactory _providerFactory;
         private readonly IXmlSubsetSerializerProvider _serializerProvider;
 
         public RemoteConfigurationManagerFactory(Services.IProviderFactory providerFactory, IXmlSubsetSerializerProvider serializerProvider, ISubsetTypeManager subsetTypeManager)
         {
+            _providerFactory = providerFactory;
             _serializerProvider = serializerProvider;
+        }
+
+        public IConfigurationManager GetConfigurationManager(string serverIdentity)
+        {
+            return GetConfigurationManager(_providerFactory.GetProvider(serverIdentity).GetService<ISettingsService>(), new SubsetUpdateNotifier());
         }
 
         public virtual IConfigurationManager GetConfigurationManager(ISettingsService transport, ISubsetUpdatedEventRaiser subsetUpdatedEventRaiser)

@@ -45,6 +45,8 @@ namespace Configuration.SecurityForExchange.Profiles
         public static readonly ProfileCentralizationEnvironment StandaloneServer = new ProfileCentralizationEnvironment { State = ProfileCentralizationState.Disabled };
 
         public ProfileCentralizationState State { get; set; }
+
+        public string OwningProfile { get; set; }
     }
 
     public interface IProfileCentralizationSubset
@@ -165,6 +167,12 @@ namespace Configuration.SecurityForExchange.ExchangeServer
     {
         string ServerFqdn { get; set; }
 
+        string ServerIdentifier { get; set; }
+
+        string Id { get; set; }
+
+        string SerializedTimeZoneInfo { get; set; }
+
         string ClusterName { get; set; }
 
         ClusterType ClusterType { get; set; }
@@ -198,6 +206,12 @@ namespace Configuration.SecurityForExchange.ExchangeServer
         private sealed class UnknownInstallation : IServerProductInstallation3
         {
             public string ServerFqdn { get; set; }
+
+            public string ServerIdentifier { get; set; }
+
+            public string Id { get; set; }
+
+            public string SerializedTimeZoneInfo { get; set; }
 
             public string ClusterName { get; set; }
 

@@ -46,6 +46,29 @@ namespace Enterprise.Common
             }
             return value;
         }
+
+        public static void CheckTrue<TException>(bool condition, Func<TException> createException) where TException : Exception
+        {
+            if (!condition)
+            {
+                throw createException();
+            }
+        }
+
+        public static T GetNotNull<T>(T value, Func<Exception> createException) where T : class
+        {
+            return value.GetNotNull(createException);
+        }
+
+        public static void CheckFalse(bool condition, string message)
+        {
+            CheckTrue(!condition, message);
+        }
+
+        public static void CheckNotNull(object value, string name)
+        {
+            GetNotNull(value, name);
+        }
     }
 
     public static class GuardExtensions
@@ -102,6 +125,20 @@ namespace Enterprise.Common
             };
         }
 
+        public static Action<T1, T2> Action<T1, T2>(Action<T1, T2> action)
+        {
+            var target = new WeakReference(action.Target);
+            var method = action.Method;
+            return (first, second) =>
+            {
+                var instance = target.Target;
+                if (instance != null)
+                {
+                    method.Invoke(instance, new object[] { first, second });
+                }
+            };
+        }
+
         public static PropertyChangedEventHandler PropertyChangedEventHandler(PropertyChangedEventHandler handler)
         {
             var target = new WeakReference(handler.Target);
@@ -126,6 +163,11 @@ namespace Enterprise.Common
         public static bool IsCritical(Exception exception)
         {
             return exception is OutOfMemoryException || exception is StackOverflowException || exception is System.Threading.ThreadAbortException;
+        }
+
+        public static bool IsCriticalException(this Exception exception)
+        {
+            return IsCritical(exception);
         }
 
         public static T CriticalExceptionSafeHandle<T>(Func<T> action, Func<Exception, T> onError)
@@ -178,7 +220,7 @@ namespace Enterprise.Common
         }
     }
 
-    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue)]
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue | AttributeTargets.Method)]
     public sealed class NullIsOkAttribute : Attribute
     {
     }
@@ -186,6 +228,12 @@ namespace Enterprise.Common
     public interface ICurrentTimeProvider
     {
         DateTime GetCurrentUtcTime();
+
+        DateTime GetCurrentLocalTime();
+
+        DateTime ToLocalTime(DateTime utcTime);
+
+        TimeSpan GetUtcOffset();
     }
 
     public sealed class LocalTimeProvider : ICurrentTimeProvider
@@ -193,6 +241,21 @@ namespace Enterprise.Common
         public DateTime GetCurrentUtcTime()
         {
             return DateTime.UtcNow;
+        }
+
+        public DateTime GetCurrentLocalTime()
+        {
+            return DateTime.Now;
+        }
+
+        public DateTime ToLocalTime(DateTime utcTime)
+        {
+            return DateTime.SpecifyKind(utcTime, DateTimeKind.Utc).ToLocalTime();
+        }
+
+        public TimeSpan GetUtcOffset()
+        {
+            return TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
         }
     }
 

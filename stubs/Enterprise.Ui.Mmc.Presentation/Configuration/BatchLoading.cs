@@ -128,6 +128,11 @@ namespace Enterprise.Configuration.Validation
     {
         public static readonly ValidationResult Valid = new ValidationResult(null);
 
+        public ValidationResult()
+            : this(null)
+        {
+        }
+
         public ValidationResult(string message)
         {
             Message = message;
@@ -138,6 +143,14 @@ namespace Enterprise.Configuration.Validation
         public bool IsValid
         {
             get { return Message == null; }
+        }
+    }
+
+    public static class ValidationResultExtensions
+    {
+        public static ValidationResult Aggregate(this System.Collections.Generic.IEnumerable<ValidationResult> results)
+        {
+            return results.FirstOrDefault(result => !result.IsValid) ?? ValidationResult.Valid;
         }
     }
 }

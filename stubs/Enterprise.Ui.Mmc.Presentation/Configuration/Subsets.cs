@@ -37,6 +37,14 @@ namespace Enterprise.Configuration
         T CloneObject<T>(T value);
     }
 
+    public static class ObjectCreatorExtensions
+    {
+        public static T CreateObjectWithDefaultValues<T>(this IObjectCreator objectCreator)
+        {
+            return objectCreator.CreateObject<T>();
+        }
+    }
+
     public interface ISubsetObject
     {
         Type SubsetType { get; }

@@ -122,6 +122,10 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
             _onComplete = onComplete;
         }
 
+        public int TotalWork { get; set; }
+
+        public OperationCancellationMode CancellationMode { get; set; }
+
         public Action ExecuteOperationBody(IOperationTracker tracker)
         {
             return _body(tracker);
@@ -134,6 +138,13 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
                 _onComplete();
             }
         }
+    }
+
+    public enum OperationCancellationMode
+    {
+        NoCancellation,
+        AllowCancellation,
+        ShowCancellingPrompt
     }
 
     public interface ITrackableAsyncOperationPerformer

@@ -141,7 +141,8 @@ namespace Enterprise.Ui.Mmc.InputServices
     public enum ConfirmationDefaultMessageBoxButton
     {
         FirstButton,
-        SecondButton
+        SecondButton,
+        Button1 = FirstButton
     }
 
     public interface IConfirmationRequester

@@ -14,6 +14,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             get { return Enterprise.Configuration.Validation.ValidationResult.Valid; }
         }
 
+        public bool IsValidationSucceeded
+        {
+            get { return ValidationInformation.IsValid; }
+        }
+
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
         {
             OnPropertyChanged(((MemberExpression)property.Body).Member.Name);

@@ -65,6 +65,9 @@ namespace SecurityForExchange.Servers
             {
                 var installation = _creator.CreateObject<IServerProductInstallation3>();
                 installation.ServerFqdn = server.Name;
+                installation.ServerIdentifier = server.Name;
+                installation.Id = server.Name;
+                installation.SerializedTimeZoneInfo = server.TimeZone.ToSerializedString();
                 installation.ClusterType = server.ClusterType;
                 installation.ClusterName = server.ClusterName;
                 installation.DeploymentInformation = server.GetSubset<IRenviliaDeploymentInformation>();

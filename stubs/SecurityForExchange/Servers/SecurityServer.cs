@@ -53,7 +53,8 @@ namespace SecurityForExchange.Servers
 
         public virtual T GetService<T>()
         {
-            if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider))
+            if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider) ||
+                typeof(T) == typeof(Common.Statistics.IReportGenerator) || typeof(T) == typeof(Common.Statistics.IReportBrowser) || typeof(T) == typeof(Common.Statistics.IReportGenerationTaskRunner))
             {
                 return (T)(object)this;
             }
@@ -108,6 +109,10 @@ namespace SecurityForExchange.Servers
             lock (_subsets)
             {
                 object subset;
+                if (TryLoadGlobalSubset(subsetType, out subset))
+                {
+                    return subset;
+                }
                 if (!_subsets.TryGetValue(subsetType, out subset))
                 {
                     subset = _defaults.GetDefaultSubset(subsetType);
@@ -126,6 +131,10 @@ namespace SecurityForExchange.Servers
         {
             var subsetType = Type.GetType(subsetTypeName, true);
             var subset = _serializer.DeserializeSubset(subsetType, serializedSettings);
+            if (TrySaveGlobalSubset(subsetType, subset))
+            {
+                return;
+            }
             lock (_subsets)
             {
                 _subsets[subsetType] = subset;

@@ -5,7 +5,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
     using System.Collections.Specialized;
     using System.Linq;
     using System.Windows.Input;
-    using Configuration.SecurityForExchange.Statistics;
+    using global::Configuration.SecurityForExchange.Statistics;
     using Enterprise.Common;
     using Enterprise.Common.Collections;
     using Enterprise.Common.Localizing;

@@ -1,6 +1,6 @@
 namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 {
-    using Configuration.SecurityForExchange.Statistics;
+    using global::Configuration.SecurityForExchange.Statistics;
 
     public sealed class ReportGenerationTaskViewModel
     {

@@ -1,6 +1,6 @@
 namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 {
-    using Configuration.SecurityForExchange.ExchangeServer;
+    using global::Configuration.SecurityForExchange.ExchangeServer;
     using Enterprise.Configuration;
 
     public sealed class ReportsSettingsContainer: SettingsContainer

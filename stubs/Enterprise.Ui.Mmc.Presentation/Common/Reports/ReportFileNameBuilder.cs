@@ -1,0 +1,21 @@
+// Stand-in for the maker's framework (Enterprise.Common.Helpers): file names for saved reports.
+using System;
+using System.IO;
+using System.Linq;
+
+namespace Enterprise.Common.Helpers
+{
+    public static class ReportFileNameBuilder
+    {
+        public static string BuildFileName(string name, string extension)
+        {
+            var fileName = new string(name.Select(character => Path.GetInvalidFileNameChars().Contains(character) ? '_' : character).ToArray());
+            return fileName + extension;
+        }
+
+        public static string BuildReportNameWithTimeStamp(string name, DateTime localTime, IFormatProvider formatProvider)
+        {
+            return string.Format(formatProvider, "{0} {1:yyyy-MM-dd HH-mm-ss}", name, localTime);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the maker's framework (Enterprise.Common.Services): a server could not be reached.
+using System;
+
+namespace Enterprise.Common.Services
+{
+    [Serializable]
+    public class ConnectionEstablishFailedException : Exception
+    {
+        public ConnectionEstablishFailedException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+    }
+}
