@@ -393,7 +393,7 @@ namespace Ui.Mmc.Implementation {
             }
         }
 
-        private void SetUpPane(ResultPaneNode node, object paneViewModel, System.Action load, System.Action save)
+        private IResultPaneRefreshingManager SetUpPane(ResultPaneNode node, object paneViewModel, System.Action load, System.Action save)
         {
             node.PaneViewModel = paneViewModel;
             var errorPresenter = new ViewModelBasedErrorPresenter(_errorFilter);
@@ -404,6 +404,7 @@ namespace Ui.Mmc.Implementation {
             node.ErrorPaneViewModel = new RefreshingErrorPaneViewModel(errorPresenter, refreshingManager);
             node.LoadCommand = loadCommand;
             node.SaveCommand = new AsyncSaveCommand(new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(save), _jobExecuter, errorPresenter), node);
+            return refreshingManager;
         }
 
         private sealed class DeferredEntityRequester<T> : IEntityRequester<T>

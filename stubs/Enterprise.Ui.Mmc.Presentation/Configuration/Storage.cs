@@ -56,6 +56,11 @@ namespace Enterprise.Configuration.Storage
                 }
                 return;
             }
+            if (value is DateTime)
+            {
+                element.Value = ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
+                return;
+            }
             var converter = TypeDescriptor.GetConverter(value.GetType());
             if (value is string || converter.CanConvertTo(typeof(string)) && converter.CanConvertFrom(typeof(string)) && !(value is IEnumerable))
             {

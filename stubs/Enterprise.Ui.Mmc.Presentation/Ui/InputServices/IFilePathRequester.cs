@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.InputServices): asks the user for a file path with a file dialog, answered by the host.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.InputServices): asks the user for a file path; the file dialog is the host's, which answers the request.
 using System;
 using System.Windows.Forms;
 
@@ -7,6 +7,21 @@ namespace Enterprise.Ui.Mmc.InputServices
     public interface IFilePathRequester
     {
         void RequestFilePath(string proposedFileName, string filter, Action<string> filePathProvided);
+    }
+
+    public sealed class FilePathRequest
+    {
+        public FilePathRequest(string proposedFileName, string filter)
+        {
+            ProposedFileName = proposedFileName;
+            Filter = filter;
+        }
+
+        public string ProposedFileName { get; private set; }
+
+        public string Filter { get; private set; }
+
+        public string FilePath { get; set; }
     }
 
     public sealed class SaveFilePathRequester : IFilePathRequester
@@ -20,12 +35,10 @@ namespace Enterprise.Ui.Mmc.InputServices
 
         public void RequestFilePath(string proposedFileName, string filter, Action<string> filePathProvided)
         {
-            using (var dialog = new SaveFileDialog { FileName = proposedFileName, Filter = filter })
+            var request = new FilePathRequest(proposedFileName, filter);
+            if (_showDialog(request) == DialogResult.OK && !string.IsNullOrEmpty(request.FilePath))
             {
-                if (_showDialog(dialog) == DialogResult.OK)
-                {
-                    filePathProvided(dialog.FileName);
-                }
+                filePathProvided(request.FilePath);
             }
         }
     }

@@ -3,6 +3,7 @@ using Configuration.SecurityForExchange.Statistics;
 using Enterprise.Configuration;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.Presenters;
 using Ui.Mmc.Implementation.Application;
 using Ui.Mmc.Implementation.Nodes.Reports.Services;
@@ -16,7 +17,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Model
 {    
     public sealed class ReportGenerationTaskListViewModelArguments
     {
-        public ReportGenerationTaskListViewModelArguments(ObservableCollection<IRenviliaReportGenerationTaskScheduleSettingsSubset> taskSettingsCollection, IReportDateTimeFormatter reportDateTimeFormatter, ReportGeneratingTaskSettingsRequester taskSettingsRequester, IObjectCreator objectCreator, ITrackableAsyncOperationPerformer operationPerformer, IProviderFactory serviceProviderFactory, IResultPaneRefreshingManager refreshingManager, IConfirmationRequester confirmationRequester, IReportPresenter reportPresenter, IRemoteConfigurationManagerFactory remoteConfigurationManagerFactory,
+        public ReportGenerationTaskListViewModelArguments(ObservableCollection<IRenviliaReportGenerationTaskScheduleSettingsSubset> taskSettingsCollection, IReportDateTimeFormatter reportDateTimeFormatter, IEntityRequester<ReportGenerationTaskSettings> taskSettingsRequester, IObjectCreator objectCreator, ITrackableAsyncOperationPerformer operationPerformer, IProviderFactory serviceProviderFactory, IResultPaneRefreshingManager refreshingManager, IConfirmationRequester confirmationRequester, IReportPresenter reportPresenter, IRemoteConfigurationManagerFactory remoteConfigurationManagerFactory,
             IComponentLogger<ReportViewModelEvents> reportViewModelEventsLogger, CommonServices commonServices, ServerTimeProviderFactory serverTimeProviderFactory,
             ReportsSettingsContainer settingsContainer)
         {
@@ -40,7 +41,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Model
 
         public IReportDateTimeFormatter ReportDateTimeFormatter { get; private set; }
 
-        public ReportGeneratingTaskSettingsRequester TaskSettingsRequester { get; private set; }
+        public IEntityRequester<ReportGenerationTaskSettings> TaskSettingsRequester { get; private set; }
 
         public IObjectCreator ObjectCreator { get; private set; }
 

@@ -133,7 +133,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 
                                     throw new HumanReadableException(
                                         _arguments.ResourceProvider.GetString_Report_DeleteError(
-                                            i.ToString(CultureInfo.InvariantCulture)),
+                                            reportViewModel.Name),
                                         exception);
                                 }
 

@@ -164,7 +164,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
                                 globalTaskSettingsSubset =>
                                 {
                                     var localSubset = globalTaskSettingsSubset.LocalSubsets.Single(
-                                        settingsSubset => settingsSubset.Id == SelectedTask.ReportGeneratingServer);
+                                        settingsSubset => string.Equals(settingsSubset.Id, SelectedTask.ReportGeneratingServer, StringComparison.OrdinalIgnoreCase));
 
                                     localSubset.Items.Remove(
                                         localSubset.Items.Single(

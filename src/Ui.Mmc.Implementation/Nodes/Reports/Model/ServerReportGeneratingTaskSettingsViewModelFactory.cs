@@ -1,0 +1,28 @@
+using System;
+using Enterprise.Common;
+using Enterprise.Configuration.Validation;
+using Enterprise.Ui.Mmc.Presentation;
+using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
+using Ui.Mmc.Implementation.Configuration;
+using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
+
+namespace Ui.Mmc.Implementation.Nodes.Reports.Model
+{
+    public sealed class ServerReportGeneratingTaskSettingsViewModelFactory : ReportGeneratingTaskSettingsViewModelFactoryBase
+    {
+        private readonly ReportTypeAndDetalizationViewModel _reportTypeAndDetalization;
+        private readonly Func<string> _getServerName;
+
+        public ServerReportGeneratingTaskSettingsViewModelFactory(ISubsetValidator validator, ICurrentTimeProvider currentTimeProvider, ProfileCentralizationViewModel profileCentralization, IEmailConfigurationProvider emailConfigurationProvider, EmailConfigurationWarningViewModel emailConfigurationWarningViewModel, ReportTypeAndDetalizationViewModel reportTypeAndDetalization, Func<string> getServerName)
+            : base(validator, currentTimeProvider, profileCentralization, emailConfigurationProvider, emailConfigurationWarningViewModel)
+        {
+            _reportTypeAndDetalization = reportTypeAndDetalization;
+            _getServerName = getServerName;
+        }
+
+        public override ReportGeneratingTaskSettingsViewModelBase Create(ReportGenerationTaskSettings settings)
+        {
+            return new ServerReportGeneratingTaskSettingsViewModel(settings, new ReportGeneratingTaskSettingsViewModelArguments(Validator, _reportTypeAndDetalization, CurrentTimeProvider, ProfileCentralization, EmailConfigurationWarningViewModel, EmailConfigurationProvider), _getServerName);
+        }
+    }
+}

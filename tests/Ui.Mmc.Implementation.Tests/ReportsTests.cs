@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Common.Dashboard;
+using Common.Statistics;
+using Configuration.SecurityForExchange.Statistics;
+using Enterprise.Configuration.Persistence;
+using Enterprise.Configuration.Subsets.Statistics;
+using Enterprise.Statistics;
+using Enterprise.Ui.Mmc.InputServices;
+using SecurityForExchange.Servers;
+using Ui.Mmc.Implementation.Nodes.Reports.Model;
+using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
+using Xunit;
+
+namespace Ui.Mmc.Implementation.Tests
+{
+    public class ReportsTests
+    {
+        private static readonly DateTime Today = DateTime.Now.Date;
+
+        private static QuickReportSettings LastWeek(string name, ReportType type)
+        {
+            return new QuickReportSettings(name, type, ReportDetalization.Compact, Today.AddDays(-7), Today, 0, ReportArea.Server);
+        }
+
+        private static List<object> ShownDialogs(RunningConsole console, Func<object, DialogResult> answer = null)
+        {
+            var shown = new List<object>();
+            console.SnapIn.DialogAnswerer = dialog =>
+            {
+                shown.Add(dialog);
+                return answer == null ? DialogResult.OK : answer(dialog);
+            };
+            return shown;
+        }
+
+        private static void WaitUntil(Func<bool> condition)
+        {
+            for (var attempt = 0; attempt < 200 && !condition(); attempt++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.True(condition(), "the condition was not met in time");
+        }
+
+        [Fact]
+        public void AQuickReportForAPeriodIsBuiltFromTheServersStatisticsAndShown()
+        {
+            using (var console = new RunningConsole())
+            {
+                console.StartDomain();
+                var server = console.StartServer("mail1");
+                server.RecordStatistics("Antispam", Today.AddDays(-2), new VerdictStatistics(10, 3, 1, 6, 0));
+                server.RecordStatistics("Antispam", Today.AddDays(-1), new VerdictStatistics(5, 1, 0, 4, 0));
+                server.RecordStatistics("Antispam", Today.AddDays(-20), new VerdictStatistics(100, 50, 0, 50, 0));
+                console.Start("mail1");
+                var shown = ShownDialogs(console);
+                var reports = (ReportsViewModel)console.Show("mail1", "Reports").PaneViewModel;
+
+                reports.GenerateReport(new ReportGeneratingProperties(LastWeek("Anti-Spam", ReportType.Antispam), "mail1"));
+
+                var antispam = XElement.Parse(((Report)shown.Single()).Body).Elements("Component").Single();
+                Assert.Equal("Antispam", (string)antispam.Attribute("id"));
+                Assert.Equal(15, (int)antispam.Attribute("total"));
+                Assert.Equal(4, (int)antispam.Attribute("bad"));
+                Assert.Equal(2, antispam.Elements("Day").Count());
+            }
+        }
+
+        [Fact]
+        public void AReportTaskIsAddedListedWithItsNextLaunchMovedToAnotherServerRunNowAndDeleted()
+        {
+            using (var console = new RunningConsole())
+            {
+                console.StartDomain();
+                console.StartServer("mail1");
+                console.StartServer("mail2");
+                console.Start("mail1", "mail2");
+                var shown = ShownDialogs(console);
+                var node = console.Show("mail1", "Reports");
+                var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
+                var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
+                settings.Id = Guid.NewGuid().ToString();
+                settings.Name = "Weekly anti-spam";
+                settings.ReportType = ReportType.Antispam;
+                settings.ReportGenerationTaskScheduleSettings.ScheduleType = ReportGenerationTaskScheduleType.Weekly;
+                settings.ReportGenerationTaskScheduleSettings.StartTime = TimeSpan.FromHours(1);
+                settings.ReportGenerationTaskScheduleSettings.WeeklySchedule.SpecifiedDaysOfWeek.Add(Today.AddDays(2).DayOfWeek);
+
+                RunningConsole.Await(node.LoadCommand, () => tasks.AddTaskToList(new ReportGenerationTaskSettings(settings, "mail1")));
+
+                var task = tasks.Tasks.Single();
+                Assert.Equal("Weekly anti-spam", task.Name);
+                Assert.Equal(Today.AddDays(2).AddHours(1).ToString("D") + " " + Today.AddDays(2).AddHours(1).ToString("T"), task.NextLaunchDate);
+
+                tasks.SelectedTask = task;
+                tasks.LaunchTaskCommand.Execute(null);
+                Assert.Equal("Weekly anti-spam", ((Report)shown.Single()).Name);
+
+                RunningConsole.Await(node.LoadCommand, () => tasks.ReplaceCurrentTaskWith(new ReportGenerationTaskSettings(task.TaskSettings, "mail2")));
+                Assert.Empty(tasks.Tasks);
+                var mail2Tasks = ((ReportsViewModel)console.Show("mail2", "Reports").PaneViewModel).ReportGenerationTasks;
+                Assert.Equal("mail2", mail2Tasks.Tasks.Single().ReportGeneratingServer);
+
+                mail2Tasks.SelectedTask = mail2Tasks.Tasks.Single();
+                RunningConsole.Await(console.Node("mail2", "Reports").LoadCommand, () => mail2Tasks.DeleteTaskCommand.Execute(null));
+                Assert.Empty(mail2Tasks.Tasks);
+            }
+        }
+
+        [Fact]
+        public void GeneratedReportsOfAServerAndOfAProfileAreListedShownSavedAndDeleted()
+        {
+            using (var console = new RunningConsole())
+            {
+                console.StartDomain().ProductAdministrators.Add("admin");
+                var mail1 = console.StartServer("mail1");
+                var mail2 = console.StartServer("mail2");
+                console.AddProfile("Sales", "mail1", "mail2");
+                mail1.Build(LastWeek("Older", ReportType.General));
+                Thread.Sleep(5);
+                mail1.Build(LastWeek("Newer", ReportType.Antispam));
+                mail2.Build(LastWeek("Other server", ReportType.General));
+                console.Start("mail1");
+                var file = Path.Combine(console.Home, "report.xml");
+                Directory.CreateDirectory(console.Home);
+                var shown = ShownDialogs(console, dialog =>
+                {
+                    var save = dialog as FilePathRequest;
+                    if (save != null)
+                    {
+                        save.FilePath = file;
+                    }
+                    return DialogResult.OK;
+                });
+
+                var serverReports = ((ReportsViewModel)console.Show("mail1", "Reports").PaneViewModel).GeneratedReports;
+                WaitUntil(() => serverReports.Reports.Count == 2);
+                Assert.Equal(new[] { "Newer", "Older" }, serverReports.Reports.Select(report => report.Name));
+
+                var newer = new[] { serverReports.Reports[0] };
+                serverReports.ShowReportCommand.Execute(newer);
+                Assert.Equal("Newer", ((Report)shown.Last()).Name);
+                serverReports.SaveReportCommand.Execute(newer);
+                Assert.Equal(mail1.GetReportBody(newer[0].Id), File.ReadAllText(file));
+
+                var profileReports = ((ReportsViewModel)console.Show("Profiles", "Sales", "Reports").PaneViewModel).GeneratedReports;
+                WaitUntil(() => profileReports.Reports.Count == 3);
+                var other = profileReports.Reports.Single(report => report.Name == "Other server");
+                Assert.Equal("mail2", other.ServerName);
+                profileReports.DeleteReportCommand.Execute(new[] { other });
+                WaitUntil(() => profileReports.Reports.Count == 2);
+                Assert.Throws<KeyNotFoundException>(() => mail2.GetReportBody(other.Id));
+            }
+        }
+    }
+}
