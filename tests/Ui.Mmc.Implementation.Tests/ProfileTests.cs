@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using ClusterAwareness.Interfaces;
+using Common.Dashboard;
 using Enterprise.Common.Localizing;
 using Resources.Strings;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;
@@ -163,8 +164,15 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = StartConsoleWithDomain())
             {
-                console.StartServer("hub1", "Antispam", "AntivirusTransport");
-                console.StartServer("mailbox1", "AntivirusEws");
+                var hub = console.StartServer("hub1", "Antispam", "AntivirusTransport");
+                hub.ProductVersion = "9.0.1001";
+                hub.SetComponentState("Antispam", ProductComponentState.Disabled);
+                hub.SetBases(new DatabaseUpdateStatus(DatabaseType.Antivirus, true, true, DateTime.UtcNow.AddDays(-10)));
+                hub.SetBases(new DatabaseUpdateStatus(DatabaseType.Antispam, true, true, DateTime.UtcNow.AddHours(-1)));
+                var mailbox = console.StartServer("mailbox1", "AntivirusEws");
+                mailbox.ProductVersion = "9.0.2000";
+                mailbox.SetBases(new DatabaseUpdateStatus(DatabaseType.Antivirus, true, true, DateTime.UtcNow.AddHours(-1)));
+                mailbox.SetBases(new DatabaseUpdateStatus(DatabaseType.Antispam, true, true, DateTime.UtcNow.AddHours(-1)));
                 console.StartServer("gone1");
                 SecurityForExchange.Servers.Network.Stop("gone1");
                 console.AddProfile("Sales", "hub1", "mailbox1", "gone1");
@@ -176,12 +184,15 @@ namespace Ui.Mmc.Implementation.Tests
 
                 Assert.Equal(new[] { "gone1", "hub1", "mailbox1" }, states.Select(state => state.ServerName));
                 Assert.Equal(ResourceProvider.GetString_ProfileDashboard_ServerIsUnavailable(), states[0].UpdateComponentStateDescriptorProvider.Description);
-                Assert.Equal(ComponentState.Running, states[1].AntispamProtectionStateDescriptorProvider.ComponentState);
-                Assert.Equal(ResourceProvider.GetString_ProfileDashboard_BasesAreUpToDate(), states[1].UpdateComponentStateDescriptorProvider.Description);
+                Assert.Equal(ComponentState.Disabled, states[1].AntispamProtectionStateDescriptorProvider.ComponentState);
+                Assert.Equal(ComponentState.Running, states[1].AntivirusProtectionStateDescriptorProvider.ComponentState);
+                Assert.Equal(ResourceProvider.GetString_ProfileDashboard_BasesOutdated(), states[1].UpdateComponentStateDescriptorProvider.Description);
+                Assert.Equal("9.0.1001", states[1].ProductVersion);
                 Assert.Equal(ComponentState.WorksWithErrors, states[1].LicenseComponentStateDescriptorProvider.ComponentState);
                 Assert.Equal(ComponentState.Undefined, states[2].AntispamProtectionStateDescriptorProvider.ComponentState);
                 Assert.Equal(ComponentState.Running, states[2].AntivirusProtectionStateDescriptorProvider.ComponentState);
-                Assert.Equal("9.0.1000", states[2].ProductVersion);
+                Assert.Equal(ResourceProvider.GetString_ProfileDashboard_BasesAreUpToDate(), states[2].UpdateComponentStateDescriptorProvider.Description);
+                Assert.Equal("9.0.2000", states[2].ProductVersion);
             }
         }
     }

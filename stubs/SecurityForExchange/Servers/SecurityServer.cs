@@ -18,6 +18,8 @@ namespace SecurityForExchange.Servers
         public static readonly string[] AllComponents = { "Antispam", "Antivirus", "AntivirusEws", "AntivirusTransport" };
 
         private readonly Dictionary<Type, object> _subsets = new Dictionary<Type, object>();
+        private readonly Dictionary<string, ProductComponentState> _componentStates = new Dictionary<string, ProductComponentState>();
+        private readonly Dictionary<DatabaseType, DatabaseUpdateStatus> _bases = new Dictionary<DatabaseType, DatabaseUpdateStatus>();
         private readonly SubsetObjectCreator _creator = new SubsetObjectCreator();
         private readonly XmlSubsetSerializerProvider _serializer;
         private readonly IDefaultSubsetProvider _defaults;
@@ -37,6 +39,8 @@ namespace SecurityForExchange.Servers
             deployment.IsHub = components.Any(component => component == "AntivirusTransport" || component == "Antispam");
             deployment.IsMailbox = components.Contains("AntivirusEws");
             _subsets[typeof(IRenviliaDeploymentInformation)] = deployment;
+            SetBases(new DatabaseUpdateStatus(DatabaseType.Antivirus, true, false, null));
+            SetBases(new DatabaseUpdateStatus(DatabaseType.Antispam, true, false, null));
         }
 
         public string Name { get; private set; }
@@ -45,9 +49,9 @@ namespace SecurityForExchange.Servers
 
         public string ClusterName { get; set; }
 
-        public string ProductVersion { get; set; } = "9.0.1000";
+        public string ProductVersion { get; set; } = typeof(SecurityServer).Assembly.GetName().Version.ToString();
 
-        public DateTime BasesIssueDate { get; set; } = DateTime.UtcNow.AddHours(-2);
+        public ProductComponentState SqlServerState { get; set; } = ProductComponentState.Working;
 
         public LicensingService Licensing { get; } = new LicensingService();
 
@@ -64,7 +68,7 @@ namespace SecurityForExchange.Servers
         {
             var deployment = GetSubset<IRenviliaDeploymentInformation>();
             Func<string, ProductComponentStateWithDescription> state = componentId => new ProductComponentStateWithDescription(
-                deployment.Components.Any(component => component.ComponentId == componentId) ? ProductComponentState.Working : ProductComponentState.NotInstalled, string.Empty);
+                deployment.Components.Any(component => component.ComponentId == componentId) ? GetComponentState(componentId) : ProductComponentState.NotInstalled, string.Empty);
             var licensing = Licensing.GetLicensingStatus();
             return new DashboardBriefData(
                 new DeploymentDetails
@@ -73,7 +77,7 @@ namespace SecurityForExchange.Servers
                     TransportAntivirus = state("AntivirusTransport"),
                     MailboxAntivirus = state("AntivirusEws"),
                     AttachmentFiltering = state("AntivirusTransport"),
-                    SqlServer = new ProductComponentStateWithDescription(ProductComponentState.Working, string.Empty),
+                    SqlServer = new ProductComponentStateWithDescription(SqlServerState, string.Empty),
                     ProductVersion = ProductVersion
                 },
                 new LicensingDetails
@@ -83,11 +87,40 @@ namespace SecurityForExchange.Servers
                     LicenseStatus = licensing.InvalidityReason,
                     AdditionalLicenseStatus = AdditionalLicenseStatus.NotLicensed
                 },
-                new[]
-                {
-                    new DatabaseUpdateStatus(DatabaseType.Antivirus, true, true, BasesIssueDate),
-                    new DatabaseUpdateStatus(DatabaseType.Antispam, true, true, BasesIssueDate)
-                });
+                GetBases());
+        }
+
+        public void SetComponentState(string componentId, ProductComponentState state)
+        {
+            lock (_componentStates)
+            {
+                _componentStates[componentId] = state;
+            }
+        }
+
+        private ProductComponentState GetComponentState(string componentId)
+        {
+            lock (_componentStates)
+            {
+                ProductComponentState state;
+                return _componentStates.TryGetValue(componentId, out state) ? state : ProductComponentState.Working;
+            }
+        }
+
+        public void SetBases(DatabaseUpdateStatus status)
+        {
+            lock (_bases)
+            {
+                _bases[status.Type] = status;
+            }
+        }
+
+        public DatabaseUpdateStatus[] GetBases()
+        {
+            lock (_bases)
+            {
+                return _bases.Values.ToArray();
+            }
         }
 
         public T GetSubset<T>()
