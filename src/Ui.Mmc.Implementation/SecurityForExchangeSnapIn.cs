@@ -71,7 +71,7 @@ namespace Ui.Mmc.Implementation {
         private IResourceProvider _resourceProvider;
         private UiThread _uiThread;
         private ThreadPoolJobExecuter _jobExecuter;
-        private IDelayedJobExecuter _delayedJobExecuter;
+        private TimerDelayedJobExecuter _delayedJobExecuter;
         private SubsetObjectCreator _objectCreator;
         private XmlSubsetSerializerProvider _serializerProvider;
         private MmcLogger _logger;
@@ -239,11 +239,13 @@ namespace Ui.Mmc.Implementation {
 
         private ScopeNode FindServerNode(string serverIdentity)
         {
-            Func<ScopeNode> find = () => RootNode.Children.FirstOrDefault(node => !(node is ProfileListNode) && string.Equals(node.DisplayName, serverIdentity, StringComparison.OrdinalIgnoreCase));
-            var serverNode = find();
-            if (serverNode == null && _connectionManager.AddConnection(serverIdentity))
+            Func<ScopeNode, bool> named = node => string.Equals(node.DisplayName, serverIdentity, StringComparison.OrdinalIgnoreCase);
+            var serverNode = RootNode.Children.FirstOrDefault(node => !(node is ProfileListNode) && named(node)) ??
+                             _profileListNode.Children.SelectMany(profileNode => profileNode.Children[0].Children).FirstOrDefault(named);
+            if (serverNode == null)
             {
-                serverNode = find();
+                AddServerNode(serverIdentity);
+                serverNode = RootNode.Children[RootNode.Children.Count - 1];
             }
             return serverNode;
         }
@@ -258,6 +260,7 @@ namespace Ui.Mmc.Implementation {
 
         protected override void OnShutdown()
         {
+            _delayedJobExecuter.Dispose();
             _uiThread.Dispose();
             _logger.Dispose();
         }

@@ -52,6 +52,10 @@ namespace Microsoft.ManagementConsole
 
         internal void Shutdown()
         {
+            if (SelectedNode != null)
+            {
+                SelectedNode.OnHide();
+            }
             OnShutdown();
         }
 

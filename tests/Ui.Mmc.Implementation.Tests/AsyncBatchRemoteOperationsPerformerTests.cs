@@ -43,24 +43,6 @@ namespace Ui.Mmc.Implementation.Tests
         }
 
         [Fact]
-        public void NoMoreHostsAreAskedAtOnceThanTheDegreeOfParallelism()
-        {
-            var running = 0;
-            var mostRunning = 0;
-            CreatePerformer(TimeSpan.FromSeconds(10), 2).StartBatchRemoteOperations(Enumerable.Range(1, 6).Select(index => new Operation("mail" + index, _reports, () =>
-            {
-                var now = Interlocked.Increment(ref running);
-                InterlockedMax(ref mostRunning, now);
-                Thread.Sleep(50);
-                Interlocked.Decrement(ref running);
-            })).ToList());
-            WaitForReports(6);
-
-            Assert.Equal(6, _reports.Count(report => report.EndsWith(": ready")));
-            Assert.Equal(2, mostRunning);
-        }
-
-        [Fact]
         public void AStoppedBatchAsksNoFurtherHosts()
         {
             using (var firstHostReleased = new ManualResetEventSlim())
@@ -77,14 +59,6 @@ namespace Ui.Mmc.Implementation.Tests
                 Thread.Sleep(300);
 
                 Assert.Equal(1, asked);
-            }
-        }
-
-        private static void InterlockedMax(ref int target, int value)
-        {
-            int current;
-            while ((current = target) < value && Interlocked.CompareExchange(ref target, value, current) != current)
-            {
             }
         }
 

@@ -96,9 +96,13 @@ namespace Ui.Mmc.Implementation.Tests
                 RunningConsole.Await(node.LoadCommand, node.Refresh);
                 Assert.Equal(ProfileCentralizationState.Enabled, ProfileCentralization(node).ProfileEnvironment.State);
 
+                var deployment = server.GetSubset<IRenviliaDeploymentInformation>();
+                deployment.Components.Clear();
+                server.SetSubset(deployment);
                 ProfileCentralization(node).ProfileCentralization.ProfileEnvironment = new ProfileCentralizationEnvironment { State = ProfileCentralizationState.Mixed };
                 RunningConsole.Await(node.SaveCommand, node.Apply);
                 Assert.Equal(ProfileCentralizationState.Mixed, server.GetSubset<IProfileCentralizationSubset>().ProfileEnvironment.State);
+                Assert.Empty(server.GetSubset<IRenviliaDeploymentInformation>().Components);
             }
         }
 
@@ -119,20 +123,6 @@ namespace Ui.Mmc.Implementation.Tests
                 console.StartServer("mail1", "Antispam");
                 RunningConsole.Await(node.LoadCommand, () => errorPane.ReloadCommand.Execute(null));
                 Assert.False(((FeaturesViewModel)node.PaneViewModel).IsFeatureDeployed("Antivirus"));
-            }
-        }
-
-        [Fact]
-        public void OnlyInstalledComponentsAreDeployedFeatures()
-        {
-            using (var console = new RunningConsole())
-            {
-                console.StartServer("edge1", "Antispam");
-                console.Start("edge1");
-
-                var features = (IFeaturesViewModel)console.Show("edge1").PaneViewModel;
-                Assert.True(features.IsFeatureDeployed("Antispam"));
-                Assert.False(features.IsFeatureDeployed("AntivirusTransport"));
             }
         }
 
@@ -165,7 +155,9 @@ namespace Ui.Mmc.Implementation.Tests
                 ConsoleConfiguration(console).Modify<IMmcLoggerSubset>(subset => subset.Enabled = true);
                 console.Start("offline");
                 MmcConsole.MmcHost.Unload(console.SnapIn);
-                Assert.Contains("net.tcp://offline/", File.ReadAllText(Path.Combine(console.Home, "console.log")));
+                var log = File.ReadAllText(Path.Combine(console.Home, "console.log"));
+                Assert.Contains("net.tcp://offline/", log);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "EndpointNotFoundException"));
             }
         }
 

@@ -142,11 +142,17 @@ namespace Ui.Mmc.Implementation.Tests
                     };
                     SecurityForExchange.Servers.Network.Start(dagMember);
                 }
-                console.AddProfile("Sales", "mail1", "mail2", "dag1");
+                console.StartServer("mail3");
+                SecurityForExchange.Servers.Network.Stop("mail3");
+                console.AddProfile("Sales", "mail1", "mail2", "mail3", "dag1");
                 console.Start();
 
                 var servers = (ServerListViewModel)console.Show("Profiles", "Sales", "Servers").PaneViewModel;
-                Assert.Equal(new[] { "dag1 (db1, db2)", "mail1", "mail2" }, servers.FilteredServersList.Select(server => server.DisplayName));
+                Assert.Equal(new[] { "dag1 (db1, db2)", "mail1", "mail2", "mail3" }, servers.FilteredServersList.Select(server => server.DisplayName));
+                servers.FilteredServersList.Single(server => server.Name == "dag1").GoToServer.Execute(null);
+                Assert.Same(console.Node("Profiles", "Sales", "Servers", "dag1"), console.SnapIn.SelectedNode);
+                servers.FilteredServersList.Single(server => server.Name == "mail3").GoToServer.Execute(null);
+                Assert.Same(console.Node("mail3"), console.SnapIn.SelectedNode);
                 var dagMembers = (DagMemberListViewModel)console.Show("Profiles", "Sales", "Servers", "dag1").PaneViewModel;
                 Assert.Equal(new[] { "db1", "db2" }, dagMembers.FilteredServersList.Select(server => server.Name));
 

@@ -18,6 +18,7 @@ namespace Enterprise.Common.Patterns
     public sealed class FirstHandlingAggregatingHandler<TIn, TOut> : IHandler<TIn, TOut>
     {
         private readonly IHandler<TIn, TOut>[] _handlers;
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, IHandler<TIn, TOut>> _chosen = new System.Runtime.CompilerServices.ConditionalWeakTable<object, IHandler<TIn, TOut>>();
 
         public FirstHandlingAggregatingHandler(IHandler<TIn, TOut>[] handlers)
         {
@@ -26,12 +27,19 @@ namespace Enterprise.Common.Patterns
 
         public bool CanHandle(TIn input)
         {
-            return _handlers.Any(handler => handler.CanHandle(input));
+            var handler = _handlers.FirstOrDefault(candidate => candidate.CanHandle(input));
+            if (handler != null)
+            {
+                _chosen.Remove(input);
+                _chosen.Add(input, handler);
+            }
+            return handler != null;
         }
 
         public TOut Handle(TIn input)
         {
-            return _handlers.First(handler => handler.CanHandle(input)).Handle(input);
+            IHandler<TIn, TOut> handler;
+            return (_chosen.TryGetValue(input, out handler) ? handler : _handlers.First(candidate => candidate.CanHandle(input))).Handle(input);
         }
     }
 }

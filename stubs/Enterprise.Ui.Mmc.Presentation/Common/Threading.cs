@@ -172,9 +172,11 @@ namespace Enterprise.Common.Threading
         }
     }
 
-    public sealed class TimerDelayedJobExecuter : IDelayedJobExecuter
+    public sealed class TimerDelayedJobExecuter : IDelayedJobExecuter, IDisposable
     {
         private readonly IJobExecuter _executer;
+        private readonly List<DelayedJob> _jobs = new List<DelayedJob>();
+        private bool _disposed;
 
         public TimerDelayedJobExecuter(IJobExecuter executer)
         {
@@ -183,7 +185,23 @@ namespace Enterprise.Common.Threading
 
         public ICancelableDelayedJob AddDelayedJob(TimeSpan delay, Action action)
         {
-            return new DelayedJob(_executer, delay < TimeSpan.Zero ? TimeSpan.Zero : delay, action);
+            lock (_jobs)
+            {
+                _jobs.RemoveAll(job => job.IsDone);
+                var delayedJob = new DelayedJob(_executer, _disposed ? Timeout.InfiniteTimeSpan : delay < TimeSpan.Zero ? TimeSpan.Zero : delay, action);
+                _jobs.Add(delayedJob);
+                return delayedJob;
+            }
+        }
+
+        public void Dispose()
+        {
+            lock (_jobs)
+            {
+                _disposed = true;
+                _jobs.ForEach(job => job.Cancel());
+                _jobs.Clear();
+            }
         }
 
         private sealed class DelayedJob : ICancelableDelayedJob
@@ -200,6 +218,11 @@ namespace Enterprise.Common.Threading
                         executer.Add(action);
                     }
                 }, null, delay, Timeout.InfiniteTimeSpan);
+            }
+
+            public bool IsDone
+            {
+                get { return _state != 0; }
             }
 
             public void Cancel()

@@ -19,7 +19,8 @@ namespace Enterprise.Configuration.BatchLoading
     {
         private readonly IConfigurationManager _configurationManager;
         private readonly ISynchronizationContext _uiContext;
-        private readonly ConditionalWeakTable<object, List<object>> _loaded = new ConditionalWeakTable<object, List<object>>();
+        private readonly ConditionalWeakTable<object, Dictionary<object, string>> _loaded = new ConditionalWeakTable<object, Dictionary<object, string>>();
+        private readonly Storage.XmlSubsetSerializerProvider _serializer = new Storage.XmlSubsetSerializerProvider(new Persistence.SubsetObjectCreator());
 
         public BatchLoader(IConfigurationManager configurationManager, ISynchronizationContext uiContext)
         {
@@ -47,10 +48,11 @@ namespace Enterprise.Configuration.BatchLoading
         public void Load(object target)
         {
             var subsets = GetSubsetProperties(target).Select(property => new { property, subset = _configurationManager.Load(property.PropertyType) }).ToList();
+            var loaded = subsets.ToDictionary(item => item.subset, item => _serializer.SerializeSubset(item.subset));
             _uiContext.Send(() =>
             {
                 _loaded.Remove(target);
-                _loaded.Add(target, subsets.Select(item => item.subset).ToList());
+                _loaded.Add(target, loaded);
                 var loadable = target as IBatchLoadable;
                 if (loadable != null)
                 {
@@ -69,16 +71,22 @@ namespace Enterprise.Configuration.BatchLoading
 
         public void Save(params object[] targets)
         {
-            var subsets = new List<object>();
             foreach (var target in targets)
             {
-                List<object> loaded;
+                Dictionary<object, string> loaded;
                 if (_loaded.TryGetValue(target, out loaded))
                 {
-                    subsets.AddRange(loaded);
+                    foreach (var subset in loaded.Keys.ToList())
+                    {
+                        var serialized = _serializer.SerializeSubset(subset);
+                        if (serialized != loaded[subset])
+                        {
+                            _configurationManager.Save(subset);
+                            loaded[subset] = serialized;
+                        }
+                    }
                 }
             }
-            subsets.ForEach(_configurationManager.Save);
         }
     }
 }

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-
 using Configuration.SecurityForExchange.Profiles;
-
 using Enterprise.Ui.Mmc;
-
 using Microsoft.ManagementConsole;
-
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList;
 
-namespace Ui.Mmc.Implementation.Nodes.ProfileList
-{
+namespace Ui.Mmc.Implementation.Nodes.ProfileList {
     public sealed class ProfileListNode : ResultPaneNode, IProfileListNavigator, IServerListNavigator
     {
         private readonly Func<IProfileSettings, ResultPaneNode> _createProfileNode;
