@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 
+using Common.Dashboard;
 using Common.Logging;
 using Common.Statistics;
 
@@ -12,6 +13,8 @@ using Configuration.SecurityForExchange.Profiles;
 using Enterprise.Common;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
+using Enterprise.Common.Threading;
+using Enterprise.Common.Updater;
 using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
 using Enterprise.Configuration.Persistence;
@@ -21,26 +24,70 @@ using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.MmcActions;
 using Enterprise.Ui.Mmc.Presentation.Presenters;
 using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.TaskManaging;
 
 using Ui.Mmc.Implementation.Application;
 using Ui.Mmc.Implementation.Controls.Backup.Services;
+using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;
+using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel;
 using Ui.Mmc.Implementation.Nodes.Reports.Model;
 using Ui.Mmc.Implementation.Nodes.Reports.Services;
 using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Updater.ViewModel;
+using Ui.Mmc.Implementation.ViewModel.Features;
 
 using ConfigurationViewModels = Ui.Mmc.Implementation.Configuration;
 
 namespace Ui.Mmc.Implementation {
     public partial class SecurityForExchangeSnapIn
     {
+        private static readonly TimeSpan UpdateRequestedStateDuration = TimeSpan.FromSeconds(30);
+
         partial void AddReportsAndUpdatesPanes(ServerNodes server)
         {
             AddReportsPane(server.Reports, server.Loader, server.ProfileCentralization, false, server.Name,
                 arguments => new ServerGeneratedReportListViewModel(arguments, new DagMembersEnumerator(_activeDirectoryConfiguration), server.Configuration),
                 () => new StandaloneServerSubsetBasedReportGenerationTaskSettingsCollection());
+            var antivirus = new AntivirusUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntivirusUpdates, "AntivirusUpdate"), new AntivirusBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(new LocalTimeProvider())));
+            var antispam = new AntispamUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntispamUpdates, "AntispamUpdate"), new AntispamBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(new LocalTimeProvider())));
+            SetUpPane(server.AntivirusUpdates, antivirus, () => server.Loader.Load(antivirus), () => server.Loader.Save(antivirus));
+            server.AntivirusUpdates.Tag = new object[] { antivirus };
+            SetUpPane(server.AntispamUpdates, antispam, () => server.Loader.Load(antispam), () => server.Loader.Save(antispam));
+            server.AntispamUpdates.Tag = new object[] { antispam };
+            var actions = new ActionPaneItemsToComponentBinder
+            {
+                BoundItems = new[]
+                {
+                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntivirusBasesNow(), MmcIcons.UpdateAv, server.AntivirusUpdates, () => antivirus.StartUpdateCommand.Execute(null)), ComponentId = "Antivirus" },
+                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntispamBasesNow(), MmcIcons.UpdateAs, server.AntispamUpdates, () => antispam.StartUpdateCommand.Execute(null)), ComponentId = "Antispam" }
+                }
+            };
+            var updatesTargets = new object[] { server.Features, actions, antivirus, antispam };
+            SetUpPane(server.Updates, null, () =>
+            {
+                Array.ForEach(updatesTargets, server.Loader.Load);
+                _uiThread.Send(() => server.Updates.PaneViewModel = new UpdatesPaneViewModel(server.Features)
+                {
+                    AntivirusUpdates = antivirus,
+                    AntispamUpdates = antispam,
+                    BasesDistributionViewModel = new BasesDistributionViewModel(),
+                    ProfileCentralization = server.ProfileCentralization
+                });
+            }, () => server.Loader.Save(antivirus, antispam));
+            server.Updates.Tag = updatesTargets;
+            ExceptionHandling.CriticalExceptionSafeHandle(() =>
+            {
+                server.Loader.Load(actions);
+                return true;
+            }, exception =>
+            {
+                _consoleLogger.WriteException(exception);
+                return false;
+            });
         }
 
         partial void AddProfileReportsAndUpdatesPanes(ProfileNodes profile)
@@ -49,6 +96,35 @@ namespace Ui.Mmc.Implementation {
                 new ConfigurationViewModels.ProfileCentralizationViewModel(), true, null,
                 arguments => new ProfileGeneratedReportListViewModel(arguments, profile.Profile.Name),
                 () => new ProfileSubsetBasedReportGenerationTaskSettingsCollection(profile.Profile.Name));
+            var license = new ProfileDashboardLicenseViewModel(profile.Navigation.Create(profile.Node), _resourceProvider, _resourceProvider.GetString_Dashbord_Licence(), _activeDirectoryConfiguration,
+                _resourceProvider.GetString_Licensing_KeyDoesNotProvideSupport(), _activeDirectory.CreateUserRoles(profile.Profile));
+            profile.Node.PaneViewModel = new ProfileViewModel(profile.Profile.DisplayName, license, (ServerStatesListViewModel)profile.Node.Tag);
+            System.Action feedLicense = () => _jobExecuter.Add(() =>
+            {
+                var details = _activeDirectoryConfiguration.Load<IProfilesListSubset>().GetProfileByName(profile.Profile.Name).Members(_activeDirectoryConfiguration.Load<IServerProductInstallationList3>())
+                    .Select(member => ExceptionHandling.CriticalExceptionSafeHandle(() => _providerFactory.GetProvider(member.ServerFqdn).GetService<IDashboardDataProvider>().ProvideBriefData(false).BaseLicensingDetails, exception => null))
+                    .FirstOrDefault(licensing => licensing != null);
+                if (details != null)
+                {
+                    _uiThread.Send(() => license.PropagateLicensingDetails(details));
+                }
+            });
+            profile.Node.Showing += feedLicense;
+            profile.Node.SubscribeOnRefreshing(feedLicense);
+        }
+
+        private DashboardViewModel CreateDashboard(ServerNodes server)
+        {
+            return new DashboardViewModel(_resourceProvider, CultureInfo.CurrentCulture.DateTimeFormat, _providerFactory.GetProvider(server.Name).GetService<IDashboardDataProvider>(), _uiThread,
+                server.Navigation.Create(server.Node), _activeDirectory.CreateUserRoles(),
+                BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(new LocalTimeProvider()), BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(new LocalTimeProvider()));
+        }
+
+        private BasesUpdateViewModelArguments CreateBasesUpdateArguments(ServerNodes server, ResultPaneNode node, string updateTaskName)
+        {
+            var updateOperator = new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), updateTaskName, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            updateOperator.TaskStarted += () => node.LoadCommand.Execute(null);
+            return new BasesUpdateViewModelArguments(new UserFolderRequester(ShowDialog), _delayedJobExecuter, UpdateRequestedStateDuration, new SubsetValidator(), _serializerProvider, updateOperator, _resourceProvider);
         }
 
         private void AddReportsPane(ResultPaneNode node, BatchLoader loader, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, bool isProfile, string serverName,

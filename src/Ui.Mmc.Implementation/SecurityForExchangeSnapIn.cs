@@ -274,9 +274,10 @@ namespace Ui.Mmc.Implementation {
 
             var serverNode = new ResultPaneNode { DisplayName = serverName, ImageIndex = MmcIcons.Server, SelectedImageIndex = MmcIcons.Server };
             var server = new ServerNodes(serverName, configuration, loader, serverNode, _resourceProvider, _profileListNode);
-            var viewModels = new object[] { server.Features, server.ProfileCentralization };
+            var dashboard = CreateDashboard(server);
+            var viewModels = new object[] { server.Features, server.ProfileCentralization, dashboard };
             serverNode.Tag = viewModels;
-            SetUpPane(serverNode, viewModels[0], () => Array.ForEach(viewModels, loader.Load), () => loader.Save(viewModels));
+            SetUpPane(serverNode, dashboard, () => { Array.ForEach(viewModels, loader.Load); dashboard.DashboardDataLoader.Load(); }, () => loader.Save(viewModels));
             AddProtectionPanes(server);
             AddBackupPanes(server);
             AddReportsAndUpdatesPanes(server);

@@ -8,6 +8,8 @@ namespace Microsoft.ManagementConsole
         public string DisplayName { get; set; }
 
         public int ImageIndex { get; set; }
+
+        public object Tag { get; set; }
     }
 
     public class ActionsPaneItemCollection : Collection<Action>

@@ -19,7 +19,23 @@ namespace Common.Dashboard
         [LocalizedResource("Dashboard_ProductComponentStateWorksWithErrors")]
         WorksWithErrors,
         [LocalizedResource("Dashboard_ProductComponentStateNotApplicable")]
-        NotApplicable
+        NotApplicable,
+        [LocalizedResource("Dashboard_ProductComponentStateNotInstalled")]
+        Absent,
+        [LocalizedResource("Dashboard_ProductComponentStateWorking")]
+        Enabled,
+        [LocalizedResource("Dashboard_ProductComponentStateWorksWithErrors")]
+        Degraded,
+        [LocalizedResource("Dashboard_ProductComponentStateNotConfigured")]
+        NotConfigured,
+        [LocalizedResource("Dashboard_ProductComponentStateUndefined")]
+        Unknown
+    }
+
+    public enum MailboxConfigurationType
+    {
+        Standalone,
+        DataAvailabilityGroup
     }
 
     public enum AdditionalLicenseStatus
@@ -27,7 +43,9 @@ namespace Common.Dashboard
         [LocalizedResource("Dashboard_AdditionalLicenseStatusActive")]
         Active,
         [LocalizedResource("Dashboard_AdditionalLicenseStatusNotLicensed")]
-        NotLicensed
+        NotLicensed,
+        [LocalizedResource("Dashboard_AdditionalLicenseStatusNotLicensed")]
+        NotInstalled
     }
 
     public enum DatabaseType
@@ -38,19 +56,45 @@ namespace Common.Dashboard
 
     public sealed class ProductComponentStateWithDescription
     {
-        public ProductComponentStateWithDescription(ProductComponentState state, string description)
+        public ProductComponentStateWithDescription(ProductComponentState state, string errorMessage)
         {
             State = state;
-            Description = description;
+            ErrorMessage = errorMessage;
         }
 
         public ProductComponentState State { get; private set; }
 
-        public string Description { get; private set; }
+        public string ErrorMessage { get; private set; }
     }
 
-    public sealed class DeploymentDetails
+    public sealed class ProductDeploymentDetails
     {
+        public ProductDeploymentDetails()
+        {
+        }
+
+        public ProductDeploymentDetails(string canonicalServerHostName, string dagClusterName, MailboxConfigurationType mailboxConfigurationType, ProductComponentStateWithDescription antispam,
+            ProductComponentStateWithDescription transportAntivirus, ProductComponentStateWithDescription mailboxAntivirus, ProductComponentStateWithDescription attachmentFiltering,
+            ProductComponentStateWithDescription sqlServer, string productVersion, bool isWatchdogServiceAccountMemberOfRenviliaWatchdogServiceGroup)
+        {
+            CanonicalServerHostName = canonicalServerHostName;
+            DagClusterName = dagClusterName;
+            MailboxConfigurationType = mailboxConfigurationType;
+            Antispam = antispam;
+            TransportAntivirus = transportAntivirus;
+            MailboxAntivirus = mailboxAntivirus;
+            AttachmentFiltering = attachmentFiltering;
+            SqlServer = sqlServer;
+            ProductVersion = productVersion;
+            IsWatchdogServiceAccountMemberOfRenviliaWatchdogServiceGroup = isWatchdogServiceAccountMemberOfRenviliaWatchdogServiceGroup;
+        }
+
+        public string CanonicalServerHostName { get; set; }
+
+        public string DagClusterName { get; set; }
+
+        public MailboxConfigurationType MailboxConfigurationType { get; set; }
+
         public ProductComponentStateWithDescription Antispam { get; set; }
 
         public ProductComponentStateWithDescription TransportAntivirus { get; set; }
@@ -62,6 +106,8 @@ namespace Common.Dashboard
         public ProductComponentStateWithDescription SqlServer { get; set; }
 
         public string ProductVersion { get; set; }
+
+        public bool IsWatchdogServiceAccountMemberOfRenviliaWatchdogServiceGroup { get; set; }
     }
 
     public sealed class DatabaseUpdateStatus
@@ -74,6 +120,17 @@ namespace Common.Dashboard
             IssueDate = issueDate;
         }
 
+        public DatabaseUpdateStatus(DatabaseType type, bool isConsistent, bool lastUpdateSucceeded, Enterprise.Common.Updater.UpdateResultCode? lastUpdateResultCode, DateTime? dateOfLastUpdate, DateTime? issueDate, TimeSpan updateDuration, bool isUpdateRunning)
+            : this(type, isConsistent, lastUpdateSucceeded, issueDate)
+        {
+            LastUpdateResultCode = lastUpdateResultCode;
+            DateOfLastUpdate = dateOfLastUpdate;
+        }
+
+        public Enterprise.Common.Updater.UpdateResultCode? LastUpdateResultCode { get; private set; }
+
+        public DateTime? DateOfLastUpdate { get; private set; }
+
         public DatabaseType Type { get; private set; }
 
         public bool IsConsistent { get; private set; }
@@ -85,6 +142,24 @@ namespace Common.Dashboard
 
     public sealed class LicensingDetails
     {
+        public LicensingDetails()
+        {
+        }
+
+        public LicensingDetails(bool licenseIsFullyFunctional, FunctionalityLevel licenseFunctionality, InvalidityReason licenseStatus, DateTime? licenseExpirationDate, bool willLicenseExpireSoon,
+            bool willTicketExpireSoon, uint licencedMailboxNumber, AdditionalLicenseStatus additionalLicenseStatus, LicenseOperationStatusCode lastTicketRefreshCode)
+        {
+            LicenseIsFullyFunctional = licenseIsFullyFunctional;
+            LicenseFunctionality = licenseFunctionality;
+            LicenseStatus = licenseStatus;
+            LicenseExpirationDate = licenseExpirationDate;
+            WillLicenseExpireSoon = willLicenseExpireSoon;
+            WillTicketExpireSoon = willTicketExpireSoon;
+            LicencedMailboxNumber = licencedMailboxNumber;
+            AdditionalLicenseStatus = additionalLicenseStatus;
+            LastTicketRefreshCode = lastTicketRefreshCode;
+        }
+
         public bool LicenseIsFullyFunctional { get; set; }
 
         public FunctionalityLevel LicenseFunctionality { get; set; }
@@ -106,14 +181,14 @@ namespace Common.Dashboard
 
     public sealed class DashboardBriefData
     {
-        public DashboardBriefData(DeploymentDetails deploymentDetails, LicensingDetails baseLicensingDetails, IEnumerable<DatabaseUpdateStatus> databaseUpdateStatuses)
+        public DashboardBriefData(ProductDeploymentDetails deploymentDetails, LicensingDetails baseLicensingDetails, IEnumerable<DatabaseUpdateStatus> databaseUpdateStatuses)
         {
             DeploymentDetails = deploymentDetails;
             BaseLicensingDetails = baseLicensingDetails;
             DatabaseUpdateStatuses = databaseUpdateStatuses;
         }
 
-        public DeploymentDetails DeploymentDetails { get; private set; }
+        public ProductDeploymentDetails DeploymentDetails { get; private set; }
 
         public LicensingDetails BaseLicensingDetails { get; private set; }
 
@@ -122,6 +197,8 @@ namespace Common.Dashboard
 
     public interface IDashboardDataProvider
     {
+        DashboardData ProvideData();
+
         DashboardBriefData ProvideBriefData(bool requestedByScom);
     }
 }

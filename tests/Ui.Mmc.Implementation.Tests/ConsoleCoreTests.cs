@@ -18,7 +18,7 @@ using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
 using Resources.Strings;
 using Ui.Mmc.Implementation.Configuration;
 using Ui.Mmc.Implementation.ViewModel;
-using Ui.Mmc.Implementation.ViewModel.Features;
+using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Xunit;
 
 namespace Ui.Mmc.Implementation.Tests
@@ -122,7 +122,7 @@ namespace Ui.Mmc.Implementation.Tests
 
                 console.StartServer("mail1", "Antispam");
                 RunningConsole.Await(node.LoadCommand, () => errorPane.ReloadCommand.Execute(null));
-                Assert.False(((FeaturesViewModel)node.PaneViewModel).IsFeatureDeployed("Antivirus"));
+                Assert.Single(((DashboardViewModel)node.PaneViewModel).ProductComponents);
             }
         }
 

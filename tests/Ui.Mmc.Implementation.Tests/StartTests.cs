@@ -14,7 +14,7 @@ namespace Ui.Mmc.Implementation.Tests
 
                 Assert.Equal(MmcIcons.Server, console.Node("mail1").ImageIndex);
                 Assert.Equal(
-                    "Renvilia Security for Exchange [icon 0]\n  Profiles [icon 17]\n  mail1 [icon 1]\n    Server protection [icon 20]\n    Backup [icon 3]\n    Reports [icon 4]\n    Updates [icon 10]\n      Antivirus bases update [icon 12]\n      Antispam bases update [icon 11]\n    Licensing [icon 15]\n    Notifications [icon 2]\n    Settings [icon 14]\n",
+                    "Renvilia Security for Exchange [icon 0]\n  Profiles [icon 17]\n  mail1 [icon 1]\n    Server protection [icon 20]\n    Backup [icon 3]\n    Reports [icon 4]\n    Updates [icon 10]\n      Antivirus bases update [icon 12] actions: Update anti-virus bases now\n      Antispam bases update [icon 11] actions: Update anti-spam bases now\n    Licensing [icon 15]\n    Notifications [icon 2]\n    Settings [icon 14]\n",
                     MmcConsole.MmcHost.PrintTree(console.SnapIn).Replace("\r", ""));
             }
         }

@@ -12,7 +12,8 @@ namespace Enterprise.Eka.Interfaces.Licensing
         Demo,
         AntivirusOnly,
         AntispamOnly,
-        Full
+        Full,
+        One = Full
     }
 
     public enum InvalidityReason

@@ -31,7 +31,36 @@ namespace Enterprise.Ui.Mmc.Presentation.MmcActions
 {
     public class MmcActionsPaneItem
     {
-        public bool Visible { get; set; }
+        private readonly Microsoft.ManagementConsole.Action _action;
+        private readonly Microsoft.ManagementConsole.ScopeNode _node;
+        private readonly Action _execute;
+        private bool _visible;
+
+        public MmcActionsPaneItem(string displayName, int imageIndex, Microsoft.ManagementConsole.ScopeNode node, Action execute)
+        {
+            _action = new Microsoft.ManagementConsole.Action { DisplayName = displayName, ImageIndex = imageIndex, Tag = this };
+            _node = node;
+            _execute = execute;
+        }
+
+        public bool Visible
+        {
+            get { return _visible; }
+            set
+            {
+                _visible = value;
+                _node.ActionsPaneItems.Remove(_action);
+                if (value)
+                {
+                    _node.ActionsPaneItems.Add(_action);
+                }
+            }
+        }
+
+        public void Execute()
+        {
+            _execute();
+        }
     }
 }
 

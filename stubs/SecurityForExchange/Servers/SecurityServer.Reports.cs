@@ -9,6 +9,7 @@ using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.GlobalStorage;
 using Configuration.SecurityForExchange.Profiles;
 using Configuration.SecurityForExchange.Statistics;
+using Enterprise.Configuration.Subsets.DeploymentInformation;
 using Enterprise.Configuration.Subsets.Statistics;
 
 namespace SecurityForExchange.Servers
@@ -138,6 +139,16 @@ namespace SecurityForExchange.Servers
             {
                 subset = domain.Load<IServerProductInstallationList3>().GetServerByIdentifier(Name);
                 subset = subset is Enterprise.Configuration.ISubsetObject ? subset : null;
+            }
+            else if (subsetType == typeof(Configuration.SecurityForExchange.Antivirus.IAntivirusUpdateStatusSubset) || subsetType == typeof(Configuration.SecurityForExchange.Updates.IAntispamUpdateStatusSubset))
+            {
+                subset = GetUpdateStatus(subsetType);
+            }
+            else if (subsetType == typeof(IServerInformationSubset))
+            {
+                var serverInformation = _creator.CreateObject<IServerInformationSubset>();
+                serverInformation.Version = ProductVersion;
+                subset = serverInformation;
             }
             else if (domain != null && IsGlobal(subsetType))
             {

@@ -58,7 +58,8 @@ namespace SecurityForExchange.Servers
         public virtual T GetService<T>()
         {
             if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider) ||
-                typeof(T) == typeof(Common.Statistics.IReportGenerator) || typeof(T) == typeof(Common.Statistics.IReportBrowser) || typeof(T) == typeof(Common.Statistics.IReportGenerationTaskRunner))
+                typeof(T) == typeof(Common.Statistics.IReportGenerator) || typeof(T) == typeof(Common.Statistics.IReportBrowser) || typeof(T) == typeof(Common.Statistics.IReportGenerationTaskRunner) ||
+                typeof(T) == typeof(Enterprise.Ui.Mmc.Presentation.TaskManaging.IRemoteTaskManager))
             {
                 return (T)(object)this;
             }
@@ -72,7 +73,7 @@ namespace SecurityForExchange.Servers
                 deployment.Components.Any(component => component.ComponentId == componentId) ? GetComponentState(componentId) : ProductComponentState.NotInstalled, string.Empty);
             var licensing = Licensing.GetLicensingStatus();
             return new DashboardBriefData(
-                new DeploymentDetails
+                new ProductDeploymentDetails
                 {
                     Antispam = state("Antispam"),
                     TransportAntivirus = state("AntivirusTransport"),

@@ -1418,5 +1418,15 @@ namespace Enterprise.Common.Localizing
         {
             return (string)resourceProvider.GetResource("Update_HasNotBeenRun");
         }
+
+        public static string GetString_Update_UpdateAntispamBasesNow(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Update_UpdateAntispamBasesNow");
+        }
+
+        public static string GetString_Update_UpdateAntivirusBasesNow(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Update_UpdateAntivirusBasesNow");
+        }
     }
 }

@@ -59,9 +59,9 @@ namespace Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel
         {
             get
             {
-                return _state == ProductComponentState.Configured ||
-                       _state == ProductComponentState.Running ||
-                       _state == ProductComponentState.Stopped;
+                return _state == ProductComponentState.Enabled ||
+                       _state == ProductComponentState.NotConfigured ||
+                       _state == ProductComponentState.Disabled;
             }
         }
 
@@ -69,7 +69,7 @@ namespace Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel
         {
             get
             {
-                return _state == ProductComponentState.Running;
+                return _state == ProductComponentState.Enabled;
             }
         }
 
