@@ -176,6 +176,15 @@ namespace Ui.Mmc.Implementation {
             node.Tag = targets;
         }
 
+        private static class PaneViews
+        {
+            public static object Create(ResultPaneNode node, IComponentLogger<Controls.ContentPanePresenterEvents> logger)
+            {
+                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel },
+                    node.LoadCommand, node.LoadCommand, node.SaveCommand, node);
+            }
+        }
+
         private sealed class ProfileScopedConfiguration : IConfigurationManager
         {
             private readonly IConfigurationManager _activeDirectory;

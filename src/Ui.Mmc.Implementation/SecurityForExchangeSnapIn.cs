@@ -408,6 +408,7 @@ namespace Ui.Mmc.Implementation {
             node.ErrorPaneViewModel = new RefreshingErrorPaneViewModel(errorPresenter, refreshingManager);
             node.LoadCommand = loadCommand;
             node.SaveCommand = new AsyncSaveCommand(new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(save), _jobExecuter, errorPresenter), node);
+            node.ViewFactory = () => PaneViews.Create(node, new ComponentLogger<Controls.ContentPanePresenterEvents>(_logger));
             return refreshingManager;
         }
 

@@ -99,7 +99,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(Today.AddDays(2).AddHours(1).ToString("D") + " " + Today.AddDays(2).AddHours(1).ToString("T"), task.NextLaunchDate);
 
                 tasks.SelectedTask = task;
-                tasks.LaunchTaskCommand.Execute(null);
+                RunningConsole.Await(node.LoadCommand, () => tasks.LaunchTaskCommand.Execute(null));
                 Assert.Equal("Weekly anti-spam", ((Report)shown.Single()).Name);
 
                 RunningConsole.Await(node.LoadCommand, () => tasks.ReplaceCurrentTaskWith(new ReportGenerationTaskSettings(task.TaskSettings, "mail2")));

@@ -59,6 +59,13 @@ namespace Enterprise.Ui.Mmc
 
         public Presentation.AsyncOperations.IAsyncCommandExecuter SaveCommand { get; set; }
 
+        public Func<object> ViewFactory { get; set; }
+
+        public object CreateView()
+        {
+            return ViewFactory == null ? null : ViewFactory();
+        }
+
         public void SelectNode(ScopeNode node)
         {
             SnapIn.SelectScopeNode(node);
