@@ -10,8 +10,10 @@ namespace Configuration.SecurityForExchange
         bool IsMailbox { get; set; }
     }
 
+    [SubsetsClassification.BelongsTo(SubsetsClassification.ConfigurationArea.Notifications)]
     public interface IEmailSendingSettingsSubset : Enterprise.Configuration.Subsets.EmailSendingSettings.IExchangeWebServicesSettings
     {
+        [Microsoft.Practices.EnterpriseLibrary.Validation.Validators.RegexValidator(@"^$|^[^@\s]+@[^@\s]+$")]
         string AdministratorEmailAddress { get; set; }
     }
 }
@@ -37,7 +39,10 @@ namespace Configuration.SecurityForExchange.Profiles
         Enabled,
         Mixed,
         Out = Disabled,
-        In = Enabled
+        In = Enabled,
+        StandaloneOrProfileTarget = Disabled,
+        AlreadyUsedAsService = Enabled,
+        ProfileServer = Mixed
     }
 
     public sealed class ProfileCentralizationEnvironment
@@ -45,6 +50,8 @@ namespace Configuration.SecurityForExchange.Profiles
         public static readonly ProfileCentralizationEnvironment StandaloneServer = new ProfileCentralizationEnvironment { State = ProfileCentralizationState.Disabled };
 
         public ProfileCentralizationState State { get; set; }
+
+        public string OwningProfile { get; set; }
     }
 
     public interface IProfileCentralizationSubset
@@ -132,14 +139,59 @@ namespace Configuration.SecurityForExchange.Profiles
 
 namespace Configuration.SecurityForExchange.Notifications
 {
-    public interface ILicenseNotificationsSettings
+    using Enterprise.Configuration.Subsets.Notifications;
+
+    public interface ILicenseNotificationsSettings : ICommonSystemEventsNotificationsSettings
     {
         int ExpirationDays { get; set; }
+
+        bool DoSaveToEventLog { get; set; }
     }
 
+    [SubsetsClassification.BelongsTo(SubsetsClassification.ConfigurationArea.Notifications)]
     public interface INotificationListSubset5
     {
         ILicenseNotificationsSettings LicenseNotificationsSettings { get; set; }
+
+        IProcessedEmailNotificationSettings InfectedEmailNotificationSettings { get; set; }
+
+        IProcessedEmailNotificationSettings AttachmentFilteringEmailNotificationSettings { get; set; }
+
+        ICommonSystemEventsNotificationsSettings BasesNotificationsSettings { get; set; }
+
+        ICommonSystemEventsNotificationsSettings ErrorsNotificationsSettings { get; set; }
+
+        ISystemEventsNotificationsSettings BulkMessagesFilteringNotificationSettings { get; set; }
+
+        bool SendNotificationsToInternalUsersOnly { get; set; }
+    }
+
+    public interface IProcessedEmailNotificationSettings
+    {
+        IEmailMessageSettings AdministratorEmailMessageSettings { get; set; }
+
+        IEmailMessageSettings SenderEmailMessageSettings { get; set; }
+
+        IEmailMessageSettings ReceiversEmailMessageSettings { get; set; }
+
+        IEmailMessageSettings AdditionalAddressesEmailMessageSettings { get; set; }
+
+        bool DoSaveToEventLog { get; set; }
+    }
+
+    public interface ISystemEventsNotificationsSettings : ICommonSystemEventsNotificationsSettings
+    {
+        bool DoSaveToEventLog { get; set; }
+    }
+
+    [SubsetsClassification.BelongsTo(SubsetsClassification.ConfigurationArea.Notifications)]
+    public interface IAntispamNotificationSubset
+    {
+        ITemplateNotificationSettings SpamNotificationSettings { get; set; }
+
+        ITemplateNotificationSettings MassMailNotificationSettings { get; set; }
+
+        ITemplateNotificationSettings PhishingNotificationSettings { get; set; }
     }
 }
 

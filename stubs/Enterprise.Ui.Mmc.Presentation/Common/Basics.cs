@@ -30,6 +30,14 @@ namespace Enterprise.Common
             }
         }
 
+        public static void CheckTrue(bool condition, Func<Exception> createException)
+        {
+            if (!condition)
+            {
+                throw createException();
+            }
+        }
+
         public static void CheckTrue(bool condition, string message)
         {
             if (!condition)
@@ -126,6 +134,31 @@ namespace Enterprise.Common
         public static bool IsCritical(Exception exception)
         {
             return exception is OutOfMemoryException || exception is StackOverflowException || exception is System.Threading.ThreadAbortException;
+        }
+
+        public static void CriticalExceptionSafeHandle(Action action, Action<Exception> onError)
+        {
+            CriticalExceptionSafeHandle<object>(() =>
+            {
+                action();
+                return null;
+            }, exception =>
+            {
+                onError(exception);
+                return null;
+            });
+        }
+
+        public static T SafeHandleFileBlockedError<T>(Func<T> action, Func<Exception, T> onBlocked)
+        {
+            try
+            {
+                return action();
+            }
+            catch (UnauthorizedAccessException exception)
+            {
+                return onBlocked(exception);
+            }
         }
 
         public static T CriticalExceptionSafeHandle<T>(Func<T> action, Func<Exception, T> onError)

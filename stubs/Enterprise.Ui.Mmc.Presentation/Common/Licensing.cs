@@ -28,12 +28,17 @@ namespace Enterprise.Eka.Interfaces.Licensing
     {
         Success,
         ServerUnavailable,
-        Rejected
+        Rejected,
+        Ok = Success
     }
 
-    public sealed class LicenseKeyInfo
+    public sealed class LicenseKeyInfo2
     {
         public bool IsInstalled { get; set; }
+
+        public bool IsTicketInstalled { get; set; }
+
+        public DateTime CreationDate { get; set; }
 
         public int DaysTillExpirationDate { get; set; }
 
@@ -46,17 +51,80 @@ namespace Enterprise.Eka.Interfaces.Licensing
     {
         public LicensingStatusInfo2()
         {
-            ActiveKey = new LicenseKeyInfo();
-            AdditionalKey = new LicenseKeyInfo();
+            ActiveKey = new LicenseKeyInfo2();
+            AdditionalKey = new LicenseKeyInfo2();
         }
 
         public FunctionalityLevel FunctionalityLevel { get; set; }
 
         public InvalidityReason InvalidityReason { get; set; }
 
-        public LicenseKeyInfo ActiveKey { get; set; }
+        public LicenseKeyInfo2 ActiveKey { get; set; }
 
-        public LicenseKeyInfo AdditionalKey { get; set; }
+        public LicenseKeyInfo2 AdditionalKey { get; set; }
+
+        public DateTime LicenseApplicationDate { get; set; }
+
+        public DateTime LicenseExpirationDate { get; set; }
+    }
+
+    public sealed class LicenseOperationResult
+    {
+        public LicenseOperationResult(LicenseOperationStatusCode statusCode)
+        {
+            StatusCode = statusCode;
+        }
+
+        public LicenseOperationStatusCode StatusCode { get; private set; }
+    }
+
+    public sealed class LicenseObjectToCheck
+    {
+        private LicenseObjectToCheck(string activationCode, byte[] keyImage)
+        {
+            ActivationCode = activationCode;
+            KeyImage = keyImage;
+        }
+
+        public string ActivationCode { get; private set; }
+
+        public byte[] KeyImage { get; private set; }
+
+        public static LicenseObjectToCheck FromActivationCode(string activationCode)
+        {
+            return new LicenseObjectToCheck(activationCode, null);
+        }
+
+        public static LicenseObjectToCheck FromKeyImage(byte[] keyImage)
+        {
+            return new LicenseObjectToCheck(null, keyImage);
+        }
+    }
+
+    public sealed class LicenseApplicabilityCheckResult2
+    {
+        public LicenseApplicabilityCheckResult2(bool isLicenseApplicable, LicenseOperationResult result, LicensingStatusInfo2 licensingStatusInfo)
+        {
+            IsLicenseApplicable = isLicenseApplicable;
+            Result = result;
+            LicensingStatusInfo = licensingStatusInfo;
+        }
+
+        public bool IsLicenseApplicable { get; private set; }
+
+        public LicenseOperationResult Result { get; private set; }
+
+        public LicensingStatusInfo2 LicensingStatusInfo { get; private set; }
+    }
+}
+
+namespace Enterprise.Configuration.Subsets.Licensing
+{
+    using Enterprise.Eka.Interfaces.Licensing;
+
+    public interface IActivationTicketRefreshStatusSubset
+    {
+        LicenseOperationStatusCode LastStatusCode { get; set; }
     }
 }
 
@@ -64,8 +132,26 @@ namespace Enterprise.Common.Licensing
 {
     using Enterprise.Eka.Interfaces.Licensing;
 
+    public interface ILicensingProvider
+    {
+        LicensingStatusInfo2 GetLicensingStatus();
+
+        LicenseApplicabilityCheckResult2 CheckLicenseApplicability(LicenseObjectToCheck licenseObject);
+
+        LicenseOperationResult ApplyActivationCode(string activationCode);
+
+        LicenseOperationResult ApplyKeyFile(byte[] keyImage);
+
+        LicenseOperationResult RemoveActiveKey();
+
+        void RemoveAdditionalKey();
+
+        LicenseOperationResult RefreshTicket();
+    }
+
     public static class LicensingStatusExtensions
     {
+
         public static bool IsFullyFunctional(this LicensingStatusInfo2 status)
         {
             return status.FunctionalityLevel == FunctionalityLevel.Full && status.ActiveKey.IsInstalled;
@@ -111,6 +197,19 @@ namespace Enterprise.Common.Licensing
         {
             return Enum.GetValues(typeof(FunctionalityLevel)).Cast<FunctionalityLevel>()
                 .ToDictionary(level => level, level => (string)resourceProvider.GetResource("Licensing_FunctionalityLevel_" + level));
+        }
+    }
+
+    public sealed class LicenseOperationStatusCodeEnumLocalizer
+    {
+        public IDictionary<LicenseOperationStatusCode, string> GetLocalizedValuesDictionary(IResourceProvider resourceProvider)
+        {
+            var values = new Dictionary<LicenseOperationStatusCode, string>();
+            foreach (var name in Enum.GetNames(typeof(LicenseOperationStatusCode)).Where(name => resourceProvider.HasResource("Licensing_OperationStatus_" + name)))
+            {
+                values[(LicenseOperationStatusCode)Enum.Parse(typeof(LicenseOperationStatusCode), name)] = (string)resourceProvider.GetResource("Licensing_OperationStatus_" + name);
+            }
+            return values;
         }
     }
 

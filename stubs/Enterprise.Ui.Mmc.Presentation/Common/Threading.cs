@@ -50,6 +50,7 @@ namespace Enterprise.Common.Threading
 
     public interface IUiJobExecuter : IJobExecuter
     {
+        void Await(Action action);
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -290,6 +291,11 @@ namespace Enterprise.Common.Threading
         public void Add(Job job)
         {
             Post(job.Action);
+        }
+
+        public void Await(Action action)
+        {
+            Send(action);
         }
 
         public void Dispose()

@@ -55,6 +55,11 @@ namespace Enterprise.Ui.Mmc.Presentation.Commands
 
     public class CommandSkeleton<T> : CommandSkeleton
     {
+        public CommandSkeleton(Action<T> execute)
+            : this(execute, _ => true)
+        {
+        }
+
         public CommandSkeleton(Action<T> execute, Func<T, bool> canExecute)
             : base(parameter => execute((T)parameter), parameter => canExecute((T)parameter))
         {

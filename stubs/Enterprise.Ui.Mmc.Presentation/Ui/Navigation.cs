@@ -37,6 +37,32 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
         public IAsyncCommandExecuter Load { get; private set; }
 
         public IAsyncCommandExecuter Submit { get; private set; }
+
+        public NavigationWindowViewModel Wizard { get; internal set; }
+
+        public virtual bool IsNextEnabled
+        {
+            get { return true; }
+        }
+
+        public virtual bool IsBackEnabled
+        {
+            get { return true; }
+        }
+
+        public virtual bool SkipOnBack
+        {
+            get { return false; }
+        }
+
+        public virtual string NextCommandText
+        {
+            get { return null; }
+        }
+
+        public virtual void OnPageDisplayed()
+        {
+        }
     }
 
     public sealed class WizardPageDescriptor
@@ -79,8 +105,8 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
         public NavigationWindowViewModel(NavigationWindowViewModelArguments arguments)
         {
             _arguments = arguments;
-            NextCommand = new CommandSkeleton(MoveNext, () => CurrentPage != null && CurrentPage.ValidationInformation.IsValid);
-            BackCommand = new CommandSkeleton(() => MoveTo(_pageIndex - 1), () => _pageIndex > 0);
+            NextCommand = new CommandSkeleton(MoveNext, () => CurrentPage != null && CurrentPage.IsNextEnabled && CurrentPage.ValidationInformation.IsValid);
+            BackCommand = new CommandSkeleton(MoveBack, () => _pageIndex > 0 && CurrentPage.IsBackEnabled);
             CancelCommand = new CommandSkeleton(Cancel);
         }
 
@@ -123,12 +149,24 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
             MoveTo(_pageIndex + 1);
         }
 
+        private void MoveBack()
+        {
+            var index = _pageIndex - 1;
+            while (index > 0 && _arguments.Pages[index].Page.SkipOnBack)
+            {
+                index--;
+            }
+            MoveTo(index);
+        }
+
         private void MoveTo(int index)
         {
             _pageIndex = index;
+            CurrentPage.Wizard = this;
             CurrentPage.Load.Execute(null);
             _arguments.Logger.Write(NavigationWindowViewModelEvents.PageShown);
             OnPropertiesChanged();
+            CurrentPage.OnPageDisplayed();
         }
     }
 

@@ -9,9 +9,25 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        private readonly System.Collections.Generic.List<Tuple<Func<bool>, string>> _validatedProperties = new System.Collections.Generic.List<Tuple<Func<bool>, string>>();
+
         public virtual Enterprise.Configuration.Validation.ValidationResult ValidationInformation
         {
-            get { return Enterprise.Configuration.Validation.ValidationResult.Valid; }
+            get
+            {
+                var failed = _validatedProperties.Find(rule => !rule.Item1());
+                return failed == null ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(failed.Item2);
+            }
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string message)
+        {
+            _validatedProperties.Add(Tuple.Create(isValid, message));
+        }
+
+        protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
+        {
+            InvokePropertyChanged(property);
         }
 
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
@@ -64,12 +80,20 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
     public class ErrorViewModel
     {
+        public ErrorViewModel()
+        {
+        }
+
         public ErrorViewModel(string message)
         {
             Message = message;
         }
 
-        public string Message { get; private set; }
+        public string Message { get; set; }
+
+        public string SuggestedUserActions { get; set; }
+
+        public bool ShowExceptionDetails { get; set; }
     }
 }
 

@@ -4,6 +4,11 @@ namespace Enterprise.Common.Localizing
 {
     public static class ResourcesStringsResourceProviderHelper
     {
+        public static string GetRefreshTicketErrorStatus(this IResourceProvider resourceProvider, Enterprise.Eka.Interfaces.Licensing.LicenseOperationStatusCode lastStatusCode, int daysTillTicketExpiration)
+        {
+            return string.Format(CultureInfo.CurrentCulture, resourceProvider.GetString_Licensing_RefreshTicketErrorDescription(), Licensing.LicensingLocalizationHelpers.GetLocalizedTicketUpdateError(resourceProvider, lastStatusCode), daysTillTicketExpiration);
+        }
+
         public static string GetString_AccessControl_AccountShouldNotBeEmpty(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AccessControl_AccountShouldNotBeEmpty");
@@ -1027,6 +1032,11 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Licensing_MailboxCountUnknown(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Licensing_MailboxCountUnknown");
+        }
+
+        public static string GetString_Licensing_RefreshTicketErrorDescription(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Licensing_RefreshTicketErrorDescription");
         }
 
         public static string GetString_Licensing_RefreshTicketErrorStatus(this IResourceProvider resourceProvider)

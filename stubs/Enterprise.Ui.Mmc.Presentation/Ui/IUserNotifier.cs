@@ -1,0 +1,29 @@
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc): tells the user of an error in a message box.
+using System;
+using System.Windows.Forms;
+using Microsoft.ManagementConsole.Advanced;
+
+namespace Enterprise.Ui.Mmc
+{
+    public interface IUserNotifier
+    {
+        void ShowError(string message);
+    }
+
+    public sealed class MessageBoxUserNotifier : IUserNotifier
+    {
+        private readonly Func<MessageBoxParameters, DialogResult> _showMessageBox;
+        private readonly string _caption;
+
+        public MessageBoxUserNotifier(Func<MessageBoxParameters, DialogResult> showMessageBox, string caption)
+        {
+            _showMessageBox = showMessageBox;
+            _caption = caption;
+        }
+
+        public void ShowError(string message)
+        {
+            _showMessageBox(new MessageBoxParameters { Caption = _caption, Text = message, Buttons = MessageBoxButtons.OK, Icon = MessageBoxIcon.Error });
+        }
+    }
+}
