@@ -21,7 +21,7 @@ namespace Common.ActiveDirectoryConfigurationStorage
         IProductUserRoles CreateUserRoles(IProfileSettings profile);
     }
 
-    public sealed class ActiveDirectoryConfigurationManager : IConfigurationManager, IActiveDirectoryPartitionResolver, IProfileArtifactsInActiveDirectoryRemover, IProductUserRolesFactory
+    public sealed class ActiveDirectoryConfigurationManager : IConfigurationManager, IActiveDirectoryPartitionResolver, IProfileArtifactsInActiveDirectoryRemover, IProductUserRolesFactory, IDirectoryEntryFactory
     {
         public bool IsActiveDirectoryAvailable
         {
@@ -54,6 +54,13 @@ namespace Common.ActiveDirectoryConfigurationStorage
         public void RemoveProfileArtifacts(string profileName)
         {
             Domain.ProfileArtifacts.Remove(profileName);
+        }
+
+        public string GetDisplayNameWithDomainOrErrorMessageForSid(string sid, Enterprise.Common.Localizing.IResourceProvider resourceProvider)
+        {
+            var domain = Domain;
+            string name;
+            return domain.Accounts.TryGetValue(sid, out name) ? domain.Name + "\\" + name : "The account " + sid + " is not in the directory.";
         }
 
         public IProductUserRoles CreateUserRoles(IProfileSettings profile)

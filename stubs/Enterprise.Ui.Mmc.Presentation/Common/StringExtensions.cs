@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Common): string helpers.
+// Stand-in for the maker's framework (Enterprise.Common): checks of strings.
 namespace Enterprise.Common
 {
     public static class StringExtensions

@@ -1,7 +1,6 @@
 // Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel, .InputServices): wizard pages and their window, notifications and confirmations.
 using System;
 using System.Linq;
-using System.Windows;
 using System.Windows.Forms;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
@@ -67,7 +66,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
 
     public sealed class WizardPageDescriptor
     {
-        public WizardPageDescriptor(PageViewModel page, Func<UIElement> createView)
+        public WizardPageDescriptor(PageViewModel page, Func<object> createView)
         {
             Page = page;
             CreateView = createView;
@@ -75,7 +74,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
 
         public PageViewModel Page { get; private set; }
 
-        public Func<UIElement> CreateView { get; private set; }
+        public Func<object> CreateView { get; private set; }
     }
 
     public sealed class NavigationWindowViewModelArguments

@@ -36,6 +36,10 @@ namespace SecurityForExchange.Servers
 
         public HashSet<string> ProfileArtifacts { get; private set; }
 
+        public string Name { get; set; } = "DOMAIN";
+
+        public Dictionary<string, string> Accounts { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         public object Load(Type subsetType)
         {
             lock (_subsets)

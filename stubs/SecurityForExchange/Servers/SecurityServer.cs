@@ -57,6 +57,14 @@ namespace SecurityForExchange.Servers
             {
                 return (T)(object)this;
             }
+            if (typeof(T) == typeof(Enterprise.Common.Licensing.ILicensingProvider))
+            {
+                return (T)(object)Licensing;
+            }
+            if (typeof(T) == typeof(Common.Emailing.IExchangeWebServiceTester))
+            {
+                return (T)(object)this;
+            }
             throw new NotSupportedException(typeof(T).Name);
         }
 

@@ -949,9 +949,19 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("FileTypeSelection_SelectionDialogTitle");
         }
 
+        public static string GetString_ImportExportConfiguration_DefaultFileName(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("ImportExportConfiguration_DefaultFileName");
+        }
+
         public static string GetString_ImportExportConfiguration_ExportConfigurationIsInProgress(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("ImportExportConfiguration_ExportConfigurationIsInProgress");
+        }
+
+        public static string GetString_ImportExportConfiguration_FileFilter(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("ImportExportConfiguration_FileFilter");
         }
 
         public static string GetString_ImportExportConfiguration_ImportConfigurationIsInProgress(this IResourceProvider resourceProvider)
@@ -992,6 +1002,16 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Licensing_ActivationKey_ConnectToServer(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Licensing_ActivationKey_ConnectToServer");
+        }
+
+        public static string GetString_Licensing_DeleteActiveKeyQuestion(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Licensing_DeleteActiveKeyQuestion");
+        }
+
+        public static string GetString_Licensing_DeleteAdditionalKeyQuestion(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Licensing_DeleteAdditionalKeyQuestion");
         }
 
         public static string GetString_Licensing_EmptyFileLincensePath(this IResourceProvider resourceProvider)

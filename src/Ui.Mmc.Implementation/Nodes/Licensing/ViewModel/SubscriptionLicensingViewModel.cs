@@ -19,6 +19,16 @@ namespace Ui.Mmc.Implementation.Nodes.Licensing.ViewModel
         private readonly ProfileCentralizationViewModel _profileCentralizationViewModel;
         private readonly IMmcControlHost _mmcControlHost;
 
+        public SubscriptionLicensingViewModel(LicensingUiServices licensingUiServices, IProductUserRoles roles, IProfileListNavigator resultPaneNavigation, ProfileCentralizationViewModel profileCentralizationViewModel, IMmcControlHost mmcControlHost, Enterprise.Common.Localizing.IResourceProvider resourceProvider)
+        {
+            _roles = roles;
+            _resultPaneNavigation = resultPaneNavigation;
+            _profileCentralizationViewModel = profileCentralizationViewModel;
+            _mmcControlHost = mmcControlHost;
+            ActivationKeyViewModel = new ActivationKeyViewModel(CreateOnlyRenviliaAdminAllowedCommand(licensingUiServices.ChangeActiveLicense), CreateOnlyRenviliaAdminAllowedCommand(licensingUiServices.DeleteActiveLicense),
+                CreateOnlyRenviliaAdminAllowedCommand(licensingUiServices.RefreshActivationKey), new CommandSkeleton(GoToProfile), resourceProvider);
+        }
+
         public ActivationKeyViewModel ActivationKeyViewModel { get; }
 
         public override bool IsReadonly

@@ -1,0 +1,191 @@
+using System;
+using System.Linq;
+
+using Common.Configuration.ExportImport;
+using Common.Configuration.SubsetsInformation;
+using Common.Emailing;
+
+using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.ExchangeServer;
+using Configuration.SecurityForExchange.Notifications;
+using Configuration.SecurityForExchange.Profiles;
+
+using Enterprise.Common;
+using Enterprise.Common.ActiveDirectory;
+using Enterprise.Common.Licensing;
+using Enterprise.Common.Localizing;
+using Enterprise.Common.Logging;
+using Enterprise.Common.Threading;
+using Enterprise.Configuration;
+using Enterprise.Configuration.BatchLoading;
+using Enterprise.Configuration.Validation;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.HelpPresenting;
+using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
+using Enterprise.Ui.Mmc.Presentation.Controls;
+using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.Dialogs.MailTemplateEditor;
+using Enterprise.Ui.Mmc.Presentation.InputServices;
+using Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
+
+using Ui.Mmc.Implementation.Controls.Backup.Services;
+using Ui.Mmc.Implementation.Controls.Configuration;
+using Ui.Mmc.Implementation.Controls.Configuration.ViewModel;
+using Ui.Mmc.Implementation.Controls.EmailSendingSettings.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Licensing.View;
+using Ui.Mmc.Implementation.Nodes.Licensing.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Notifications.ViewModel;
+
+using ConfigurationViewModels = Ui.Mmc.Implementation.Configuration;
+
+namespace Ui.Mmc.Implementation {
+    public partial class SecurityForExchangeSnapIn
+    {
+        partial void AddLicensingNotificationsAndSettingsPanes(ServerNodes server)
+        {
+            SetLockedIcons(server, server.Configuration.Load<IProfileCentralizationSubset>().ProfileEnvironment);
+            server.ProfileCentralization.PropertyChanged += (sender, args) => SetLockedIcons(server, server.ProfileCentralization.ProfileEnvironment);
+            var provider = _providerFactory.GetProvider(server.Name);
+            var serverTargets = new object[] { server.ProfileCentralization };
+            AddLicensingPane(server.Licensing, server.ProfileCentralization, provider.GetService<ILicensingProvider>(), server.Loader, null, serverTargets);
+            AddNotificationsPane(server, provider.GetService<IExchangeWebServiceTester>());
+            AddSettingsPane(server.Settings, server.ProfileCentralization, server.Loader, server.Configuration, server.Name, serverTargets);
+        }
+
+        partial void AddProfileLicensingAndSettingsPanes(ProfileNodes profile)
+        {
+            var profileCentralization = new ConfigurationViewModels.ProfileCentralizationViewModel(
+                new ProfileCentralizationEnvironment { State = ProfileCentralizationState.ProfileServer, OwningProfile = profile.Profile.Name });
+            var member = profile.Profile.Members.FirstOrDefault();
+            var licensingProvider = member == null ? null : _providerFactory.GetProvider(member.ServerIdentity).GetService<ILicensingProvider>();
+            AddLicensingPane(profile.Licensing, profileCentralization, licensingProvider, _activeDirectoryLoader, profile.Profile.Name, new object[0]);
+            AddSettingsPane(profile.Settings, profileCentralization, _activeDirectoryLoader, _activeDirectoryConfiguration, profile.Profile.Name, new object[0]);
+        }
+
+        private static void SetLockedIcons(ServerNodes server, ProfileCentralizationEnvironment environment)
+        {
+            var isLocked = environment.State == ProfileCentralizationState.AlreadyUsedAsService;
+            SetIcon(server.Licensing, isLocked ? MmcIcons.LicensingLocked : MmcIcons.Licensing);
+            SetIcon(server.Notifications, isLocked ? MmcIcons.NotificationsLocked : MmcIcons.Notifications);
+            SetIcon(server.Settings, isLocked ? MmcIcons.SettingsLocked : MmcIcons.Settings);
+        }
+
+        private static void SetIcon(ResultPaneNode node, int icon)
+        {
+            node.ImageIndex = icon;
+            node.SelectedImageIndex = icon;
+        }
+
+        private void AddLicensingPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, ILicensingProvider licensingProvider, BatchLoader loader, string profileName, object[] sharedTargets)
+        {
+            var productName = _resourceProvider.GetString_Common_ProductName();
+            LicensingWithSubscriptionUiServices licensingUiServices = null;
+            licensingUiServices = new LicensingWithSubscriptionUiServices(
+                new DialogInputRequester(ShowDialog, InputKind.OpenFile),
+                new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)),
+                new MessageBoxUserNotifier(ShowMessageBox, productName),
+                _resourceProvider,
+                licensingProvider,
+                new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                _resourceProvider.GetString_Licensing_DeleteActiveKeyQuestion,
+                _resourceProvider.GetString_Licensing_DeleteAdditionalKeyQuestion,
+                new AddDataWizardPresenter<LicenseWizardViewModel>(
+                    wizard => LicenseWizardPages.Create(wizard, licensingUiServices, licensingProvider, _resourceProvider, _helpPresenter, _jobExecuter, _uiThread),
+                    ShowDialog,
+                    new UserNotifier(_dialogPresenter, productName),
+                    new ComponentLogger<NavigationWindowViewModelEvents>(_logger)));
+            var roles = _activeDirectory.CreateUserRoles();
+            var subscription = new SubscriptionLicensingViewModel(licensingUiServices, roles, _profileListNode, profileCentralization, node, _resourceProvider);
+            var baseLicenses = new LicensingViewModel(licensingUiServices, () => roles.IsProductAdministrator, _resourceProvider);
+            var pane = new LicensingPaneViewModel(new AllLicensesWithSubscriptionViewModel(baseLicenses, subscription), profileCentralization, new ExchangeMailboxCountProvider(), _resourceProvider, profileName);
+            var targets = sharedTargets.Concat(new object[] { pane, subscription }).ToArray();
+            node.Tag = targets;
+            SetUpPane(node, pane, () =>
+            {
+                Array.ForEach(targets, loader.Load);
+                if (licensingProvider != null)
+                {
+                    var status = licensingProvider.GetLicensingStatus();
+                    _uiThread.Send(() =>
+                    {
+                        baseLicenses.UpdateLicensingStatus(status);
+                        subscription.UpdateLicensingStatus(status);
+                    });
+                }
+            }, Actions.DoNothing);
+            licensingUiServices.LicensingChanged += () => node.LoadCommand.Execute(null);
+        }
+
+        private void AddNotificationsPane(ServerNodes server, IExchangeWebServiceTester exchangeWebServiceTester)
+        {
+            var defaults = DefaultSubsets.Create(_objectCreator);
+            var templateEditor = new DialogTemplateEditor(ShowDialog);
+            var emailSending = new EmailSendingSettingsViewModel(
+                new DialogInputRequester(ShowDialog, InputKind.UserName),
+                new SubsetValidator(),
+                new ExchangeWebServiceSettingsTester(exchangeWebServiceTester, new MessageBoxRemoteOperationTester(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()), _resourceProvider),
+                server.ProfileCentralization);
+            var emailConfiguration = new RenviliaEmailConfigurationProvider();
+            var notifications = new NotificationListViewModel(_resourceProvider, server.ProfileCentralization, templateEditor, templateEditor, emailSending,
+                (INotificationListSubset5)defaults.GetDefaultSubset(typeof(INotificationListSubset5)),
+                (IAntispamNotificationSubset)defaults.GetDefaultSubset(typeof(IAntispamNotificationSubset)),
+                new EmailConfigurationWarningViewModel(emailConfiguration));
+            var targets = new object[] { server.ProfileCentralization, notifications, emailSending };
+            server.Notifications.Tag = targets;
+            SetUpPane(server.Notifications, notifications, () =>
+            {
+                Array.ForEach(targets, server.Loader.Load);
+                _uiThread.Send(() => emailConfiguration.EmailSendingSettings = emailSending.EmailSendingSettings);
+            }, () => server.Loader.Save(targets));
+        }
+
+        private void AddSettingsPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, BatchLoader loader, IConfigurationManager configuration, string profileName, object[] sharedTargets)
+        {
+            var errorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
+            var accessControl = new AccessControlViewModel(_resourceProvider, new DialogAdObjectPicker(ShowDialog), new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, errorPresenter),
+                _activeDirectory, _uiThread, _activeDirectory.CreateUserRoles(), _objectCreator, profileName);
+            var exporter = new ConfigurationExporter(configuration, _serializerProvider);
+            var exportImport = new ConfigurationExportImportViewModel(new ConfigurationExportImportViewModelParameters(
+                new ExportSubsetsProvider(_resourceProvider, new HelpExecuter(_helpPresenter), new SubsetDescriptionProvider(), _dialogPresenter),
+                exporter,
+                exporter,
+                exporter,
+                exporter,
+                new DialogInputRequester(ShowDialog, InputKind.SaveFile),
+                new DialogInputRequester(ShowDialog, InputKind.OpenFile),
+                new SynchronousTrackableAsyncOperationPerformer(errorPresenter),
+                _resourceProvider,
+                _resourceProvider.GetString_ImportExportConfiguration_FileFilter(),
+                _resourceProvider.GetString_ImportExportConfiguration_DefaultFileName(),
+                profileCentralization,
+                new MessageBoxErrorViewModelPresenter(new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()))));
+            node.Tag = sharedTargets.Concat(new object[] { accessControl, exportImport }).ToArray();
+            SetUpPane(node, accessControl, () =>
+            {
+                Array.ForEach(sharedTargets, loader.Load);
+                _activeDirectoryLoader.Load(accessControl);
+            }, () => _activeDirectoryLoader.Save(accessControl));
+        }
+
+        private static class LicenseWizardPages
+        {
+            public static WizardPageDescriptor[] Create(LicenseWizardViewModel wizard, ILicensingUiServices licensingUiServices, ILicensingProvider licensingProvider, IResourceProvider resourceProvider,
+                IHelpPresenter helpPresenter, IJobExecuter backgroundJobExecuter, IUiJobExecuter uiJobExecuter)
+            {
+                var add = new LicenseAddViewModel(wizard, licensingUiServices, resourceProvider, helpPresenter);
+                var load = new LicenseLoadViewModel(wizard, backgroundJobExecuter, uiJobExecuter, licensingProvider, resourceProvider);
+                var result = new LicenseResultViewModel(resourceProvider, wizard);
+                return new[]
+                {
+                    new WizardPageDescriptor(add, () => new LicenseAddView { DataContext = add }),
+                    new WizardPageDescriptor(load, () => new LicenseLoadView { DataContext = load }),
+                    new WizardPageDescriptor(result, () => new LicenseResultPane { DataContext = result })
+                };
+            }
+        }
+    }
+}
