@@ -47,7 +47,6 @@ namespace Ui.Mmc.Implementation {
     {
         partial void AddLicensingNotificationsAndSettingsPanes(ServerNodes server)
         {
-            SetLockedIcons(server, server.Configuration.Load<IProfileCentralizationSubset>().ProfileEnvironment);
             server.ProfileCentralization.PropertyChanged += (sender, args) => SetLockedIcons(server, server.ProfileCentralization.ProfileEnvironment);
             var provider = _providerFactory.GetProvider(server.Name);
             var serverTargets = new object[] { server.ProfileCentralization };
