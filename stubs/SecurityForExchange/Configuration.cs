@@ -217,6 +217,12 @@ namespace Configuration.SecurityForExchange.ExchangeServer
     {
         string ServerFqdn { get; set; }
 
+        string ServerIdentifier { get; set; }
+
+        string Id { get; set; }
+
+        string SerializedTimeZoneInfo { get; set; }
+
         string ClusterName { get; set; }
 
         ClusterType ClusterType { get; set; }
@@ -250,6 +256,12 @@ namespace Configuration.SecurityForExchange.ExchangeServer
         private sealed class UnknownInstallation : IServerProductInstallation3
         {
             public string ServerFqdn { get; set; }
+
+            public string ServerIdentifier { get; set; }
+
+            public string Id { get; set; }
+
+            public string SerializedTimeZoneInfo { get; set; }
 
             public string ClusterName { get; set; }
 

@@ -30,6 +30,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             InvokePropertyChanged(property);
         }
 
+        public bool IsValidationSucceeded
+        {
+            get { return ValidationInformation.IsValid; }
+        }
+
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
         {
             OnPropertyChanged(((MemberExpression)property.Body).Member.Name);

@@ -57,7 +57,9 @@ namespace SecurityForExchange.Servers
 
         public virtual T GetService<T>()
         {
-            if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider))
+            if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider) ||
+                typeof(T) == typeof(Common.Statistics.IReportGenerator) || typeof(T) == typeof(Common.Statistics.IReportBrowser) || typeof(T) == typeof(Common.Statistics.IReportGenerationTaskRunner) ||
+                typeof(T) == typeof(Enterprise.Ui.Mmc.Presentation.TaskManaging.IRemoteTaskManager))
             {
                 return (T)(object)this;
             }
@@ -79,7 +81,7 @@ namespace SecurityForExchange.Servers
                 deployment.Components.Any(component => component.ComponentId == componentId) ? GetComponentState(componentId) : ProductComponentState.NotInstalled, string.Empty);
             var licensing = Licensing.GetLicensingStatus();
             return new DashboardBriefData(
-                new DeploymentDetails
+                new ProductDeploymentDetails
                 {
                     Antispam = state("Antispam"),
                     TransportAntivirus = state("AntivirusTransport"),
@@ -149,6 +151,10 @@ namespace SecurityForExchange.Servers
             lock (_subsets)
             {
                 object subset;
+                if (TryLoadGlobalSubset(subsetType, out subset))
+                {
+                    return subset;
+                }
                 if (!_subsets.TryGetValue(subsetType, out subset))
                 {
                     subset = _defaults.GetDefaultSubset(subsetType);
@@ -167,6 +173,10 @@ namespace SecurityForExchange.Servers
         {
             var subsetType = Type.GetType(subsetTypeName, true);
             var subset = _serializer.DeserializeSubset(subsetType, serializedSettings);
+            if (TrySaveGlobalSubset(subsetType, subset))
+            {
+                return;
+            }
             lock (_subsets)
             {
                 _subsets[subsetType] = subset;
