@@ -124,7 +124,7 @@ namespace Ui.Mmc.Implementation {
         {
             var updateOperator = new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), updateTaskName, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
             updateOperator.TaskStarted += () => node.LoadCommand.Execute(null);
-            return new BasesUpdateViewModelArguments(new UserFolderRequester(ShowDialog), _delayedJobExecuter, UpdateRequestedStateDuration, new SubsetValidator(), _serializerProvider, updateOperator, _resourceProvider);
+            return new BasesUpdateViewModelArguments(new DialogInputRequester(ShowDialog, InputKind.Folder), _delayedJobExecuter, UpdateRequestedStateDuration, new SubsetValidator(), _serializerProvider, updateOperator, _resourceProvider);
         }
 
         private void AddReportsPane(ResultPaneNode node, BatchLoader loader, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, bool isProfile, string serverName,
@@ -158,7 +158,7 @@ namespace Ui.Mmc.Implementation {
                 taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName);
             }
             var generatedReports = createGeneratedReports(new GeneratedReportListViewModelArguments(_resourceProvider, operationPerformer, _asyncBatchRemoteOperationsPerformer, reportPresenter,
-                new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new SaveFilePathRequester(ShowDialog), confirmationRequester, dateTimeFormatter,
+                new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new DialogInputRequester(ShowDialog, InputKind.SaveFile), confirmationRequester, dateTimeFormatter,
                 new ComponentLogger<ReportsNodeEvent>(_logger), timeProvider, CultureInfo.CurrentCulture));
             var taskSettings = createTaskSettings();
             var settingsContainer = new ReportsSettingsContainer();

@@ -131,10 +131,10 @@ namespace Ui.Mmc.Implementation.Tests
                 Directory.CreateDirectory(console.Home);
                 var shown = ShownDialogs(console, dialog =>
                 {
-                    var save = dialog as FilePathRequest;
+                    var save = dialog as InputRequest;
                     if (save != null)
                     {
-                        save.FilePath = file;
+                        save.Value = file;
                     }
                     return DialogResult.OK;
                 });

@@ -53,6 +53,11 @@ namespace Enterprise.Common.Threading
             _context.Send(action);
         }
 
+        public void Await(Action action)
+        {
+            _context.Send(action);
+        }
+
         public void Post(Action action)
         {
             _context.Post(action);

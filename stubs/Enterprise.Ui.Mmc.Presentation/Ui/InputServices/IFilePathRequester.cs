@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.InputServices): asks the user for a file path; the file dialog is the host's, which answers the request.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.InputServices): the requesters of a file path, a folder and a user name, answered by the host's dialog answerer.
 using System;
 using System.Windows.Forms;
 
@@ -6,39 +6,75 @@ namespace Enterprise.Ui.Mmc.InputServices
 {
     public interface IFilePathRequester
     {
-        void RequestFilePath(string proposedFileName, string filter, Action<string> filePathProvided);
+        void RequestFilePath(Action<string> onSelected);
+
+        void RequestFilePath(string defaultFileName, string filter, Action<string> onSelected);
     }
 
-    public sealed class FilePathRequest
+    public interface IUserFolderRequester
     {
-        public FilePathRequest(string proposedFileName, string filter)
-        {
-            ProposedFileName = proposedFileName;
-            Filter = filter;
-        }
-
-        public string ProposedFileName { get; private set; }
-
-        public string Filter { get; private set; }
-
-        public string FilePath { get; set; }
+        void RequestFolder(Action<string> onSelected, bool showNewFolderButton);
     }
 
-    public sealed class SaveFilePathRequester : IFilePathRequester
+    public interface IUserNameRequester
+    {
+        void RequestUserName(Action<string> onSelected);
+    }
+
+    public enum InputKind
+    {
+        OpenFile,
+        SaveFile,
+        Folder,
+        UserName
+    }
+
+    public sealed class InputRequest
+    {
+        public InputKind Kind { get; set; }
+
+        public string Filter { get; set; }
+
+        public string Value { get; set; }
+    }
+
+    public sealed class DialogInputRequester : IFilePathRequester, IUserFolderRequester, IUserNameRequester
     {
         private readonly Func<object, DialogResult> _showDialog;
+        private readonly InputKind _kind;
 
-        public SaveFilePathRequester(Func<object, DialogResult> showDialog)
+        public DialogInputRequester(Func<object, DialogResult> showDialog, InputKind kind)
         {
             _showDialog = showDialog;
+            _kind = kind;
         }
 
-        public void RequestFilePath(string proposedFileName, string filter, Action<string> filePathProvided)
+        public void RequestFilePath(Action<string> onSelected)
         {
-            var request = new FilePathRequest(proposedFileName, filter);
-            if (_showDialog(request) == DialogResult.OK && !string.IsNullOrEmpty(request.FilePath))
+            RequestFilePath(null, null, onSelected);
+        }
+
+        public void RequestFilePath(string defaultFileName, string filter, Action<string> onSelected)
+        {
+            Request(defaultFileName, filter, onSelected);
+        }
+
+        public void RequestFolder(Action<string> onSelected, bool showNewFolderButton)
+        {
+            Request(null, null, onSelected);
+        }
+
+        public void RequestUserName(Action<string> onSelected)
+        {
+            Request(null, null, onSelected);
+        }
+
+        private void Request(string proposed, string filter, Action<string> onSelected)
+        {
+            var request = new InputRequest { Kind = _kind, Filter = filter, Value = proposed };
+            if (_showDialog(request) == DialogResult.OK && !string.IsNullOrWhiteSpace(request.Value))
             {
-                filePathProvided(request.FilePath);
+                onSelected(request.Value);
             }
         }
     }

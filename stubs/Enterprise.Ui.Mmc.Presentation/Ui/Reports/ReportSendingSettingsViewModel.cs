@@ -5,21 +5,6 @@ using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
 namespace Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel
 {
-    public sealed class EmailConfigurationWarningViewModel
-    {
-        private readonly IEmailConfigurationProvider _configurationProvider;
-
-        public EmailConfigurationWarningViewModel(IEmailConfigurationProvider configurationProvider)
-        {
-            _configurationProvider = configurationProvider;
-        }
-
-        public bool IsWarningVisible
-        {
-            get { return !_configurationProvider.IsMailServerConfigured || !_configurationProvider.HasAdministratorAddressesSet; }
-        }
-    }
-
     public sealed class ReportSendingSettingsViewModel : ViewModelBase
     {
         private readonly IReportGenerationTaskSettingsBase _settings;
