@@ -125,7 +125,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var folder = Directory.CreateDirectory(Path.Combine(console.Home, "bases")).FullName;
                 console.SnapIn.DialogAnswerer = dialog =>
                 {
-                    ((FolderRequest)dialog).FolderPath = folder;
+                    ((InputRequest)dialog).Value = folder;
                     return DialogResult.OK;
                 };
                 var updates = (UpdatesPaneViewModel)console.Show("mail1", "Updates").PaneViewModel;
@@ -137,7 +137,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(ResourceProvider.GetString_Update_HasNotBeenRun(), antispam.LastUpdateResult);
 
                 antispam.SelectUpdateSourceCommand.Execute(null);
-                RunningConsole.Await(node.SaveCommand, node.Apply);
+                RunningConsole.Await(node.LoadCommand, () => RunningConsole.Await(node.SaveCommand, node.Apply));
                 Assert.Equal(folder, server.GetSubset<IAntispamUpdaterTaskSubset>().UpdateSourceFolder);
 
                 RunningConsole.Await(node.LoadCommand, () => ((MmcActionsPaneItem)node.ActionsPaneItems.Single().Tag).Execute());
