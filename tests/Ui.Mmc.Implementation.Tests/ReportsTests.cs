@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using Common.Dashboard;
 using Common.Statistics;
+using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Statistics;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.Statistics;
@@ -156,6 +157,35 @@ namespace Ui.Mmc.Implementation.Tests
                 profileReports.DeleteReportCommand.Execute(new[] { other });
                 WaitUntil(() => profileReports.Reports.Count == 2);
                 Assert.Throws<KeyNotFoundException>(() => mail2.GetReportBody(other.Id));
+            }
+        }
+
+        [Fact]
+        public void TheNextLaunchOfAReportTaskIsComputedInItsServersTimeZone()
+        {
+            using (var console = new RunningConsole())
+            {
+                console.StartDomain();
+                console.StartServer("mail1");
+                var offset = Enumerable.Range(-12, 27).Select(hours => TimeSpan.FromHours(hours))
+                    .First(candidate => DateTime.UtcNow.Add(candidate).Date != DateTime.Now.Date && DateTime.UtcNow.Add(candidate).Hour < 22);
+                var installations = console.Domain.Load<IServerProductInstallationList3>();
+                installations.GetServerByIdentifier("mail1").SerializedTimeZoneInfo = TimeZoneInfo.CreateCustomTimeZone("Server", offset, "Server", "Server").ToSerializedString();
+                console.Domain.Save(installations);
+                var serverNow = DateTime.UtcNow.Add(offset);
+                var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
+                settings.Id = Guid.NewGuid().ToString();
+                settings.ReportGenerationTaskScheduleSettings.ScheduleType = ReportGenerationTaskScheduleType.Weekly;
+                settings.ReportGenerationTaskScheduleSettings.StartTime = TimeSpan.FromMinutes((int)serverNow.TimeOfDay.TotalMinutes + 60);
+                settings.ReportGenerationTaskScheduleSettings.WeeklySchedule.SpecifiedDaysOfWeek.Add(serverNow.DayOfWeek);
+                console.Start("mail1");
+                var node = console.Show("mail1", "Reports");
+                var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
+
+                RunningConsole.Await(node.LoadCommand, () => tasks.AddTaskToList(new ReportGenerationTaskSettings(settings, "mail1")));
+
+                var launch = serverNow.Date + settings.ReportGenerationTaskScheduleSettings.StartTime;
+                Assert.Equal(launch.ToString("D") + " " + launch.ToString("T"), tasks.Tasks.Single().NextLaunchDate);
             }
         }
     }
