@@ -13,6 +13,7 @@ using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.Statistics;
 using Enterprise.Statistics;
 using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
 using SecurityForExchange.Servers;
 using Ui.Mmc.Implementation.Nodes.Reports.Model;
 using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
@@ -84,6 +85,7 @@ namespace Ui.Mmc.Implementation.Tests
                 console.Start("mail1", "mail2");
                 var shown = ShownDialogs(console);
                 var node = console.Show("mail1", "Reports");
+                Assert.Null(((ErrorPaneViewModel)node.ErrorPaneViewModel).Error);
                 var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
                 var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
                 settings.Id = Guid.NewGuid().ToString();
@@ -150,7 +152,9 @@ namespace Ui.Mmc.Implementation.Tests
                 serverReports.SaveReportCommand.Execute(newer);
                 Assert.Equal(mail1.GetReportBody(newer[0].Id), File.ReadAllText(file));
 
-                var profileReports = ((ReportsViewModel)console.Show("Profiles", "Sales", "Reports").PaneViewModel).GeneratedReports;
+                var profileNode = console.Show("Profiles", "Sales", "Reports");
+                Assert.Null(((ErrorPaneViewModel)profileNode.ErrorPaneViewModel).Error);
+                var profileReports = ((ReportsViewModel)profileNode.PaneViewModel).GeneratedReports;
                 WaitUntil(() => profileReports.Reports.Count == 3);
                 var other = profileReports.Reports.Single(report => report.Name == "Other server");
                 Assert.Equal("mail2", other.ServerName);

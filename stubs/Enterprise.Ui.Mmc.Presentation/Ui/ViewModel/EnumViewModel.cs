@@ -11,6 +11,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
     public class EnumViewModel<TSource, TEnum> : ViewModelBase
     {
         private readonly PropertyInfo _property;
+        private readonly AttributeBasedEnumValueLocalizer<TEnum> _localizer;
+        private readonly Func<TEnum, bool> _isAvailable;
         private TSource _source;
 
         public EnumViewModel(Expression<Func<TSource, TEnum>> property, AttributeBasedEnumValueLocalizer<TEnum> localizer)
@@ -21,10 +23,14 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         public EnumViewModel(Expression<Func<TSource, TEnum>> property, AttributeBasedEnumValueLocalizer<TEnum> localizer, Func<TEnum, bool> isAvailable)
         {
             _property = (PropertyInfo)((MemberExpression)property.Body).Member;
-            Values = Enum.GetValues(typeof(TEnum)).Cast<TEnum>().Where(isAvailable).ToDictionary(value => value, localizer.GetLocalizedString);
+            _localizer = localizer;
+            _isAvailable = isAvailable;
         }
 
-        public IDictionary<TEnum, string> Values { get; private set; }
+        public IDictionary<TEnum, string> Values
+        {
+            get { return Enum.GetValues(typeof(TEnum)).Cast<TEnum>().Where(_isAvailable).ToDictionary(value => value, _localizer.GetLocalizedString); }
+        }
 
         public TEnum Value
         {
@@ -40,7 +46,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
         public void SetValue(TEnum value)
         {
-            if (!Values.ContainsKey(value))
+            if (!_isAvailable(value))
             {
                 throw new ArgumentOutOfRangeException("value", value, "The value is not available.");
             }
