@@ -11,6 +11,7 @@ using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common;
+using Enterprise.Common.Licensing;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Threading;
@@ -22,6 +23,7 @@ using Enterprise.Configuration.Subsets.DeploymentInformation;
 using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.MmcActions;
@@ -101,12 +103,12 @@ namespace Ui.Mmc.Implementation {
             profile.Node.PaneViewModel = new ProfileViewModel(profile.Profile.DisplayName, license, (ServerStatesListViewModel)profile.Node.Tag);
             System.Action feedLicense = () => _jobExecuter.Add(() =>
             {
-                var details = _activeDirectoryConfiguration.Load<IProfilesListSubset>().GetProfileByName(profile.Profile.Name).Members(_activeDirectoryConfiguration.Load<IServerProductInstallationList3>())
-                    .Select(member => ExceptionHandling.CriticalExceptionSafeHandle(() => _providerFactory.GetProvider(member.ServerFqdn).GetService<IDashboardDataProvider>().ProvideBriefData(false).BaseLicensingDetails, exception => null))
+                var status = _activeDirectoryConfiguration.Load<IProfilesListSubset>().GetProfileByName(profile.Profile.Name).Members(_activeDirectoryConfiguration.Load<IServerProductInstallationList3>())
+                    .Select(member => ExceptionHandling.CriticalExceptionSafeHandle(() => _providerFactory.GetProvider(member.ServerFqdn).GetService<ILicensingProvider>().GetLicensingStatus(), exception => null))
                     .FirstOrDefault(licensing => licensing != null);
-                if (details != null)
+                if (status != null)
                 {
-                    _uiThread.Send(() => license.PropagateLicensingDetails(details));
+                    _uiThread.Send(() => ((ILicensingStatusConsumer)license).UpdateLicensingStatus(status));
                 }
             });
             profile.Node.Showing += feedLicense;
