@@ -170,6 +170,22 @@ namespace Ui.Mmc.Implementation.Tests
         }
 
         [Fact]
+        public void AnUpdateNowActionShowsOnlyWhereItsComponentIsInstalled()
+        {
+            using (var console = new RunningConsole())
+            {
+                console.StartServer("mail1", "Antivirus", "AntivirusEws");
+                console.Start("mail1");
+
+                Assert.Equal(new[] { ResourceProvider.GetString_Update_UpdateAntivirusBasesNow() }, console.Node("mail1", "Updates", "Antivirus bases update").ActionsPaneItems.Select(action => action.DisplayName));
+                Assert.Empty(console.Node("mail1", "Updates", "Antispam bases update").ActionsPaneItems);
+                var updates = (UpdatesPaneViewModel)console.Show("mail1", "Updates").PaneViewModel;
+                Assert.True(updates.AntivirusUpdateSettingsVisible);
+                Assert.False(updates.AntispamUpdateSettingsVisible);
+            }
+        }
+
+        [Fact]
         public void TheProfileDashboardLicenceBoxShowsTheMembersLicenceAndLinksToTheProfilesLicenceNode()
         {
             using (var console = new RunningConsole())
