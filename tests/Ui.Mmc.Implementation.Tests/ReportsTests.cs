@@ -9,11 +9,13 @@ using Common.Dashboard;
 using Common.Statistics;
 using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Statistics;
+using Enterprise.Common.Localizing;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.Statistics;
 using Enterprise.Statistics;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
+using Resources.Strings;
 using SecurityForExchange.Servers;
 using Ui.Mmc.Implementation.Nodes.Reports.Model;
 using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
@@ -24,6 +26,8 @@ namespace Ui.Mmc.Implementation.Tests
     public class ReportsTests
     {
         private static readonly DateTime Today = DateTime.Now.Date;
+
+        private static readonly IResourceProvider ResourceProvider = new StringResourcesProviderFactory().CreateResourceProvider(System.Globalization.CultureInfo.InvariantCulture);
 
         private static QuickReportSettings LastWeek(string name, ReportType type)
         {
@@ -190,6 +194,25 @@ namespace Ui.Mmc.Implementation.Tests
 
                 var launch = serverNow.Date + settings.ReportGenerationTaskScheduleSettings.StartTime;
                 Assert.Equal(launch.ToString("D") + " " + launch.ToString("T"), tasks.Tasks.Single().NextLaunchDate);
+            }
+        }
+
+        [Fact]
+        public void DeletingAReportThatIsGoneFromItsServerNamesTheReportInTheError()
+        {
+            using (var console = new RunningConsole())
+            {
+                console.StartDomain();
+                var server = console.StartServer("mail1");
+                server.Build(LastWeek("Monday's report", ReportType.General));
+                console.Start("mail1");
+                var reports = ((ReportsViewModel)console.Show("mail1", "Reports").PaneViewModel).GeneratedReports;
+                WaitUntil(() => reports.Reports.Count == 1);
+                server.Remove(reports.Reports[0].Id);
+
+                reports.DeleteReportCommand.Execute(reports.Reports.ToArray());
+
+                Assert.Equal(ResourceProvider.GetString_Report_DeleteError("Monday's report"), console.MessageBoxes.Last().Text);
             }
         }
     }
