@@ -16,7 +16,7 @@ namespace Enterprise.Configuration.Storage
         string SerializeSubset(object subset);
     }
 
-    public sealed class XmlSubsetSerializerProvider : IXmlSubsetSerializerProvider
+    public sealed class XmlSubsetSerializerProvider : IXmlSubsetSerializerProvider, Enterprise.Common.XmlSerialization.IXmlSerializerProvider
     {
         private readonly SubsetObjectCreator _creator;
 
@@ -54,6 +54,11 @@ namespace Enterprise.Configuration.Storage
                     Write(property, pair.Value);
                     element.Add(property);
                 }
+                return;
+            }
+            if (value is DateTime)
+            {
+                element.Value = ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
                 return;
             }
             var converter = TypeDescriptor.GetConverter(value.GetType());
