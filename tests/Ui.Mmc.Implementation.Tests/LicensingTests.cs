@@ -85,7 +85,7 @@ namespace Ui.Mmc.Implementation.Tests
                     var wizard = (NavigationWindowViewModel)dialog;
                     var code = ((LicenseAddViewModel)wizard.CurrentPage).LicenseWizardViewModel;
                     code.UseActivationKey = true;
-                    code.ActivationKey = "AB0DE-FGHIJ-KLMNP-QRSTU";
+                    code.ActivationKey = "ABCDE-FGHIJ";
                     wizard.NextCommand.Execute(null);
                     Assert.IsType<LicenseAddViewModel>(wizard.CurrentPage);
                     Assert.Equal(ResourceProvider.GetString_Licensing_WrongKeyFormat(), console.MessageBoxes.Last().Text);
