@@ -11,6 +11,7 @@ using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Interop.Interfaces;
 using Enterprise.Common.Localizing;
 using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.Dialogs.MailTemplateEditor;
 using Resources.Strings;
 using SecurityForExchange.Servers;
 using Ui.Mmc.Implementation.Controls.Configuration.ViewModel;
@@ -41,8 +42,15 @@ namespace Ui.Mmc.Implementation.Tests
                 ((LicenseNotificationWithEventLogViewModel)notifications.LicenseNotifications).DoSaveToEventLog = true;
                 notifications.BulkMessagesFilteringNotifications.DoSaveToEventLog = true;
                 notifications.DoSendNotificationsToInternalUsersOnly = true;
+                console.SnapIn.DialogAnswerer = dialog =>
+                {
+                    ((MailTemplate)dialog).Body = "Spam from %SENDER%";
+                    return DialogResult.OK;
+                };
+                notifications.AntispamNotifications.Spam.EditTemplateCommand.Execute(null);
                 RunningConsole.Await(node.SaveCommand, node.Apply);
 
+                Assert.Equal("Spam from %SENDER%", server.GetSubset<IAntispamNotificationSubset>().SpamNotificationSettings.BodyTemplate);
                 var saved = server.GetSubset<INotificationListSubset5>();
                 Assert.True(saved.InfectedEmailNotificationSettings.AdministratorEmailMessageSettings.IsEnabled);
                 Assert.Equal("security@example.com", saved.AttachmentFilteringEmailNotificationSettings.AdditionalAddressesEmailMessageSettings.Addresses);
