@@ -1,113 +1,32 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Dialogs): the OK/Cancel dialog hosting a view, and the KSN agreement, answered by the host's dialog answerer.
-using System;
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Dialogs): the modal dialog that hosts an editing view, with OK, Cancel and help.
 using System.Windows;
 using System.Windows.Forms;
+using Enterprise.Ui.Mmc;
 
 namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 {
     public class EditingDialog : Form
     {
-        public EditingDialog(string caption, FrameworkElement content, IHelpExecuter helpExecuter)
+        public EditingDialog(string caption, FrameworkElement view, IHelpExecuter helpExecuter)
         {
             Text = caption;
-            Content = content;
+            View = view;
+            HelpExecuter = helpExecuter;
         }
 
-        public FrameworkElement Content { get; private set; }
+        public FrameworkElement View { get; private set; }
+
+        public IHelpExecuter HelpExecuter { get; private set; }
+
+        public System.Func<bool> OkCommandCanExecute { get; set; }
 
         public bool IsOkButtonDefault { get; set; }
-    }
-}
 
-namespace Enterprise.Ui.Mmc.Presentation.Dialogs.KsnAgreement
-{
-    public interface IKsnAgreementDialog
-    {
-        void ShowKsnAgreement();
-    }
+        public string ValidationErrorMessage { get; private set; }
 
-    public sealed class KsnAgreementText
-    {
-        public KsnAgreementText(string text)
+        public void SetValidationErrorMessage(string message)
         {
-            Text = text;
-        }
-
-        public string Text { get; private set; }
-    }
-
-    public sealed class KsnAgreementDialog : IKsnAgreementDialog
-    {
-        private readonly Func<object, DialogResult> _showDialog;
-        private readonly string _agreement;
-
-        public KsnAgreementDialog(Func<object, DialogResult> showDialog, string agreement)
-        {
-            _showDialog = showDialog;
-            _agreement = agreement;
-        }
-
-        public void ShowKsnAgreement()
-        {
-            _showDialog(new KsnAgreementText(_agreement));
-        }
-    }
-}
-
-namespace Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel
-{
-    using Enterprise.Ui.Mmc.Presentation.ViewModel;
-
-    public class EmailConfigurationWarningViewModel : ViewModelBase
-    {
-        private readonly IEmailConfigurationProvider _emailConfigurationProvider;
-
-        public EmailConfigurationWarningViewModel(IEmailConfigurationProvider emailConfigurationProvider)
-        {
-            _emailConfigurationProvider = emailConfigurationProvider;
-            _emailConfigurationProvider.OnConfigurationChanged += OnPropertiesChanged;
-        }
-
-        public bool IsWarningShown
-        {
-            get { return !_emailConfigurationProvider.IsMailServerConfigured || !_emailConfigurationProvider.HasAdministratorAddressesSet; }
-        }
-    }
-}
-
-namespace Enterprise.Ui.Mmc.Presentation.ViewModel
-{
-    using System.Windows.Forms;
-    using Microsoft.ManagementConsole.Advanced;
-
-    public interface IRemoteOperationTester
-    {
-        void TestRemoteOperation(Action operation, string runningMessage, string successMessage, string failedMessage);
-    }
-
-    public sealed class MessageBoxRemoteOperationTester : IRemoteOperationTester
-    {
-        private readonly Func<MessageBoxParameters, DialogResult> _showMessageBox;
-        private readonly string _caption;
-
-        public MessageBoxRemoteOperationTester(Func<MessageBoxParameters, DialogResult> showMessageBox, string caption)
-        {
-            _showMessageBox = showMessageBox;
-            _caption = caption;
-        }
-
-        public void TestRemoteOperation(Action operation, string runningMessage, string successMessage, string failedMessage)
-        {
-            try
-            {
-                operation();
-            }
-            catch (Exception exception)
-            {
-                _showMessageBox(new MessageBoxParameters { Caption = _caption, Text = failedMessage + Environment.NewLine + exception.Message, Buttons = MessageBoxButtons.OK, Icon = MessageBoxIcon.Error });
-                return;
-            }
-            _showMessageBox(new MessageBoxParameters { Caption = _caption, Text = successMessage, Buttons = MessageBoxButtons.OK, Icon = MessageBoxIcon.Information });
+            ValidationErrorMessage = message;
         }
     }
 }
