@@ -99,6 +99,7 @@ namespace Ui.Mmc.Implementation {
             var defaultSubsetProvider = DefaultSubsets.Create(_objectCreator);
             _serializerProvider = new XmlSubsetSerializerProvider(_objectCreator);
             var consoleConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, defaultSubsetProvider);
+            _localConfiguration = consoleConfiguration;
 
             _logger = new MmcLogger(() => new FileLogger(Path.Combine(consoleHome, "console.log")), new ComponentLogger(new TraceLogger(), "Console"));
             _consoleLogger = new ComponentLogger<ConsoleLogEvents>(_logger);

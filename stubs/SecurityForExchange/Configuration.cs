@@ -170,6 +170,15 @@ namespace Configuration.SecurityForExchange.ExchangeServer
         ClusterType ClusterType { get; set; }
 
         IRenviliaDeploymentInformation DeploymentInformation { get; set; }
+
+        IBackendDatabaseConfiguration BackendDatabaseConfiguration { get; set; }
+    }
+
+    public interface IBackendDatabaseConfiguration
+    {
+        string SqlServerName { get; set; }
+
+        string DatabaseName { get; set; }
     }
 
     public interface IServerProductInstallationList3 : IGlobalListSubset<IServerProductInstallation3>
@@ -204,6 +213,8 @@ namespace Configuration.SecurityForExchange.ExchangeServer
             public ClusterType ClusterType { get; set; }
 
             public IRenviliaDeploymentInformation DeploymentInformation { get; set; }
+
+            public IBackendDatabaseConfiguration BackendDatabaseConfiguration { get; set; }
         }
     }
 }

@@ -22,6 +22,11 @@ namespace Enterprise.Common
 
     public static class Guard
     {
+        public static T GetNotNull<T>(T value, Func<Exception> createException) where T : class
+        {
+            return value.GetNotNull(createException);
+        }
+
         public static void CheckNotEmpty(string value, string name)
         {
             if (string.IsNullOrEmpty(value))
@@ -50,6 +55,11 @@ namespace Enterprise.Common
 
     public static class GuardExtensions
     {
+        public static T GetNotNull<T>(this T value, string name) where T : class
+        {
+            return Guard.GetNotNull(value, name);
+        }
+
         public static T GetNotNull<T>(this T value, Func<Exception> createException) where T : class
         {
             if (value == null)
@@ -98,6 +108,42 @@ namespace Enterprise.Common
                 if (instance != null)
                 {
                     method.Invoke(instance, null);
+                }
+            };
+        }
+
+        public static Action<T> Action<T>(Action<T> action)
+        {
+            var target = new WeakReference(action.Target);
+            var method = action.Method;
+            if (action.Target == null)
+            {
+                return action;
+            }
+            return argument =>
+            {
+                var instance = target.Target;
+                if (instance != null)
+                {
+                    method.Invoke(instance, new object[] { argument });
+                }
+            };
+        }
+
+        public static Action<T1, T2> Action<T1, T2>(Action<T1, T2> action)
+        {
+            var target = new WeakReference(action.Target);
+            var method = action.Method;
+            if (action.Target == null)
+            {
+                return action;
+            }
+            return (first, second) =>
+            {
+                var instance = target.Target;
+                if (instance != null)
+                {
+                    method.Invoke(instance, new object[] { first, second });
                 }
             };
         }
@@ -181,6 +227,11 @@ namespace Enterprise.Common
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue)]
     public sealed class NullIsOkAttribute : Attribute
     {
+    }
+
+    public interface IShapeShifter<in T>
+    {
+        void TakeShape(T source);
     }
 
     public interface ICurrentTimeProvider

@@ -26,6 +26,11 @@ namespace Enterprise.Common.Collections
             }
         }
 
+        public static IEnumerable<T> Yield<T>(this T item)
+        {
+            yield return item;
+        }
+
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items)
@@ -42,6 +47,36 @@ namespace Enterprise.Common.Collections
         public static ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> items)
         {
             return items.ToList().AsReadOnly();
+        }
+    }
+
+    public class ShapeShiftedObservableCollection<T> : ObservableCollection<T> where T : IShapeShifter<T>
+    {
+        public void ReplaceContentWith(T[] items)
+        {
+            for (var index = 0; index < items.Length; index++)
+            {
+                if (index < Count)
+                {
+                    this[index].TakeShape(items[index]);
+                }
+                else
+                {
+                    Add(items[index]);
+                }
+            }
+            while (Count > items.Length)
+            {
+                RemoveAt(Count - 1);
+            }
+        }
+
+        public void AddRange(IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                Add(item);
+            }
         }
     }
 }

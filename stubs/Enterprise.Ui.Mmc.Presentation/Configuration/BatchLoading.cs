@@ -139,5 +139,10 @@ namespace Enterprise.Configuration.Validation
         {
             get { return Message == null; }
         }
+
+        public string FirstError
+        {
+            get { return Message ?? string.Empty; }
+        }
     }
 }

@@ -122,6 +122,8 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
             _onComplete = onComplete;
         }
 
+        public OperationCancellationMode CancellationMode { get; set; }
+
         public Action ExecuteOperationBody(IOperationTracker tracker)
         {
             return _body(tracker);

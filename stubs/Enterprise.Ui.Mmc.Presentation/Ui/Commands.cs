@@ -24,15 +24,10 @@ namespace Enterprise.Ui.Mmc.Presentation.Commands
         {
         }
 
-        public CommandSkeleton(Action<object> execute)
-            : this(execute, _ => true)
-        {
-        }
-
-        public CommandSkeleton(Action<object> execute, Func<object, bool> canExecute)
+        public CommandSkeleton(Action<object> execute, Func<object, bool> canExecute = null)
         {
             _execute = execute;
-            _canExecute = canExecute;
+            _canExecute = canExecute ?? (_ => true);
         }
 
         public event EventHandler CanExecuteChanged = delegate { };
@@ -55,6 +50,11 @@ namespace Enterprise.Ui.Mmc.Presentation.Commands
 
     public class CommandSkeleton<T> : CommandSkeleton
     {
+        public CommandSkeleton(Action<T> execute)
+            : this(execute, _ => true)
+        {
+        }
+
         public CommandSkeleton(Action<T> execute, Func<T, bool> canExecute)
             : base(parameter => execute((T)parameter), parameter => canExecute((T)parameter))
         {

@@ -14,6 +14,8 @@ namespace Enterprise.Ui.Mmc
         DialogResult ShowDialog(MessageBoxParameters parameters);
 
         DialogResult ShowDialog(Form dialog);
+
+        DialogResult ShowDialog(CommonDialog dialog);
     }
 
     public sealed class DialogPresenter : IDialogPresenter
@@ -33,6 +35,11 @@ namespace Enterprise.Ui.Mmc
         }
 
         public DialogResult ShowDialog(Form dialog)
+        {
+            return _showDialog(dialog);
+        }
+
+        public DialogResult ShowDialog(CommonDialog dialog)
         {
             return _showDialog(dialog);
         }
@@ -174,6 +181,12 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         protected abstract TEntity GetSuccessResult(TViewModel viewModel);
     }
 
+}
+
+namespace Enterprise.Ui.Mmc.Presentation
+{
+    using Enterprise.Ui.Mmc.Presentation.Dialogs;
+
     public class CancelableWindowsFormHostingWpfView : Form
     {
         public CancelableWindowsFormHostingWpfView(string title)
@@ -183,6 +196,11 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         }
 
         public IDialogCloser DialogCloser { get; private set; }
+
+        public System.Windows.Input.ICommand CancelCommand
+        {
+            get { return new CommandSkeleton(() => DialogCloser.Close(DialogResult.Cancel)); }
+        }
 
         public object HostedViewModel { get; private set; }
 

@@ -141,7 +141,9 @@ namespace Enterprise.Ui.Mmc.InputServices
     public enum ConfirmationDefaultMessageBoxButton
     {
         FirstButton,
-        SecondButton
+        SecondButton,
+        Yes = FirstButton,
+        No = SecondButton
     }
 
     public interface IConfirmationRequester
@@ -149,6 +151,8 @@ namespace Enterprise.Ui.Mmc.InputServices
         void RequestConfirmation(string message, Action onConfirmed);
 
         void RequestConfirmation(string message, Action onConfirmed, ConfirmationDefaultMessageBoxButton defaultButton);
+
+        bool RequestConfirmation(string message, ConfirmationDefaultMessageBoxButton defaultButton);
     }
 
     public sealed class MessageBoxConfirmationRequester : IConfirmationRequester
@@ -169,6 +173,14 @@ namespace Enterprise.Ui.Mmc.InputServices
 
         public void RequestConfirmation(string message, Action onConfirmed, ConfirmationDefaultMessageBoxButton defaultButton)
         {
+            if (RequestConfirmation(message, defaultButton))
+            {
+                onConfirmed();
+            }
+        }
+
+        public bool RequestConfirmation(string message, ConfirmationDefaultMessageBoxButton defaultButton)
+        {
             var answer = _showMessageBox(new MessageBoxParameters
             {
                 Caption = _caption,
@@ -177,10 +189,7 @@ namespace Enterprise.Ui.Mmc.InputServices
                 Icon = MessageBoxIcon.Question,
                 DefaultButton = defaultButton == ConfirmationDefaultMessageBoxButton.SecondButton ? MessageBoxDefaultButton.Button2 : MessageBoxDefaultButton.Button1
             });
-            if (answer == DialogResult.Yes)
-            {
-                onConfirmed();
-            }
+            return answer == DialogResult.Yes;
         }
     }
 }

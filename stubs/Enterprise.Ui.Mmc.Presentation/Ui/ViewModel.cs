@@ -7,11 +7,34 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
     public abstract class ViewModelBase : INotifyPropertyChanged
     {
+        private readonly System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>> _validations = new System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>>();
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual Enterprise.Configuration.Validation.ValidationResult ValidationInformation
         {
-            get { return Enterprise.Configuration.Validation.ValidationResult.Valid; }
+            get
+            {
+                foreach (var validate in _validations)
+                {
+                    var result = validate();
+                    if (!result.IsValid)
+                    {
+                        return result;
+                    }
+                }
+                return Enterprise.Configuration.Validation.ValidationResult.Valid;
+            }
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string errorText)
+        {
+            _validations.Add(() => isValid() ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(errorText));
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
+        {
+            _validations.Add(() => string.IsNullOrEmpty(validate()) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
         }
 
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
@@ -62,14 +85,22 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
     }
 
-    public class ErrorViewModel
+    public class ErrorViewModel : ViewModelBase
     {
+        public ErrorViewModel()
+        {
+        }
+
         public ErrorViewModel(string message)
         {
             Message = message;
         }
 
-        public string Message { get; private set; }
+        public string Message { get; set; }
+
+        public string ExceptionDetails { get; set; }
+
+        public bool ShowExceptionDetails { get; set; }
     }
 }
 

@@ -68,6 +68,9 @@ namespace SecurityForExchange.Servers
                 installation.ClusterType = server.ClusterType;
                 installation.ClusterName = server.ClusterName;
                 installation.DeploymentInformation = server.GetSubset<IRenviliaDeploymentInformation>();
+                installation.BackendDatabaseConfiguration = _creator.CreateObject<IBackendDatabaseConfiguration>();
+                installation.BackendDatabaseConfiguration.SqlServerName = server.BackupDatabase.SqlServerName;
+                installation.BackendDatabaseConfiguration.DatabaseName = server.BackupDatabase.DatabaseName;
                 installations.LocalSubsets.Add(installation);
                 Save(installations);
             }

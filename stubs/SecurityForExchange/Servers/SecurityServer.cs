@@ -57,6 +57,11 @@ namespace SecurityForExchange.Servers
             {
                 return (T)(object)this;
             }
+            var backupService = GetBackupService(typeof(T));
+            if (backupService != null)
+            {
+                return (T)backupService;
+            }
             throw new NotSupportedException(typeof(T).Name);
         }
 

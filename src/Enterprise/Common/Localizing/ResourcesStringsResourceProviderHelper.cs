@@ -434,6 +434,16 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("Backup_Cc");
         }
 
+        public static string GetString_Backup_ClaimNotSpam(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Backup_ClaimNotSpam");
+        }
+
+        public static string GetString_Backup_ClaimNotSpamDescription(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Backup_ClaimNotSpamDescription");
+        }
+
         public static string GetString_Backup_ClusterName(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Backup_ClusterName");
@@ -537,6 +547,16 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Backup_Path(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Backup_Path");
+        }
+
+        public static string GetString_Backup_SaveObjectToDisk(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Backup_SaveObjectToDisk");
+        }
+
+        public static string GetString_Backup_SaveObjectToDiskDescription(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Backup_SaveObjectToDiskDescription");
         }
 
         public static string GetString_Backup_SaveObjectToDiskSucceded(this IResourceProvider resourceProvider)

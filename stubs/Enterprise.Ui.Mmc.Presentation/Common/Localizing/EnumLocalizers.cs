@@ -16,7 +16,12 @@ namespace Enterprise.Common.Localizing
         public string ResourceName { get; private set; }
     }
 
-    public sealed class AttributeBasedEnumValueLocalizer<T>
+    public interface ITwoWayEnumValueLocalizer<T>
+    {
+        string GetLocalizedString(T value);
+    }
+
+    public sealed class AttributeBasedEnumValueLocalizer<T> : ITwoWayEnumValueLocalizer<T>
     {
         private readonly IResourceProvider _resourceProvider;
 

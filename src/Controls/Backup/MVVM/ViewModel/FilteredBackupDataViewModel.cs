@@ -24,6 +24,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
     using Services;
     using Utils;
     using ColumnDefinition = Enterprise.Ui.Mmc.Presentation.AttachedBehaviour.ColumnDefinition;
+    using QuarantineBackupMetadata = BackupServices.ClientFacade.QuarantineBackupMetadata;
 
     public class FilteredBackupDataViewModel : ViewModelBase
     {
@@ -231,6 +232,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
                 {
                     var serverNameToUserFiltersMap = new ServerNameToUserFiltersMap(FilteredBackupDataViewModelArguments.ObjectFactory, FilteredBackupDataViewModelArguments.PaneModel.Filters.ServerUserFilters);
                     serverNameToUserFiltersMap.UserFiltersListsChanged += () => UserFiltersChanged();
+                    serverNameToUserFiltersMap.EnsureSubsetForServerExists(FilteredBackupDataViewModelArguments.PaneModel.ServerName);
                 };
         }
 
@@ -241,7 +243,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
             gridViewModel.VisibleRowsCountChanged += visibleRows =>
                 {
                     PageNavigator.ActualPageSize = visibleRows;
-                    if (visibleRows >= gridViewModel.Items.Length)
+                    if (visibleRows >= (gridViewModel.Items?.Length ?? 0))
                     {
                         RefreshData();
                     }

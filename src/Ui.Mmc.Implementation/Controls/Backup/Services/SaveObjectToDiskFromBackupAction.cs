@@ -31,8 +31,8 @@ namespace Ui.Mmc.Implementation.Controls.Backup.Services
             IDialogPresenter dialogPresenter,
             ITrackableAsyncOperationPerformer asyncOperationPerformer)
             : base(
-                EnterpriseResourcesStringsResourceProviderHelper.GetString_Backup_SaveObjectToDisk(resourceProvider),
-                EnterpriseResourcesStringsResourceProviderHelper.GetString_Backup_SaveObjectToDiskDescription(
+                ResourcesStringsResourceProviderHelper.GetString_Backup_SaveObjectToDisk(resourceProvider),
+                ResourcesStringsResourceProviderHelper.GetString_Backup_SaveObjectToDiskDescription(
                     resourceProvider),
                 Icons.SaveToDisk,
                 resourceProvider,

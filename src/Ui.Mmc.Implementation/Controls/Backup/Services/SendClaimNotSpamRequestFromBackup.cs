@@ -33,8 +33,8 @@ namespace Ui.Mmc.Implementation.Controls.Backup.Services
             TrackableAsyncOperationPerformer asyncOperationPerformer,
             System.Action onSendSucceeded)
             : base(
-                EnterpriseResourcesStringsResourceProviderHelper.GetString_Backup_ClaimNotSpam(resourceProvider),
-                EnterpriseResourcesStringsResourceProviderHelper.GetString_Backup_ClaimNotSpamDescription(
+                ResourcesStringsResourceProviderHelper.GetString_Backup_ClaimNotSpam(resourceProvider),
+                ResourcesStringsResourceProviderHelper.GetString_Backup_ClaimNotSpamDescription(
                     resourceProvider),
                 Icons.ClaimNotSpam,
                 resourceProvider,

@@ -12,6 +12,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.ActionPane
     using Ui.Mmc.Implementation.Controls.Backup.MVVM.View;
     using Services;
     using Utils;
+    using QuarantineBackupMetadata = BackupServices.ClientFacade.QuarantineBackupMetadata;
 
     public sealed class ContextActionsProvider : IContextActionsProvider
     {

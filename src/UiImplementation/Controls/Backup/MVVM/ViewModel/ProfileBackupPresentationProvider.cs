@@ -106,7 +106,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
         public IBackupPresentation GetBackupPresentation()
         {
             return SavedConfiguration != null
-                ? _remoteServiceProviderFactory.GetProvider(SavedConfiguration.SelectedWatchdogName).GetService<IProfileBackupPresentation>()
+                ? (IBackupPresentation)_remoteServiceProviderFactory.GetProvider(SavedConfiguration.SelectedWatchdogName).GetService<IProfileBackupPresentation>()
                 : new EmptyBackupPresentation();
         }
 

@@ -7,6 +7,7 @@ using Enterprise.Common.Localizing;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using BackupServices.ClientFacade;
 using Enterprise.Ui.Mmc;
+using QuarantineBackupMetadata = BackupServices.ClientFacade.QuarantineBackupMetadata;
 
 namespace Ui.Mmc.Implementation.Controls.Backup.Services
 {

@@ -6,7 +6,7 @@ using Enterprise.Common.Localizing;
 using Enterprise.Common.Utilities;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
-namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.Quarantine
+namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
 {
     public sealed class QuarantineGridItemViewModel : ViewModelBase, IShapeShifter<QuarantineGridItemViewModel>
     {

@@ -10,7 +10,7 @@ using Enterprise.Ui.Mmc.Presentation.Commands;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Ui.Mmc.Implementation.Controls.Backup.Services;
 
-namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.Quarantine
+namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
 {
     public class QuarantineGridViewModel : ViewModelBase
     {
@@ -27,6 +27,15 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.Quarantine
         private IEnumerable<ColumnDefinition> _columnDefinitions;
         private IContextActionsProvider _contextActionsProvider;
         private readonly PageNavigationType[] _pageNavigationCommands;
+
+        public QuarantineGridViewModel(PageNavigatorViewModel pageNavigator)
+        {
+            _pageNavigationCommands = new[] { PageNavigationType.NavigateToFirstPage, PageNavigationType.NavigateToLastPage, PageNavigationType.NavigateToPreviousPage, PageNavigationType.NavigateToNextPage };
+            _currentSelection = new TypedQuarantineMetadata[0];
+            _contextActionsProvider = new NullContextActionsProvider();
+            VisibleItems = new ShapeShiftedObservableCollection<QuarantineGridItemViewModel>();
+            PageNavigationCommand = CreatePageNavigationCommand(pageNavigator);
+        }
 
         public event Action<int> VisibleRowsCountChanged = delegate { };
         public event Action<TypedQuarantineMetadata[]> CurrentSelectionChanged = delegate { };

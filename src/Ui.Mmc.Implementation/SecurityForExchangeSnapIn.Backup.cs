@@ -1,0 +1,127 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+using BackupServices.ClientFacade;
+
+using Common.Logging;
+
+using Enterprise.Common;
+using Enterprise.Common.Localizing;
+using Enterprise.Common.Logging;
+using Enterprise.Configuration;
+using Enterprise.Configuration.BatchLoading;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
+using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
+using Enterprise.Ui.Mmc.Presentation.Controls.MetadataStoreFilters;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
+
+using Ui.Mmc.Implementation.Controls.Backup.MVVM.View;
+using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel;
+using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.ActionPane;
+using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.Utils;
+using Ui.Mmc.Implementation.Controls.Backup.Services;
+
+namespace Ui.Mmc.Implementation {
+    public partial class SecurityForExchangeSnapIn
+    {
+        private IConfigurationManager _localConfiguration;
+
+        partial void AddBackupPanes(ServerNodes server)
+        {
+            var paneModel = new BackupPaneModel(server.Name);
+            var presentation = _providerFactory.GetProvider(server.Name).GetService<IServerBackupPresentation>();
+            var backupConfiguration = new BackupConfigurationViewModel();
+            SetUpBackupPane(server.Backup, paneModel, new BackupContextLoader(new ServerBackupPresentationProvider(presentation), paneModel, _uiThread), () => presentation, null,
+                backupConfiguration, () => server.Loader.Load(backupConfiguration), () => server.Loader.Save(backupConfiguration));
+        }
+
+        partial void AddProfileBackupPanes(ProfileNodes profile)
+        {
+            var paneModel = new BackupPaneModel(profile.Profile.Name);
+            var provider = new ProfileBackupPresentationProvider(_providerFactory, _resourceProvider, _activeDirectoryConfiguration, _localConfiguration, _objectCreator, profile.Profile.Name, new HelpExecuter(_helpPresenter), _dialogPresenter);
+            SetUpBackupPane(profile.Backup, paneModel, new ProfileBackupContextLoader(provider, paneModel, _uiThread), provider.GetBackupPresentation, provider,
+                provider, Actions.DoNothing, Actions.DoNothing);
+        }
+
+        private void SetUpBackupPane(ResultPaneNode node, BackupPaneModel paneModel, BackupContextLoader contextLoader, Func<IBackupPresentation> presentation,
+            ProfileBackupPresentationProvider profileProvider, object settings, System.Action loadSettings, System.Action saveSettings)
+        {
+            var errorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
+            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, errorPresenter);
+            var dialogOperationPerformer = new SynchronousTrackableAsyncOperationPerformer(errorPresenter);
+            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _resourceProvider.GetString_Common_ProductName());
+            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            var executer = new BackupedObjectActionsExecuter(new BackupConnector(_providerFactory));
+            var localLoader = new BatchLoader(_localConfiguration, _uiThread);
+            object[] view = null;
+            System.Action reload = () =>
+            {
+                if (view != null)
+                {
+                    RefreshBackupData(view[0]);
+                }
+            };
+            var deleteAction = new DeleteObjectFromBackupAction(_resourceProvider, operationPerformer, confirmationRequester, executer);
+            var actions = new UserActivatableBackupActionBase[]
+            {
+                new SaveObjectToDiskFromBackupAction(_resourceProvider, dialogOperationPerformer, confirmationRequester, executer, _dialogPresenter, operationPerformer),
+                new SendObjectToRecipientsFromBackupAction(_resourceProvider, operationPerformer, confirmationRequester, executer),
+                new SendToCustomAddressesBackupAction(_resourceProvider, CultureInfo.CurrentCulture, dialogOperationPerformer, confirmationRequester, executer,
+                    new DeferredEntityRequester<SendToCustomAddressesRequestEditingObject>(() => new SendToCustomAddressesDataRequester(_resourceProvider, null, dataEditDialogPresenter)), operationPerformer, reload),
+                new SendObjectForAnalysisBackupAction(_resourceProvider, operationPerformer, confirmationRequester, executer),
+                new SendClaimNotSpamMessageFromBackupAction(_resourceProvider, dialogOperationPerformer, confirmationRequester, executer,
+                    new DeferredEntityRequester<ClaimNotSpamRequestEditingObject>(() => new SendClaimNotSpamSenderAddressRequester(_resourceProvider, dataEditDialogPresenter, null)), _localConfiguration, operationPerformer, reload)
+            };
+            foreach (var action in actions.Concat(new[] { deleteAction }))
+            {
+                action.BackupActionCompleted += reload;
+            }
+            var contextActions = new ContextActionsProvider(actions, new BackupActionExecuterFactory(_resourceProvider), _dialogPresenter, deleteAction, _resourceProvider, CultureInfo.CurrentCulture);
+            var filterFactory = new TypedQuarantineMetadataFilterExpressionFactory(_resourceProvider, new LocalTimeProvider());
+            var filters = new FiltersViewModel(filterFactory, new BackupFilterSerializer(_localConfiguration, _objectCreator, filterFactory, paneModel.ServerName));
+            node.Tag = new[] { settings, paneModel, filters, contextActions };
+            node.Showing += () =>
+            {
+                if (view == null)
+                {
+                    var arguments = new FilteredBackupDataViewModelArguments(paneModel, _uiThread,
+                        new ColumnDefinitions(new BackupObjectsPermanentColumnSettingsFactory(_resourceProvider).Create(), new BackupViewAspectSubsetDefaultValuesProvider(_objectCreator, new ColumnDefinitionsSubsetFactory(_objectCreator)).Build()),
+                        _resourceProvider, _objectCreator, () => new BackupCleanerDialog(operationPerformer, presentation(), executer, _resourceProvider),
+                        CultureInfo.CurrentCulture, new ComponentLogger<BackupNodeEvent>(_logger), _jobExecuter, filters);
+                    view = CreateBackupDataView(arguments, profileProvider, contextActions);
+                    node.PaneViewModel = view[0];
+                }
+            };
+            SetUpPane(node, null, () =>
+            {
+                localLoader.Load(paneModel);
+                filters.LoadFilters();
+                contextLoader.Load();
+                if (view != null)
+                {
+                    ((ILoader)view[2]).Load();
+                    _uiThread.Post(reload);
+                }
+                loadSettings();
+            }, saveSettings);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private object[] CreateBackupDataView(FilteredBackupDataViewModelArguments arguments, ProfileBackupPresentationProvider profileProvider, IContextActionsProvider contextActions)
+        {
+            var viewModel = profileProvider == null ? new FilteredBackupDataViewModel(arguments) : new FilteredProfileBackupDataViewModel(arguments, profileProvider);
+            return new object[] { viewModel, new BackupAspectUiStateManager(viewModel, _resourceProvider), new PostLoadViewModelAdjuster(viewModel, _uiThread, contextActions) };
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void RefreshBackupData(object viewModel)
+        {
+            ((FilteredBackupDataViewModel)viewModel).RefreshData();
+        }
+    }
+}

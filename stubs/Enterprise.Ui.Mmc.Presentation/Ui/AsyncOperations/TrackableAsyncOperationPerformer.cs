@@ -1,0 +1,81 @@
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.AsyncOperations): runs an operation on a background job, then its continuation on the UI thread; errors go to the error presenter.
+using System;
+using Enterprise.Common.Threading;
+using Enterprise.Common.Ui;
+
+namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
+{
+    public sealed class TrackableAsyncOperationPerformer : ITrackableAsyncOperationPerformer
+    {
+        private readonly IJobExecuter _backgroundExecuter;
+        private readonly ISynchronizationContext _uiContext;
+        private readonly IGeneralErrorPresenter _errorPresenter;
+
+        public TrackableAsyncOperationPerformer(IJobExecuter backgroundExecuter, ISynchronizationContext uiContext, IGeneralErrorPresenter errorPresenter)
+        {
+            _backgroundExecuter = backgroundExecuter;
+            _uiContext = uiContext;
+            _errorPresenter = errorPresenter;
+        }
+
+        public void Execute(string caption, Action action)
+        {
+            var done = new System.Threading.ManualResetEventSlim();
+            Exception error = null;
+            _backgroundExecuter.Add(() =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception exception)
+                {
+                    error = exception;
+                }
+                finally
+                {
+                    done.Set();
+                }
+            });
+            done.Wait();
+            if (error != null)
+            {
+                _errorPresenter.PresentError(error);
+            }
+        }
+
+        public void Execute(AsyncOperation asyncOperation)
+        {
+            _backgroundExecuter.Add(() =>
+            {
+                try
+                {
+                    var continuation = asyncOperation.ExecuteOperationBody(new Tracker());
+                    _uiContext.Send(continuation);
+                }
+                catch (Exception exception)
+                {
+                    _errorPresenter.PresentError(exception);
+                }
+                finally
+                {
+                    _uiContext.Post(asyncOperation.SynchronouslyExecuteOnComplete);
+                }
+            });
+        }
+
+        private sealed class Tracker : IOperationTracker
+        {
+            public int TotalWork { get; set; }
+
+            public int WorkProcessed { get; set; }
+
+            public string CurrentStageCaption { get; set; }
+
+            public bool ShouldStop
+            {
+                get { return false; }
+            }
+        }
+    }
+}

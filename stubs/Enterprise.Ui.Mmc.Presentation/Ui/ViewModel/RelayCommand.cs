@@ -1,0 +1,40 @@
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.ViewModel): a named delegate command with a parameter.
+using System;
+using System.Windows.Input;
+
+namespace Enterprise.Ui.Mmc.Presentation.ViewModel
+{
+    public class RelayCommand : ICommand
+    {
+        public static readonly ICommand EmptyCommand = new RelayCommand(string.Empty, _ => { }, _ => false);
+
+        private readonly Action<object> _execute;
+        private readonly Func<object, bool> _canExecute;
+
+        public RelayCommand(string name, Action<object> execute)
+            : this(name, execute, _ => true)
+        {
+        }
+
+        public RelayCommand(string name, Action<object> execute, Func<object, bool> canExecute)
+        {
+            Name = name;
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event EventHandler CanExecuteChanged = delegate { };
+
+        public string Name { get; private set; }
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute(parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute(parameter);
+        }
+    }
+}
