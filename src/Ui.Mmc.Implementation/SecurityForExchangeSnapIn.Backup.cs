@@ -10,6 +10,7 @@ using Common.Logging;
 using Enterprise.Common;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
+using Enterprise.Common.Threading;
 using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
 using Enterprise.Ui.Mmc;

@@ -22,16 +22,19 @@ namespace Enterprise.Common
 
     public static class Guard
     {
-        public static T GetNotNull<T>(T value, Func<Exception> createException) where T : class
-        {
-            return value.GetNotNull(createException);
-        }
-
         public static void CheckNotEmpty(string value, string name)
         {
             if (string.IsNullOrEmpty(value))
             {
                 throw new ArgumentException("Value must not be empty.", name);
+            }
+        }
+
+        public static void CheckTrue(bool condition, Func<Exception> createException)
+        {
+            if (!condition)
+            {
+                throw createException();
             }
         }
 
@@ -50,6 +53,29 @@ namespace Enterprise.Common
                 throw new ArgumentNullException(name);
             }
             return value;
+        }
+
+        public static void CheckTrue<TException>(bool condition, Func<TException> createException) where TException : Exception
+        {
+            if (!condition)
+            {
+                throw createException();
+            }
+        }
+
+        public static T GetNotNull<T>(T value, Func<Exception> createException) where T : class
+        {
+            return value.GetNotNull(createException);
+        }
+
+        public static void CheckFalse(bool condition, string message)
+        {
+            CheckTrue(!condition, message);
+        }
+
+        public static void CheckNotNull(object value, string name)
+        {
+            GetNotNull(value, name);
         }
     }
 
@@ -174,6 +200,36 @@ namespace Enterprise.Common
             return exception is OutOfMemoryException || exception is StackOverflowException || exception is System.Threading.ThreadAbortException;
         }
 
+        public static void CriticalExceptionSafeHandle(Action action, Action<Exception> onError)
+        {
+            CriticalExceptionSafeHandle<object>(() =>
+            {
+                action();
+                return null;
+            }, exception =>
+            {
+                onError(exception);
+                return null;
+            });
+        }
+
+        public static T SafeHandleFileBlockedError<T>(Func<T> action, Func<Exception, T> onBlocked)
+        {
+            try
+            {
+                return action();
+            }
+            catch (UnauthorizedAccessException exception)
+            {
+                return onBlocked(exception);
+            }
+        }
+
+        public static bool IsCriticalException(this Exception exception)
+        {
+            return IsCritical(exception);
+        }
+
         public static T CriticalExceptionSafeHandle<T>(Func<T> action, Func<Exception, T> onError)
         {
             try
@@ -224,7 +280,7 @@ namespace Enterprise.Common
         }
     }
 
-    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue)]
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue | AttributeTargets.Method)]
     public sealed class NullIsOkAttribute : Attribute
     {
     }
@@ -237,6 +293,12 @@ namespace Enterprise.Common
     public interface ICurrentTimeProvider
     {
         DateTime GetCurrentUtcTime();
+
+        DateTime GetCurrentLocalTime();
+
+        DateTime ToLocalTime(DateTime utcTime);
+
+        TimeSpan GetUtcOffset();
     }
 
     public sealed class LocalTimeProvider : ICurrentTimeProvider
@@ -244,6 +306,21 @@ namespace Enterprise.Common
         public DateTime GetCurrentUtcTime()
         {
             return DateTime.UtcNow;
+        }
+
+        public DateTime GetCurrentLocalTime()
+        {
+            return DateTime.Now;
+        }
+
+        public DateTime ToLocalTime(DateTime utcTime)
+        {
+            return DateTime.SpecifyKind(utcTime, DateTimeKind.Utc).ToLocalTime();
+        }
+
+        public TimeSpan GetUtcOffset()
+        {
+            return TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
         }
     }
 

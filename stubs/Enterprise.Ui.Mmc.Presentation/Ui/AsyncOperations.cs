@@ -122,6 +122,8 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
             _onComplete = onComplete;
         }
 
+        public int TotalWork { get; set; }
+
         public OperationCancellationMode CancellationMode { get; set; }
 
         public Action ExecuteOperationBody(IOperationTracker tracker)
@@ -136,6 +138,16 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
                 _onComplete();
             }
         }
+    }
+
+    public enum OperationCancellationMode
+    {
+        NoCancellation,
+        AllowCancellation,
+        ShowCancellingPrompt,
+        Allowed = AllowCancellation,
+        OnlyExclusive,
+        RollbackAfterOperationCompletion
     }
 
     public interface ITrackableAsyncOperationPerformer

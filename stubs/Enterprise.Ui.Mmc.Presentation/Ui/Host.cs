@@ -142,6 +142,7 @@ namespace Enterprise.Ui.Mmc.InputServices
     {
         FirstButton,
         SecondButton,
+        Button1 = FirstButton,
         Yes = FirstButton,
         No = SecondButton
     }

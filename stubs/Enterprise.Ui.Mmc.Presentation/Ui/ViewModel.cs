@@ -37,6 +37,16 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             _validations.Add(() => string.IsNullOrEmpty(validate()) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
         }
 
+        protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
+        {
+            InvokePropertyChanged(property);
+        }
+
+        public bool IsValidationSucceeded
+        {
+            get { return ValidationInformation.IsValid; }
+        }
+
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
         {
             OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
@@ -99,6 +109,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         public string Message { get; set; }
 
         public string ExceptionDetails { get; set; }
+
+        public string SuggestedUserActions { get; set; }
 
         public bool ShowExceptionDetails { get; set; }
     }

@@ -4,6 +4,11 @@ namespace Enterprise.Common.Localizing
 {
     public static class ResourcesStringsResourceProviderHelper
     {
+        public static string GetRefreshTicketErrorStatus(this IResourceProvider resourceProvider, Enterprise.Eka.Interfaces.Licensing.LicenseOperationStatusCode lastStatusCode, int daysTillTicketExpiration)
+        {
+            return string.Format(CultureInfo.CurrentCulture, resourceProvider.GetString_Licensing_RefreshTicketErrorDescription(), Licensing.LicensingLocalizationHelpers.GetLocalizedTicketUpdateError(resourceProvider, lastStatusCode), daysTillTicketExpiration);
+        }
+
         public static string GetString_AccessControl_AccountShouldNotBeEmpty(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AccessControl_AccountShouldNotBeEmpty");
@@ -964,9 +969,19 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("FileTypeSelection_SelectionDialogTitle");
         }
 
+        public static string GetString_ImportExportConfiguration_DefaultFileName(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("ImportExportConfiguration_DefaultFileName");
+        }
+
         public static string GetString_ImportExportConfiguration_ExportConfigurationIsInProgress(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("ImportExportConfiguration_ExportConfigurationIsInProgress");
+        }
+
+        public static string GetString_ImportExportConfiguration_FileFilter(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("ImportExportConfiguration_FileFilter");
         }
 
         public static string GetString_ImportExportConfiguration_ImportConfigurationIsInProgress(this IResourceProvider resourceProvider)
@@ -1009,6 +1024,16 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("Licensing_ActivationKey_ConnectToServer");
         }
 
+        public static string GetString_Licensing_DeleteActiveKeyQuestion(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Licensing_DeleteActiveKeyQuestion");
+        }
+
+        public static string GetString_Licensing_DeleteAdditionalKeyQuestion(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Licensing_DeleteAdditionalKeyQuestion");
+        }
+
         public static string GetString_Licensing_EmptyFileLincensePath(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Licensing_EmptyFileLincensePath");
@@ -1047,6 +1072,11 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Licensing_MailboxCountUnknown(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Licensing_MailboxCountUnknown");
+        }
+
+        public static string GetString_Licensing_RefreshTicketErrorDescription(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Licensing_RefreshTicketErrorDescription");
         }
 
         public static string GetString_Licensing_RefreshTicketErrorStatus(this IResourceProvider resourceProvider)
@@ -1437,6 +1467,16 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Update_HasNotBeenRun(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Update_HasNotBeenRun");
+        }
+
+        public static string GetString_Update_UpdateAntispamBasesNow(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Update_UpdateAntispamBasesNow");
+        }
+
+        public static string GetString_Update_UpdateAntivirusBasesNow(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Update_UpdateAntivirusBasesNow");
         }
     }
 }

@@ -20,27 +20,13 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 
         public void Execute(string caption, Action action)
         {
-            var done = new System.Threading.ManualResetEventSlim();
-            Exception error = null;
-            _backgroundExecuter.Add(() =>
+            try
             {
-                try
-                {
-                    action();
-                }
-                catch (Exception exception)
-                {
-                    error = exception;
-                }
-                finally
-                {
-                    done.Set();
-                }
-            });
-            done.Wait();
-            if (error != null)
+                action();
+            }
+            catch (Exception exception)
             {
-                _errorPresenter.PresentError(error);
+                _errorPresenter.PresentError(exception);
             }
         }
 

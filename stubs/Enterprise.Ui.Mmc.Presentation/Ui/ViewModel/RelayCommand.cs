@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.ViewModel): a named delegate command with a parameter.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.ViewModel): a command over delegates taking the command parameter.
 using System;
 using System.Windows.Input;
 
@@ -6,10 +6,16 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
     public class RelayCommand : ICommand
     {
-        public static readonly ICommand EmptyCommand = new RelayCommand(string.Empty, _ => { }, _ => false);
+        public static readonly ICommand EmptyCommand = new RelayCommand(_ => { }, _ => false);
 
         private readonly Action<object> _execute;
         private readonly Func<object, bool> _canExecute;
+
+        public RelayCommand(Action<object> execute, Func<object, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
 
         public RelayCommand(string name, Action<object> execute)
             : this(name, execute, _ => true)
@@ -17,10 +23,9 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
 
         public RelayCommand(string name, Action<object> execute, Func<object, bool> canExecute)
+            : this(execute, canExecute)
         {
             Name = name;
-            _execute = execute;
-            _canExecute = canExecute;
         }
 
         public event EventHandler CanExecuteChanged = delegate { };

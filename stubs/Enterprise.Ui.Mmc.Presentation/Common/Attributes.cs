@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Common.Aop): marks a parameter that must not be empty.
+// Stand-in for the maker's framework (Enterprise.Common.Aop): a parameter that must not be empty.
 using System;
 
 namespace Enterprise.Common.Aop
