@@ -152,6 +152,11 @@ namespace Enterprise.Configuration.Validation
         {
             get { return Message == null; }
         }
+
+        public string FirstError
+        {
+            get { return Message ?? string.Empty; }
+        }
     }
 
     public static class ValidationResultExtensions

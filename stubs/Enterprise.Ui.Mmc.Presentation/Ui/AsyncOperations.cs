@@ -144,7 +144,10 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
     {
         NoCancellation,
         AllowCancellation,
-        ShowCancellingPrompt
+        ShowCancellingPrompt,
+        Allowed = AllowCancellation,
+        OnlyExclusive,
+        RollbackAfterOperationCompletion
     }
 
     public interface ITrackableAsyncOperationPerformer

@@ -7,22 +7,34 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
     public abstract class ViewModelBase : INotifyPropertyChanged
     {
-        public event PropertyChangedEventHandler PropertyChanged;
+        private readonly System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>> _validations = new System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>>();
 
-        private readonly System.Collections.Generic.List<Tuple<Func<bool>, string>> _validatedProperties = new System.Collections.Generic.List<Tuple<Func<bool>, string>>();
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual Enterprise.Configuration.Validation.ValidationResult ValidationInformation
         {
             get
             {
-                var failed = _validatedProperties.Find(rule => !rule.Item1());
-                return failed == null ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(failed.Item2);
+                foreach (var validate in _validations)
+                {
+                    var result = validate();
+                    if (!result.IsValid)
+                    {
+                        return result;
+                    }
+                }
+                return Enterprise.Configuration.Validation.ValidationResult.Valid;
             }
         }
 
-        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string message)
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string errorText)
         {
-            _validatedProperties.Add(Tuple.Create(isValid, message));
+            _validations.Add(() => isValid() ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(errorText));
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
+        {
+            _validations.Add(() => string.IsNullOrEmpty(validate()) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
         }
 
         protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
@@ -83,7 +95,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
     }
 
-    public class ErrorViewModel
+    public class ErrorViewModel : ViewModelBase
     {
         public ErrorViewModel()
         {
@@ -95,6 +107,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
 
         public string Message { get; set; }
+
+        public string ExceptionDetails { get; set; }
 
         public string SuggestedUserActions { get; set; }
 

@@ -6,6 +6,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
     public class RelayCommand : ICommand
     {
+        public static readonly ICommand EmptyCommand = new RelayCommand(_ => { }, _ => false);
+
         private readonly Action<object> _execute;
         private readonly Func<object, bool> _canExecute;
 
@@ -15,7 +17,20 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             _canExecute = canExecute;
         }
 
+        public RelayCommand(string name, Action<object> execute)
+            : this(name, execute, _ => true)
+        {
+        }
+
+        public RelayCommand(string name, Action<object> execute, Func<object, bool> canExecute)
+            : this(execute, canExecute)
+        {
+            Name = name;
+        }
+
         public event EventHandler CanExecuteChanged = delegate { };
+
+        public string Name { get; private set; }
 
         public bool CanExecute(object parameter)
         {
