@@ -24,15 +24,10 @@ namespace Enterprise.Ui.Mmc.Presentation.Commands
         {
         }
 
-        public CommandSkeleton(Action<object> execute)
-            : this(execute, _ => true)
-        {
-        }
-
-        public CommandSkeleton(Action<object> execute, Func<object, bool> canExecute)
+        public CommandSkeleton(Action<object> execute, Func<object, bool> canExecute = null)
         {
             _execute = execute;
-            _canExecute = canExecute;
+            _canExecute = canExecute ?? (_ => true);
         }
 
         public event EventHandler CanExecuteChanged = delegate { };
