@@ -1,17 +1,61 @@
 // Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.ViewModel, .ResultPane.ViewModel): viewmodel bases and the error pane.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Linq.Expressions;
 
 namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
-    public abstract class ViewModelBase : INotifyPropertyChanged
+    public abstract class ViewModelBase : INotifyPropertyChanged, IDataErrorInfo
     {
+        protected const string ValidationSucceeded = null;
+
+        private readonly Dictionary<string, Func<string>> _validatedProperties = new Dictionary<string, Func<string>>();
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual Enterprise.Configuration.Validation.ValidationResult ValidationInformation
         {
-            get { return Enterprise.Configuration.Validation.ValidationResult.Valid; }
+            get
+            {
+                var error = _validatedProperties.Values.Select(validate => validate()).FirstOrDefault(message => message != ValidationSucceeded);
+                return error == null ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(error);
+            }
+        }
+
+        public bool IsValidationSucceeded
+        {
+            get { return ValidationInformation.IsValid; }
+        }
+
+        string IDataErrorInfo.Error
+        {
+            get { return ValidationInformation.Message; }
+        }
+
+        string IDataErrorInfo.this[string columnName]
+        {
+            get
+            {
+                Func<string> validate;
+                return _validatedProperties.TryGetValue(columnName, out validate) ? validate() : ValidationSucceeded;
+            }
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
+        {
+            _validatedProperties[((MemberExpression)property.Body).Member.Name] = validate;
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string message)
+        {
+            AddValidatedProperty(property, () => isValid() ? ValidationSucceeded : message);
+        }
+
+        internal void RaisePropertyChanged(string propertyName)
+        {
+            OnPropertyChanged(propertyName);
         }
 
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)

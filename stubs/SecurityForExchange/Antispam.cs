@@ -1,0 +1,151 @@
+// Stand-in for the product's shared libraries (Configuration.SecurityForExchange.Antispam.*, .Ksn): antispam subset declarations.
+using Configuration.SecurityForExchange.Antispam.Engine.AntispamAction;
+using Configuration.SecurityForExchange.Ksn;
+using Enterprise.Common.Localizing;
+using Enterprise.Configuration.Subsets;
+
+namespace Configuration.SecurityForExchange.Ksn
+{
+    public interface IKsnSettings
+    {
+        bool UseCloud { get; set; }
+
+        int CloudTimeout { get; set; }
+    }
+}
+
+namespace Configuration.SecurityForExchange.Antispam.Engine.AntispamAction
+{
+    public interface IAntispamAction
+    {
+        Antispam.BusinessRules.AntispamFilterAction Action { get; set; }
+
+        bool AddSubjectPrefix { get; set; }
+
+        bool AddSpamConfidenceLevelHeader { get; set; }
+
+        string SubjectPrefix { get; set; }
+
+        bool BackupMessage { get; set; }
+    }
+}
+
+namespace Configuration.SecurityForExchange.Antispam.BusinessRules
+{
+    public enum FiltrationSeverity
+    {
+        Minimum = 1,
+        Low = 2,
+        High = 3,
+        Maximum = 4
+    }
+
+    public enum AntispamFilterAction
+    {
+        [LocalizedResource("AntispamFilterAction_Skip")]
+        Skip,
+        [LocalizedResource("AntispamFilterAction_Reject")]
+        Reject,
+        [LocalizedResource("AntispamFilterAction_DeleteMessage")]
+        DeleteMessage
+    }
+
+    public interface IAntispamGeneralSettings
+    {
+        bool ProtectionEnabled { get; set; }
+
+        bool OutboundMailProtectionEnabled { get; set; }
+
+        bool ParseMsoffice { get; set; }
+
+        bool ParseRtf { get; set; }
+
+        FiltrationSeverity Severity { get; set; }
+    }
+
+    public interface IAntispamAdvancedSettings2 : IKsnSettings
+    {
+        bool EnablePostmasterAddressExclusion { get; set; }
+
+        bool IgnoreConnectionTrust { get; set; }
+
+        bool ConsiderUndisclosedRecipients { get; set; }
+
+        bool ConsiderDigitsInAddresses { get; set; }
+
+        bool ConsiderDomainPartAbsenceInAddress { get; set; }
+
+        bool ConsiderTooLongSubject { get; set; }
+
+        bool ConsiderWhitespacesOrDotsInSubject { get; set; }
+
+        bool ConsiderDigitIdOrTimestampInSubject { get; set; }
+
+        bool UseDns { get; set; }
+
+        int DnsTimeout { get; set; }
+
+        bool CheckSenderIpInDns { get; set; }
+
+        bool UseSpf { get; set; }
+
+        bool UseGsg { get; set; }
+
+        bool UseSenderDnsDynamicResolving { get; set; }
+
+        bool TreatChineseAsSpam { get; set; }
+
+        bool TreatKoreanAsSpam { get; set; }
+
+        bool TreatThaiAsSpam { get; set; }
+
+        bool TreatJapaneseAsSpam { get; set; }
+    }
+
+    public interface IContentReputationSettings
+    {
+        bool IsContentReputationEnabled { get; set; }
+    }
+
+    public interface IAntispamActionSettings2
+    {
+        IAntispamAction Spam { get; set; }
+
+        IAntispamAction ProbableSpam { get; set; }
+
+        IAntispamAction Formal { get; set; }
+
+        IAntispamAction Blacklisted { get; set; }
+
+        IAntispamAction MassMail { get; set; }
+    }
+
+    public interface IAntiphishingSettings2
+    {
+        bool UseStandardChecker { get; set; }
+
+        bool UseWmufChecker { get; set; }
+
+        IAntispamAction PhishingAction { get; set; }
+    }
+
+    public interface IAntispamDnsBlacklistSettings : IEntityListSettings<IDnsListItem>
+    {
+    }
+
+    public interface IAntispamSpamUrlRealtimeBlocklistSettings : IEntityListSettings<IDnsListItem>
+    {
+    }
+
+    public interface IAntispamPerformanceSettings3
+    {
+        int TimeoutInSeconds { get; set; }
+
+        int MessageMaximumSizeInKb { get; set; }
+    }
+
+    public interface IMoebiusSettings
+    {
+        bool IsMoebiusEnabled { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the product's shared libraries (Configuration.SecurityForExchange): whether a component is installed on the server.
+using System;
+using System.Linq;
+
+namespace Configuration.SecurityForExchange
+{
+    public static class DeploymentInformationExtension
+    {
+        public static bool IsComponentInstalled(this IRenviliaDeploymentInformation deploymentInformation, string componentId)
+        {
+            return deploymentInformation.Components.Any(component => string.Equals(component.ComponentId, componentId, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+}
