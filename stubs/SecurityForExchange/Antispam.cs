@@ -149,3 +149,72 @@ namespace Configuration.SecurityForExchange.Antispam.BusinessRules
         bool IsMoebiusEnabled { get; set; }
     }
 }
+
+namespace Configuration.SecurityForExchange.Antispam.Engine
+{
+    using System;
+    using Common.Configuration.BigListStorage;
+
+    public interface IAntispamExclusionsItem
+    {
+        string Id { get; set; }
+
+        string ItemValue { get; set; }
+
+        string Comment { get; set; }
+
+        DateTime ModificationDateTimeUtc { get; set; }
+
+        string ModifiedByUser { get; set; }
+    }
+
+    public enum AntispamBlacklistItemType
+    {
+        [LocalizedResource("AntispamExclusions_Email")]
+        Email,
+        [LocalizedResource("AntispamExclusions_Ip")]
+        Ip
+    }
+
+    public enum AntispamWhitelistItemType
+    {
+        [LocalizedResource("AntispamExclusions_Email")]
+        Email,
+        [LocalizedResource("AntispamExclusions_AdUser")]
+        AdUser,
+        [LocalizedResource("AntispamExclusions_AdGroup")]
+        AdGroup,
+        [LocalizedResource("AntispamExclusions_Ip")]
+        IP
+    }
+
+    public static class AntispamWhitelistItemTypeExtensions
+    {
+        public static bool IsAdType(this AntispamWhitelistItemType itemType)
+        {
+            return itemType == AntispamWhitelistItemType.AdUser || itemType == AntispamWhitelistItemType.AdGroup;
+        }
+    }
+
+    public interface IAntispamBlacklistItem : IAntispamExclusionsItem
+    {
+        AntispamBlacklistItemType ItemType { get; set; }
+    }
+
+    public interface IAntispamWhitelistItem : IAntispamExclusionsItem
+    {
+        AntispamWhitelistItemType ItemType { get; set; }
+
+        bool IsSender { get; set; }
+
+        bool IsMassMailExclusionOnly { get; set; }
+    }
+
+    public interface IAntispamBlacklistSettings2 : IBigListSubset<IAntispamBlacklistItem>
+    {
+    }
+
+    public interface IAntispamWhitelistSettings2 : IBigListSubset<IAntispamWhitelistItem>
+    {
+    }
+}

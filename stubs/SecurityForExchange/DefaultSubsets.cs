@@ -4,13 +4,16 @@ using Enterprise.Configuration.Persistence;
 
 namespace Configuration.SecurityForExchange
 {
-    public static class DefaultSubsets
+    public static partial class DefaultSubsets
     {
         public static DefaultSubsetProvider Create(SubsetObjectCreator creator)
         {
             var defaults = new DefaultSubsetProvider(creator);
             defaults.Register<IProfileCentralizationSubset>(subset => subset.ProfileEnvironment = ProfileCentralizationEnvironment.StandaloneServer);
+            RegisterAntispam(defaults);
             return defaults;
         }
+
+        static partial void RegisterAntispam(DefaultSubsetProvider defaults);
     }
 }

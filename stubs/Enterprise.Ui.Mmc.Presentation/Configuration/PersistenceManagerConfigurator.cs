@@ -52,14 +52,8 @@ namespace Enterprise.Configuration
 
         public void Save()
         {
-            foreach (var property in _properties)
-            {
-                var subset = property.Property.GetValue(property.Owner, null);
-                if (subset != null)
-                {
-                    _configurationManager.Save(subset);
-                }
-            }
+            var subsets = _properties.Select(property => property.Property.GetValue(property.Owner, null)).Where(subset => subset != null).ToList();
+            subsets.ForEach(_configurationManager.Save);
         }
 
         private sealed class PersistedProperty

@@ -68,6 +68,8 @@ namespace Enterprise.Configuration.Persistence
     public interface ISubsetTypeManager
     {
         T CreateObject<T>();
+
+        Type GetImplementationType(Type subsetType);
     }
 
     public interface IDefaultSubsetProvider
@@ -96,6 +98,11 @@ namespace Enterprise.Configuration.Persistence
                 return Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
             }
             return Generator.CreateInterfaceProxyWithoutTarget(subsetType, new[] { typeof(ISubsetObject) }, new SubsetInterceptor(this, subsetType));
+        }
+
+        public Type GetImplementationType(Type subsetType)
+        {
+            return CreateObject(subsetType).GetType();
         }
 
         public T CloneObject<T>(T value)

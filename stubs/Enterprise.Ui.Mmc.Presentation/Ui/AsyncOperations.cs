@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows.Input;
 using Enterprise.Common.Threading;
 using Enterprise.Common.Ui;
+using Enterprise.Ui.Mmc;
 
 namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 {
@@ -100,17 +101,6 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
         }
     }
 
-    public interface IOperationTracker
-    {
-        int TotalWork { get; set; }
-
-        int WorkProcessed { get; set; }
-
-        string CurrentStageCaption { get; set; }
-
-        bool ShouldStop { get; }
-    }
-
     public class AsyncOperation
     {
         private readonly Func<IOperationTracker, Action> _body;
@@ -121,6 +111,8 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
             _body = body;
             _onComplete = onComplete;
         }
+
+        public OperationCancellationMode CancellationMode { get; set; }
 
         public Action ExecuteOperationBody(IOperationTracker tracker)
         {
@@ -221,5 +213,19 @@ namespace Enterprise.Common.Ui
     public interface IGeneralErrorPresenter
     {
         void PresentError(Exception exception);
+    }
+}
+
+namespace Enterprise.Ui.Mmc
+{
+    public interface IOperationTracker
+    {
+        int TotalWork { get; set; }
+
+        int WorkProcessed { get; set; }
+
+        string CurrentStageCaption { get; set; }
+
+        bool ShouldStop { get; }
     }
 }

@@ -3,8 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ClusterAwareness.Interfaces;
+using Common.Configuration.BigListStorage;
 using Common.Dashboard;
 using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.Antispam.Engine;
 using Enterprise.Eka.Interfaces.Licensing;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Storage;
@@ -54,6 +56,10 @@ namespace SecurityForExchange.Servers
         public virtual T GetService<T>()
         {
             if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider))
+            {
+                return (T)(object)this;
+            }
+            if (typeof(T) == typeof(IBigListSubsetModifier<IAntispamBlacklistItem>) || typeof(T) == typeof(IBigListSubsetModifier<IAntispamWhitelistItem>))
             {
                 return (T)(object)this;
             }

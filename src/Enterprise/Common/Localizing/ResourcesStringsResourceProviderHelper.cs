@@ -49,6 +49,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("AntispamExclusions_Comment");
         }
 
+        public static string GetString_AntispamExclusions_DeleteConfirmation(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("AntispamExclusions_DeleteConfirmation");
+        }
+
         public static string GetString_AntispamExclusions_ItemValue(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AntispamExclusions_ItemValue");
@@ -69,6 +74,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("AntispamWhitelist_ActionApplicationTitle");
         }
 
+        public static string GetString_AntispamWhitelist_Receiver(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("AntispamWhitelist_Receiver");
+        }
+
         public static string GetString_AntispamWhitelist_RecordFormTitle(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AntispamWhitelist_RecordFormTitle");
@@ -82,6 +92,11 @@ namespace Enterprise.Common.Localizing
         public static string GetString_AntispamWhitelist_ResolveActiveDirectoryDisplayNameCaption(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AntispamWhitelist_ResolveActiveDirectoryDisplayNameCaption");
+        }
+
+        public static string GetString_AntispamWhitelist_Sender(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("AntispamWhitelist_Sender");
         }
 
         public static string GetString_AntispamWhitelist_SenderOrReceiver(this IResourceProvider resourceProvider)
@@ -702,6 +717,11 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Backup_Verdict(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Backup_Verdict");
+        }
+
+        public static string GetString_BlackWhiteLists_Exporting(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("BlackWhiteLists_Exporting");
         }
 
         public static string GetString_BlackWhiteLists_ImportError(this IResourceProvider resourceProvider)

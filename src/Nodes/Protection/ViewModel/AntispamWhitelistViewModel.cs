@@ -3,7 +3,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using System.Collections.Generic;
 	using System.Windows.Input;
 
-	using Configuration.SecurityForExchange.Antispam.Engine;
+	using global::Configuration.SecurityForExchange.Antispam.Engine;
 
 	using Enterprise.Common.ActiveDirectory;
 	using Enterprise.Common.Localizing;
@@ -61,7 +61,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 		protected override void InitializeListItem(IAntispamWhitelistItem item)
 		{
-			item.ItemType = AntispamWhitelistItemType.GroupUser;
+			item.ItemType = AntispamWhitelistItemType.Email;
 			item.IsSender = true;
 		}
 

@@ -4,7 +4,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 	using BusinessRules.Antispam.PreprocessFilters.SenderIpFilter;
 
-	using Configuration.SecurityForExchange.Antispam.Engine;
+	using global::Configuration.SecurityForExchange.Antispam.Engine;
 
 	using Enterprise.Common.Localizing;
 

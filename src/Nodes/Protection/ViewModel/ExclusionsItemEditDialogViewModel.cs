@@ -1,6 +1,6 @@
 namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 {
-	using Configuration.SecurityForExchange.Antispam.Engine;
+	using global::Configuration.SecurityForExchange.Antispam.Engine;
 
 	using Enterprise.Common;
 	using Enterprise.Common.Localizing;

@@ -2,7 +2,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 {
 	using System;
 
-	using Configuration.SecurityForExchange.AttachmentFiltering;
+	using global::Configuration.SecurityForExchange.AttachmentFiltering;
 
 	using Enterprise.Common;
 	using Enterprise.Configuration;

@@ -1,7 +1,7 @@
 namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 {
     using System;
-    using Configuration.SecurityForExchange.Antispam.Engine;
+    using global::Configuration.SecurityForExchange.Antispam.Engine;
     using Enterprise.Common;
     using Enterprise.Common.Localizing;
     using Enterprise.Ui.Mmc.Presentation.ViewModel;

@@ -1,7 +1,5 @@
 using Configuration.SecurityForExchange.Antispam.Engine;
 using Common.Configuration.BigListStorage;
-using Enterprise.Common.Xml;
-using Enterprise.Localization;
 using Enterprise.Common.XmlSerialization;
 using Enterprise.Common;
 using Enterprise.Configuration;
@@ -19,7 +17,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport
 
         protected override void InitializeItem(IAntispamBlacklistItem item)
         {
-            item.ItemType = AntispamBlacklistItemType.Recipient;
+            item.ItemType = AntispamBlacklistItemType.Email;
         }
     }
 }

@@ -1,7 +1,5 @@
 using Configuration.SecurityForExchange.Antispam.Engine;
 using Common.Configuration.BigListStorage;
-using Enterprise.Localization;
-using Enterprise.Common.Xml;
 using Enterprise.Common.XmlSerialization;
 using Enterprise.Common;
 using Enterprise.Configuration;
@@ -19,7 +17,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport
 
         protected override void InitializeItem(IAntispamWhitelistItem item)
         {
-            item.ItemType = AntispamWhitelistItemType.Recipient;
+            item.ItemType = AntispamWhitelistItemType.Email;
             item.IsSender = true;
         }
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Configuration.SecurityForExchange.Antispam.Engine;
 using Enterprise.Common.Localizing;
-using Enterprise.Localization;
 using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
 
 namespace Ui.Mmc.Implementation.Nodes.Protection.Model

@@ -34,7 +34,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 		protected override void InitializeListItem( IAntispamBlacklistItem item )
 		{
-			item.ItemType = AntispamBlacklistItemType.E_Mail;
+			item.ItemType = AntispamBlacklistItemType.Email;
 		}
 
 		protected override IModelCriticalChangesQualifier<IAntispamBlacklistItem> CreateAntispamExclusionsItemCriticalChangesQualifier( IAntispamBlacklistItem model )

@@ -5,7 +5,7 @@ using Enterprise.Common;
 using Enterprise.Common.Aop;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
-namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
+namespace Ui.Mmc.Implementation.Nodes.Protection.Model
 {
     public sealed class AntispamRuleAdapter : ViewModelBase
     {
@@ -42,12 +42,17 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
                     return;
                 }
 
+                var wasForced = !AddSubjectPrefixEnabled;
+
                 _getAntispamAction().Action = value;
 
                 if ((value == AntispamFilterAction.DeleteMessage) || (value == AntispamFilterAction.Reject))
                 {
-                    AddSubjectPrefix.SaveValue();
-                    AddSpamConfidenceLevelHeader.SaveValue();
+                    if (!wasForced)
+                    {
+                        AddSubjectPrefix.SaveValue();
+                        AddSpamConfidenceLevelHeader.SaveValue();
+                    }
 
                     AddSubjectPrefix.Value = false;
                     AddSpamConfidenceLevelHeader.Value = false;

@@ -142,7 +142,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 		private void PickAdItem()
 		{
 			ObjectSelection objectSelection =
-				SelectActiveDirectoryObjectHelper.PickAdItems(_adObjectPicker, multiSelect: true).SingleOrDefault();
+				SelectActiveDirectoryObjectHelper.PickAdItems(_adObjectPicker, multiSelect: false).SingleOrDefault();
 
 			if (objectSelection == null)
 			{

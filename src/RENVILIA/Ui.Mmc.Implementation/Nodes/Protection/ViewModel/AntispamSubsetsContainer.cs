@@ -2,9 +2,9 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 {
 	using System;
 
-	using Configuration.SecurityForExchange;
-	using Configuration.SecurityForExchange.Antispam.BusinessRules;
-	using Configuration.SecurityForExchange.Antispam.Engine;
+	using global::Configuration.SecurityForExchange;
+	using global::Configuration.SecurityForExchange.Antispam.BusinessRules;
+	using global::Configuration.SecurityForExchange.Antispam.Engine;
 
 	using Enterprise.Common;
 	using Enterprise.Configuration;

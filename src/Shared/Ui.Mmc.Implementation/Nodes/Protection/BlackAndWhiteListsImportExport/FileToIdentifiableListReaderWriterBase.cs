@@ -1,5 +1,6 @@
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antispam.Engine;
+using Common.Configuration.BigListStorage;
 using Enterprise.Common;
 using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration;

@@ -2,8 +2,8 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 {
     using System.ComponentModel;
     using Common.Localizing;
-    using Configuration.SecurityForExchange;
-    using Configuration.SecurityForExchange.Antivirus;
+    using global::Configuration.SecurityForExchange;
+    using global::Configuration.SecurityForExchange.Antivirus;
     using Enterprise.Common;
     using Enterprise.Common.Localizing;
     using Enterprise.Configuration.Subsets.Antivirus;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Enterprise.Common;
-using Enterprise.Common.AdvancedExceptions;
 using Enterprise.Configuration.Subsets;
 using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;

@@ -1,0 +1,97 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+
+using Common.Configuration.BigListStorage;
+
+using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.Antispam.Engine;
+
+using Enterprise.Common;
+using Enterprise.Common.Interop.Interfaces;
+using Enterprise.Common.Localizing;
+using Enterprise.Common.Threading;
+using Enterprise.Common.XmlSerialization;
+using Enterprise.Configuration;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
+using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
+
+using SecurityForExchange.Servers;
+
+using Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport;
+using Ui.Mmc.Implementation.Nodes.Protection.Model;
+using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
+
+namespace Ui.Mmc.Implementation {
+    public partial class SecurityForExchangeSnapIn
+    {
+        partial void AddProtectionPanes(ServerNodes server)
+        {
+            var antispam = CreateAntispamPages(server);
+            server.Protection.Tag = antispam.LoadTargets;
+            SetUpPane(server.Protection, antispam.AntispamProtection, antispam.Load, antispam.Save);
+        }
+
+        private AntispamPages CreateAntispamPages(ServerNodes server)
+        {
+            var productName = _resourceProvider.GetString_Common_ProductName();
+            var persistence = new PersistenceManagerConfigurator(server.Configuration, _uiThread);
+            var container = new AntispamSubsetsContainer(persistence);
+            var ksn = new AntispamKsnSettingsViewModel(container, server.Navigation.Create(server.Protection));
+            persistence.Initialize(ksn).AddPersistedProperty(() => ksn.KsnCloudSettingsSubset).AddPersistedProperty(() => ksn.ContentReputationSettings);
+            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            var settingsDialogPresenter = new SettingsDialogPresenter(new DataEditDialogPresenter(ShowDialog));
+            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, productName);
+            var userNotifier = new MessageBoxUserNotifier(_dialogPresenter, productName);
+            var xmlSerializer = new XmlSerializerProvider(_serializerProvider);
+            var timeProvider = new LocalTimeProvider();
+            var actingUser = Environment.UserName;
+            var provider = _providerFactory.GetProvider(server.Name);
+
+            var blacklistFile = new BlacklistFileToIdentifiableListReaderWriter(xmlSerializer, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var blacklist = new AntispamBlacklistViewModel(new AntispamExclusionsViewModelArguments<IAntispamBlacklistItem, BlacklistItemEditDialogViewModel>(
+                new ColumnDefinition[0], new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, confirmationRequester,
+                operationPerformer, timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
+                new FilePathRequester(ShowDialog, false, null), new FilePathRequester(ShowDialog, true, null), blacklistFile,
+                provider.GetService<IBigListSubsetModifier<IAntispamBlacklistItem>>, new BlockingQueue<EditingViewModel<BlacklistItemEditDialogViewModel>>(),
+                new AntispamExclusionItemsListImportPerformer<IAntispamBlacklistItem>(blacklistFile, userNotifier, operationPerformer, _resourceProvider)));
+
+            var whitelistFile = new WhitelistFileToIdentifiableListReaderWriter(xmlSerializer, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var whitelist = new AntispamWhitelistViewModel(new AntispamWhitelistViewModelArguments(
+                new ColumnDefinition[0], new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
+                provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, confirmationRequester, operationPerformer, timeProvider, actingUser, _objectCreator,
+                settingsDialogPresenter, new DirectoryObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
+                new DirectoryEntryFactory(), _uiThread, new FilePathRequester(ShowDialog, false, null), new FilePathRequester(ShowDialog, true, null),
+                new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, userNotifier, operationPerformer, _resourceProvider), whitelistFile));
+
+            var dnsListParameters = new SubsetEditableListViewModelParameters(_resourceProvider, SubsetValidators.Create());
+            var antispamProtection = new AntispamProtectionViewModel(_resourceProvider, ksn, whitelist, blacklist, container)
+            {
+                CustomDNSBLList = new DnsListViewModel(dnsListParameters, _objectCreator),
+                CustomSURBLList = new DnsListViewModel(dnsListParameters, _objectCreator)
+            };
+            return new AntispamPages
+            {
+                AntispamProtection = antispamProtection,
+                LoadTargets = new object[] { ksn, container },
+                Load = persistence.Load,
+                Save = persistence.Save
+            };
+        }
+
+        private sealed class AntispamPages
+        {
+            public AntispamProtectionViewModel AntispamProtection { get; set; }
+
+            public object[] LoadTargets { get; set; }
+
+            public System.Action Load { get; set; }
+
+            public System.Action Save { get; set; }
+        }
+    }
+}

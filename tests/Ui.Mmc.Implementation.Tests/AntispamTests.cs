@@ -1,0 +1,368 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Configuration.SecurityForExchange.Antispam.BusinessRules;
+using Configuration.SecurityForExchange.Antispam.Engine;
+using Enterprise.Common.Interop.Interfaces;
+using Enterprise.Configuration.Subsets;
+using Enterprise.Configuration.Subsets.Ksn;
+using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
+using Enterprise.Ui.Mmc;
+using SecurityForExchange.Servers;
+using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
+using Xunit;
+
+namespace Ui.Mmc.Implementation.Tests
+{
+    public class AntispamTests
+    {
+        private static AntispamProtectionViewModel ShowAntispam(RunningConsole console, string server, out ResultPaneNode node)
+        {
+            node = console.Show(server, "Server protection");
+            return (AntispamProtectionViewModel)node.PaneViewModel;
+        }
+
+        private static void Eventually(Func<bool> condition)
+        {
+            Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(20)), "the change did not come");
+        }
+
+        private static void AnswerDialogs<T>(RunningConsole console, Func<T, bool> answer) where T : ViewModelBase
+        {
+            console.SnapIn.DialogAnswerer = dialog =>
+            {
+                var editing = dialog as EditingViewModel<T>;
+                if (editing != null)
+                {
+                    if (answer(editing.Edited) && editing.Dialog.OkCommand.CanExecute(null))
+                    {
+                        editing.Dialog.OkCommand.Execute(null);
+                    }
+                    else
+                    {
+                        editing.Dialog.CancelCommand.Execute(null);
+                    }
+                }
+                return DialogResult.OK;
+            };
+        }
+
+        private static void AnswerFilePath(RunningConsole console, string filePath)
+        {
+            console.SnapIn.DialogAnswerer = dialog =>
+            {
+                ((FilePathRequest)dialog).FileName = filePath;
+                return DialogResult.OK;
+            };
+        }
+
+        private static IAntispamBlacklistItem[] Blacklist(SecurityServer server)
+        {
+            return server.GetSubset<IAntispamBlacklistSettings2>().Items.ToArray();
+        }
+
+        private static IAntispamWhitelistItem[] Whitelist(SecurityServer server)
+        {
+            return server.GetSubset<IAntispamWhitelistSettings2>().Items.ToArray();
+        }
+
+        [Fact]
+        public void AntispamSettingsLevelChecksAndDnsAreSavedAndReadBack()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                ResultPaneNode node;
+                var antispam = ShowAntispam(console, "mail1", out node);
+                Assert.Equal(2, antispam.Severity);
+
+                antispam.Severity = 4;
+                antispam.OutboundMailProtectionEnabled = true;
+                antispam.ConsiderTooLongSubject = true;
+                antispam.TreatKoreanAsSpam = true;
+                antispam.UseSpf = true;
+                antispam.DnsTimeout.Value = 25;
+                antispam.MaxScanTime.Value = 30;
+                antispam.AntiphishingProtectionEnabled = false;
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                var general = server.GetSubset<IAntispamGeneralSettings>();
+                var advanced = server.GetSubset<IAntispamAdvancedSettings2>();
+                Assert.Equal(FiltrationSeverity.Maximum, general.Severity);
+                Assert.True(general.OutboundMailProtectionEnabled);
+                Assert.True(advanced.ConsiderTooLongSubject && advanced.TreatKoreanAsSpam && advanced.UseSpf);
+                Assert.Equal(25, advanced.DnsTimeout);
+                Assert.Equal(30, server.GetSubset<IAntispamPerformanceSettings3>().TimeoutInSeconds);
+                Assert.False(server.GetSubset<IAntiphishingSettings2>().UseWmufChecker);
+
+                general.Severity = FiltrationSeverity.Minimum;
+                server.SetSubset(general);
+                node.Refresh();
+                Eventually(() => antispam.Severity == 1);
+                Assert.Equal(25, antispam.DnsTimeout.Value);
+            }
+        }
+
+        [Fact]
+        public void ADnsblZoneWithAWeightIsAddedAndAMalformedOneRefused()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                ResultPaneNode node;
+                var antispam = ShowAntispam(console, "mail1", out node);
+
+                var adding = (DnsItemViewModel)antispam.CustomDNSBLList.AddingItem;
+                adding.Zone.Value = "bl.example.org";
+                adding.Weight.Value = 40;
+                antispam.CustomDNSBLList.AddCommand.Execute(null);
+                adding = (DnsItemViewModel)antispam.CustomDNSBLList.AddingItem;
+                adding.Zone.Value = "not a zone!";
+                Assert.NotNull(adding.Zone.ValidateValue());
+                antispam.CustomDNSBLList.AddCommand.Execute(null);
+                ((SubsetBasedEditableListViewModel<IDnsListItem>)antispam.CustomSURBLList).PasteCommand.Execute("uribl.example.com 30\nbl.example.org x");
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                Assert.Equal(new[] { "bl.example.org 40" }, server.GetSubset<IAntispamDnsBlacklistSettings>().List.Select(item => item.Zone + " " + item.Weight));
+                Assert.Equal(new[] { "uribl.example.com 30" }, server.GetSubset<IAntispamSpamUrlRealtimeBlocklistSettings>().List.Select(item => item.Zone + " " + item.Weight));
+                Assert.Equal("not a zone!", ((DnsItemViewModel)antispam.CustomDNSBLList.AddingItem).Zone.Value);
+            }
+        }
+
+        [Fact]
+        public void ThePhishingActionIsSavedAndASpamActionSwitchedToDeleteAndBackRestoresPrefixAndHeader()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                ResultPaneNode node;
+                var antispam = ShowAntispam(console, "mail1", out node);
+                var spam = antispam.AntispamRules.Single(rule => rule.Rule.RuleLocalizedName == "Spam");
+                spam.Rule.AddSpamConfidenceLevelHeader.Value = true;
+
+                spam.Action.EnumerationValue = AntispamFilterAction.DeleteMessage;
+                Assert.False(spam.Rule.AddSubjectPrefix.Value || spam.Rule.AddSpamConfidenceLevelHeader.Value || spam.Rule.AddSubjectPrefixEnabled);
+                spam.Action.EnumerationValue = AntispamFilterAction.Reject;
+                spam.Action.EnumerationValue = AntispamFilterAction.Skip;
+                Assert.True(spam.Rule.AddSubjectPrefix.Value && spam.Rule.AddSpamConfidenceLevelHeader.Value);
+                antispam.AntiphishingRules.Single().Action.EnumerationValue = AntispamFilterAction.Reject;
+                antispam.AntiphishingRules.Single().Rule.BackupMessage = true;
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                var phishing = server.GetSubset<IAntiphishingSettings2>().PhishingAction;
+                Assert.Equal(AntispamFilterAction.Reject, phishing.Action);
+                Assert.True(phishing.BackupMessage);
+                Assert.False(phishing.AddSubjectPrefix);
+                var savedSpam = server.GetSubset<IAntispamActionSettings2>().Spam;
+                Assert.Equal(AntispamFilterAction.Skip, savedSpam.Action);
+                Assert.True(savedSpam.AddSubjectPrefix && savedSpam.AddSpamConfidenceLevelHeader);
+            }
+        }
+
+        [Fact]
+        public void AntispamKsnSettingsAreSaved()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                var cloud = server.GetSubset<IKsnCloudSettingsSubset4>();
+                cloud.KsnCloudType = KsnCloudType.Global;
+                server.SetSubset(cloud);
+                console.Start("mail1");
+                ResultPaneNode node;
+                var ksn = ShowAntispam(console, "mail1", out node).AntispamKsnSettingsViewModel;
+                Assert.False(ksn.IsCloudUsageApproved);
+
+                ksn.UseCloud = true;
+                ksn.CloudTimeout.Value = 7;
+                ksn.UseContentReputation = true;
+                Assert.True(ksn.IsCloudUsageApproved);
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                var advanced = server.GetSubset<IAntispamAdvancedSettings2>();
+                Assert.True(advanced.UseCloud);
+                Assert.Equal(7, advanced.CloudTimeout);
+                Assert.True(server.GetSubset<IContentReputationSettings>().IsContentReputationEnabled);
+            }
+        }
+
+        [Fact]
+        public void BlacklistEntriesAreAddedEditedAndDeletedThroughTheEditDialog()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                ResultPaneNode node;
+                var blacklist = ShowAntispam(console, "mail1", out node).AntispamBlacklistViewModel;
+                blacklist.LoadCommand.Execute(null);
+
+                AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.ItemValue = "spammer@example.com";
+                    edited.Comment = "known spammer";
+                    return true;
+                });
+                blacklist.AddCommand.Execute(null);
+                Eventually(() => blacklist.Items.Count == 1);
+                var added = Blacklist(server).Single();
+                Assert.Equal(AntispamBlacklistItemType.Email, added.ItemType);
+                Assert.Equal(Environment.UserName, added.ModifiedByUser);
+
+                var duplicateRefused = false;
+                AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.ItemValue = "spammer@example.com";
+                    duplicateRefused = !edited.IsValidationSucceeded;
+                    return true;
+                });
+                blacklist.AddCommand.Execute(null);
+                Assert.True(duplicateRefused);
+
+                blacklist.SelectedItem = blacklist.Items.Single();
+                AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.Comment = "still spamming";
+                    return true;
+                });
+                blacklist.EditCommand.Execute(null);
+                Eventually(() => Blacklist(server).Single().Comment == "still spamming");
+                Assert.Equal(added.Id, Blacklist(server).Single().Id);
+
+                AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.UseIPType = true;
+                    edited.ItemValue = "10.0.0.0/8";
+                    return true;
+                });
+                blacklist.AddCommand.Execute(null);
+                Eventually(() => blacklist.Items.Count == 2);
+
+                console.Answer = parameters => DialogResult.Yes;
+                blacklist.SelectedItem = blacklist.Items.Single(item => item.ItemValue == "spammer@example.com");
+                blacklist.DeleteCommand.Execute(null);
+                Eventually(() => blacklist.Items.Count == 1);
+                Assert.Equal(AntispamBlacklistItemType.Ip, Blacklist(server).Single().ItemType);
+            }
+        }
+
+        [Fact]
+        public void WhitelistEntriesTakeDirectoryUsersAndReceiversThroughTheEditDialog()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                var user = DirectoryObjects.Add("jsmith", false);
+                ResultPaneNode node;
+                var whitelist = ShowAntispam(console, "mail1", out node).AntispamWhitelistViewModel;
+                whitelist.LoadCommand.Execute(null);
+
+                AnswerDialogs<WhitelistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.UseActiveDirectoryType = true;
+                    console.SnapIn.DialogAnswerer = dialog =>
+                    {
+                        ((DirectoryObjectPickRequest)dialog).Picked.Add(user);
+                        return DialogResult.OK;
+                    };
+                    edited.PickAdObjectCommand.Execute(null);
+                    Eventually(() => edited.ActiveDirectoryItemName != string.Empty);
+                    return true;
+                });
+                whitelist.AddCommand.Execute(null);
+                Eventually(() => whitelist.Items.Count == 1);
+                AnswerDialogs<WhitelistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.ItemValue = "partner@example.com";
+                    edited.IsMassMailExclusionOnly = true;
+                    return true;
+                });
+                whitelist.AddReceiverCommand.Execute(null);
+                Eventually(() => whitelist.Items.Count == 2);
+
+                var directoryEntry = Whitelist(server).Single(item => item.ItemType == AntispamWhitelistItemType.AdUser);
+                Assert.Equal(Enterprise.Common.Ui.ObjectSelectionExtensions.GetGuid(user).ToString(), directoryEntry.ItemValue);
+                Assert.True(directoryEntry.IsSender);
+                Assert.Equal(Environment.UserDomainName + "\\jsmith", whitelist.Items.Single(item => item.Model.Id == directoryEntry.Id).ItemValue);
+                var receiver = Whitelist(server).Single(item => item.ItemType == AntispamWhitelistItemType.Email);
+                Assert.False(receiver.IsSender);
+                Assert.True(receiver.IsMassMailExclusionOnly);
+            }
+        }
+
+        [Fact]
+        public void ImportingATextFileSkipsDuplicatesAndReportsTheCounts()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                ResultPaneNode node;
+                var blacklist = ShowAntispam(console, "mail1", out node).AntispamBlacklistViewModel;
+                blacklist.LoadCommand.Execute(null);
+                AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.ItemValue = "known@example.com";
+                    return true;
+                });
+                blacklist.AddCommand.Execute(null);
+                Eventually(() => blacklist.Items.Count == 1);
+
+                var file = Path.Combine(console.Home, "senders.txt");
+                Directory.CreateDirectory(console.Home);
+                File.WriteAllText(file, "new@example.com\r\nknown@example.com\r\nother@example.com\r\nnew@example.com\r\n");
+                AnswerFilePath(console, file);
+                blacklist.ImportCommand.Execute(null);
+
+                Eventually(() => blacklist.Items.Count == 3);
+                Eventually(() => console.MessageBoxes.ToArray().Any(box => box != null && box.Text == "2 duplicate entries were skipped; 2 entries were imported."));
+                Assert.Equal(new[] { "known@example.com", "new@example.com", "other@example.com" }, Blacklist(server).Select(item => item.ItemValue).OrderBy(value => value));
+            }
+        }
+
+        [Fact]
+        public void AnExportedWhitelistIsImportedIntoAnotherServer()
+        {
+            using (var console = new RunningConsole())
+            {
+                var first = console.StartServer("mail1");
+                var second = console.StartServer("mail2");
+                console.Start("mail1", "mail2");
+                ResultPaneNode node;
+                var whitelist = ShowAntispam(console, "mail1", out node).AntispamWhitelistViewModel;
+                whitelist.LoadCommand.Execute(null);
+                AnswerDialogs<WhitelistItemEditDialogViewModel>(console, edited =>
+                {
+                    edited.UseIPType = true;
+                    edited.ItemValue = "192.168.10.0/24";
+                    edited.Comment = "branch office";
+                    return true;
+                });
+                whitelist.AddCommand.Execute(null);
+                Eventually(() => whitelist.Items.Count == 1);
+
+                var file = Path.Combine(console.Home, "trusted.wlist");
+                Directory.CreateDirectory(console.Home);
+                AnswerFilePath(console, file);
+                whitelist.ExportCommand.Execute(null);
+                Eventually(() => File.Exists(file));
+                var other = ShowAntispam(console, "mail2", out node).AntispamWhitelistViewModel;
+                other.ImportCommand.Execute(null);
+                Eventually(() => other.Items.Count == 1);
+
+                var imported = Whitelist(second).Single();
+                Assert.Equal(new[] { "192.168.10.0/24", "branch office" }, new[] { imported.ItemValue, imported.Comment });
+                Assert.Equal(AntispamWhitelistItemType.IP, imported.ItemType);
+                Assert.NotEqual(Whitelist(first).Single().Id, imported.Id);
+            }
+        }
+    }
+}
