@@ -8,6 +8,8 @@ namespace Configuration.SecurityForExchange
         bool IsHub { get; set; }
 
         bool IsMailbox { get; set; }
+
+        bool IsEdge { get; set; }
     }
 
     public interface IEmailSendingSettingsSubset : Enterprise.Configuration.Subsets.EmailSendingSettings.IExchangeWebServicesSettings
@@ -20,6 +22,7 @@ namespace Configuration.SecurityForExchange.Antivirus
 {
     public interface IMailboxClusteringModeSubset
     {
+        bool IsDagGroupMember { get; set; }
     }
 }
 

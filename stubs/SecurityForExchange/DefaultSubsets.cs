@@ -10,6 +10,7 @@ namespace Configuration.SecurityForExchange
         {
             var defaults = new DefaultSubsetProvider(creator);
             defaults.Register<IProfileCentralizationSubset>(subset => subset.ProfileEnvironment = ProfileCentralizationEnvironment.StandaloneServer);
+            AntivirusDefaults.Register(defaults);
             return defaults;
         }
     }

@@ -22,6 +22,27 @@ namespace Enterprise.Common
 
     public static class Guard
     {
+        public static void CheckNotNull(object value, string name)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(name);
+            }
+        }
+
+        public static void CheckTrue(bool condition, Func<Exception> createException)
+        {
+            if (!condition)
+            {
+                throw createException();
+            }
+        }
+
+        public static T GetNotNull<T>(T value, Func<Exception> createException) where T : class
+        {
+            return value.GetNotNull(createException);
+        }
+
         public static void CheckNotEmpty(string value, string name)
         {
             if (string.IsNullOrEmpty(value))
@@ -178,7 +199,7 @@ namespace Enterprise.Common
         }
     }
 
-    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue)]
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue | AttributeTargets.Method)]
     public sealed class NullIsOkAttribute : Attribute
     {
     }

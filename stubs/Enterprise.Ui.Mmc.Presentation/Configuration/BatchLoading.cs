@@ -46,21 +46,30 @@ namespace Enterprise.Configuration.BatchLoading
 
         public void Load(object target)
         {
-            var subsets = GetSubsetProperties(target).Select(property => new { property, subset = _configurationManager.Load(property.PropertyType) }).ToList();
+            LoadBatch(new[] { target });
+        }
+
+        public void LoadBatch(IEnumerable<object> targets)
+        {
+            var loads = targets.Select(target => new { target, properties = GetSubsetProperties(target).ToList() }).ToList();
+            var subsets = loads.SelectMany(load => load.properties).Select(property => property.PropertyType).Distinct().ToDictionary(type => type, type => _configurationManager.Load(type));
             _uiContext.Send(() =>
             {
-                _loaded.Remove(target);
-                _loaded.Add(target, subsets.Select(item => item.subset).ToList());
-                var loadable = target as IBatchLoadable;
-                if (loadable != null)
+                foreach (var load in loads)
                 {
-                    loadable.OnStartBatchLoading();
+                    _loaded.Remove(load.target);
+                    _loaded.Add(load.target, load.properties.Select(property => subsets[property.PropertyType]).ToList());
+                    var loadable = load.target as IBatchLoadable;
+                    if (loadable != null)
+                    {
+                        loadable.OnStartBatchLoading();
+                    }
+                    foreach (var property in load.properties)
+                    {
+                        property.SetValue(load.target, subsets[property.PropertyType], null);
+                    }
                 }
-                foreach (var item in subsets)
-                {
-                    item.property.SetValue(target, item.subset, null);
-                }
-                if (loadable != null)
+                foreach (var loadable in loads.Select(load => load.target).OfType<IBatchLoadable>())
                 {
                     loadable.OnBatchLoaded();
                 }
@@ -78,7 +87,7 @@ namespace Enterprise.Configuration.BatchLoading
                     subsets.AddRange(loaded);
                 }
             }
-            subsets.ForEach(_configurationManager.Save);
+            subsets.Distinct().ToList().ForEach(_configurationManager.Save);
         }
     }
 }
@@ -138,6 +147,11 @@ namespace Enterprise.Configuration.Validation
         public bool IsValid
         {
             get { return Message == null; }
+        }
+
+        public string ErrorText
+        {
+            get { return Message; }
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Enterprise.Configuration.Storage
         string SerializeSubset(object subset);
     }
 
-    public sealed class XmlSubsetSerializerProvider : IXmlSubsetSerializerProvider
+    public sealed class XmlSubsetSerializerProvider : IXmlSubsetSerializerProvider, Enterprise.Common.XmlSerialization.IXmlSerializerProvider
     {
         private readonly SubsetObjectCreator _creator;
 

@@ -46,3 +46,25 @@ namespace Enterprise.Configuration.Subsets.EmailSendingSettings
         string WebServiceAddress { get; set; }
     }
 }
+
+namespace Enterprise.Configuration.Subsets
+{
+    using System.Collections.Generic;
+
+    public interface IEntityList<T>
+    {
+        IList<T> List { get; }
+    }
+
+    public interface IEntityListSettings<T> : IEntityList<T>
+    {
+    }
+}
+
+namespace Enterprise.Configuration.Subsets.Miscellaneous
+{
+    public interface IFileMask
+    {
+        string Item { get; set; }
+    }
+}

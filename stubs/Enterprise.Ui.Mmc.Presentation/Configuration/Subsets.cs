@@ -8,16 +8,19 @@ using Castle.DynamicProxy;
 
 namespace Enterprise.Configuration
 {
-    public interface IConfigurationManager
+    public interface IConfigurationLoader
     {
         object Load(Type subsetInterface);
+    }
 
+    public interface IConfigurationManager : IConfigurationLoader
+    {
         void Save(object subset);
     }
 
     public static class ConfigurationManagerExtensions
     {
-        public static T Load<T>(this IConfigurationManager configurationManager)
+        public static T Load<T>(this IConfigurationLoader configurationManager)
         {
             return (T)configurationManager.Load(typeof(T));
         }

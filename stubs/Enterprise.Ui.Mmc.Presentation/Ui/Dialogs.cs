@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Forms;
 using Enterprise.Common.Threading;
 using Enterprise.Ui.Mmc.Presentation.Commands;
+using Enterprise.Ui.Mmc.Presentation.Dialogs.Closers;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Microsoft.ManagementConsole.Advanced;
 
@@ -39,6 +40,14 @@ namespace Enterprise.Ui.Mmc
     }
 }
 
+namespace Enterprise.Ui.Mmc.Presentation.Dialogs.Closers
+{
+    public interface IDialogCloser
+    {
+        void CloseWithResult(DialogResult result);
+    }
+}
+
 namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 {
     public sealed class MessageBoxErrorPresenter : Enterprise.Common.Ui.IGeneralErrorPresenter
@@ -59,9 +68,11 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         }
     }
 
-    public interface IDialogCloser
+    public interface ICancelableViewModel
     {
-        void Close(DialogResult result);
+        System.Windows.Input.ICommand OkCommand { get; }
+
+        System.Windows.Input.ICommand CancelCommand { get; }
     }
 
     public interface IEntityRequester<T>
@@ -200,7 +211,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
                 _form = form;
             }
 
-            public void Close(DialogResult result)
+            public void CloseWithResult(DialogResult result)
             {
                 _form.DialogResult = result;
                 _form.Close();

@@ -9,6 +9,7 @@ using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.Commands;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.Dialogs.Closers;
 using Enterprise.Ui.Mmc.Presentation.InputServices;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Microsoft.ManagementConsole.Advanced;
@@ -103,7 +104,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
         protected virtual void Cancel()
         {
             _arguments.Logger.Write(NavigationWindowViewModelEvents.WizardCancelled);
-            _arguments.DialogCloser.Close(DialogResult.Cancel);
+            _arguments.DialogCloser.CloseWithResult(DialogResult.Cancel);
         }
 
         private void MoveNext()
@@ -117,7 +118,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
             if (_pageIndex == _arguments.Pages.Length - 1)
             {
                 CurrentPage.Submit.Execute(null);
-                _arguments.DialogCloser.Close(DialogResult.OK);
+                _arguments.DialogCloser.CloseWithResult(DialogResult.OK);
                 return;
             }
             MoveTo(_pageIndex + 1);

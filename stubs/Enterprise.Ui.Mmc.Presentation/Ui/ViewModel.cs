@@ -7,11 +7,39 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
     public abstract class ViewModelBase : INotifyPropertyChanged
     {
+        private readonly System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>> _validations = new System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>>();
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual Enterprise.Configuration.Validation.ValidationResult ValidationInformation
         {
-            get { return Enterprise.Configuration.Validation.ValidationResult.Valid; }
+            get
+            {
+                foreach (var validate in _validations)
+                {
+                    var result = validate();
+                    if (!result.IsValid)
+                    {
+                        return result;
+                    }
+                }
+                return Enterprise.Configuration.Validation.ValidationResult.Valid;
+            }
+        }
+
+        public bool IsValidationSucceeded
+        {
+            get { return ValidationInformation.IsValid; }
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string errorText)
+        {
+            _validations.Add(() => isValid() ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(errorText));
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<Enterprise.Configuration.Validation.ValidationResult> validate)
+        {
+            _validations.Add(validate);
         }
 
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)

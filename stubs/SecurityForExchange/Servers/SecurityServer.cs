@@ -53,7 +53,8 @@ namespace SecurityForExchange.Servers
 
         public virtual T GetService<T>()
         {
-            if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider))
+            if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider)
+                || typeof(T) == typeof(Enterprise.Scheduling.ITaskManagementService))
             {
                 return (T)(object)this;
             }

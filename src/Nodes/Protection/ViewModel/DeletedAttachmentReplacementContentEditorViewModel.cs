@@ -5,7 +5,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using System.Windows.Forms;
 	using System.Windows.Input;
 
-	using Configuration.SecurityForExchange;
+	using global::Configuration.SecurityForExchange;
 
 	using Enterprise.Common;
 	using Enterprise.Common.Localizing;

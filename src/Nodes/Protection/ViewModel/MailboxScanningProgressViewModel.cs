@@ -1,6 +1,6 @@
 namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 {
-	using Configuration.SecurityForExchange.Antivirus;
+	using global::Configuration.SecurityForExchange.Antivirus;
 
 	using Enterprise.Common.Localizing;
 	using Enterprise.Common.Threading;

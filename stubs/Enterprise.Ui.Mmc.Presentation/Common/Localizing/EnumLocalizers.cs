@@ -42,7 +42,17 @@ namespace Enterprise.Common.Localizing
         }
     }
 
-    public sealed class DictionaryBasedEnumValueLocalizer<T>
+    public interface ITwoWayEnumValueLocalizer<T>
+    {
+        string GetLocalizedString(T value);
+    }
+
+    public interface IEnumLocalizer<T>
+    {
+        IDictionary<T, string> GetLocalizedValuesDictionary(IResourceProvider resourceProvider);
+    }
+
+    public sealed class DictionaryBasedEnumValueLocalizer<T> : ITwoWayEnumValueLocalizer<T>
     {
         private readonly IDictionary<T, string> _values;
 

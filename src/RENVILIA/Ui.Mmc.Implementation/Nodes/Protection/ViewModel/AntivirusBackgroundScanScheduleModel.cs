@@ -2,7 +2,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 {
 	using System;
 
-	using Configuration.SecurityForExchange.Antivirus;
+	using global::Configuration.SecurityForExchange.Antivirus;
 
 	using Enterprise.Common;
 	using Enterprise.Common.Helpers;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using System.Windows.Input;
-using Common.Utilities;
 using Enterprise.Common;
 using Enterprise.Common.Localizing;
 using Enterprise.Ui.Mmc;

@@ -5,7 +5,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 	using Common.Localizing;
 
-	using Configuration.SecurityForExchange.Antivirus;
+	using global::Configuration.SecurityForExchange.Antivirus;
 
 	using Enterprise.Common.Collections;
 	using Enterprise.Common.Localizing;
@@ -71,7 +71,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 					return;
 				}
 
-				_vsapiScanningSettings = value;
+				_vsapiScanningSettingsContainer.VsapiScanningSettings = value;
 				InvokePropertyChanged(() => VirusProtectionTurnedOn);
 			}
 		}

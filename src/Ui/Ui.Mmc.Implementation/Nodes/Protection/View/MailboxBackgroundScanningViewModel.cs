@@ -8,7 +8,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model;
 	using Enterprise.Ui.Mmc.Presentation.Controls.Schedule.ViewModel;
 
-	using Configuration.SecurityForExchange.Antivirus;
+	using global::Configuration.SecurityForExchange.Antivirus;
 	using Enterprise.Common;
 
 	public sealed class MailboxBackgroundScanningViewModel : ViewModelBase

@@ -5,7 +5,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 	using Dialogs.OnDemandMailboxScanning;
 
-	using Configuration.SecurityForExchange.Antivirus;
+	using global::Configuration.SecurityForExchange.Antivirus;
 
 	using Enterprise.Common.Collections;
 	using Enterprise.Ui.Mmc.Presentation.ViewModel;

@@ -3,7 +3,7 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
     using System.Linq;
     using System.Windows.Forms;
 
-    using Configuration.SecurityForExchange.Antivirus;
+    using global::Configuration.SecurityForExchange.Antivirus;
 
     using Enterprise.Common;
     using Enterprise.Common.Interop.Interfaces;
@@ -90,7 +90,7 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
 
     internal static class OnDemandScanningItemsHelper
     {
-        public static string[] GetRootItems(IEnumerable<string> items)
+        public static string[] GetRootItems(this IEnumerable<string> items)
         {
             return items.Select(ExtractRootPath).Distinct().ToArray();
         }
@@ -162,12 +162,12 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
 
         private void AddUser(string displayName, string userPrincipalName, System.Guid usedGuid)
         {
-            if (Items.Any(item => item.Value == displayName))
+            if (Items.Any(item => item.Value == userPrincipalName))
             {
                 return;
             }
 
-            var userToScan = _objectCreator.CreateObject<Configuration.SecurityForExchange.Antivirus.IOnDemandMailboxScanningObject>();
+            var userToScan = _objectCreator.CreateObject<global::Configuration.SecurityForExchange.Antivirus.IOnDemandMailboxScanningObject>();
             userToScan.IsMailbox = true;
             userToScan.UserName = userPrincipalName;
             userToScan.UserGuid = usedGuid;
@@ -186,7 +186,7 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
 
         private void AddFolder(string folder)
         {
-            var folderToScan = _objectCreator.CreateObject<Configuration.SecurityForExchange.Antivirus.IOnDemandMailboxScanningObject>();
+            var folderToScan = _objectCreator.CreateObject<global::Configuration.SecurityForExchange.Antivirus.IOnDemandMailboxScanningObject>();
             folderToScan.IsMailbox = false;
             folderToScan.PublicFolderPath = folder;
 
@@ -217,7 +217,7 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
 
             Value = objectToScan.IsMailbox ? ScanningItem.UserName : ScanningItem.PublicFolderPath;
 
-            Type = objectToScan.IsMailbox ? OnDemandScanningItemType.Mailbox : OnDemandScanningItemType.Folder;
+            Type = objectToScan.IsMailbox ? OnDemandScanningItemType.UserMailbox : OnDemandScanningItemType.PublicFolder;
         }
 
         public OnDemandScanningItemType Type { get; private set; }

@@ -1,0 +1,10 @@
+namespace Ui.Mmc.Implementation.Dialogs
+{
+    public partial class FileFormatsChoosePanel
+    {
+        public FileFormatsChoosePanel()
+        {
+            InitializeComponent();
+        }
+    }
+}

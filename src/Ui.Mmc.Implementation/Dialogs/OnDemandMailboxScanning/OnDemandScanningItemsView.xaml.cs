@@ -1,0 +1,10 @@
+namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
+{
+    public partial class OnDemandScanningItemsView
+    {
+        public OnDemandScanningItemsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ui.Mmc.Implementation.Nodes.Protection.View
+{
+    public partial class DeletedAttachmentReplacementContentEditorView
+    {
+        public DeletedAttachmentReplacementContentEditorView()
+        {
+            InitializeComponent();
+        }
+    }
+}

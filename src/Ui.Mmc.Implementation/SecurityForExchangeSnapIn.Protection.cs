@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.Antivirus;
+using Configuration.SecurityForExchange.AttachmentFiltering;
+
+using Enterprise.Common.ActiveDirectory;
+using Enterprise.Common.Interop;
+using Enterprise.Common.Interop.Interfaces;
+using Enterprise.Common.Localizing;
+using Enterprise.Configuration;
+using Enterprise.Configuration.Validation;
+using Enterprise.Scheduling;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.HelpPresenting;
+using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
+using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.TaskManaging;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
+
+using Ui.Mmc.Implementation.Controls.AdObjectsEditableList;
+using Ui.Mmc.Implementation.Controls.Backup.Services;
+using Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning;
+using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
+
+namespace Ui.Mmc.Implementation {
+    public partial class SecurityForExchangeSnapIn
+    {
+        private const string BackgroundScanTaskId = "MailboxBackgroundScan";
+        private const string OnDemandScanTaskId = "MailboxOnDemandScan";
+        private static readonly TimeSpan ScanTaskPollingPeriod = TimeSpan.FromSeconds(1);
+
+        partial void AddProtectionPanes(ServerNodes server)
+        {
+            var pages = new ProtectionPages();
+            pages.Mailbox = CreateMailboxAntivirusPage(server, pages);
+            pages.Transport = new TransportAntivirusProtectionViewModel(_resourceProvider);
+            pages.General = CreateAntivirusGeneralSettingsPage(server);
+            pages.LoadTargets.AddRange(new object[] { pages.Mailbox, pages.Transport, pages.General, pages.General.KsnSettingsViewModel });
+            SetUpProtectionPane(server, pages);
+        }
+
+        private void SetUpProtectionPane(ServerNodes server, ProtectionPages pages)
+        {
+            var loadTargets = pages.LoadTargets.ToArray();
+            server.Protection.Tag = loadTargets;
+            SetUpPane(server.Protection, null,
+                () =>
+                {
+                    server.Loader.LoadBatch(loadTargets);
+                    pages.Loaded();
+                },
+                () =>
+                {
+                    server.Loader.Save(loadTargets);
+                    pages.Saved();
+                });
+        }
+
+        private MailboxAntivirusProtectionViewModel CreateMailboxAntivirusPage(ServerNodes server, ProtectionPages pages)
+        {
+            var mailboxSettings = new VsapiScanningSettingsContainer();
+            var onDemandSettings = new OnDemandScanningSettingsContainer { OnDemandMailboxScanningSubset = _objectCreator.CreateObject<IOnDemandMailboxScanningSubset>() };
+            var onDemandPersistence = new SubsetsPersistenceManager(() => new object[] { onDemandSettings.OnDemandMailboxScanningSubset });
+            var backgroundScan = CreateScanTask(server, BackgroundScanTaskId);
+            var onDemandScan = CreateScanTask(server, OnDemandScanTaskId);
+            pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings });
+            pages.Loaded += () =>
+            {
+                onDemandPersistence.AcceptChanges();
+                backgroundScan.Refresh();
+                onDemandScan.Refresh();
+            };
+            pages.Saved += onDemandPersistence.AcceptChanges;
+
+            var commonSettings = new MailboxAntivirusProtectionCommonSettingsViewModel(_resourceProvider, mailboxSettings);
+            var storages = new StoragesForBackgroundScanningSelectionViewModel(_resourceProvider, _objectCreator);
+            var backgroundScanning = new MailboxBackgroundScanningViewModel(
+                new MailboxBackgroundScanningTogglerViewModel(backgroundScan, _resourceProvider),
+                new MailboxBackgroundScanningProgressViewModel(_jobExecuter, _uiThread, backgroundScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IBackgroundScanningInformationSubset2>()),
+                _resourceProvider,
+                mailboxSettings);
+            var helpExecuter = new HelpExecuter(_helpPresenter);
+            var folderChoosingDialog = new PublicFolderChoosingDialog(helpExecuter, _dialogPresenter, _resourceProvider, server.Configuration,
+                new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)));
+            var onDemandScanning = new MailboxOnDemandScanningViewModel(
+                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, new MessageBoxUserNotifier(_dialogPresenter, _resourceProvider.GetString_Common_ProductName())),
+                new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
+                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new AdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
+                onDemandSettings);
+            return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
+        }
+
+        private AsyncRemoteTaskOperator CreateScanTask(ServerNodes server, string taskId)
+        {
+            return new AsyncRemoteTaskOperator(_providerFactory.GetProvider(server.Name).GetService<ITaskManagementService>(), taskId, _jobExecuter, _uiThread, _delayedJobExecuter, ScanTaskPollingPeriod, _consoleLogger.WriteException);
+        }
+
+        private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
+        {
+            var defaults = DefaultSubsets.Create(_objectCreator);
+            return new AntivirusGeneralSettingsViewModel(
+                "AvSettings_General",
+                new KsnSettingsViewModel<ICommonAntivirusSettings2>(server.Navigation.Create(server.Protection)),
+                _resourceProvider,
+                _dialogPresenter,
+                new HelpExecuter(_helpPresenter),
+                (IAntivirusReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
+                (IAttachmentFilteringReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
+            {
+                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator(_resourceProvider.GetString_Common_ValueMustBeSet())), _objectCreator),
+                ExcludedEmailAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new AdObjectPicker(ShowDialog),
+                    new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator), false)
+            };
+        }
+
+        private sealed class ProtectionPages
+        {
+            public ProtectionPages()
+            {
+                LoadTargets = new List<object>();
+                Loaded = Enterprise.Common.Actions.DoNothing;
+                Saved = Enterprise.Common.Actions.DoNothing;
+            }
+
+            public MailboxAntivirusProtectionViewModel Mailbox { get; set; }
+
+            public TransportAntivirusProtectionViewModel Transport { get; set; }
+
+            public AntivirusGeneralSettingsViewModel General { get; set; }
+
+            public List<object> LoadTargets { get; private set; }
+
+            public Action Loaded { get; set; }
+
+            public Action Saved { get; set; }
+        }
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for the maker's framework (Enterprise.Common.Interop.Interfaces, Enterprise.Common.Ui): the directory object picker and the objects it returns.
+using System;
+using System.Collections.Generic;
+
+namespace Enterprise.Common.Interop.Interfaces
+{
+    public interface IAdObjectPicker
+    {
+        IEnumerable<ObjectSelection> PickAdUsers();
+    }
+
+    public sealed class ObjectSelection
+    {
+        public ObjectSelection(string name, string userPrincipalName, Guid objectGuid, bool isContainer)
+        {
+            Name = name;
+            UserPrincipalName = userPrincipalName;
+            ObjectGuid = objectGuid;
+            Container = isContainer;
+        }
+
+        public string Name { get; private set; }
+
+        public string UserPrincipalName { get; private set; }
+
+        internal Guid ObjectGuid { get; private set; }
+
+        internal bool Container { get; private set; }
+    }
+}
+
+namespace Enterprise.Common.Ui
+{
+    using Enterprise.Common.Interop.Interfaces;
+
+    public static class ObjectSelectionExtensions
+    {
+        public static Guid GetGuid(this ObjectSelection selection)
+        {
+            return selection.ObjectGuid;
+        }
+
+        public static bool IsContainer(this ObjectSelection selection)
+        {
+            return selection.Container;
+        }
+    }
+}
