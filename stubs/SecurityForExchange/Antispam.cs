@@ -1,18 +1,8 @@
-// Stand-in for the product's shared libraries (Configuration.SecurityForExchange.Antispam.*, .Ksn): antispam subset declarations.
+// Stand-in for the product's shared libraries (Configuration.SecurityForExchange.Antispam.*): antispam subset declarations.
 using Configuration.SecurityForExchange.Antispam.Engine.AntispamAction;
-using Configuration.SecurityForExchange.Ksn;
+using Enterprise.Configuration.Subsets.Ksn;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration.Subsets;
-
-namespace Configuration.SecurityForExchange.Ksn
-{
-    public interface IKsnSettings
-    {
-        bool UseCloud { get; set; }
-
-        int CloudTimeout { get; set; }
-    }
-}
 
 namespace Configuration.SecurityForExchange.Antispam.Engine.AntispamAction
 {

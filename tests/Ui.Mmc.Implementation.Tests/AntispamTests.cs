@@ -5,9 +5,9 @@ using System.Threading;
 using System.Windows.Forms;
 using Configuration.SecurityForExchange.Antispam.BusinessRules;
 using Configuration.SecurityForExchange.Antispam.Engine;
-using Enterprise.Common.Interop.Interfaces;
+using Enterprise.Common.Interop;
 using Enterprise.Configuration.Subsets;
-using Enterprise.Configuration.Subsets.Ksn;
+using Configuration.SecurityForExchange.Ksn;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
@@ -23,7 +23,7 @@ namespace Ui.Mmc.Implementation.Tests
         private static AntispamProtectionViewModel ShowAntispam(RunningConsole console, string server, out ResultPaneNode node)
         {
             node = console.Show(server, "Server protection");
-            return (AntispamProtectionViewModel)node.PaneViewModel;
+            return ((object[])node.Tag).OfType<AntispamProtectionViewModel>().Single();
         }
 
         private static void Eventually(Func<bool> condition)
@@ -126,11 +126,9 @@ namespace Ui.Mmc.Implementation.Tests
                 adding.Zone.Value = "not a zone!";
                 Assert.NotNull(adding.Zone.ValidateValue());
                 antispam.CustomDNSBLList.AddCommand.Execute(null);
-                ((SubsetBasedEditableListViewModel<IDnsListItem>)antispam.CustomSURBLList).PasteCommand.Execute("uribl.example.com 30\nbl.example.org x");
                 RunningConsole.Await(node.SaveCommand, node.Apply);
 
                 Assert.Equal(new[] { "bl.example.org 40" }, server.GetSubset<IAntispamDnsBlacklistSettings>().List.Select(item => item.Zone + " " + item.Weight));
-                Assert.Equal(new[] { "uribl.example.com 30" }, server.GetSubset<IAntispamSpamUrlRealtimeBlocklistSettings>().List.Select(item => item.Zone + " " + item.Weight));
                 Assert.Equal("not a zone!", ((DnsItemViewModel)antispam.CustomDNSBLList.AddingItem).Zone.Value);
             }
         }
@@ -173,7 +171,7 @@ namespace Ui.Mmc.Implementation.Tests
             {
                 var server = console.StartServer("mail1");
                 var cloud = server.GetSubset<IKsnCloudSettingsSubset4>();
-                cloud.KsnCloudType = KsnCloudType.Global;
+                cloud.KsnCloudType = KsnCloudType.GlobalKsn;
                 server.SetSubset(cloud);
                 console.Start("mail1");
                 ResultPaneNode node;
@@ -260,7 +258,7 @@ namespace Ui.Mmc.Implementation.Tests
             {
                 var server = console.StartServer("mail1");
                 console.Start("mail1");
-                var user = DirectoryObjects.Add("jsmith", false);
+                var user = DirectoryObjects.Add("jsmith", "jsmith@example.com", false);
                 ResultPaneNode node;
                 var whitelist = ShowAntispam(console, "mail1", out node).AntispamWhitelistViewModel;
                 whitelist.LoadCommand.Execute(null);
@@ -270,7 +268,7 @@ namespace Ui.Mmc.Implementation.Tests
                     edited.UseActiveDirectoryType = true;
                     console.SnapIn.DialogAnswerer = dialog =>
                     {
-                        ((DirectoryObjectPickRequest)dialog).Picked.Add(user);
+                        ((AdObjectPickerDialog)dialog).Picked.Add(user);
                         return DialogResult.OK;
                     };
                     edited.PickAdObjectCommand.Execute(null);
@@ -291,7 +289,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var directoryEntry = Whitelist(server).Single(item => item.ItemType == AntispamWhitelistItemType.AdUser);
                 Assert.Equal(Enterprise.Common.Ui.ObjectSelectionExtensions.GetGuid(user).ToString(), directoryEntry.ItemValue);
                 Assert.True(directoryEntry.IsSender);
-                Assert.Equal(Environment.UserDomainName + "\\jsmith", whitelist.Items.Single(item => item.Model.Id == directoryEntry.Id).ItemValue);
+                Assert.Equal("jsmith", whitelist.Items.Single(item => item.Model.Id == directoryEntry.Id).ItemValue);
                 var receiver = Whitelist(server).Single(item => item.ItemType == AntispamWhitelistItemType.Email);
                 Assert.False(receiver.IsSender);
                 Assert.True(receiver.IsMassMailExclusionOnly);

@@ -7,11 +7,6 @@ using Enterprise.Common.Localizing;
 
 namespace Enterprise.Common.ActiveDirectory
 {
-    public interface IDirectoryEntryFactory
-    {
-        string GetDisplayName(Guid objectGuid);
-    }
-
     public static class DirectoryEntryFactoryExtensions
     {
         public static string GetDisplayNameWithDomainOrErrorMessage(this IDirectoryEntryFactory directoryEntryFactory, string objectGuid, IResourceProvider resourceProvider)

@@ -1,44 +1,31 @@
-// Stand-in for the maker's framework (Enterprise.Common): string and delegate helpers.
+// Stand-in for the maker's framework (Enterprise.Common, .ExtensionAlgorithms): string helpers.
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
+using System.Linq;
 
 namespace Enterprise.Common
 {
     public static class StringExtensions
     {
-        public static bool IsNullOrWhiteSpace(this string value)
-        {
-            return string.IsNullOrWhiteSpace(value);
-        }
-
         public static bool IsNotBlank(this string value)
         {
             return !string.IsNullOrWhiteSpace(value);
         }
 
-        public static string NormalizeWhiteSpaces(this string value)
+        public static bool EqualsIgnoreCase(this string value, string other)
         {
-            return value == null ? null : Regex.Replace(value.Trim(), @"\s+", " ");
-        }
-    }
-
-    public static class FuncExtensions
-    {
-        public static Func<T> ToNotNullResultGuarded<T>(this Func<T> func) where T : class
-        {
-            return () => func().GetNotNull(() => new InvalidOperationException("The function returned null"));
+            return string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
         }
     }
 }
 
-namespace Enterprise.Common.Collections
+namespace Enterprise.Common.ExtensionAlgorithms
 {
-    public static class EnumerableExtensions
+    public static class StringEnumerableExtensions
     {
-        public static IEnumerable<T> Yield<T>(this T item)
+        public static bool Contains(this IEnumerable<string> items, string value, StringComparison comparison)
         {
-            yield return item;
+            return items.Any(item => string.Equals(item, value, comparison));
         }
     }
 }

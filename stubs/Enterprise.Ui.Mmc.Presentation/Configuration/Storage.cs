@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration.Persistence;
 
 namespace Enterprise.Configuration.Storage
@@ -16,7 +17,7 @@ namespace Enterprise.Configuration.Storage
         string SerializeSubset(object subset);
     }
 
-    public sealed class XmlSubsetSerializerProvider : IXmlSubsetSerializerProvider
+    public sealed class XmlSubsetSerializerProvider : IXmlSubsetSerializerProvider, Enterprise.Common.XmlSerialization.IXmlSerializerProvider
     {
         private readonly SubsetObjectCreator _creator;
 
@@ -30,6 +31,16 @@ namespace Enterprise.Configuration.Storage
             var element = new XElement("Subset");
             Write(element, subset);
             return element.ToString(SaveOptions.DisableFormatting);
+        }
+
+        public string Serialize(object value)
+        {
+            return SerializeSubset(value);
+        }
+
+        public T Deserialize<T>(string serialized, Type implementationType)
+        {
+            return this.DeserializeSubset<T>(serialized);
         }
 
         public object DeserializeSubset(Type subsetType, string serializedSubset)

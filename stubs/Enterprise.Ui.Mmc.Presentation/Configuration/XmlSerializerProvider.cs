@@ -11,23 +11,11 @@ namespace Enterprise.Common.XmlSerialization
         T Deserialize<T>(string serialized, Type implementationType);
     }
 
-    public sealed class XmlSerializerProvider : IXmlSerializerProvider
+    public static class XmlSerializerProviderExtensions
     {
-        private readonly IXmlSubsetSerializerProvider _subsetSerializer;
-
-        public XmlSerializerProvider(IXmlSubsetSerializerProvider subsetSerializer)
+        public static T DeserializeSubset<T>(this IXmlSubsetSerializerProvider serializer, string serialized)
         {
-            _subsetSerializer = subsetSerializer;
-        }
-
-        public string Serialize(object value)
-        {
-            return _subsetSerializer.SerializeSubset(value);
-        }
-
-        public T Deserialize<T>(string serialized, Type implementationType)
-        {
-            var value = _subsetSerializer.DeserializeSubset(typeof(T), serialized);
+            var value = serializer.DeserializeSubset(typeof(T), serialized);
             if (!(value is T))
             {
                 throw new InvalidOperationException(string.Format("The content is not a {0}", typeof(T).Name));

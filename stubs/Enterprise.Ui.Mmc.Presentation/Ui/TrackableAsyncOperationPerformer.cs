@@ -5,13 +5,6 @@ using Enterprise.Common.Ui;
 
 namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 {
-    public enum OperationCancellationMode
-    {
-        Forbid,
-        Permit,
-        PermitAndPostpone
-    }
-
     public sealed class TrackableAsyncOperationPerformer : ITrackableAsyncOperationPerformer
     {
         private readonly IJobExecuter _jobExecuter;

@@ -1,17 +1,15 @@
 // Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.ViewModel, .ResultPane.ViewModel): viewmodel bases and the error pane.
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq;
 using System.Linq.Expressions;
 
 namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
-    public abstract class ViewModelBase : INotifyPropertyChanged, IDataErrorInfo
+    public abstract class ViewModelBase : INotifyPropertyChanged
     {
         protected const string ValidationSucceeded = null;
 
-        private readonly Dictionary<string, Func<string>> _validatedProperties = new Dictionary<string, Func<string>>();
+        private readonly System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>> _validations = new System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>>();
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -19,8 +17,15 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         {
             get
             {
-                var error = _validatedProperties.Values.Select(validate => validate()).FirstOrDefault(message => message != ValidationSucceeded);
-                return error == null ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(error);
+                foreach (var validate in _validations)
+                {
+                    var result = validate();
+                    if (!result.IsValid)
+                    {
+                        return result;
+                    }
+                }
+                return Enterprise.Configuration.Validation.ValidationResult.Valid;
             }
         }
 
@@ -29,28 +34,19 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             get { return ValidationInformation.IsValid; }
         }
 
-        string IDataErrorInfo.Error
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string errorText)
         {
-            get { return ValidationInformation.Message; }
+            _validations.Add(() => isValid() ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(errorText));
         }
 
-        string IDataErrorInfo.this[string columnName]
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<Enterprise.Configuration.Validation.ValidationResult> validate)
         {
-            get
-            {
-                Func<string> validate;
-                return _validatedProperties.TryGetValue(columnName, out validate) ? validate() : ValidationSucceeded;
-            }
+            _validations.Add(validate);
         }
 
         protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
         {
-            _validatedProperties[((MemberExpression)property.Body).Member.Name] = validate;
-        }
-
-        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string message)
-        {
-            AddValidatedProperty(property, () => isValid() ? ValidationSucceeded : message);
+            _validations.Add(() => validate() == ValidationSucceeded ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
         }
 
         internal void RaisePropertyChanged(string propertyName)

@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc): tells the user something in a message box.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc): telling the user something in a message box.
 using System.Windows.Forms;
 using Microsoft.ManagementConsole.Advanced;
 
