@@ -5,6 +5,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using System.Collections.ObjectModel;
 	using System.ComponentModel;
 	using System.Linq;
+	using System.Threading;
 	using System.Windows.Input;
 
 	using global::Common.Configuration.BigListStorage;
@@ -31,6 +32,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	{
 		private readonly AntispamExclusionsViewModelArguments<TAntispamExclusionsItem, TExclusionsItemSettingsViewModel> _arguments;
 		private TItemViewModel _selectedItem;
+		private int _listVersion;
 
 		protected AntispamExclusionsViewModel(AntispamExclusionsViewModelArguments<TAntispamExclusionsItem, TExclusionsItemSettingsViewModel> arguments)
 		{
@@ -164,8 +166,9 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 				_arguments.ImportPerformer.Import(filePath, GetExclusionsUniqueValueValidator(null), (items, operationTracker) =>
 				{
 					_arguments.GetAntispamExclusionsModifier().AddItems(items);
+					var version = Interlocked.Increment(ref _listVersion);
 					var subset = _arguments.ConfigurationManager.Load<TSubset>();
-					_arguments.UiJobExecuter.Add(() => ShowItems(subset));
+					_arguments.UiJobExecuter.Add(() => ShowItems(subset, version));
 				}));
 		}
 
@@ -179,16 +182,21 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 		private void Modify(Action<IBigListSubsetModifier<TAntispamExclusionsItem>> modify)
 		{
+			var version = Interlocked.Increment(ref _listVersion);
 			_arguments.TrackableAsyncOperationPerformer.Execute(new Enterprise.Ui.Mmc.Presentation.AsyncOperations.AsyncOperation(GetEditDialogTitle(), operationTracker =>
 			{
 				modify(_arguments.GetAntispamExclusionsModifier());
 				var subset = _arguments.ConfigurationManager.Load<TSubset>();
-				return () => ShowItems(subset);
+				return () => ShowItems(subset, version);
 			}));
 		}
 
-		private void ShowItems(TSubset subset)
+		private void ShowItems(TSubset subset, int version)
 		{
+			if (version != _listVersion)
+			{
+				return;
+			}
 			Items.ReplaceContentWithRange(subset.Items.Select(CreateItemViewModel).ToList());
 			SelectedItem = null;
 		}
