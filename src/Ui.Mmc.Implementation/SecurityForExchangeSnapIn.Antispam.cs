@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
 
 using Common.Configuration.BigListStorage;
 
@@ -14,15 +16,24 @@ using Enterprise.Common.Localizing;
 using Enterprise.Common.Threading;
 using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration;
+using Enterprise.Configuration.FormatRecognizer;
+using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
+using Enterprise.Ui.Mmc.Presentation.Commands;
+using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.Persistence;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
+using Ui.Mmc.Implementation.Controls.AdObjectsEditableList;
+using Ui.Mmc.Implementation.Dialogs;
+using Ui.Mmc.Implementation.Nodes.Protection.AttachmentFiltering.ViewModel;
 using Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport;
 using Ui.Mmc.Implementation.Nodes.Protection.Model;
+using Ui.Mmc.Implementation.Nodes.Protection.Tests;
 using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
 
 namespace Ui.Mmc.Implementation {
@@ -31,8 +42,44 @@ namespace Ui.Mmc.Implementation {
         private void AddAntispamPages(ServerNodes server, ProtectionPages pages)
         {
             var antispam = CreateAntispamPages(server);
+            var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator);
+            var adObjectPicker = new AdObjectPicker(ShowDialog);
+            var bulkMessages = new BulkMessagesFilteringSettingsViewModel(new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false), _resourceProvider);
+            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            var fileTypesQueue = new BlockingQueue<EditingViewModel<FileTypesViewModel>>();
+            var fileMasksQueue = new BlockingQueue<EditingViewModel<EditableItemsViewModel>>();
+            var addressesQueue = new BlockingQueue<EditingViewModel<AdObjectsEditableListViewModel>>();
+            var formats = new RecognizedFormats();
+            var validator = new SubsetValidator(_resourceProvider.GetString_Common_ValueMustBeSet());
+            var attachmentFiltering = new AttachmentFilteringSettingsViewModel(_objectCreator,
+                new FileMasksEditor(_resourceProvider, dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(validator)),
+                new KeywordsEditor(_resourceProvider, dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(validator), _objectCreator),
+                formats,
+                new FileFormatsChooseDialog(_resourceProvider, dataEditDialogPresenter, fileTypesQueue, formats),
+                dataEditDialogPresenter,
+                addressesQueue,
+                _resourceProvider,
+                adObjectsArguments,
+                _serializerProvider,
+                adObjectPicker);
+            var hub = new HubProtectionViewModel(pages.Transport, antispam.AntispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
+            var save = new CommandSkeleton(() =>
+            {
+                server.Loader.Save(pages.LoadTargets.ToArray());
+                pages.Saved();
+            });
+            var testFacade = new ManagementOfAttachmentFilteringSettingsTestFacade(_uiThread, fileTypesQueue, fileMasksQueue, addressesQueue, server.Configuration, attachmentFiltering, new PersistenceManagerCommands(save));
             pages.Loaded += antispam.Loaded;
             pages.LoadTargets.AddRange(antispam.LoadTargets);
+            pages.LoadTargets.AddRange(new object[] { hub, attachmentFiltering, bulkMessages, testFacade });
+            var pane = new Lazy<object>(() => CreateProtectionPane(server, pages, hub));
+            server.Protection.Showing += () => server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? pane;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private object CreateProtectionPane(ServerNodes server, ProtectionPages pages, HubProtectionViewModel hub)
+        {
+            return new ProtectionPaneViewModel(pages.General, pages.Mailbox, hub, server.Features, server.ProfileCentralization);
         }
 
         private AntispamPages CreateAntispamPages(ServerNodes server)
@@ -50,8 +97,9 @@ namespace Ui.Mmc.Implementation {
             var provider = _providerFactory.GetProvider(server.Name);
 
             var blacklistFile = new BlacklistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var columns = new ColumnDefinitionsSubsetFactory(_objectCreator);
             var blacklist = new AntispamBlacklistViewModel(new AntispamExclusionsViewModelArguments<IAntispamBlacklistItem, BlacklistItemEditDialogViewModel>(
-                new ColumnDefinition[0], new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, confirmationRequester,
+                new ColumnDefinitions(new AntispamBlacklistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamBlacklistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, confirmationRequester,
                 operationPerformer, timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
                 new FilePathRequester(ShowDialog, false, null), new FilePathRequester(ShowDialog, true, null), blacklistFile,
                 provider.GetService<IBigListSubsetModifier<IAntispamBlacklistItem>>, new BlockingQueue<EditingViewModel<BlacklistItemEditDialogViewModel>>(),
@@ -59,7 +107,7 @@ namespace Ui.Mmc.Implementation {
 
             var whitelistFile = new WhitelistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
             var whitelist = new AntispamWhitelistViewModel(new AntispamWhitelistViewModelArguments(
-                new ColumnDefinition[0], new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
+                new ColumnDefinitions(new AntispamWhitelistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamWhitelistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
                 provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, confirmationRequester, operationPerformer, timeProvider, actingUser, _objectCreator,
                 settingsDialogPresenter, new AdObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
                 new DirectoryEntryFactory(), _uiThread, new FilePathRequester(ShowDialog, false, null), new FilePathRequester(ShowDialog, true, null),

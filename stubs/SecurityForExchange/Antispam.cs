@@ -200,6 +200,14 @@ namespace Configuration.SecurityForExchange.Antispam.Engine
         bool IsMassMailExclusionOnly { get; set; }
     }
 
+    public interface IAntispamBlacklistViewAspectSubset : Enterprise.Ui.Mmc.Presentation.AttachedBehaviour.IColumnDefinitionsSubset
+    {
+    }
+
+    public interface IAntispamWhitelistViewAspectSubset : Enterprise.Ui.Mmc.Presentation.AttachedBehaviour.IColumnDefinitionsSubset
+    {
+    }
+
     public interface IAntispamBlacklistSettings2 : IBigListSubset<IAntispamBlacklistItem>
     {
     }

@@ -15,7 +15,8 @@ namespace Enterprise.Configuration.Subsets.Antivirus
     public enum AntivirusRestrictedAction
     {
         Skip,
-        Block
+        Block,
+        Delete
     }
 }
 

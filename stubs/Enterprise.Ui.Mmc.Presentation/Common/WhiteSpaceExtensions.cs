@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Common, .Collections): white-space, delegate and sequence helpers.
+// Stand-in for the maker's framework (Enterprise.Common, .Collections): white-space, delegate, sequence and size helpers.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -34,6 +34,44 @@ namespace Enterprise.Common.Collections
         public static IEnumerable<T> Yield<T>(this T item)
         {
             yield return item;
+        }
+    }
+}
+
+namespace Enterprise.Common.Collections
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+
+    public static class JoinExtensions
+    {
+        public static string JoinToString<T>(this IEnumerable<T> items, string separator)
+        {
+            return string.Join(separator, items);
+        }
+
+        public static string JoinToString<T>(this IEnumerable<T> items, string separator, Func<T, string> format)
+        {
+            return string.Join(separator, items.Select(format));
+        }
+    }
+}
+
+namespace Enterprise.Common
+{
+    public static class BytesCalculator
+    {
+        private const long BytesInMegabyte = 1024 * 1024;
+
+        public static long ConvertBytesToMegabytes(long bytes)
+        {
+            return bytes / BytesInMegabyte;
+        }
+
+        public static long ConvertMegabytesToBytes(long megabytes)
+        {
+            return megabytes * BytesInMegabyte;
         }
     }
 }

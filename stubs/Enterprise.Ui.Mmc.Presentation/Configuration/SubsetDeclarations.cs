@@ -58,6 +58,7 @@ namespace Enterprise.Configuration.Subsets
 
     public interface IEntityListSettings<T> : IEntityList<T>
     {
+        bool Enabled { get; set; }
     }
 }
 

@@ -69,3 +69,20 @@ namespace Enterprise.Ui.Mmc.Presentation.Commands
         }
     }
 }
+
+namespace Enterprise.Ui.Mmc.Presentation
+{
+    using System.Windows.Input;
+
+    public static class CheckedCommandExtensions
+    {
+        public static void ExecuteChecked(this ICommand command)
+        {
+            if (!command.CanExecute(null))
+            {
+                throw new System.InvalidOperationException("The command cannot be executed now.");
+            }
+            command.Execute(null);
+        }
+    }
+}

@@ -87,7 +87,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         public EditingDialogViewModel(Func<ViewModelBase> edited, Action<DialogResult> close)
         {
             _close = close;
-            OkCommand = new CommandSkeleton(() => close(DialogResult.OK), () => edited().ValidationInformation.IsValid);
+            OkCommand = new CommandSkeleton(() => close(DialogResult.OK), () => edited() == null || edited().ValidationInformation.IsValid);
             CancelCommand = new CommandSkeleton(() => close(DialogResult.Cancel));
         }
 
@@ -96,14 +96,14 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         public IRaisableCommand CancelCommand { get; private set; }
     }
 
-    public sealed class EditingViewModel<T> where T : ViewModelBase
+    public sealed class EditingViewModel<T>
     {
         private readonly System.Threading.ManualResetEventSlim _closed = new System.Threading.ManualResetEventSlim();
 
         public EditingViewModel(T edited)
         {
             Edited = edited;
-            Dialog = new EditingDialogViewModel(() => Edited, result =>
+            Dialog = new EditingDialogViewModel(() => Edited as ViewModelBase, result =>
             {
                 Result = result;
                 _closed.Set();

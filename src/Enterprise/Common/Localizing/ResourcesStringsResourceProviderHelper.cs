@@ -1329,6 +1329,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("Protection_DagAntivirusPane");
         }
 
+        public static string GetString_Protection_HubPane(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Protection_HubPane");
+        }
+
         public static string GetString_Protection_MailboxAntivirusPane(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Protection_MailboxAntivirusPane");

@@ -209,6 +209,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
 
         public IList<T> List { get; private set; }
+
+        public bool Enabled { get; set; }
     }
 
     public sealed class EditableItemsViewModel : EditableListViewModel<StringItem>

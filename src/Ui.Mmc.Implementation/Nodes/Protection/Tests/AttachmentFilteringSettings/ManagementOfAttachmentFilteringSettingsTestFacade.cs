@@ -2,10 +2,8 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.Tests
 {
 	using System;
 	using System.Linq;
-	using Configuration.SecurityForExchange.AttachmentFiltering;
-	using Configuration.SecurityForExchange.Messaging;
-	using Configuration.SecurityForExchange.ScanExcludedItem;
-	using Configuration.Subsets;
+	using global::Configuration.SecurityForExchange.AttachmentFiltering;
+	using global::Configuration.SecurityForExchange.ScanExcludedItem;
 	using Controls.AdObjectsEditableList;
 	using Enterprise.Configuration;
 	using Enterprise.Common;
@@ -15,7 +13,6 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.Tests
 	using Enterprise.Ui.Mmc.Presentation.Dialogs;
 	using Enterprise.Ui.Mmc.Presentation.Persistence;
 	using Enterprise.Ui.Mmc.Presentation.ViewModel;
-	using Implementation.Resources;
 	using AttachmentFiltering.ViewModel;
 	
 	public sealed class ManagementOfAttachmentFilteringSettingsTestFacade : IManagementOfAttachmentFilteringSettingsTestFacade
