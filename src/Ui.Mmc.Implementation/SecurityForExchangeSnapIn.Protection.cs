@@ -67,7 +67,6 @@ namespace Ui.Mmc.Implementation {
             var onDemandPersistence = new SubsetsPersistenceManager(() => new object[] { onDemandSettings.OnDemandMailboxScanningSubset });
             var backgroundScan = CreateScanTask(server, BackgroundScanTaskId);
             var onDemandScan = CreateScanTask(server, OnDemandScanTaskId);
-            pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings });
             pages.Loaded += () =>
             {
                 onDemandPersistence.AcceptChanges();
@@ -91,6 +90,7 @@ namespace Ui.Mmc.Implementation {
                 new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
                 new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new AdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
                 onDemandSettings);
+            pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings, commonSettings, storages, backgroundScanning });
             return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
         }
 
@@ -102,6 +102,9 @@ namespace Ui.Mmc.Implementation {
         private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
         {
             var defaults = DefaultSubsets.Create(_objectCreator);
+            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new AdObjectPicker(ShowDialog),
+                new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator), false);
+            excludedAddresses.Init();
             return new AntivirusGeneralSettingsViewModel(
                 "AvSettings_General",
                 new KsnSettingsViewModel<ICommonAntivirusSettings2>(server.Navigation.Create(server.Protection)),
@@ -112,8 +115,7 @@ namespace Ui.Mmc.Implementation {
                 (IAttachmentFilteringReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
             {
                 ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator(_resourceProvider.GetString_Common_ValueMustBeSet())), _objectCreator),
-                ExcludedEmailAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new AdObjectPicker(ShowDialog),
-                    new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator), false)
+                ExcludedEmailAddresses = excludedAddresses
             };
         }
 

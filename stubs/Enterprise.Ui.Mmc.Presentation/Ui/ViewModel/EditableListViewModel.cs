@@ -101,7 +101,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
                     _model.List.ReplaceContentWithRange(Items.Select(item => item.Model));
                 }
             };
-            AddCommand = new CommandSkeleton(() => TryAddAddingItem());
+            AddCommand = new CommandSkeleton(() => AddAddingItem());
             RemoveCommand = new CommandSkeleton(parameter => Remove((IAddableItemViewModel<T>)parameter), parameter => parameter is IAddableItemViewModel<T>);
         }
 
@@ -135,7 +135,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             OnPropertiesChanged();
         }
 
-        public bool TryAddAddingItem()
+        private bool AddAddingItem()
         {
             var item = AddingItem;
             var validated = item as ViewModelBase;
