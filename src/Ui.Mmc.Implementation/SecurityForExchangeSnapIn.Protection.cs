@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
@@ -8,14 +7,11 @@ using Configuration.SecurityForExchange.AttachmentFiltering;
 
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Interop;
-using Enterprise.Common.Interop.Interfaces;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration;
 using Enterprise.Configuration.Validation;
 using Enterprise.Scheduling;
 using Enterprise.Ui.Mmc;
-using Enterprise.Ui.Mmc.HelpPresenting;
-using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.TaskManaging;
