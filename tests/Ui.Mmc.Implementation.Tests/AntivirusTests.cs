@@ -18,6 +18,7 @@ using Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Resources.Strings;
 using SecurityForExchange.Servers;
+using Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning;
 using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
 using Xunit;
 
@@ -426,6 +427,34 @@ namespace Ui.Mmc.Implementation.Tests
                 general.ScanArchives = false;
                 Apply(node);
                 Assert.Equal("Removed: %FILENAME%", server.GetSubset<IAntivirusReplacementFileContentSubset>().Content);
+            }
+        }
+
+        [Fact]
+        public void MailboxesPickedForTheOnDemandScanAreAddedOnceAndTheChosenObjectsListed()
+        {
+            var creator = new SubsetObjectCreator();
+            var alice = DirectoryObjects.Add("Alice", "alice@example.com", false);
+            var bob = DirectoryObjects.Add("Bob", "bob@example.com", false);
+            var chosen = creator.CreateObject<IOnDemandMailboxScanningObject>();
+            chosen.IsMailbox = true;
+            chosen.UserName = "alice@example.com";
+            var picker = new AdObjectPicker(dialog =>
+            {
+                ((AdObjectPickerDialog)dialog).Picked.Add(bob);
+                ((AdObjectPickerDialog)dialog).Picked.Add(alice);
+                return DialogResult.OK;
+            });
+
+            using (var items = new OnDemandScanningItemsViewModel(new[] { chosen }, picker, creator, null))
+            {
+                items.AddMailBoxCommand.Execute(null);
+                items.AddMailBoxCommand.Execute(null);
+
+                Assert.Equal(new[] { "alice@example.com", "bob@example.com" }, items.Items.Select(item => item.Value));
+                Assert.All(items.Items, item => Assert.Equal(OnDemandScanningItemType.UserMailbox, item.Type));
+                items.DeleteItemCommand.Execute(new[] { items.Items[0] });
+                Assert.Equal("bob@example.com", items.Items.Single().ScanningItem.UserName);
             }
         }
     }
