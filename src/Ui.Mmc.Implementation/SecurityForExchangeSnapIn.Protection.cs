@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
@@ -8,14 +7,11 @@ using Configuration.SecurityForExchange.AttachmentFiltering;
 
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Interop;
-using Enterprise.Common.Interop.Interfaces;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration;
 using Enterprise.Configuration.Validation;
 using Enterprise.Scheduling;
 using Enterprise.Ui.Mmc;
-using Enterprise.Ui.Mmc.HelpPresenting;
-using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
@@ -69,7 +65,6 @@ namespace Ui.Mmc.Implementation {
             var onDemandPersistence = new SubsetsPersistenceManager(() => new object[] { onDemandSettings.OnDemandMailboxScanningSubset });
             var backgroundScan = CreateScanTask(server, BackgroundScanTaskId);
             var onDemandScan = CreateScanTask(server, OnDemandScanTaskId);
-            pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings });
             pages.Loaded += () =>
             {
                 onDemandPersistence.AcceptChanges();
@@ -93,6 +88,7 @@ namespace Ui.Mmc.Implementation {
                 new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
                 new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new AdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
                 onDemandSettings);
+            pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings, commonSettings, storages, backgroundScanning });
             return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
         }
 
@@ -104,6 +100,9 @@ namespace Ui.Mmc.Implementation {
         private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
         {
             var defaults = DefaultSubsets.Create(_objectCreator);
+            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new AdObjectPicker(ShowDialog),
+                new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator), false);
+            excludedAddresses.Init();
             return new AntivirusGeneralSettingsViewModel(
                 "AvSettings_General",
                 new KsnSettingsViewModel<ICommonAntivirusSettings2>(server.Navigation.Create(server.Protection)),
@@ -114,8 +113,7 @@ namespace Ui.Mmc.Implementation {
                 (IAttachmentFilteringReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
             {
                 ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator(_resourceProvider.GetString_Common_ValueMustBeSet())), _objectCreator),
-                ExcludedEmailAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new AdObjectPicker(ShowDialog),
-                    new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator), false)
+                ExcludedEmailAddresses = excludedAddresses
             };
         }
 

@@ -19,7 +19,8 @@ namespace Enterprise.Configuration.BatchLoading
     {
         private readonly IConfigurationManager _configurationManager;
         private readonly ISynchronizationContext _uiContext;
-        private readonly ConditionalWeakTable<object, List<object>> _loaded = new ConditionalWeakTable<object, List<object>>();
+        private readonly ConditionalWeakTable<object, Dictionary<object, string>> _loaded = new ConditionalWeakTable<object, Dictionary<object, string>>();
+        private readonly Storage.XmlSubsetSerializerProvider _serializer = new Storage.XmlSubsetSerializerProvider(new Persistence.SubsetObjectCreator());
 
         public BatchLoader(IConfigurationManager configurationManager, ISynchronizationContext uiContext)
         {
@@ -57,8 +58,6 @@ namespace Enterprise.Configuration.BatchLoading
             {
                 foreach (var load in loads)
                 {
-                    _loaded.Remove(load.target);
-                    _loaded.Add(load.target, load.properties.Select(property => subsets[property.PropertyType]).ToList());
                     var loadable = load.target as IBatchLoadable;
                     if (loadable != null)
                     {
@@ -73,21 +72,33 @@ namespace Enterprise.Configuration.BatchLoading
                 {
                     loadable.OnBatchLoaded();
                 }
+                var loaded = subsets.Values.ToDictionary(subset => subset, subset => _serializer.SerializeSubset(subset));
+                foreach (var load in loads)
+                {
+                    _loaded.Remove(load.target);
+                    _loaded.Add(load.target, loaded);
+                }
             });
         }
 
         public void Save(params object[] targets)
         {
-            var subsets = new List<object>();
             foreach (var target in targets)
             {
-                List<object> loaded;
+                Dictionary<object, string> loaded;
                 if (_loaded.TryGetValue(target, out loaded))
                 {
-                    subsets.AddRange(loaded);
+                    foreach (var subset in loaded.Keys.ToList())
+                    {
+                        var serialized = _serializer.SerializeSubset(subset);
+                        if (serialized != loaded[subset])
+                        {
+                            _configurationManager.Save(subset);
+                            loaded[subset] = serialized;
+                        }
+                    }
                 }
             }
-            subsets.Distinct().ToList().ForEach(_configurationManager.Save);
         }
     }
 }

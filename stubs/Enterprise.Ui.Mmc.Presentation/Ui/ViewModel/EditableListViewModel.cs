@@ -106,7 +106,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
                     _model.List.ReplaceContentWithRange(Items.Select(item => item.Model));
                 }
             };
-            AddCommand = new CommandSkeleton(() => TryAddAddingItem());
+            AddCommand = new CommandSkeleton(() => AddAddingItem());
             RemoveCommand = new CommandSkeleton(parameter => Remove((IAddableItemViewModel<T>)parameter), parameter => parameter is IAddableItemViewModel<T>);
         }
 
@@ -140,7 +140,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             OnPropertiesChanged();
         }
 
-        public bool TryAddAddingItem()
+        private bool AddAddingItem()
         {
             var item = AddingItem;
             var validated = item as ViewModelBase;
