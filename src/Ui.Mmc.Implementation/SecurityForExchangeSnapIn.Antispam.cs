@@ -44,7 +44,9 @@ namespace Ui.Mmc.Implementation {
             var antispam = CreateAntispamPages(server);
             var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator);
             var adObjectPicker = new AdObjectPicker(ShowDialog);
-            var bulkMessages = new BulkMessagesFilteringSettingsViewModel(new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false), _resourceProvider);
+            var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false);
+            whitelistedSenders.Init();
+            var bulkMessages = new BulkMessagesFilteringSettingsViewModel(whitelistedSenders, _resourceProvider);
             var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
             var fileTypesQueue = new BlockingQueue<EditingViewModel<FileTypesViewModel>>();
             var fileMasksQueue = new BlockingQueue<EditingViewModel<EditableItemsViewModel>>();

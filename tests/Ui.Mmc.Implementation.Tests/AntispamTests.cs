@@ -1,18 +1,30 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Configuration.SecurityForExchange.Antispam.BusinessRules;
+using Configuration.SecurityForExchange.Antivirus;
+using Configuration.SecurityForExchange.AttachmentFiltering;
 using Configuration.SecurityForExchange.Antispam.Engine;
 using Enterprise.Common.Interop;
+using Enterprise.Common.Localizing;
+using Enterprise.Configuration.FormatRecognizer;
+using Enterprise.Configuration.Persistence;
+using Enterprise.Configuration.Subsets.Antivirus;
 using Enterprise.Configuration.Subsets;
 using Configuration.SecurityForExchange.Ksn;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Enterprise.Ui.Mmc;
+using Resources.Strings;
 using SecurityForExchange.Servers;
+using Ui.Mmc.Implementation.Controls.AdObjectsEditableList;
+using Ui.Mmc.Implementation.Nodes.Protection.AttachmentFiltering.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport;
+using Ui.Mmc.Implementation.Nodes.Protection.Model;
 using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
 using Xunit;
 
@@ -20,6 +32,8 @@ namespace Ui.Mmc.Implementation.Tests
 {
     public class AntispamTests
     {
+        private static readonly IResourceProvider ResourceProvider = new StringResourcesProviderFactory().CreateResourceProvider(CultureInfo.InvariantCulture);
+
         private static AntispamProtectionViewModel ShowAntispam(RunningConsole console, string server, out ResultPaneNode node)
         {
             node = console.Show(server, "Server protection");
@@ -361,6 +375,127 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(AntispamWhitelistItemType.IP, imported.ItemType);
                 Assert.NotEqual(Whitelist(first).Single().Id, imported.Id);
             }
+        }
+    
+        [Fact]
+        public void BulkMessageFilteringSettingsAreSaved()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                ResultPaneNode node;
+                ShowAntispam(console, "mail1", out node);
+                var bulk = ((object[])node.Tag).OfType<HubProtectionViewModel>().Single().BulkMessagesFilteringSettingsViewModel;
+
+                bulk.IsBulkMessagesFilteringEnabled = true;
+                bulk.MaxCountOfMailsForLimit = 50;
+                bulk.MailLimitTimeInterval = 10;
+                bulk.BulkMessagesFilteringLimit = BulkMessagesFilteringEnumLimits.WithSameSubjectOrAttachment;
+                bulk.BulkMessagesAction.EnumerationValue = AntivirusRestrictedAction.Delete;
+                Assert.NotEqual(string.Empty, bulk.ActionComment);
+                ((ScanExcludedUserViewModel)bulk.WhitelistedSenderAddresses.AddingItem).RawValue = "news@example.com";
+                bulk.WhitelistedSenderAddresses.AddCommand.Execute(null);
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                var saved = server.GetSubset<IBulkMessagesFilteringSettings>();
+                Assert.True(saved.IsProtectionEnabled && saved.DoCheckSubject && saved.DoCheckAttachment);
+                Assert.Equal(new[] { 50, 10 }, new[] { saved.MaximumMailsCount, saved.PeriodInMinutes });
+                Assert.Equal(AntivirusRestrictedAction.Delete, saved.Action);
+                Assert.Equal(new[] { "news@example.com" }, saved.ExcludedEmailAddresses.List.Select(address => address.RawExclusionValue));
+            }
+        }
+
+        [Fact]
+        public void AttachmentFilteringIsTurnedOnAndSaved()
+        {
+            using (var console = new RunningConsole())
+            {
+                var server = console.StartServer("mail1");
+                console.Start("mail1");
+                ResultPaneNode node;
+                ShowAntispam(console, "mail1", out node);
+                var attachmentFiltering = ((object[])node.Tag).OfType<HubProtectionViewModel>().Single().AttachmentFilteringSettingsViewModel;
+                Assert.True(attachmentFiltering.IsVisible);
+                Assert.False(attachmentFiltering.RemoveRuleCommand.CanExecute(null));
+
+                attachmentFiltering.IsAttachmentFilteringEnabled = true;
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                Assert.True(server.GetSubset<IAttachmentFilteringSettings4>().IsAttachmentFilteringEnabled);
+            }
+        }
+
+        [Fact]
+        public void AttachmentConditionsSetAndClearTheirRuleSettings()
+        {
+            var creator = new SubsetObjectCreator();
+            var rule = creator.CreateObject<IAttachmentFilteringRule2>();
+            rule.FileMasks.List.Add("*.exe");
+            rule.FileMasks.Enabled = true;
+            var factory = new ConditionViewModelFactory(null, null, null, new RecognizedFormats(), null, null, null, null, rule, ResourceProvider);
+            var inclusions = factory.CreateInclusionConditionViewModels();
+
+            inclusions.OfType<MacrosConditionViewModel>().Single().Select();
+            inclusions.OfType<PasswordProtectedConditionViewModel>().Single().Select();
+            var size = inclusions.OfType<FileSizeConditionViewModel>().Single();
+            size.Select();
+            size.MaximumSize = 5;
+            var masks = inclusions.OfType<FileNameConditionViewModel>().Single();
+            Assert.True(masks.IsSelected);
+            masks.Unselect();
+
+            Assert.True(rule.DetectDocumentsWithMacros && rule.DetectPasswordProtected && rule.BySize.IsFilteringBySizeEnabled);
+            Assert.Equal(5 * 1024 * 1024, rule.BySize.MaximumSizeInBytes);
+            Assert.False(rule.FileMasks.Enabled);
+            Assert.Empty(rule.FileMasks.List);
+        }
+
+        [Theory]
+        [InlineData("10.1.2.3", true)]
+        [InlineData("10.0.0.0/8", true)]
+        [InlineData("192.168.1.0/24", true)]
+        [InlineData("10.0.0.0/33", false)]
+        [InlineData("256.1.1.1", false)]
+        [InlineData("10.1.2", false)]
+        [InlineData("spammer@example.com", false)]
+        public void ABlacklistIpEntryMustBeAnAddressOrASubnet(string value, bool valid)
+        {
+            var item = new SubsetObjectCreator().CreateObject<IAntispamBlacklistItem>();
+            item.Id = "1";
+            var edit = new BlacklistItemEditDialogViewModel(item, ResourceProvider,
+                new UniqueValueValidatorForItemsList<IAntispamBlacklistItem>(new IAntispamBlacklistItem[0], new AntispamExclusionEqualityComparer<IAntispamBlacklistItem>()));
+            edit.UseIPType = true;
+            edit.ItemValue = value;
+
+            Assert.Equal(valid, edit.IsValidationSucceeded);
+        }
+
+        [Fact]
+        public void OnlyKeyChangesOfAnEntryAreCritical()
+        {
+            var creator = new SubsetObjectCreator();
+            var entry = creator.CreateObject<IAntispamWhitelistItem>();
+            entry.ItemValue = "partner@example.com";
+            entry.IsSender = true;
+            var whitelist = new AntispamWhitelistItemCriticalChangesQualifier(entry);
+            var blocked = creator.CreateObject<IAntispamBlacklistItem>();
+            blocked.ItemValue = "10.0.0.1";
+            var blacklist = new AntispamBlacklistItemCriticalChangesQualifier(blocked);
+
+            var commented = creator.CloneObject(entry);
+            commented.Comment = "a partner";
+            var massMailOnly = creator.CloneObject(entry);
+            massMailOnly.IsMassMailExclusionOnly = true;
+            var receiver = creator.CloneObject(entry);
+            receiver.IsSender = false;
+            var retyped = creator.CloneObject(blocked);
+            retyped.ItemType = AntispamBlacklistItemType.Ip;
+
+            Assert.False(whitelist.DoesModelCriticalyChanged(commented));
+            Assert.True(whitelist.DoesModelCriticalyChanged(massMailOnly));
+            Assert.True(whitelist.DoesModelCriticalyChanged(receiver));
+            Assert.True(blacklist.DoesModelCriticalyChanged(retyped));
         }
     }
 }
