@@ -1,8 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.ServiceModel;
 
 using Common.Configuration.BigListStorage;
 
@@ -17,6 +19,7 @@ using Enterprise.Common.Threading;
 using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration;
 using Enterprise.Configuration.FormatRecognizer;
+using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
@@ -71,11 +74,27 @@ namespace Ui.Mmc.Implementation {
                 pages.Saved();
             });
             var testFacade = new ManagementOfAttachmentFilteringSettingsTestFacade(_uiThread, fileTypesQueue, fileMasksQueue, addressesQueue, server.Configuration, attachmentFiltering, new PersistenceManagerCommands(save));
+            HostTestFacade(server.Name, testFacade);
             pages.Loaded += antispam.Loaded;
             pages.LoadTargets.AddRange(antispam.LoadTargets);
             pages.LoadTargets.AddRange(new object[] { hub, attachmentFiltering, bulkMessages, testFacade });
             var pane = new Lazy<object>(() => CreateProtectionPane(server, pages, hub));
             server.Protection.Showing += () => server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? pane;
+        }
+
+        private void HostTestFacade(string serverName, IManagementOfAttachmentFilteringSettingsTestFacade testFacade)
+        {
+            var consoleHome = Environment.GetEnvironmentVariable(ConsoleHomeVariable) ??
+                              Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SecurityForExchange");
+            var address = new FileConfigurationManager(consoleHome, _serializerProvider, DefaultSubsets.Create(_objectCreator)).Load<ITestFacadeHostingSettings>().AttachmentFilteringTestFacadeAddress;
+            if (string.IsNullOrEmpty(address))
+            {
+                return;
+            }
+            var host = new ServiceHost(testFacade, new Uri(address.TrimEnd('/') + "/" + serverName));
+            host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.Single;
+            host.AddServiceEndpoint(typeof(IManagementOfAttachmentFilteringSettingsTestFacade), new BasicHttpBinding(), string.Empty);
+            host.Open();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

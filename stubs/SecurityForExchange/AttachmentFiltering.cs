@@ -120,3 +120,11 @@ namespace Configuration.SecurityForExchange.Antivirus
         IEntityListSettings<IScanExcludedItem> ExcludedEmailAddresses { get; set; }
     }
 }
+
+namespace Configuration.SecurityForExchange
+{
+    public interface ITestFacadeHostingSettings
+    {
+        string AttachmentFilteringTestFacadeAddress { get; set; }
+    }
+}
