@@ -8,7 +8,7 @@ using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.ScanExcludedItem;
-using Enterprise.Common.Interop;
+using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration.ClientHolder.Helpers;
 using Enterprise.Configuration.Persistence;
@@ -113,7 +113,7 @@ namespace Ui.Mmc.Implementation.Tests
 
                 storages.PrivateStorages.Items.Single(item => item.LocalizedCaption == @"mail1\DB1").IsChecked = true;
                 storages.PublicStorages.GroupCheckState = true;
-                scanning.Schedule.ScheduleType = ScheduleTypes.DaysOfWeek;
+                scanning.Schedule.Model.ScheduleType = ScheduleTypes.DaysOfWeek;
                 scanning.LimitScannedMessagesAge = true;
                 scanning.MaximumScannedMessagesAge.Value = 7;
                 scanning.StopScanningInTimelyFashion = true;
@@ -268,7 +268,7 @@ namespace Ui.Mmc.Implementation.Tests
                 console.Start("mail1");
                 console.SnapIn.DialogAnswerer = dialog =>
                 {
-                    ((AdObjectPickerDialog)dialog).Picked.Add(user);
+                    ((AdUserPickRequest)dialog).Picked.Add(user);
                     return DialogResult.OK;
                 };
                 var general = Page<AntivirusGeneralSettingsViewModel>(ShowProtection(console, "mail1"));
@@ -342,11 +342,11 @@ namespace Ui.Mmc.Implementation.Tests
                     schedule.Type = pair.Item1;
                     server.SetSubset(schedule);
                     RunningConsole.Await(node.LoadCommand, node.Refresh);
-                    Assert.Equal(pair.Item2, scanning.Schedule.ScheduleType);
+                    Assert.Equal(pair.Item2, scanning.Schedule.Model.ScheduleType);
                 }
                 foreach (var pair in pairs)
                 {
-                    scanning.Schedule.ScheduleType = pair.Item2;
+                    scanning.Schedule.Model.ScheduleType = pair.Item2;
                     Apply(node);
                     Assert.Equal(pair.Item1, server.GetSubset<IVsapiBackgroundScanningScheduleSettings>().Type);
                 }
@@ -439,10 +439,10 @@ namespace Ui.Mmc.Implementation.Tests
             var chosen = creator.CreateObject<IOnDemandMailboxScanningObject>();
             chosen.IsMailbox = true;
             chosen.UserName = "alice@example.com";
-            var picker = new AdObjectPicker(dialog =>
+            var picker = new DialogAdObjectPicker(dialog =>
             {
-                ((AdObjectPickerDialog)dialog).Picked.Add(bob);
-                ((AdObjectPickerDialog)dialog).Picked.Add(alice);
+                ((AdUserPickRequest)dialog).Picked.Add(bob);
+                ((AdUserPickRequest)dialog).Picked.Add(alice);
                 return DialogResult.OK;
             });
 

@@ -42,6 +42,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             _validations.Add(validate);
         }
 
+        protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
+        {
+            InvokePropertyChanged(property);
+        }
+
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
         {
             OnPropertyChanged(((MemberExpression)property.Body).Member.Name);
@@ -92,12 +97,20 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
     public class ErrorViewModel
     {
+        public ErrorViewModel()
+        {
+        }
+
         public ErrorViewModel(string message)
         {
             Message = message;
         }
 
-        public string Message { get; private set; }
+        public string Message { get; set; }
+
+        public string SuggestedUserActions { get; set; }
+
+        public bool ShowExceptionDetails { get; set; }
     }
 }
 

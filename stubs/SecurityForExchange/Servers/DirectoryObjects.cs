@@ -1,9 +1,7 @@
-// Stand-in for the directory objects of Active Directory (users, groups, containers), the Windows object picker dialog that picks them and the directory entries that name them.
+// Stand-in for the directory objects of Active Directory (users, groups, containers) that the object picker returns and the directory entries name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Forms;
-using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Interop.Interfaces;
 
 namespace SecurityForExchange.Servers
@@ -40,58 +38,6 @@ namespace SecurityForExchange.Servers
                 ObjectSelection selection;
                 return Objects.TryGetValue(objectGuid, out selection) ? selection : null;
             }
-        }
-    }
-}
-
-namespace Enterprise.Common.Interop
-{
-    using SecurityForExchange.Servers;
-
-    public sealed class AdObjectPickerDialog
-    {
-        public AdObjectPickerDialog(IEnumerable<ObjectSelection> candidates)
-        {
-            Candidates = candidates.ToList();
-            Picked = new List<ObjectSelection>();
-        }
-
-        public IList<ObjectSelection> Candidates { get; private set; }
-
-        public IList<ObjectSelection> Picked { get; private set; }
-    }
-
-    public sealed class AdObjectPicker : IAdObjectPicker
-    {
-        private readonly Func<object, DialogResult> _showDialog;
-
-        public AdObjectPicker(Func<object, DialogResult> showDialog)
-        {
-            _showDialog = showDialog;
-        }
-
-        public IEnumerable<ObjectSelection> PickAdUsers()
-        {
-            var dialog = new AdObjectPickerDialog(DirectoryObjects.All);
-            return _showDialog(dialog) == DialogResult.OK ? dialog.Picked.ToList() : new List<ObjectSelection>();
-        }
-    }
-}
-
-namespace Enterprise.Common.ActiveDirectory
-{
-    using SecurityForExchange.Servers;
-
-    public sealed class DirectoryEntryFactory : IDirectoryEntryFactory
-    {
-        public string GetDisplayName(Guid objectGuid)
-        {
-            var selection = DirectoryObjects.Find(objectGuid);
-            if (selection == null)
-            {
-                throw new InvalidOperationException("There is no such object on the server.");
-            }
-            return selection.Name;
         }
     }
 }

@@ -1,7 +1,6 @@
-// Stand-in for the maker's framework (Enterprise.Common.Helpers, .Helpers.FlaggedEnum): a two-way value map and enum values.
+// Stand-in for the maker's framework (Enterprise.Common.Helpers): a two-way value map.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Enterprise.Common.Helpers
 {
@@ -35,17 +34,6 @@ namespace Enterprise.Common.Helpers
                 throw new InvalidEnumValueException(value);
             }
             return result;
-        }
-    }
-}
-
-namespace Enterprise.Common.Helpers.FlaggedEnum
-{
-    public static class EnumExtensions
-    {
-        public static IEnumerable<T> GetValues<T>()
-        {
-            return Enum.GetValues(typeof(T)).Cast<T>();
         }
     }
 }

@@ -1,14 +1,8 @@
-// Stand-in for the maker's framework (Enterprise.Common.Interop.Interfaces, Enterprise.Common.Ui): the directory object picker and the objects it returns.
+// Stand-in for the maker's framework (Enterprise.Common.Interop.Interfaces, Enterprise.Common.Ui): the directory objects the object picker returns.
 using System;
-using System.Collections.Generic;
 
 namespace Enterprise.Common.Interop.Interfaces
 {
-    public interface IAdObjectPicker
-    {
-        IEnumerable<ObjectSelection> PickAdUsers();
-    }
-
     public sealed class ObjectSelection
     {
         public ObjectSelection(string name, string userPrincipalName, Guid objectGuid, bool isContainer)

@@ -1,9 +1,6 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Controls.Schedule.*, Enterprise.Configuration.Subsets.Scheduling): the schedule editor over a schedule model.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model, Enterprise.Configuration.Subsets.Scheduling): the schedule model a schedule editor shows.
 using System;
-using Enterprise.Common.Localizing;
 using Enterprise.Configuration.Subsets.Scheduling;
-using Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model;
-using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
 namespace Enterprise.Configuration.Subsets.Scheduling
 {
@@ -58,38 +55,5 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model
         IDaysOfWeekSchedule DaysOfWeekSchedule { get; }
 
         IPeriodicalScheduleSubset PeriodicalSchedule { get; }
-    }
-}
-
-namespace Enterprise.Ui.Mmc.Presentation.Controls.Schedule.ViewModel
-{
-    public sealed class ScheduleViewModel : ViewModelBase
-    {
-        private IScheduleModel _model;
-
-        public ScheduleViewModel(IResourceProvider resourceProvider)
-        {
-        }
-
-        public IScheduleModel Model
-        {
-            get { return _model; }
-            set
-            {
-                _model = value;
-                _model.ScheduleTypeChanged += OnPropertiesChanged;
-                OnPropertiesChanged();
-            }
-        }
-
-        public ScheduleTypes ScheduleType
-        {
-            get { return _model.ScheduleType; }
-            set
-            {
-                _model.ScheduleType = value;
-                OnPropertiesChanged();
-            }
-        }
     }
 }

@@ -230,7 +230,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             public StringItemViewModel(ISubsetValidator validator)
             {
                 _validator = validator;
-                AddValidatedProperty(() => Value, () => _validator.Validate("Item", Value));
+                AddValidatedProperty(() => Value, () =>
+                {
+                    var error = _validator.Validate(Model).FirstOrDefault();
+                    return error == null ? ValidationResult.Valid : new ValidationResult(error.Message);
+                });
             }
 
             public string Value
