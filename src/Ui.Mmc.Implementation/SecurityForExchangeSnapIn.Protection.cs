@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
+using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
@@ -29,7 +30,10 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProtectionPanes(ServerNodes server)
         {
+            server.ProfileCentralization.PropertyChanged += (sender, args) => SetIcon(server.Protection,
+                server.ProfileCentralization.ProfileEnvironment.State == ProfileCentralizationState.AlreadyUsedAsService ? MmcIcons.ServerProtectionLocked : MmcIcons.ServerProtection);
             var pages = new ProtectionPages();
+            pages.LoadTargets.Add(server.ProfileCentralization);
             pages.Mailbox = CreateMailboxAntivirusPage(server, pages);
             pages.Transport = new TransportAntivirusProtectionViewModel(_resourceProvider);
             pages.General = CreateAntivirusGeneralSettingsPage(server);

@@ -457,5 +457,22 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal("bob@example.com", items.Items.Single().ScanningItem.UserName);
             }
         }
+
+        [Fact]
+        public void TheProtectionNodeOfAProfileMemberIsLocked()
+        {
+            SecurityServer member;
+            using (var console = LicensingTests.StartConsole(out member))
+            {
+                console.StartServer("mail2");
+                LicensingTests.ManageByProfile(member, console.AddProfile("Sales", "mail1").Name);
+                console.Start("mail1", "mail2");
+
+                ShowProtection(console, "mail1");
+                ShowProtection(console, "mail2");
+                Assert.Equal(MmcIcons.ServerProtectionLocked, console.Node("mail1", ResourceProvider.GetString_Nodes_ServerProtection()).ImageIndex);
+                Assert.Equal(MmcIcons.ServerProtection, console.Node("mail2", ResourceProvider.GetString_Nodes_ServerProtection()).ImageIndex);
+            }
+        }
     }
 }
