@@ -13,7 +13,6 @@ using Configuration.SecurityForExchange.Antispam.Engine;
 
 using Enterprise.Common;
 using Enterprise.Common.ActiveDirectory;
-using Enterprise.Common.Interop;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Threading;
 using Enterprise.Common.XmlSerialization;
@@ -45,8 +44,8 @@ namespace Ui.Mmc.Implementation {
         private void AddAntispamPages(ServerNodes server, ProtectionPages pages)
         {
             var antispam = CreateAntispamPages(server);
-            var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator);
-            var adObjectPicker = new AdObjectPicker(ShowDialog);
+            var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator);
+            var adObjectPicker = new DialogAdObjectPicker(ShowDialog);
             var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false);
             whitelistedSenders.Init();
             var bulkMessages = new BulkMessagesFilteringSettingsViewModel(whitelistedSenders, _resourceProvider);
@@ -55,7 +54,7 @@ namespace Ui.Mmc.Implementation {
             var fileMasksQueue = new BlockingQueue<EditingViewModel<EditableItemsViewModel>>();
             var addressesQueue = new BlockingQueue<EditingViewModel<AdObjectsEditableListViewModel>>();
             var formats = new RecognizedFormats();
-            var validator = new SubsetValidator(_resourceProvider.GetString_Common_ValueMustBeSet());
+            var validator = new SubsetValidator();
             var attachmentFiltering = new AttachmentFilteringSettingsViewModel(_objectCreator,
                 new FileMasksEditor(_resourceProvider, dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(validator)),
                 new KeywordsEditor(_resourceProvider, dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(validator), _objectCreator),
@@ -112,7 +111,7 @@ namespace Ui.Mmc.Implementation {
             var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
             var settingsDialogPresenter = new SettingsDialogPresenter(new DataEditDialogPresenter(ShowDialog));
             var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, productName);
-            var userNotifier = new MessageBoxUserNotifier(_dialogPresenter, productName);
+            var userNotifier = new MessageBoxUserNotifier(ShowMessageBox, productName);
             var timeProvider = new LocalTimeProvider();
             var actingUser = Environment.UserName;
             var provider = _providerFactory.GetProvider(server.Name);
@@ -122,7 +121,7 @@ namespace Ui.Mmc.Implementation {
             var blacklist = new AntispamBlacklistViewModel(new AntispamExclusionsViewModelArguments<IAntispamBlacklistItem, BlacklistItemEditDialogViewModel>(
                 new ColumnDefinitions(new AntispamBlacklistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamBlacklistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, confirmationRequester,
                 operationPerformer, timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
-                new FilePathRequester(ShowDialog, false, null), new FilePathRequester(ShowDialog, true, null), blacklistFile,
+                new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile), blacklistFile,
                 provider.GetService<IBigListSubsetModifier<IAntispamBlacklistItem>>, new BlockingQueue<EditingViewModel<BlacklistItemEditDialogViewModel>>(),
                 new AntispamExclusionItemsListImportPerformer<IAntispamBlacklistItem>(blacklistFile, userNotifier, operationPerformer, _resourceProvider)));
 
@@ -130,11 +129,11 @@ namespace Ui.Mmc.Implementation {
             var whitelist = new AntispamWhitelistViewModel(new AntispamWhitelistViewModelArguments(
                 new ColumnDefinitions(new AntispamWhitelistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamWhitelistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
                 provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, confirmationRequester, operationPerformer, timeProvider, actingUser, _objectCreator,
-                settingsDialogPresenter, new AdObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
-                new DirectoryEntryFactory(), _uiThread, new FilePathRequester(ShowDialog, false, null), new FilePathRequester(ShowDialog, true, null),
+                settingsDialogPresenter, new DialogAdObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
+                _activeDirectory, _uiThread, new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile),
                 new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, userNotifier, operationPerformer, _resourceProvider), whitelistFile));
 
-            var dnsListParameters = new SubsetEditableListViewModelParameters(SubsetValidators.Create());
+            var dnsListParameters = new SubsetEditableListViewModelParameters(new SubsetValidator());
             var antispamProtection = new AntispamProtectionViewModel(_resourceProvider, ksn, whitelist, blacklist, container)
             {
                 CustomDNSBLList = new DnsListViewModel(dnsListParameters, _objectCreator),

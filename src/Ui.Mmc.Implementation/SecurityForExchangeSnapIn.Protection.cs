@@ -4,13 +4,12 @@ using System.Collections.Generic;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
+using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common.ActiveDirectory;
-using Enterprise.Common.Interop;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration;
 using Enterprise.Configuration.Validation;
-using Enterprise.Scheduling;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
@@ -32,7 +31,10 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProtectionPanes(ServerNodes server)
         {
+            server.ProfileCentralization.PropertyChanged += (sender, args) => SetIcon(server.Protection,
+                server.ProfileCentralization.ProfileEnvironment.State == ProfileCentralizationState.AlreadyUsedAsService ? MmcIcons.ServerProtectionLocked : MmcIcons.ServerProtection);
             var pages = new ProtectionPages();
+            pages.LoadTargets.Add(server.ProfileCentralization);
             pages.Mailbox = CreateMailboxAntivirusPage(server, pages);
             pages.Transport = new TransportAntivirusProtectionViewModel(_resourceProvider);
             pages.General = CreateAntivirusGeneralSettingsPage(server);
@@ -84,9 +86,9 @@ namespace Ui.Mmc.Implementation {
             var folderChoosingDialog = new PublicFolderChoosingDialog(helpExecuter, _dialogPresenter, _resourceProvider, server.Configuration,
                 new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)));
             var onDemandScanning = new MailboxOnDemandScanningViewModel(
-                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, new MessageBoxUserNotifier(_dialogPresenter, _resourceProvider.GetString_Common_ProductName())),
+                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName())),
                 new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
-                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new AdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
+                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new DialogAdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
                 onDemandSettings);
             pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings, commonSettings, storages, backgroundScanning });
             return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
@@ -94,14 +96,14 @@ namespace Ui.Mmc.Implementation {
 
         private AsyncRemoteTaskOperator CreateScanTask(ServerNodes server, string taskId)
         {
-            return new AsyncRemoteTaskOperator(_providerFactory.GetProvider(server.Name).GetService<ITaskManagementService>(), taskId, _jobExecuter, _uiThread, _delayedJobExecuter, ScanTaskPollingPeriod, _consoleLogger.WriteException);
+            return new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), taskId, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter), _delayedJobExecuter, ScanTaskPollingPeriod);
         }
 
         private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
         {
             var defaults = DefaultSubsets.Create(_objectCreator);
-            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new AdObjectPicker(ShowDialog),
-                new AdObjectsEditableListViewModelArguments(_jobExecuter, new DirectoryEntryFactory(), _uiThread, _resourceProvider, _objectCreator), false);
+            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new DialogAdObjectPicker(ShowDialog),
+                new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator), false);
             excludedAddresses.Init();
             return new AntivirusGeneralSettingsViewModel(
                 "AvSettings_General",
@@ -112,7 +114,7 @@ namespace Ui.Mmc.Implementation {
                 (IAntivirusReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
                 (IAttachmentFilteringReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
             {
-                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator(_resourceProvider.GetString_Common_ValueMustBeSet())), _objectCreator),
+                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator()), _objectCreator),
                 ExcludedEmailAddresses = excludedAddresses
             };
         }

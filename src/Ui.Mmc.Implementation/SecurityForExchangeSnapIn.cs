@@ -274,9 +274,10 @@ namespace Ui.Mmc.Implementation {
 
             var serverNode = new ResultPaneNode { DisplayName = serverName, ImageIndex = MmcIcons.Server, SelectedImageIndex = MmcIcons.Server };
             var server = new ServerNodes(serverName, configuration, loader, serverNode, _resourceProvider, _profileListNode);
-            var viewModels = new object[] { server.Features, server.ProfileCentralization };
+            var dashboard = CreateDashboard(server);
+            var viewModels = new object[] { server.Features, server.ProfileCentralization, dashboard };
             serverNode.Tag = viewModels;
-            SetUpPane(serverNode, viewModels[0], () => Array.ForEach(viewModels, loader.Load), () => loader.Save(viewModels));
+            SetUpPane(serverNode, dashboard, () => { Array.ForEach(viewModels, loader.Load); dashboard.DashboardDataLoader.Load(); }, () => loader.Save(viewModels));
             AddProtectionPanes(server);
             AddBackupPanes(server);
             AddReportsAndUpdatesPanes(server);
@@ -396,7 +397,7 @@ namespace Ui.Mmc.Implementation {
             }
         }
 
-        private void SetUpPane(ResultPaneNode node, object paneViewModel, System.Action load, System.Action save)
+        private IResultPaneRefreshingManager SetUpPane(ResultPaneNode node, object paneViewModel, System.Action load, System.Action save)
         {
             node.PaneViewModel = paneViewModel;
             var errorPresenter = new ViewModelBasedErrorPresenter(_errorFilter);
@@ -407,6 +408,7 @@ namespace Ui.Mmc.Implementation {
             node.ErrorPaneViewModel = new RefreshingErrorPaneViewModel(errorPresenter, refreshingManager);
             node.LoadCommand = loadCommand;
             node.SaveCommand = new AsyncSaveCommand(new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(save), _jobExecuter, errorPresenter), node);
+            return refreshingManager;
         }
 
         private sealed class DeferredEntityRequester<T> : IEntityRequester<T>

@@ -1,4 +1,4 @@
-// Stand-in for the product's shared libraries (Configuration.SecurityForExchange.Antivirus, .ScanExcludedItem, .AttachmentFiltering, .Ksn, Common.Localizing): antivirus subset declarations and the names of their values.
+// Stand-in for the product's shared libraries (Configuration.SecurityForExchange.Antivirus, .ScanExcludedItem, .AttachmentFiltering, Common.Localizing): antivirus subset declarations and the names of their values.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,29 +35,6 @@ namespace Configuration.SecurityForExchange
     public interface IReplacementFileContent
     {
         string Content { get; set; }
-    }
-
-    public static class DeploymentInformationExtension
-    {
-        public static bool IsComponentInstalled(this IRenviliaDeploymentInformation deploymentInformation, string componentId)
-        {
-            return deploymentInformation != null && deploymentInformation.Components.Any(component => component.ComponentId == componentId);
-        }
-    }
-}
-
-namespace Configuration.SecurityForExchange.Ksn
-{
-    public enum KsnCloudType
-    {
-        Disabled,
-        GlobalKsn,
-        PrivateKpsn
-    }
-
-    public interface IKsnCloudSettingsSubset4
-    {
-        KsnCloudType KsnCloudType { get; set; }
     }
 }
 

@@ -1,10 +1,6 @@
-// Stand-in for the product's shared libraries (Configuration.SecurityForExchange): the default values of the antispam subsets, and the rules their values follow.
-using System;
-using System.Text.RegularExpressions;
+// Stand-in for the product's shared libraries (Configuration.SecurityForExchange): the default values of the antispam subsets.
 using Configuration.SecurityForExchange.Antispam.BusinessRules;
 using Enterprise.Configuration.Persistence;
-using Enterprise.Configuration.Subsets;
-using Enterprise.Configuration.Validation;
 
 namespace Configuration.SecurityForExchange
 {
@@ -45,18 +41,6 @@ namespace Configuration.SecurityForExchange
                 subset.Formal.SubjectPrefix = "[!!Formal]";
                 subset.MassMail.SubjectPrefix = "[!!Mass Mail]";
             });
-        }
-    }
-
-    public static class SubsetValidators
-    {
-        private static readonly Regex DnsZone = new Regex(@"^(?=.{1,253}$)([a-z0-9]([a-z0-9-]{0,61}[a-z0-9])?\.)+[a-z]{2,63}\.?$", RegexOptions.IgnoreCase);
-
-        public static SubsetValidator Create()
-        {
-            return new SubsetValidator()
-                .Register<IDnsListItem>("Zone", item => item.Zone != null && DnsZone.IsMatch(item.Zone), "The zone is not a DNS domain name.")
-                .Register<IDnsListItem>("Weight", item => item.Weight >= 0 && item.Weight <= 100, "The weight must be from 0 to 100.");
         }
     }
 }

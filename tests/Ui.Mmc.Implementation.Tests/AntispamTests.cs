@@ -8,7 +8,7 @@ using Configuration.SecurityForExchange.Antispam.BusinessRules;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
 using Configuration.SecurityForExchange.Antispam.Engine;
-using Enterprise.Common.Interop;
+using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration.FormatRecognizer;
 using Enterprise.Configuration.Persistence;
@@ -69,7 +69,7 @@ namespace Ui.Mmc.Implementation.Tests
         {
             console.SnapIn.DialogAnswerer = dialog =>
             {
-                ((FilePathRequest)dialog).FileName = filePath;
+                ((InputRequest)dialog).Value = filePath;
                 return DialogResult.OK;
             };
         }
@@ -282,7 +282,7 @@ namespace Ui.Mmc.Implementation.Tests
                     edited.UseActiveDirectoryType = true;
                     console.SnapIn.DialogAnswerer = dialog =>
                     {
-                        ((AdObjectPickerDialog)dialog).Picked.Add(user);
+                        ((AdUserPickRequest)dialog).Picked.Add(user);
                         return DialogResult.OK;
                     };
                     edited.PickAdObjectCommand.Execute(null);

@@ -22,11 +22,11 @@ namespace Enterprise.Common
 
     public static class Guard
     {
-        public static void CheckNotNull(object value, string name)
+        public static void CheckNotEmpty(string value, string name)
         {
-            if (value == null)
+            if (string.IsNullOrEmpty(value))
             {
-                throw new ArgumentNullException(name);
+                throw new ArgumentException("Value must not be empty.", name);
             }
         }
 
@@ -35,19 +35,6 @@ namespace Enterprise.Common
             if (!condition)
             {
                 throw createException();
-            }
-        }
-
-        public static T GetNotNull<T>(T value, Func<Exception> createException) where T : class
-        {
-            return value.GetNotNull(createException);
-        }
-
-        public static void CheckNotEmpty(string value, string name)
-        {
-            if (string.IsNullOrEmpty(value))
-            {
-                throw new ArgumentException("Value must not be empty.", name);
             }
         }
 
@@ -66,6 +53,29 @@ namespace Enterprise.Common
                 throw new ArgumentNullException(name);
             }
             return value;
+        }
+
+        public static void CheckTrue<TException>(bool condition, Func<TException> createException) where TException : Exception
+        {
+            if (!condition)
+            {
+                throw createException();
+            }
+        }
+
+        public static T GetNotNull<T>(T value, Func<Exception> createException) where T : class
+        {
+            return value.GetNotNull(createException);
+        }
+
+        public static void CheckFalse(bool condition, string message)
+        {
+            CheckTrue(!condition, message);
+        }
+
+        public static void CheckNotNull(object value, string name)
+        {
+            GetNotNull(value, name);
         }
     }
 
@@ -123,6 +133,20 @@ namespace Enterprise.Common
             };
         }
 
+        public static Action<T1, T2> Action<T1, T2>(Action<T1, T2> action)
+        {
+            var target = new WeakReference(action.Target);
+            var method = action.Method;
+            return (first, second) =>
+            {
+                var instance = target.Target;
+                if (instance != null)
+                {
+                    method.Invoke(instance, new object[] { first, second });
+                }
+            };
+        }
+
         public static PropertyChangedEventHandler PropertyChangedEventHandler(PropertyChangedEventHandler handler)
         {
             var target = new WeakReference(handler.Target);
@@ -147,6 +171,36 @@ namespace Enterprise.Common
         public static bool IsCritical(Exception exception)
         {
             return exception is OutOfMemoryException || exception is StackOverflowException || exception is System.Threading.ThreadAbortException;
+        }
+
+        public static void CriticalExceptionSafeHandle(Action action, Action<Exception> onError)
+        {
+            CriticalExceptionSafeHandle<object>(() =>
+            {
+                action();
+                return null;
+            }, exception =>
+            {
+                onError(exception);
+                return null;
+            });
+        }
+
+        public static T SafeHandleFileBlockedError<T>(Func<T> action, Func<Exception, T> onBlocked)
+        {
+            try
+            {
+                return action();
+            }
+            catch (UnauthorizedAccessException exception)
+            {
+                return onBlocked(exception);
+            }
+        }
+
+        public static bool IsCriticalException(this Exception exception)
+        {
+            return IsCritical(exception);
         }
 
         public static T CriticalExceptionSafeHandle<T>(Func<T> action, Func<Exception, T> onError)
@@ -207,6 +261,12 @@ namespace Enterprise.Common
     public interface ICurrentTimeProvider
     {
         DateTime GetCurrentUtcTime();
+
+        DateTime GetCurrentLocalTime();
+
+        DateTime ToLocalTime(DateTime utcTime);
+
+        TimeSpan GetUtcOffset();
     }
 
     public sealed class LocalTimeProvider : ICurrentTimeProvider
@@ -214,6 +274,21 @@ namespace Enterprise.Common
         public DateTime GetCurrentUtcTime()
         {
             return DateTime.UtcNow;
+        }
+
+        public DateTime GetCurrentLocalTime()
+        {
+            return DateTime.Now;
+        }
+
+        public DateTime ToLocalTime(DateTime utcTime)
+        {
+            return DateTime.SpecifyKind(utcTime, DateTimeKind.Utc).ToLocalTime();
+        }
+
+        public TimeSpan GetUtcOffset()
+        {
+            return TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
         }
     }
 

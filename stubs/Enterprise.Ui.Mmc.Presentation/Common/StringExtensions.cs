@@ -7,6 +7,11 @@ namespace Enterprise.Common
 {
     public static class StringExtensions
     {
+        public static bool IsNullOrWhiteSpace(this string value)
+        {
+            return string.IsNullOrWhiteSpace(value);
+        }
+
         public static bool IsNotBlank(this string value)
         {
             return !string.IsNullOrWhiteSpace(value);

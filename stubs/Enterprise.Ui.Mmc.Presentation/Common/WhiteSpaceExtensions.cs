@@ -7,11 +7,6 @@ namespace Enterprise.Common
 {
     public static class WhiteSpaceExtensions
     {
-        public static bool IsNullOrWhiteSpace(this string value)
-        {
-            return string.IsNullOrWhiteSpace(value);
-        }
-
         public static string NormalizeWhiteSpaces(this string value)
         {
             return value == null ? null : Regex.Replace(value.Trim(), @"\s+", " ");

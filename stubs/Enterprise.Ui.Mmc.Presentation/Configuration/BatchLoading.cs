@@ -148,6 +148,11 @@ namespace Enterprise.Configuration.Validation
     {
         public static readonly ValidationResult Valid = new ValidationResult(null);
 
+        public ValidationResult()
+            : this(null)
+        {
+        }
+
         public ValidationResult(string message)
         {
             Message = message;
@@ -163,6 +168,14 @@ namespace Enterprise.Configuration.Validation
         public string ErrorText
         {
             get { return Message; }
+        }
+    }
+
+    public static class ValidationResultExtensions
+    {
+        public static ValidationResult Aggregate(this System.Collections.Generic.IEnumerable<ValidationResult> results)
+        {
+            return results.FirstOrDefault(result => !result.IsValid) ?? ValidationResult.Valid;
         }
     }
 }

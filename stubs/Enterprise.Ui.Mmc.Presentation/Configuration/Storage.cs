@@ -40,7 +40,12 @@ namespace Enterprise.Configuration.Storage
 
         public T Deserialize<T>(string serialized, Type implementationType)
         {
-            return this.DeserializeSubset<T>(serialized);
+            var value = DeserializeSubset(typeof(T), serialized);
+            if (!(value is T))
+            {
+                throw new InvalidOperationException(string.Format("The content is not a {0}", typeof(T).Name));
+            }
+            return (T)value;
         }
 
         public object DeserializeSubset(Type subsetType, string serializedSubset)
@@ -65,6 +70,11 @@ namespace Enterprise.Configuration.Storage
                     Write(property, pair.Value);
                     element.Add(property);
                 }
+                return;
+            }
+            if (value is DateTime)
+            {
+                element.Value = ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
                 return;
             }
             var converter = TypeDescriptor.GetConverter(value.GetType());

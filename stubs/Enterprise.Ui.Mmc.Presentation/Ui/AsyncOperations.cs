@@ -112,6 +112,8 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
             _onComplete = onComplete;
         }
 
+        public int TotalWork { get; set; }
+
         public OperationCancellationMode CancellationMode { get; set; }
 
         public Action ExecuteOperationBody(IOperationTracker tracker)
@@ -126,6 +128,15 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
                 _onComplete();
             }
         }
+    }
+
+    public enum OperationCancellationMode
+    {
+        NoCancellation,
+        AllowCancellation,
+        ShowCancellingPrompt,
+        PreemptivelyByThreadAbortion,
+        PermitAndPostpone
     }
 
     public interface ITrackableAsyncOperationPerformer

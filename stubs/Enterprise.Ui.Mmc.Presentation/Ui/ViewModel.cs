@@ -46,12 +46,17 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
         protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
         {
-            _validations.Add(() => validate() == ValidationSucceeded ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
+            AddValidatedProperty(property, () => validate() == ValidationSucceeded ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
         }
 
         internal void RaisePropertyChanged(string propertyName)
         {
             OnPropertyChanged(propertyName);
+        }
+
+        protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
+        {
+            InvokePropertyChanged(property);
         }
 
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
@@ -104,12 +109,20 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
     public class ErrorViewModel
     {
+        public ErrorViewModel()
+        {
+        }
+
         public ErrorViewModel(string message)
         {
             Message = message;
         }
 
-        public string Message { get; private set; }
+        public string Message { get; set; }
+
+        public string SuggestedUserActions { get; set; }
+
+        public bool ShowExceptionDetails { get; set; }
     }
 }
 

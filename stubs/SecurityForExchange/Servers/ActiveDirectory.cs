@@ -36,6 +36,10 @@ namespace SecurityForExchange.Servers
 
         public HashSet<string> ProfileArtifacts { get; private set; }
 
+        public string Name { get; set; } = "DOMAIN";
+
+        public Dictionary<string, string> Accounts { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
         public object Load(Type subsetType)
         {
             lock (_subsets)
@@ -65,6 +69,9 @@ namespace SecurityForExchange.Servers
             {
                 var installation = _creator.CreateObject<IServerProductInstallation3>();
                 installation.ServerFqdn = server.Name;
+                installation.ServerIdentifier = server.Name;
+                installation.Id = server.Name;
+                installation.SerializedTimeZoneInfo = server.TimeZone.ToSerializedString();
                 installation.ClusterType = server.ClusterType;
                 installation.ClusterName = server.ClusterName;
                 installation.DeploymentInformation = server.GetSubset<IRenviliaDeploymentInformation>();

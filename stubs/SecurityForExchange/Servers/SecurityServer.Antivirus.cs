@@ -7,10 +7,11 @@ using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.ExchangeServer;
 using Enterprise.Configuration.ClientHolder.Helpers;
 using Enterprise.Scheduling;
+using Enterprise.Ui.Mmc.Presentation.TaskManaging;
 
 namespace SecurityForExchange.Servers
 {
-    public partial class SecurityServer : ITaskManagementService
+    public partial class SecurityServer
     {
         public const string BackgroundScanTaskId = "MailboxBackgroundScan";
         public const string OnDemandScanTaskId = "MailboxOnDemandScan";
@@ -40,14 +41,18 @@ namespace SecurityForExchange.Servers
             }
         }
 
-        public void StartTask(string taskId)
+        private bool StartScan(string taskId)
         {
+            if (taskId != BackgroundScanTaskId && taskId != OnDemandScanTaskId)
+            {
+                return false;
+            }
             var cancellation = new CancellationTokenSource();
             lock (_runningScans)
             {
                 if (_runningScans.ContainsKey(taskId))
                 {
-                    return;
+                    return true;
                 }
                 _runningScans[taskId] = cancellation;
             }
@@ -68,6 +73,7 @@ namespace SecurityForExchange.Servers
                 folders = objects.Where(item => !item.IsMailbox).Select(item => item.PublicFolderPath).ToArray();
                 new Thread(() => Scan<IOnDemandScanningInformationSubset>(taskId, mailboxes, folders, cancellation.Token)) { IsBackground = true }.Start();
             }
+            return true;
         }
 
         public void AbortTask(string taskId)

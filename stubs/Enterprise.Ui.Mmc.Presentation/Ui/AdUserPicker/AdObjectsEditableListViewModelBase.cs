@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker, .View, Enterprise.Common.ActiveDirectory, .XmlSerialization): editable lists of addresses and directory objects, and the names of directory objects.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker, .View): editable lists of addresses and directory objects, and the names of directory objects.
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
@@ -10,14 +10,6 @@ using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Ui.Mmc.Presentation.Commands;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
-
-namespace Enterprise.Common.ActiveDirectory
-{
-    public interface IDirectoryEntryFactory
-    {
-        string GetDisplayName(Guid objectGuid);
-    }
-}
 
 namespace Enterprise.Ui.Mmc.Presentation.View
 {

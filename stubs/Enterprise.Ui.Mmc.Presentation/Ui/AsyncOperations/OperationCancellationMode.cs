@@ -1,14 +1,8 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.AsyncOperations): how a tracked operation may be cancelled.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.AsyncOperations): a tracked operation with its cancellation mode.
 using System;
 
 namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 {
-    public enum OperationCancellationMode
-    {
-        PreemptivelyByThreadAbortion,
-        PermitAndPostpone
-    }
-
     public static class CancellableOperationPerformerExtensions
     {
         public static void Execute(this ITrackableAsyncOperationPerformer performer, string caption, Action action, OperationCancellationMode cancellationMode)

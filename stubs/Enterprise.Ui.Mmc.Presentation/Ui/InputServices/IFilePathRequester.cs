@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.InputServices): asks the user for a file to open or to save, through a request the host answers (no window).
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.InputServices): the requesters of a file path, a folder and a user name, answered by the host's dialog answerer.
 using System;
 using System.Windows.Forms;
 
@@ -6,44 +6,75 @@ namespace Enterprise.Ui.Mmc.InputServices
 {
     public interface IFilePathRequester
     {
-        void RequestFilePath(Action<string> filePathProvided);
+        void RequestFilePath(Action<string> onSelected);
 
-        void RequestFilePath(string proposedFileName, string filter, Action<string> filePathProvided);
+        void RequestFilePath(string defaultFileName, string filter, Action<string> onSelected);
     }
 
-    public sealed class FilePathRequest
+    public interface IUserFolderRequester
     {
-        public bool ForSaving { get; set; }
+        void RequestFolder(Action<string> onSelected, bool showNewFolderButton);
+    }
+
+    public interface IUserNameRequester
+    {
+        void RequestUserName(Action<string> onSelected);
+    }
+
+    public enum InputKind
+    {
+        OpenFile,
+        SaveFile,
+        Folder,
+        UserName
+    }
+
+    public sealed class InputRequest
+    {
+        public InputKind Kind { get; set; }
 
         public string Filter { get; set; }
 
-        public string FileName { get; set; }
+        public string Value { get; set; }
     }
 
-    public sealed class FilePathRequester : IFilePathRequester
+    public sealed class DialogInputRequester : IFilePathRequester, IUserFolderRequester, IUserNameRequester
     {
         private readonly Func<object, DialogResult> _showDialog;
-        private readonly bool _forSaving;
-        private readonly string _filter;
+        private readonly InputKind _kind;
 
-        public FilePathRequester(Func<object, DialogResult> showDialog, bool forSaving, string filter)
+        public DialogInputRequester(Func<object, DialogResult> showDialog, InputKind kind)
         {
             _showDialog = showDialog;
-            _forSaving = forSaving;
-            _filter = filter;
+            _kind = kind;
         }
 
-        public void RequestFilePath(Action<string> filePathProvided)
+        public void RequestFilePath(Action<string> onSelected)
         {
-            RequestFilePath(null, _filter, filePathProvided);
+            RequestFilePath(null, null, onSelected);
         }
 
-        public void RequestFilePath(string proposedFileName, string filter, Action<string> filePathProvided)
+        public void RequestFilePath(string defaultFileName, string filter, Action<string> onSelected)
         {
-            var request = new FilePathRequest { ForSaving = _forSaving, Filter = filter ?? _filter, FileName = proposedFileName };
-            if (_showDialog(request) == DialogResult.OK && !string.IsNullOrEmpty(request.FileName))
+            Request(defaultFileName, filter, onSelected);
+        }
+
+        public void RequestFolder(Action<string> onSelected, bool showNewFolderButton)
+        {
+            Request(null, null, onSelected);
+        }
+
+        public void RequestUserName(Action<string> onSelected)
+        {
+            Request(null, null, onSelected);
+        }
+
+        private void Request(string proposed, string filter, Action<string> onSelected)
+        {
+            var request = new InputRequest { Kind = _kind, Filter = filter, Value = proposed };
+            if (_showDialog(request) == DialogResult.OK && !string.IsNullOrWhiteSpace(request.Value))
             {
-                filePathProvided(request.FileName);
+                onSelected(request.Value);
             }
         }
     }

@@ -237,7 +237,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             public StringItemViewModel(ISubsetValidator validator)
             {
                 _validator = validator;
-                AddValidatedProperty(() => Value, () => _validator.ValidateProperty(Model, "Item"));
+                AddValidatedProperty(() => Value, () =>
+                {
+                    var error = _validator.Validate(Model).FirstOrDefault();
+                    return error == null ? ValidationResult.Valid : new ValidationResult(error.Message);
+                });
             }
 
             public string Value

@@ -6,7 +6,6 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using Enterprise.Common.Localizing;
 	using Enterprise.Ui.Mmc.Presentation.ViewModel;
 	using Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model;
-	using Enterprise.Ui.Mmc.Presentation.Controls.Schedule.ViewModel;
 
 	using global::Configuration.SecurityForExchange.Antivirus;
 	using Enterprise.Common;

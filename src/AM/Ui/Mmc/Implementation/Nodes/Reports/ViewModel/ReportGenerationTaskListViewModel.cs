@@ -5,7 +5,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
     using System.Collections.Specialized;
     using System.Linq;
     using System.Windows.Input;
-    using Configuration.SecurityForExchange.Statistics;
+    using global::Configuration.SecurityForExchange.Statistics;
     using Enterprise.Common;
     using Enterprise.Common.Collections;
     using Enterprise.Common.Localizing;
@@ -164,7 +164,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
                                 globalTaskSettingsSubset =>
                                 {
                                     var localSubset = globalTaskSettingsSubset.LocalSubsets.Single(
-                                        settingsSubset => settingsSubset.Id == SelectedTask.ReportGeneratingServer);
+                                        settingsSubset => string.Equals(settingsSubset.Id, SelectedTask.ReportGeneratingServer, StringComparison.OrdinalIgnoreCase));
 
                                     localSubset.Items.Remove(
                                         localSubset.Items.Single(

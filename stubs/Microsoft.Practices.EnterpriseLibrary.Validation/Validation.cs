@@ -1,21 +1,21 @@
-// Stand-in for Microsoft.Practices.EnterpriseLibrary.Validation: the results of validating an object (empty means valid).
+// Stand-in for the Enterprise Library validation block (Microsoft.Practices.EnterpriseLibrary.Validation): validation results and the attribute validators of subset properties.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Microsoft.Practices.EnterpriseLibrary.Validation
 {
-    public class ValidationResult
+    public sealed class ValidationResult
     {
-        public ValidationResult(string message, object target, string key)
+        public ValidationResult(string message, string key)
         {
             Message = message;
-            Target = target;
             Key = key;
         }
 
         public string Message { get; private set; }
-
-        public object Target { get; private set; }
 
         public string Key { get; private set; }
     }
@@ -42,6 +42,27 @@ namespace Microsoft.Practices.EnterpriseLibrary.Validation
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+    }
+}
+
+namespace Microsoft.Practices.EnterpriseLibrary.Validation.Validators
+{
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = true)]
+    public sealed class RegexValidatorAttribute : Attribute
+    {
+        private readonly Regex _pattern;
+
+        public RegexValidatorAttribute(string pattern)
+        {
+            _pattern = new Regex(pattern);
+        }
+
+        public string MessageTemplate { get; set; }
+
+        public bool IsValid(object value)
+        {
+            return _pattern.IsMatch(value as string ?? string.Empty);
         }
     }
 }

@@ -1,0 +1,220 @@
+using System;
+using System.Globalization;
+using System.Linq;
+
+using Common.Dashboard;
+using Common.Logging;
+using Common.Statistics;
+
+using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.ExchangeServer;
+using Configuration.SecurityForExchange.Profiles;
+
+using Enterprise.Common;
+using Enterprise.Common.Localizing;
+using Enterprise.Common.Logging;
+using Enterprise.Common.Threading;
+using Enterprise.Common.Updater;
+using Enterprise.Configuration;
+using Enterprise.Configuration.BatchLoading;
+using Enterprise.Configuration.Persistence;
+using Enterprise.Configuration.Subsets.DeploymentInformation;
+using Enterprise.Configuration.Validation;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.MmcActions;
+using Enterprise.Ui.Mmc.Presentation.Presenters;
+using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.TaskManaging;
+
+using Ui.Mmc.Implementation.Application;
+using Ui.Mmc.Implementation.Controls.Backup.Services;
+using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
+using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;
+using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Reports.Model;
+using Ui.Mmc.Implementation.Nodes.Reports.Services;
+using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Updater.ViewModel;
+using Ui.Mmc.Implementation.ViewModel.Features;
+
+using ConfigurationViewModels = Ui.Mmc.Implementation.Configuration;
+
+namespace Ui.Mmc.Implementation {
+    public partial class SecurityForExchangeSnapIn
+    {
+        private static readonly TimeSpan UpdateRequestedStateDuration = TimeSpan.FromSeconds(30);
+
+        partial void AddReportsAndUpdatesPanes(ServerNodes server)
+        {
+            AddReportsPane(server.Reports, server.Loader, server.ProfileCentralization, false, server.Name,
+                arguments => new ServerGeneratedReportListViewModel(arguments, new DagMembersEnumerator(_activeDirectoryConfiguration), server.Configuration),
+                () => new StandaloneServerSubsetBasedReportGenerationTaskSettingsCollection());
+            var antivirus = new AntivirusUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntivirusUpdates, "AntivirusUpdate"), new AntivirusBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(new LocalTimeProvider())));
+            var antispam = new AntispamUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntispamUpdates, "AntispamUpdate"), new AntispamBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(new LocalTimeProvider())));
+            SetUpPane(server.AntivirusUpdates, antivirus, () => server.Loader.Load(antivirus), () => server.Loader.Save(antivirus));
+            server.AntivirusUpdates.Tag = new object[] { antivirus };
+            SetUpPane(server.AntispamUpdates, antispam, () => server.Loader.Load(antispam), () => server.Loader.Save(antispam));
+            server.AntispamUpdates.Tag = new object[] { antispam };
+            var actions = new ActionPaneItemsToComponentBinder
+            {
+                BoundItems = new[]
+                {
+                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntivirusBasesNow(), MmcIcons.UpdateAv, server.AntivirusUpdates, () => antivirus.StartUpdateCommand.Execute(null)), ComponentId = "Antivirus" },
+                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntispamBasesNow(), MmcIcons.UpdateAs, server.AntispamUpdates, () => antispam.StartUpdateCommand.Execute(null)), ComponentId = "Antispam" }
+                }
+            };
+            var updatesTargets = new object[] { server.Features, actions, antivirus, antispam };
+            SetUpPane(server.Updates, null, () =>
+            {
+                Array.ForEach(updatesTargets, server.Loader.Load);
+                _uiThread.Send(() => server.Updates.PaneViewModel = new UpdatesPaneViewModel(server.Features)
+                {
+                    AntivirusUpdates = antivirus,
+                    AntispamUpdates = antispam,
+                    BasesDistributionViewModel = new BasesDistributionViewModel(),
+                    ProfileCentralization = server.ProfileCentralization
+                });
+            }, () => server.Loader.Save(antivirus, antispam));
+            server.Updates.Tag = updatesTargets;
+            ExceptionHandling.CriticalExceptionSafeHandle(() =>
+            {
+                server.Loader.Load(actions);
+                return true;
+            }, exception =>
+            {
+                _consoleLogger.WriteException(exception);
+                return false;
+            });
+        }
+
+        partial void AddProfileReportsAndUpdatesPanes(ProfileNodes profile)
+        {
+            AddReportsPane(profile.Reports, new BatchLoader(new ProfileScopedConfiguration(_activeDirectoryConfiguration, profile.Profile.Name), _uiThread),
+                new ConfigurationViewModels.ProfileCentralizationViewModel(), true, null,
+                arguments => new ProfileGeneratedReportListViewModel(arguments, profile.Profile.Name),
+                () => new ProfileSubsetBasedReportGenerationTaskSettingsCollection(profile.Profile.Name));
+            var license = new ProfileDashboardLicenseViewModel(profile.Navigation.Create(profile.Node), _resourceProvider, _resourceProvider.GetString_Dashbord_Licence(), _activeDirectoryConfiguration,
+                _resourceProvider.GetString_Licensing_KeyDoesNotProvideSupport(), _activeDirectory.CreateUserRoles(profile.Profile));
+            profile.Node.PaneViewModel = new ProfileViewModel(profile.Profile.DisplayName, license, (ServerStatesListViewModel)profile.Node.Tag);
+            System.Action feedLicense = () => _jobExecuter.Add(() =>
+            {
+                var details = _activeDirectoryConfiguration.Load<IProfilesListSubset>().GetProfileByName(profile.Profile.Name).Members(_activeDirectoryConfiguration.Load<IServerProductInstallationList3>())
+                    .Select(member => ExceptionHandling.CriticalExceptionSafeHandle(() => _providerFactory.GetProvider(member.ServerFqdn).GetService<IDashboardDataProvider>().ProvideBriefData(false).BaseLicensingDetails, exception => null))
+                    .FirstOrDefault(licensing => licensing != null);
+                if (details != null)
+                {
+                    _uiThread.Send(() => license.PropagateLicensingDetails(details));
+                }
+            });
+            profile.Node.Showing += feedLicense;
+            profile.Node.SubscribeOnRefreshing(feedLicense);
+        }
+
+        private DashboardViewModel CreateDashboard(ServerNodes server)
+        {
+            return new DashboardViewModel(_resourceProvider, CultureInfo.CurrentCulture.DateTimeFormat, _providerFactory.GetProvider(server.Name).GetService<IDashboardDataProvider>(), _uiThread,
+                server.Navigation.Create(server.Node), _activeDirectory.CreateUserRoles(),
+                BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(new LocalTimeProvider()), BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(new LocalTimeProvider()));
+        }
+
+        private BasesUpdateViewModelArguments CreateBasesUpdateArguments(ServerNodes server, ResultPaneNode node, string updateTaskName)
+        {
+            var updateOperator = new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), updateTaskName, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            updateOperator.TaskStarted += () => node.LoadCommand.Execute(null);
+            return new BasesUpdateViewModelArguments(new DialogInputRequester(ShowDialog, InputKind.Folder), _delayedJobExecuter, UpdateRequestedStateDuration, new SubsetValidator(), _serializerProvider, updateOperator, _resourceProvider);
+        }
+
+        private void AddReportsPane(ResultPaneNode node, BatchLoader loader, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, bool isProfile, string serverName,
+            Func<GeneratedReportListViewModelArguments, GeneratedReportListViewModelBase> createGeneratedReports,
+            Func<System.Collections.ObjectModel.ObservableCollection<global::Configuration.SecurityForExchange.Statistics.IRenviliaReportGenerationTaskScheduleSettingsSubset>> createTaskSettings)
+        {
+            object[] targets = null;
+            var refreshingManager = SetUpPane(node, null, () => Array.ForEach(targets, loader.Load), Actions.DoNothing);
+            var timeProvider = new LocalTimeProvider();
+            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _resourceProvider.GetString_Common_ProductName());
+            var reportPresenter = new ReportPresenter(ShowDialog, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            var dateTimeFormatter = new ReportDateTimeFormatter(CultureInfo.CurrentCulture, timeProvider);
+            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            var emailConfiguration = new RenviliaEmailConfigurationProvider();
+            var quickReportType = new ReportTypeAndDetalizationViewModel(_resourceProvider);
+            var taskReportType = new ReportTypeAndDetalizationViewModel(_resourceProvider);
+            var quickReportArea = new ReportAreaViewModel(_resourceProvider);
+            var taskReportArea = new ReportAreaViewModel(_resourceProvider);
+            var quickReportArguments = new QuickReportGeneratingPropertiesViewModelArguments(quickReportType, new ReportGeneratingTimeFrameViewModel(timeProvider), new ReportFullNameGenerator(_resourceProvider), profileCentralization, timeProvider);
+            QuickReportGeneratingPropertiesViewModelBase quickReport;
+            ReportGeneratingTaskSettingsViewModelFactoryBase taskSettingsFactory;
+            if (isProfile)
+            {
+                quickReport = new ProfileQuickReportGeneratingPropertiesViewModel(quickReportArguments, quickReportArea);
+                taskSettingsFactory = new ProfileReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, taskReportArea);
+            }
+            else
+            {
+                quickReport = new ServerQuickReportGeneratingPropertiesViewModel(quickReportArguments, serverName);
+                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName);
+            }
+            var generatedReports = createGeneratedReports(new GeneratedReportListViewModelArguments(_resourceProvider, operationPerformer, _asyncBatchRemoteOperationsPerformer, reportPresenter,
+                new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new DialogInputRequester(ShowDialog, InputKind.SaveFile), confirmationRequester, dateTimeFormatter,
+                new ComponentLogger<ReportsNodeEvent>(_logger), timeProvider, CultureInfo.CurrentCulture));
+            var taskSettings = createTaskSettings();
+            var settingsContainer = new ReportsSettingsContainer();
+            var tasks = new ReportGenerationTaskListViewModel(new ReportGenerationTaskListViewModelArguments(taskSettings, dateTimeFormatter,
+                new DeferredEntityRequester<ReportGenerationTaskSettings>(() => new ReportGeneratingTaskSettingsRequester(taskSettingsFactory, _resourceProvider.GetString_Nodes_Reports(), dataEditDialogPresenter)),
+                _objectCreator, operationPerformer, _providerFactory, refreshingManager, confirmationRequester, reportPresenter, _configurationManagerFactory,
+                new ComponentLogger<ReportViewModelEvents>(_logger), new CommonServices(timeProvider, _resourceProvider, CultureInfo.CurrentCulture),
+                new ServerTimeProviderFactory(timeProvider, settingsContainer), settingsContainer));
+            node.PaneViewModel = new ReportsViewModel(new ReportViewModelArguments(reportPresenter, tasks, generatedReports,
+                new DeferredEntityRequester<ReportGeneratingProperties>(() => new ReportGeneratingPropertiesRequester(quickReport, _resourceProvider.GetString_Nodes_Reports(), dataEditDialogPresenter)),
+                _providerFactory), refreshingManager.AsyncRefresh);
+            targets = isProfile
+                ? new object[] { settingsContainer, taskSettings, generatedReports, quickReportType, taskReportType, quickReportArea, taskReportArea, profileCentralization, emailConfiguration }
+                : new object[] { settingsContainer, taskSettings, generatedReports, quickReportType, taskReportType, emailConfiguration };
+            node.Tag = targets;
+        }
+
+        private sealed class ProfileScopedConfiguration : IConfigurationManager
+        {
+            private readonly IConfigurationManager _activeDirectory;
+            private readonly string _profileName;
+            private readonly SubsetObjectCreator _objectCreator = new SubsetObjectCreator();
+
+            public ProfileScopedConfiguration(IConfigurationManager activeDirectory, string profileName)
+            {
+                _activeDirectory = activeDirectory;
+                _profileName = profileName;
+            }
+
+            public object Load(Type subsetInterface)
+            {
+                if (subsetInterface == typeof(IProfileCentralizationSubset))
+                {
+                    var profileCentralization = _objectCreator.CreateObject<IProfileCentralizationSubset>();
+                    profileCentralization.ProfileEnvironment = new ProfileCentralizationEnvironment { State = ProfileCentralizationState.Enabled, OwningProfile = _profileName };
+                    return profileCentralization;
+                }
+                if (subsetInterface == typeof(IRenviliaDeploymentInformation))
+                {
+                    var deployment = _objectCreator.CreateObject<IRenviliaDeploymentInformation>();
+                    var members = _activeDirectory.Load<IProfilesListSubset>().GetProfileByName(_profileName).Members(_activeDirectory.Load<IServerProductInstallationList3>());
+                    foreach (var componentId in members.SelectMany(member => member.DeploymentInformation.Components).Select(component => component.ComponentId).Distinct())
+                    {
+                        var component = _objectCreator.CreateObject<IComponentInformation>();
+                        component.ComponentId = componentId;
+                        deployment.Components.Add(component);
+                    }
+                    return deployment;
+                }
+                return _activeDirectory.Load(subsetInterface);
+            }
+
+            public void Save(object subset)
+            {
+                _activeDirectory.Save(subset);
+            }
+        }
+    }
+}
