@@ -7,11 +7,13 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using Common.Dashboard;
 using Common.Statistics;
+using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Statistics;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.Statistics;
 using Enterprise.Statistics;
 using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
 using SecurityForExchange.Servers;
 using Ui.Mmc.Implementation.Nodes.Reports.Model;
 using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
@@ -83,6 +85,7 @@ namespace Ui.Mmc.Implementation.Tests
                 console.Start("mail1", "mail2");
                 var shown = ShownDialogs(console);
                 var node = console.Show("mail1", "Reports");
+                Assert.Null(((ErrorPaneViewModel)node.ErrorPaneViewModel).Error);
                 var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
                 var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
                 settings.Id = Guid.NewGuid().ToString();
@@ -99,7 +102,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(Today.AddDays(2).AddHours(1).ToString("D") + " " + Today.AddDays(2).AddHours(1).ToString("T"), task.NextLaunchDate);
 
                 tasks.SelectedTask = task;
-                tasks.LaunchTaskCommand.Execute(null);
+                RunningConsole.Await(node.LoadCommand, () => tasks.LaunchTaskCommand.Execute(null));
                 Assert.Equal("Weekly anti-spam", ((Report)shown.Single()).Name);
 
                 RunningConsole.Await(node.LoadCommand, () => tasks.ReplaceCurrentTaskWith(new ReportGenerationTaskSettings(task.TaskSettings, "mail2")));
@@ -149,13 +152,44 @@ namespace Ui.Mmc.Implementation.Tests
                 serverReports.SaveReportCommand.Execute(newer);
                 Assert.Equal(mail1.GetReportBody(newer[0].Id), File.ReadAllText(file));
 
-                var profileReports = ((ReportsViewModel)console.Show("Profiles", "Sales", "Reports").PaneViewModel).GeneratedReports;
+                var profileNode = console.Show("Profiles", "Sales", "Reports");
+                Assert.Null(((ErrorPaneViewModel)profileNode.ErrorPaneViewModel).Error);
+                var profileReports = ((ReportsViewModel)profileNode.PaneViewModel).GeneratedReports;
                 WaitUntil(() => profileReports.Reports.Count == 3);
                 var other = profileReports.Reports.Single(report => report.Name == "Other server");
                 Assert.Equal("mail2", other.ServerName);
                 profileReports.DeleteReportCommand.Execute(new[] { other });
                 WaitUntil(() => profileReports.Reports.Count == 2);
                 Assert.Throws<KeyNotFoundException>(() => mail2.GetReportBody(other.Id));
+            }
+        }
+
+        [Fact]
+        public void TheNextLaunchOfAReportTaskIsComputedInItsServersTimeZone()
+        {
+            using (var console = new RunningConsole())
+            {
+                console.StartDomain();
+                console.StartServer("mail1");
+                var offset = Enumerable.Range(-12, 27).Select(hours => TimeSpan.FromHours(hours))
+                    .First(candidate => DateTime.UtcNow.Add(candidate).Date != DateTime.Now.Date && DateTime.UtcNow.Add(candidate).Hour < 22);
+                var installations = console.Domain.Load<IServerProductInstallationList3>();
+                installations.GetServerByIdentifier("mail1").SerializedTimeZoneInfo = TimeZoneInfo.CreateCustomTimeZone("Server", offset, "Server", "Server").ToSerializedString();
+                console.Domain.Save(installations);
+                var serverNow = DateTime.UtcNow.Add(offset);
+                var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
+                settings.Id = Guid.NewGuid().ToString();
+                settings.ReportGenerationTaskScheduleSettings.ScheduleType = ReportGenerationTaskScheduleType.Weekly;
+                settings.ReportGenerationTaskScheduleSettings.StartTime = TimeSpan.FromMinutes((int)serverNow.TimeOfDay.TotalMinutes + 60);
+                settings.ReportGenerationTaskScheduleSettings.WeeklySchedule.SpecifiedDaysOfWeek.Add(serverNow.DayOfWeek);
+                console.Start("mail1");
+                var node = console.Show("mail1", "Reports");
+                var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
+
+                RunningConsole.Await(node.LoadCommand, () => tasks.AddTaskToList(new ReportGenerationTaskSettings(settings, "mail1")));
+
+                var launch = serverNow.Date + settings.ReportGenerationTaskScheduleSettings.StartTime;
+                Assert.Equal(launch.ToString("D") + " " + launch.ToString("T"), tasks.Tasks.Single().NextLaunchDate);
             }
         }
     }

@@ -81,6 +81,11 @@ namespace Enterprise.Common
 
     public static class GuardExtensions
     {
+        public static T GetNotNull<T>(this T value, string name) where T : class
+        {
+            return Guard.GetNotNull(value, name);
+        }
+
         public static T GetNotNull<T>(this T value, Func<Exception> createException) where T : class
         {
             if (value == null)
@@ -133,10 +138,32 @@ namespace Enterprise.Common
             };
         }
 
+        public static Action<T> Action<T>(Action<T> action)
+        {
+            var target = new WeakReference(action.Target);
+            var method = action.Method;
+            if (action.Target == null)
+            {
+                return action;
+            }
+            return argument =>
+            {
+                var instance = target.Target;
+                if (instance != null)
+                {
+                    method.Invoke(instance, new object[] { argument });
+                }
+            };
+        }
+
         public static Action<T1, T2> Action<T1, T2>(Action<T1, T2> action)
         {
             var target = new WeakReference(action.Target);
             var method = action.Method;
+            if (action.Target == null)
+            {
+                return action;
+            }
             return (first, second) =>
             {
                 var instance = target.Target;
@@ -256,6 +283,11 @@ namespace Enterprise.Common
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue | AttributeTargets.Method)]
     public sealed class NullIsOkAttribute : Attribute
     {
+    }
+
+    public interface IShapeShifter<in T>
+    {
+        void TakeShape(T source);
     }
 
     public interface ICurrentTimeProvider

@@ -169,6 +169,11 @@ namespace Enterprise.Configuration.Validation
         {
             get { return Message; }
         }
+
+        public string FirstError
+        {
+            get { return Message ?? string.Empty; }
+        }
     }
 
     public static class ValidationResultExtensions

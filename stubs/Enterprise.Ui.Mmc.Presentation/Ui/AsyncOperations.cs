@@ -145,6 +145,9 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
         NoCancellation,
         AllowCancellation,
         ShowCancellingPrompt,
+        Allowed = AllowCancellation,
+        OnlyExclusive,
+        RollbackAfterOperationCompletion,
         PreemptivelyByThreadAbortion
     }
 

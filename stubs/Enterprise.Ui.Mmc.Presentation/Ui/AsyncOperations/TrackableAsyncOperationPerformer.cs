@@ -18,6 +18,18 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
             _errorPresenter = errorPresenter;
         }
 
+        public void Execute(string caption, Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception exception)
+            {
+                _errorPresenter.PresentError(exception);
+            }
+        }
+
         public void Execute(AsyncOperation asyncOperation)
         {
             _backgroundExecuter.Add(() =>
