@@ -22,16 +22,6 @@ namespace Enterprise.Common
     }
 }
 
-namespace Enterprise.Common.Collections
-{
-    public static class EnumerableExtensions
-    {
-        public static IEnumerable<T> Yield<T>(this T item)
-        {
-            yield return item;
-        }
-    }
-}
 
 namespace Enterprise.Common.Collections
 {

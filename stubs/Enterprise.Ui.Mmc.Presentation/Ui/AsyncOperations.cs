@@ -135,6 +135,9 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
         NoCancellation,
         AllowCancellation,
         ShowCancellingPrompt,
+        Allowed = AllowCancellation,
+        OnlyExclusive,
+        RollbackAfterOperationCompletion,
         PreemptivelyByThreadAbortion,
         PermitAndPostpone
     }

@@ -15,6 +15,8 @@ namespace Enterprise.Ui.Mmc
         DialogResult ShowDialog(MessageBoxParameters parameters);
 
         DialogResult ShowDialog(Form dialog);
+
+        DialogResult ShowDialog(CommonDialog dialog);
     }
 
     public sealed class DialogPresenter : IDialogPresenter
@@ -34,6 +36,11 @@ namespace Enterprise.Ui.Mmc
         }
 
         public DialogResult ShowDialog(Form dialog)
+        {
+            return _showDialog(dialog);
+        }
+
+        public DialogResult ShowDialog(CommonDialog dialog)
         {
             return _showDialog(dialog);
         }
@@ -66,13 +73,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
             var message = _errorFilter.CanHandle(exception) ? _errorFilter.Handle(exception).Message : exception.Message;
             _dialogPresenter.ShowDialog(new MessageBoxParameters { Text = message, Buttons = MessageBoxButtons.OK, Icon = MessageBoxIcon.Error });
         }
-    }
-
-    public interface ICancelableViewModel
-    {
-        System.Windows.Input.ICommand OkCommand { get; }
-
-        System.Windows.Input.ICommand CancelCommand { get; }
     }
 
     public interface IEntityRequester<T>
@@ -185,6 +185,12 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         protected abstract TEntity GetSuccessResult(TViewModel viewModel);
     }
 
+}
+
+namespace Enterprise.Ui.Mmc.Presentation
+{
+    using Enterprise.Ui.Mmc.Presentation.Dialogs;
+
     public class CancelableWindowsFormHostingWpfView : Form
     {
         public CancelableWindowsFormHostingWpfView(string title)
@@ -194,6 +200,11 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         }
 
         public IDialogCloser DialogCloser { get; private set; }
+
+        public System.Windows.Input.ICommand CancelCommand
+        {
+            get { return new CommandSkeleton(() => DialogCloser.CloseWithResult(DialogResult.Cancel)); }
+        }
 
         public object HostedViewModel { get; private set; }
 

@@ -59,6 +59,13 @@ namespace Enterprise.Ui.Mmc
 
         public Presentation.AsyncOperations.IAsyncCommandExecuter SaveCommand { get; set; }
 
+        public Func<object> ViewFactory { get; set; }
+
+        public object CreateView()
+        {
+            return ViewFactory == null ? null : ViewFactory();
+        }
+
         public void SelectNode(ScopeNode node)
         {
             SnapIn.SelectScopeNode(node);
@@ -142,7 +149,9 @@ namespace Enterprise.Ui.Mmc.InputServices
     {
         FirstButton,
         SecondButton,
-        Button1 = FirstButton
+        Button1 = FirstButton,
+        Yes = FirstButton,
+        No = SecondButton
     }
 
     public interface IConfirmationRequester
@@ -150,6 +159,8 @@ namespace Enterprise.Ui.Mmc.InputServices
         void RequestConfirmation(string message, Action onConfirmed);
 
         void RequestConfirmation(string message, Action onConfirmed, ConfirmationDefaultMessageBoxButton defaultButton);
+
+        bool RequestConfirmation(string message, ConfirmationDefaultMessageBoxButton defaultButton);
     }
 
     public sealed class MessageBoxConfirmationRequester : IConfirmationRequester
@@ -170,6 +181,14 @@ namespace Enterprise.Ui.Mmc.InputServices
 
         public void RequestConfirmation(string message, Action onConfirmed, ConfirmationDefaultMessageBoxButton defaultButton)
         {
+            if (RequestConfirmation(message, defaultButton))
+            {
+                onConfirmed();
+            }
+        }
+
+        public bool RequestConfirmation(string message, ConfirmationDefaultMessageBoxButton defaultButton)
+        {
             var answer = _showMessageBox(new MessageBoxParameters
             {
                 Caption = _caption,
@@ -178,10 +197,7 @@ namespace Enterprise.Ui.Mmc.InputServices
                 Icon = MessageBoxIcon.Question,
                 DefaultButton = defaultButton == ConfirmationDefaultMessageBoxButton.SecondButton ? MessageBoxDefaultButton.Button2 : MessageBoxDefaultButton.Button1
             });
-            if (answer == DialogResult.Yes)
-            {
-                onConfirmed();
-            }
+            return answer == DialogResult.Yes;
         }
     }
 }

@@ -29,24 +29,14 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             }
         }
 
-        public bool IsValidationSucceeded
-        {
-            get { return ValidationInformation.IsValid; }
-        }
-
         protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string errorText)
         {
             _validations.Add(() => isValid() ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(errorText));
         }
 
-        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<Enterprise.Configuration.Validation.ValidationResult> validate)
-        {
-            _validations.Add(validate);
-        }
-
         protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
         {
-            AddValidatedProperty(property, () => validate() == ValidationSucceeded ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
+            _validations.Add(() => string.IsNullOrEmpty(validate()) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
         }
 
         internal void RaisePropertyChanged(string propertyName)
@@ -57,6 +47,16 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
         {
             InvokePropertyChanged(property);
+        }
+
+        public bool IsValidationSucceeded
+        {
+            get { return ValidationInformation.IsValid; }
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<Enterprise.Configuration.Validation.ValidationResult> validate)
+        {
+            _validations.Add(validate);
         }
 
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)
@@ -107,7 +107,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
     }
 
-    public class ErrorViewModel
+    public class ErrorViewModel : ViewModelBase
     {
         public ErrorViewModel()
         {
@@ -119,6 +119,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
 
         public string Message { get; set; }
+
+        public string ExceptionDetails { get; set; }
 
         public string SuggestedUserActions { get; set; }
 
