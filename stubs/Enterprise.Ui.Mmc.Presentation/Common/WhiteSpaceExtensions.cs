@@ -1,6 +1,5 @@
 // Stand-in for the maker's framework (Enterprise.Common, .Collections): white-space, delegate, sequence and size helpers.
 using System;
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 namespace Enterprise.Common
@@ -21,7 +20,6 @@ namespace Enterprise.Common
         }
     }
 }
-
 
 namespace Enterprise.Common.Collections
 {
