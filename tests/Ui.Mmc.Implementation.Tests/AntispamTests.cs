@@ -40,6 +40,13 @@ namespace Ui.Mmc.Implementation.Tests
             return ((object[])node.Tag).OfType<AntispamProtectionViewModel>().Single();
         }
 
+        private static AntispamProtectionViewModel StartAntispam(RunningConsole console, out SecurityServer server, out ResultPaneNode node)
+        {
+            server = console.StartServer("mail1");
+            console.Start("mail1");
+            return ShowAntispam(console, "mail1", out node);
+        }
+
         private static void Eventually(Func<bool> condition)
         {
             Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(20)), "the change did not come");
@@ -89,10 +96,9 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                var server = console.StartServer("mail1");
-                console.Start("mail1");
+                SecurityServer server;
                 ResultPaneNode node;
-                var antispam = ShowAntispam(console, "mail1", out node);
+                var antispam = StartAntispam(console, out server, out node);
                 Assert.Equal(2, antispam.Severity);
 
                 antispam.Severity = 4;
@@ -127,10 +133,9 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                var server = console.StartServer("mail1");
-                console.Start("mail1");
+                SecurityServer server;
                 ResultPaneNode node;
-                var antispam = ShowAntispam(console, "mail1", out node);
+                var antispam = StartAntispam(console, out server, out node);
 
                 var adding = (DnsItemViewModel)antispam.CustomDNSBLList.AddingItem;
                 adding.Zone.Value = "bl.example.org";
@@ -152,10 +157,9 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                var server = console.StartServer("mail1");
-                console.Start("mail1");
+                SecurityServer server;
                 ResultPaneNode node;
-                var antispam = ShowAntispam(console, "mail1", out node);
+                var antispam = StartAntispam(console, out server, out node);
                 var spam = antispam.AntispamRules.Single(rule => rule.Rule.RuleLocalizedName == "Spam");
                 spam.Rule.AddSpamConfidenceLevelHeader.Value = true;
 
@@ -210,10 +214,9 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                var server = console.StartServer("mail1");
-                console.Start("mail1");
+                SecurityServer server;
                 ResultPaneNode node;
-                var blacklist = ShowAntispam(console, "mail1", out node).AntispamBlacklistViewModel;
+                var blacklist = StartAntispam(console, out server, out node).AntispamBlacklistViewModel;
                 blacklist.LoadCommand.Execute(null);
 
                 AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
@@ -315,10 +318,9 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                var server = console.StartServer("mail1");
-                console.Start("mail1");
+                SecurityServer server;
                 ResultPaneNode node;
-                var blacklist = ShowAntispam(console, "mail1", out node).AntispamBlacklistViewModel;
+                var blacklist = StartAntispam(console, out server, out node).AntispamBlacklistViewModel;
                 blacklist.LoadCommand.Execute(null);
                 AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
                 {
@@ -382,10 +384,9 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                var server = console.StartServer("mail1");
-                console.Start("mail1");
+                SecurityServer server;
                 ResultPaneNode node;
-                ShowAntispam(console, "mail1", out node);
+                StartAntispam(console, out server, out node);
                 var bulk = ((object[])node.Tag).OfType<HubProtectionViewModel>().Single().BulkMessagesFilteringSettingsViewModel;
 
                 bulk.IsBulkMessagesFilteringEnabled = true;
@@ -411,10 +412,9 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                var server = console.StartServer("mail1");
-                console.Start("mail1");
+                SecurityServer server;
                 ResultPaneNode node;
-                ShowAntispam(console, "mail1", out node);
+                StartAntispam(console, out server, out node);
                 var attachmentFiltering = ((object[])node.Tag).OfType<HubProtectionViewModel>().Single().AttachmentFilteringSettingsViewModel;
                 Assert.True(attachmentFiltering.IsVisible);
                 Assert.False(attachmentFiltering.RemoveRuleCommand.CanExecute(null));
