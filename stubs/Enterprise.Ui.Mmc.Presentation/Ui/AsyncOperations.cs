@@ -148,7 +148,8 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
         Allowed = AllowCancellation,
         OnlyExclusive,
         RollbackAfterOperationCompletion,
-        PreemptivelyByThreadAbortion
+        PreemptivelyByThreadAbortion,
+        PermitAndPostpone
     }
 
     public interface ITrackableAsyncOperationPerformer

@@ -27,28 +27,6 @@ namespace Enterprise.Ui.Mmc.Presentation.View
 
 namespace Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker
 {
-    public sealed class AdObjectsEditableListViewModelArguments
-    {
-        public AdObjectsEditableListViewModelArguments(IJobExecuter jobExecuter, IDirectoryEntryFactory directoryEntryFactory, ISynchronizationContext synchronizationContext, IResourceProvider resourceProvider, ISubsetTypeManager subsetTypeManager)
-        {
-            JobExecuter = jobExecuter;
-            DirectoryEntryFactory = directoryEntryFactory;
-            SynchronizationContext = synchronizationContext;
-            ResourceProvider = resourceProvider;
-            SubsetTypeManager = subsetTypeManager;
-        }
-
-        public IJobExecuter JobExecuter { get; private set; }
-
-        public IDirectoryEntryFactory DirectoryEntryFactory { get; private set; }
-
-        public ISynchronizationContext SynchronizationContext { get; private set; }
-
-        public IResourceProvider ResourceProvider { get; private set; }
-
-        public ISubsetTypeManager SubsetTypeManager { get; private set; }
-    }
-
     public sealed class AsyncAdObjectResolver
     {
         private readonly IJobExecuter _jobExecuter;
@@ -101,6 +79,28 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker
 namespace Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel
 {
     using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
+
+    public sealed class AdObjectsEditableListViewModelArguments
+    {
+        public AdObjectsEditableListViewModelArguments(IJobExecuter jobExecuter, IDirectoryEntryFactory directoryEntryFactory, ISynchronizationContext synchronizationContext, IResourceProvider resourceProvider, ISubsetTypeManager subsetTypeManager)
+        {
+            JobExecuter = jobExecuter;
+            DirectoryEntryFactory = directoryEntryFactory;
+            SynchronizationContext = synchronizationContext;
+            ResourceProvider = resourceProvider;
+            SubsetTypeManager = subsetTypeManager;
+        }
+
+        public IJobExecuter JobExecuter { get; private set; }
+
+        public IDirectoryEntryFactory DirectoryEntryFactory { get; private set; }
+
+        public ISynchronizationContext SynchronizationContext { get; private set; }
+
+        public IResourceProvider ResourceProvider { get; private set; }
+
+        public ISubsetTypeManager SubsetTypeManager { get; private set; }
+    }
 
     public abstract class AdObjectsEditableListViewModelBase<T> : EditableListViewModel<T>
     {

@@ -63,6 +63,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         {
             child.PropertyChanged += (sender, args) => ItemDataChanged();
         }
+
+        protected void RegisterChildViewModelThatChangeItemData(INotifyPropertyChanged[] children)
+        {
+            Array.ForEach(children, RegisterChildViewModelThatChangeItemData);
+        }
     }
 
     public class EditableListViewModelParameters
@@ -139,7 +144,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         {
             var item = AddingItem;
             var validated = item as ViewModelBase;
-            if (!item.CanBeAdded || validated != null && !validated.IsValidationSucceeded || !item.TryCommitAdding() || !TryAdd(item))
+            if (!item.CanBeAdded || validated != null && !validated.IsValidationSucceeded || _validator != null && !_validator.Validate(item.Model).IsValid || !item.TryCommitAdding() || !TryAdd(item))
             {
                 return false;
             }
@@ -204,6 +209,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         }
 
         public IList<T> List { get; private set; }
+
+        public bool Enabled { get; set; }
     }
 
     public sealed class EditableItemsViewModel : EditableListViewModel<StringItem>

@@ -38,6 +38,12 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             set { SetValue(value); }
         }
 
+        public TEnum EnumerationValue
+        {
+            get { return Value; }
+            set { Value = value; }
+        }
+
         public void UpdatePropertySource(TSource source)
         {
             _source = source;
