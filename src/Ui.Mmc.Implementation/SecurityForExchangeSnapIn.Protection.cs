@@ -11,6 +11,7 @@ using Enterprise.Common.Localizing;
 using Enterprise.Configuration;
 using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.TaskManaging;
