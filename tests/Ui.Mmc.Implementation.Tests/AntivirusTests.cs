@@ -165,9 +165,12 @@ namespace Ui.Mmc.Implementation.Tests
                     mailboxObject.UserName = userName;
                     chosen.ObjectsToScan.Add(mailboxObject);
                 }
-                var folder = creator.CreateObject<IOnDemandMailboxScanningObject>();
-                folder.PublicFolderPath = @"\Sales";
-                chosen.ObjectsToScan.Add(folder);
+                foreach (var path in new[] { @"\Sales", @"\Sales\Europe" })
+                {
+                    var folder = creator.CreateObject<IOnDemandMailboxScanningObject>();
+                    folder.PublicFolderPath = path;
+                    chosen.ObjectsToScan.Add(folder);
+                }
                 server.SetSubset(chosen);
                 console.Start("mail1");
                 var node = ShowProtection(console, "mail1");
@@ -193,7 +196,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Eventually(() => progress.IsInCompletedState && !onDemand.ScanningToggler.IsTaskRunning);
                 Assert.Single(console.MessageBoxes);
                 var information = progress.ScanningInformation;
-                Assert.Equal(new[] { 2, 2, 1, 1, 0, 1 }, new[] { information.ScannedMailboxesCount, information.TotalMailboxesCount, information.ScannedPublicFoldersCount, information.TotalPublicFoldersCount, information.ThreatInMailboxesCount, information.ThreatInPublicFoldersCount });
+                Assert.Equal(new[] { 2, 2, 2, 2, 0, 1 }, new[] { information.ScannedMailboxesCount, information.TotalMailboxesCount, information.ScannedPublicFoldersCount, information.TotalPublicFoldersCount, information.ThreatInMailboxesCount, information.ThreatInPublicFoldersCount });
             }
         }
 
