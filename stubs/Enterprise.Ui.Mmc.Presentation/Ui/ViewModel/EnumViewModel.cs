@@ -41,7 +41,7 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         public TEnum EnumerationValue
         {
             get { return Value; }
-            set { SetValue(value); }
+            set { Value = value; }
         }
 
         public void UpdatePropertySource(TSource source)
