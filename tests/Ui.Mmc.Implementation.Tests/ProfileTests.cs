@@ -186,7 +186,7 @@ namespace Ui.Mmc.Implementation.Tests
 
                 var states = ((ProfileViewModel)console.Show("Profiles", "Sales").PaneViewModel).ServerStatesListViewModel.ServerStateList;
                 var gettingData = ResourceProvider.GetString_ProfileDashboard_GettingComponentData();
-                Assert.True(SpinWait.SpinUntil(() => states.Count == 3 && states.All(state => state.UpdateComponentStateDescriptorProvider?.Description is string description && description != gettingData), TimeSpan.FromSeconds(20)));
+                Assert.True(SpinWait.SpinUntil(() => states.Count == 3 && states.All(state => state.UpdateComponentStateDescriptorProvider?.Description is string description && description != gettingData) && states.Count(state => state.ProductVersion != null) == 2, TimeSpan.FromSeconds(20)));
 
                 Assert.Equal(new[] { "gone1", "hub1", "mailbox1" }, states.Select(state => state.ServerName));
                 Assert.Equal(ResourceProvider.GetString_ProfileDashboard_ServerIsUnavailable(), states[0].UpdateComponentStateDescriptorProvider.Description);
