@@ -4,13 +4,17 @@ using Enterprise.Configuration.Persistence;
 
 namespace Configuration.SecurityForExchange
 {
-    public static class DefaultSubsets
+    public static partial class DefaultSubsets
     {
         public static DefaultSubsetProvider Create(SubsetObjectCreator creator)
         {
             var defaults = new DefaultSubsetProvider(creator);
             defaults.Register<IProfileCentralizationSubset>(subset => subset.ProfileEnvironment = ProfileCentralizationEnvironment.StandaloneServer);
+            AntivirusDefaults.Register(defaults);
+            RegisterAntispam(defaults);
             return defaults;
         }
+
+        static partial void RegisterAntispam(DefaultSubsetProvider defaults);
     }
 }

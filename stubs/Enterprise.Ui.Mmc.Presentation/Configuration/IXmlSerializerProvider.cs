@@ -3,5 +3,8 @@ namespace Enterprise.Common.XmlSerialization
 {
     public interface IXmlSerializerProvider
     {
+        string Serialize(object value);
+
+        T Deserialize<T>(string serialized, System.Type implementationType);
     }
 }

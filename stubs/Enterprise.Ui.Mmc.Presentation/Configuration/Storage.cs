@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration.Persistence;
 
 namespace Enterprise.Configuration.Storage
@@ -30,6 +31,21 @@ namespace Enterprise.Configuration.Storage
             var element = new XElement("Subset");
             Write(element, subset);
             return element.ToString(SaveOptions.DisableFormatting);
+        }
+
+        public string Serialize(object value)
+        {
+            return SerializeSubset(value);
+        }
+
+        public T Deserialize<T>(string serialized, Type implementationType)
+        {
+            var value = DeserializeSubset(typeof(T), serialized);
+            if (!(value is T))
+            {
+                throw new InvalidOperationException(string.Format("The content is not a {0}", typeof(T).Name));
+            }
+            return (T)value;
         }
 
         public object DeserializeSubset(Type subsetType, string serializedSubset)

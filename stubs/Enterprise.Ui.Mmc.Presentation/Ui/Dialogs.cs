@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Forms;
 using Enterprise.Common.Threading;
 using Enterprise.Ui.Mmc.Presentation.Commands;
+using Enterprise.Ui.Mmc.Presentation.Dialogs.Closers;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Microsoft.ManagementConsole.Advanced;
 
@@ -46,6 +47,14 @@ namespace Enterprise.Ui.Mmc
     }
 }
 
+namespace Enterprise.Ui.Mmc.Presentation.Dialogs.Closers
+{
+    public interface IDialogCloser
+    {
+        void CloseWithResult(DialogResult result);
+    }
+}
+
 namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 {
     public sealed class MessageBoxErrorPresenter : Enterprise.Common.Ui.IGeneralErrorPresenter
@@ -66,11 +75,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         }
     }
 
-    public interface IDialogCloser
-    {
-        void Close(DialogResult result);
-    }
-
     public interface IEntityRequester<T>
     {
         void Request(Action<T> entityProvidedContinuation, T proposedEntityObject = default(T));
@@ -83,7 +87,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         public EditingDialogViewModel(Func<ViewModelBase> edited, Action<DialogResult> close)
         {
             _close = close;
-            OkCommand = new CommandSkeleton(() => close(DialogResult.OK), () => edited().ValidationInformation.IsValid);
+            OkCommand = new CommandSkeleton(() => close(DialogResult.OK), () => edited() == null || edited().ValidationInformation.IsValid);
             CancelCommand = new CommandSkeleton(() => close(DialogResult.Cancel));
         }
 
@@ -92,14 +96,14 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         public IRaisableCommand CancelCommand { get; private set; }
     }
 
-    public sealed class EditingViewModel<T> where T : ViewModelBase
+    public sealed class EditingViewModel<T>
     {
         private readonly System.Threading.ManualResetEventSlim _closed = new System.Threading.ManualResetEventSlim();
 
         public EditingViewModel(T edited)
         {
             Edited = edited;
-            Dialog = new EditingDialogViewModel(() => Edited, result =>
+            Dialog = new EditingDialogViewModel(() => Edited as ViewModelBase, result =>
             {
                 Result = result;
                 _closed.Set();
@@ -199,7 +203,7 @@ namespace Enterprise.Ui.Mmc.Presentation
 
         public System.Windows.Input.ICommand CancelCommand
         {
-            get { return new CommandSkeleton(() => DialogCloser.Close(DialogResult.Cancel)); }
+            get { return new CommandSkeleton(() => DialogCloser.CloseWithResult(DialogResult.Cancel)); }
         }
 
         public object HostedViewModel { get; private set; }
@@ -218,7 +222,7 @@ namespace Enterprise.Ui.Mmc.Presentation
                 _form = form;
             }
 
-            public void Close(DialogResult result)
+            public void CloseWithResult(DialogResult result)
             {
                 _form.DialogResult = result;
                 _form.Close();

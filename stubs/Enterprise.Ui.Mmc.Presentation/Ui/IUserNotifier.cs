@@ -1,4 +1,4 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc): tells the user of an error in a message box.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc): tells the user of an error or a warning in a message box.
 using System;
 using System.Windows.Forms;
 using Microsoft.ManagementConsole.Advanced;
@@ -8,6 +8,8 @@ namespace Enterprise.Ui.Mmc
     public interface IUserNotifier
     {
         void ShowError(string message);
+
+        void Notify(MessageBoxIcon icon, string message);
     }
 
     public sealed class MessageBoxUserNotifier : IUserNotifier
@@ -23,7 +25,12 @@ namespace Enterprise.Ui.Mmc
 
         public void ShowError(string message)
         {
-            _showMessageBox(new MessageBoxParameters { Caption = _caption, Text = message, Buttons = MessageBoxButtons.OK, Icon = MessageBoxIcon.Error });
+            Notify(MessageBoxIcon.Error, message);
+        }
+
+        public void Notify(MessageBoxIcon icon, string message)
+        {
+            _showMessageBox(new MessageBoxParameters { Caption = _caption, Text = message, Buttons = MessageBoxButtons.OK, Icon = icon });
         }
     }
 }

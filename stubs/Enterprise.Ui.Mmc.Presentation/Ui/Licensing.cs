@@ -277,11 +277,11 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls
             }
         }
 
-        private sealed class WizardCloser : IDialogCloser
+        private sealed class WizardCloser : Dialogs.Closers.IDialogCloser
         {
             public DialogResult Result { get; private set; }
 
-            public void Close(DialogResult result)
+            public void CloseWithResult(DialogResult result)
             {
                 Result = result;
             }

@@ -7,6 +7,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
     public abstract class ViewModelBase : INotifyPropertyChanged
     {
+        protected const string ValidationSucceeded = null;
+
         private readonly System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>> _validations = new System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>>();
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -37,6 +39,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             _validations.Add(() => string.IsNullOrEmpty(validate()) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
         }
 
+        internal void RaisePropertyChanged(string propertyName)
+        {
+            OnPropertyChanged(propertyName);
+        }
+
         protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
         {
             InvokePropertyChanged(property);
@@ -45,6 +52,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         public bool IsValidationSucceeded
         {
             get { return ValidationInformation.IsValid; }
+        }
+
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<Enterprise.Configuration.Validation.ValidationResult> validate)
+        {
+            _validations.Add(validate);
         }
 
         protected void InvokePropertyChanged<T>(Expression<Func<T>> property)

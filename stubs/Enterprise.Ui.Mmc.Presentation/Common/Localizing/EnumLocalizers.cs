@@ -47,7 +47,12 @@ namespace Enterprise.Common.Localizing
         }
     }
 
-    public sealed class DictionaryBasedEnumValueLocalizer<T>
+    public interface IEnumLocalizer<T>
+    {
+        IDictionary<T, string> GetLocalizedValuesDictionary(IResourceProvider resourceProvider);
+    }
+
+    public sealed class DictionaryBasedEnumValueLocalizer<T> : ITwoWayEnumValueLocalizer<T>
     {
         private readonly IDictionary<T, string> _values;
 

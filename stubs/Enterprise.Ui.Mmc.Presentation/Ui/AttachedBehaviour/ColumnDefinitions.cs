@@ -22,6 +22,11 @@ namespace Enterprise.Ui.Mmc.Presentation.AttachedBehaviour
 
     public sealed class PermanentColumnSettings
     {
+        public PermanentColumnSettings(string propertyName, string caption, bool canUserSort, bool isAlwaysVisible, string sortMemberPath)
+            : this(propertyName, caption, canUserSort, isAlwaysVisible, sortMemberPath, null)
+        {
+        }
+
         public PermanentColumnSettings(string propertyName, string caption, bool canUserSort, bool isAlwaysVisible, string sortMemberPath, string cellTemplateKey)
         {
             PropertyName = propertyName;
@@ -93,6 +98,11 @@ namespace Enterprise.Ui.Mmc.Presentation.AttachedBehaviour
         public double CreateDataGridLength(int width)
         {
             return width;
+        }
+
+        public double CreateAutoSizedDataGridLength()
+        {
+            return double.NaN;
         }
 
         public void FillColumnDefinitionsSubset(IColumnDefinitionsSubset subset, ColumnTemplate[] templates)

@@ -1,15 +1,20 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.ViewModel): a command over delegates taking the command parameter.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.ViewModel): a delegate command with a parameter.
 using System;
 using System.Windows.Input;
 
 namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
-    public class RelayCommand : ICommand
+    public class RelayCommand : ICommand, IDisposable
     {
         public static readonly ICommand EmptyCommand = new RelayCommand(_ => { }, _ => false);
 
         private readonly Action<object> _execute;
         private readonly Func<object, bool> _canExecute;
+
+        public RelayCommand(Action<object> execute)
+            : this(execute, _ => true)
+        {
+        }
 
         public RelayCommand(Action<object> execute, Func<object, bool> canExecute)
         {
@@ -40,6 +45,16 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         public void Execute(object parameter)
         {
             _execute(parameter);
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            CanExecuteChanged(this, EventArgs.Empty);
+        }
+
+        public void Dispose()
+        {
+            CanExecuteChanged = delegate { };
         }
     }
 }

@@ -1,0 +1,159 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.ServiceModel;
+
+using Common.Configuration.BigListStorage;
+
+using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.Antispam.Engine;
+
+using Enterprise.Common;
+using Enterprise.Common.ActiveDirectory;
+using Enterprise.Common.Localizing;
+using Enterprise.Common.Threading;
+using Enterprise.Common.XmlSerialization;
+using Enterprise.Configuration;
+using Enterprise.Configuration.FormatRecognizer;
+using Enterprise.Configuration.Persistence;
+using Enterprise.Configuration.Validation;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
+using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
+using Enterprise.Ui.Mmc.Presentation.Commands;
+using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.Persistence;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
+
+using Ui.Mmc.Implementation.Controls.AdObjectsEditableList;
+using Ui.Mmc.Implementation.Dialogs;
+using Ui.Mmc.Implementation.Nodes.Protection.AttachmentFiltering.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport;
+using Ui.Mmc.Implementation.Nodes.Protection.Model;
+using Ui.Mmc.Implementation.Nodes.Protection.Tests;
+using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
+
+namespace Ui.Mmc.Implementation {
+    public partial class SecurityForExchangeSnapIn
+    {
+        private void AddAntispamPages(ServerNodes server, ProtectionPages pages)
+        {
+            var antispam = CreateAntispamPages(server);
+            var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator);
+            var adObjectPicker = new DialogAdObjectPicker(ShowDialog);
+            var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false);
+            whitelistedSenders.Init();
+            var bulkMessages = new BulkMessagesFilteringSettingsViewModel(whitelistedSenders, _resourceProvider);
+            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            var fileTypesQueue = new BlockingQueue<EditingViewModel<FileTypesViewModel>>();
+            var fileMasksQueue = new BlockingQueue<EditingViewModel<EditableItemsViewModel>>();
+            var addressesQueue = new BlockingQueue<EditingViewModel<AdObjectsEditableListViewModel>>();
+            var formats = new RecognizedFormats();
+            var validator = new SubsetValidator();
+            var attachmentFiltering = new AttachmentFilteringSettingsViewModel(_objectCreator,
+                new FileMasksEditor(_resourceProvider, dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(validator)),
+                new KeywordsEditor(_resourceProvider, dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(validator), _objectCreator),
+                formats,
+                new FileFormatsChooseDialog(_resourceProvider, dataEditDialogPresenter, fileTypesQueue, formats),
+                dataEditDialogPresenter,
+                addressesQueue,
+                _resourceProvider,
+                adObjectsArguments,
+                _serializerProvider,
+                adObjectPicker);
+            var hub = new HubProtectionViewModel(pages.Transport, antispam.AntispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
+            var save = new CommandSkeleton(() =>
+            {
+                server.Loader.Save(pages.LoadTargets.ToArray());
+                pages.Saved();
+            });
+            var testFacade = new ManagementOfAttachmentFilteringSettingsTestFacade(_uiThread, fileTypesQueue, fileMasksQueue, addressesQueue, server.Configuration, attachmentFiltering, new PersistenceManagerCommands(save));
+            HostTestFacade(server.Name, testFacade);
+            pages.Loaded += antispam.Loaded;
+            pages.LoadTargets.AddRange(antispam.LoadTargets);
+            pages.LoadTargets.AddRange(new object[] { hub, attachmentFiltering, bulkMessages, testFacade });
+            var pane = new Lazy<object>(() => CreateProtectionPane(server, pages, hub));
+            server.Protection.Showing += () => server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? pane;
+        }
+
+        private void HostTestFacade(string serverName, IManagementOfAttachmentFilteringSettingsTestFacade testFacade)
+        {
+            var consoleHome = Environment.GetEnvironmentVariable(ConsoleHomeVariable) ??
+                              Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SecurityForExchange");
+            var address = new FileConfigurationManager(consoleHome, _serializerProvider, DefaultSubsets.Create(_objectCreator)).Load<ITestFacadeHostingSettings>().AttachmentFilteringTestFacadeAddress;
+            if (string.IsNullOrEmpty(address))
+            {
+                return;
+            }
+            var host = new ServiceHost(testFacade, new Uri(address.TrimEnd('/') + "/" + serverName));
+            host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.Single;
+            host.AddServiceEndpoint(typeof(IManagementOfAttachmentFilteringSettingsTestFacade), new BasicHttpBinding(), string.Empty);
+            host.Open();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private object CreateProtectionPane(ServerNodes server, ProtectionPages pages, HubProtectionViewModel hub)
+        {
+            return new ProtectionPaneViewModel(pages.General, pages.Mailbox, hub, server.Features, server.ProfileCentralization);
+        }
+
+        private AntispamPages CreateAntispamPages(ServerNodes server)
+        {
+            var productName = _resourceProvider.GetString_Common_ProductName();
+            var persistence = new PersistenceManagerConfigurator(_uiThread);
+            var container = new AntispamSubsetsContainer(persistence);
+            var ksn = new AntispamKsnSettingsViewModel(container, server.Navigation.Create(server.Protection));
+            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            var settingsDialogPresenter = new SettingsDialogPresenter(new DataEditDialogPresenter(ShowDialog));
+            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, productName);
+            var userNotifier = new MessageBoxUserNotifier(ShowMessageBox, productName);
+            var timeProvider = new LocalTimeProvider();
+            var actingUser = Environment.UserName;
+            var provider = _providerFactory.GetProvider(server.Name);
+
+            var blacklistFile = new BlacklistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var columns = new ColumnDefinitionsSubsetFactory(_objectCreator);
+            var blacklist = new AntispamBlacklistViewModel(new AntispamExclusionsViewModelArguments<IAntispamBlacklistItem, BlacklistItemEditDialogViewModel>(
+                new ColumnDefinitions(new AntispamBlacklistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamBlacklistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, confirmationRequester,
+                operationPerformer, timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
+                new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile), blacklistFile,
+                provider.GetService<IBigListSubsetModifier<IAntispamBlacklistItem>>, new BlockingQueue<EditingViewModel<BlacklistItemEditDialogViewModel>>(),
+                new AntispamExclusionItemsListImportPerformer<IAntispamBlacklistItem>(blacklistFile, userNotifier, operationPerformer, _resourceProvider)));
+
+            var whitelistFile = new WhitelistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var whitelist = new AntispamWhitelistViewModel(new AntispamWhitelistViewModelArguments(
+                new ColumnDefinitions(new AntispamWhitelistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamWhitelistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
+                provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, confirmationRequester, operationPerformer, timeProvider, actingUser, _objectCreator,
+                settingsDialogPresenter, new DialogAdObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
+                _activeDirectory, _uiThread, new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile),
+                new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, userNotifier, operationPerformer, _resourceProvider), whitelistFile));
+
+            var dnsListParameters = new SubsetEditableListViewModelParameters(new SubsetValidator());
+            var antispamProtection = new AntispamProtectionViewModel(_resourceProvider, ksn, whitelist, blacklist, container)
+            {
+                CustomDNSBLList = new DnsListViewModel(dnsListParameters, _objectCreator),
+                CustomSURBLList = new DnsListViewModel(dnsListParameters, _objectCreator)
+            };
+            return new AntispamPages
+            {
+                AntispamProtection = antispamProtection,
+                LoadTargets = new object[] { antispamProtection, ksn, container },
+                Loaded = persistence.NotifyLoaded
+            };
+        }
+
+        private sealed class AntispamPages
+        {
+            public AntispamProtectionViewModel AntispamProtection { get; set; }
+
+            public object[] LoadTargets { get; set; }
+
+            public System.Action Loaded { get; set; }
+        }
+    }
+}
