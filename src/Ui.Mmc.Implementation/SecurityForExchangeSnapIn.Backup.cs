@@ -36,9 +36,8 @@ namespace Ui.Mmc.Implementation {
         {
             var paneModel = new BackupPaneModel(server.Name);
             var presentation = _providerFactory.GetProvider(server.Name).GetService<IServerBackupPresentation>();
-            var backupConfiguration = new BackupConfigurationViewModel();
             SetUpBackupPane(server.Backup, paneModel, new BackupContextLoader(new ServerBackupPresentationProvider(presentation), paneModel, _uiThread), () => presentation, null,
-                backupConfiguration, () => server.Loader.Load(backupConfiguration), () => server.Loader.Save(backupConfiguration));
+                presentation, Actions.DoNothing, Actions.DoNothing);
         }
 
         partial void AddProfileBackupPanes(ProfileNodes profile)

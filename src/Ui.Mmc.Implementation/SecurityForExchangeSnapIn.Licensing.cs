@@ -25,13 +25,17 @@ using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.Controls;
 using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.Controls.Logging.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.Controls.Proxy;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.Dialogs.KsnAgreement;
 using Enterprise.Ui.Mmc.Presentation.Dialogs.MailTemplateEditor;
 using Enterprise.Ui.Mmc.Presentation.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
+using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel;
 using Ui.Mmc.Implementation.Controls.Backup.Services;
 using Ui.Mmc.Implementation.Controls.Configuration;
 using Ui.Mmc.Implementation.Controls.Configuration.ViewModel;
@@ -39,6 +43,7 @@ using Ui.Mmc.Implementation.Controls.EmailSendingSettings.ViewModel;
 using Ui.Mmc.Implementation.Nodes.Licensing.View;
 using Ui.Mmc.Implementation.Nodes.Licensing.ViewModel;
 using Ui.Mmc.Implementation.Nodes.Notifications.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Settings.ViewModel;
 
 using ConfigurationViewModels = Ui.Mmc.Implementation.Configuration;
 
@@ -162,12 +167,24 @@ namespace Ui.Mmc.Implementation {
                 _resourceProvider.GetString_ImportExportConfiguration_DefaultFileName(),
                 profileCentralization,
                 new MessageBoxErrorViewModelPresenter(new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()))));
-            node.Tag = sharedTargets.Concat(new object[] { accessControl, exportImport }).ToArray();
-            SetUpPane(node, accessControl, () =>
+            var ksn = new KsnSettingsViewModel(new KsnAgreementDialog(ShowDialog, _resourceProvider.GetString_KsnSettings_AgreementText()), new DialogInputRequester(ShowDialog, InputKind.Folder),
+                new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()), _helpPresenter, _resourceProvider);
+            var logging = new LoggingViewModel<IRenviliaDeploymentInformation>();
+            var logFolder = new LogFolderViewModel(new DialogInputRequester(ShowDialog, InputKind.Folder));
+            var backup = new BackupConfigurationViewModel();
+            var proxy = new ProxySettingViewModel();
+            var settings = new SettingsPaneViewModel<IRenviliaDeploymentInformation>(accessControl, logging, logFolder, backup, exportImport, ksn, profileCentralization, proxy);
+            var targets = sharedTargets.Concat(new object[] { logging, logFolder, backup, ksn, proxy }).ToArray();
+            node.Tag = targets.Concat(new object[] { accessControl }).ToArray();
+            SetUpPane(node, settings, () =>
             {
-                Array.ForEach(sharedTargets, loader.Load);
+                Array.ForEach(targets, loader.Load);
                 _activeDirectoryLoader.Load(accessControl);
-            }, () => _activeDirectoryLoader.Save(accessControl));
+            }, () =>
+            {
+                loader.Save(targets);
+                _activeDirectoryLoader.Save(accessControl);
+            });
         }
 
         private static class LicenseWizardPages

@@ -32,6 +32,7 @@ using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel;
 using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.Filters;
 using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.Utils;
 using Ui.Mmc.Implementation.Controls.Backup.Services;
+using Ui.Mmc.Implementation.Nodes.Settings.ViewModel;
 using Xunit;
 
 namespace Ui.Mmc.Implementation.Tests
@@ -484,9 +485,8 @@ namespace Ui.Mmc.Implementation.Tests
             {
                 var server = console.StartServer("mail1");
                 console.Start("mail1");
-                var node = console.Node("mail1", "Backup");
-                new Backup(node);
-                var limits = ((object[])node.Tag).OfType<BackupConfigurationViewModel>().Single();
+                var node = console.Show("mail1", "Settings");
+                var limits = ((SettingsPaneViewModel<IRenviliaDeploymentInformation>)node.PaneViewModel).Backup;
 
                 limits.MaxDaysSpentInStorage.Value = 30;
                 limits.MaxStorageSizeInMegaBytes.Value = 2048;
@@ -495,7 +495,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(2048, server.GetSubset<IBackupConfigurationSubset2>().MaxStorageSizeInMegaBytes);
 
                 limits.MaxDaysSpentInStorage.Value = 1;
-                new Backup(node);
+                RunningConsole.Await(node.LoadCommand, node.Refresh);
                 Assert.Equal(30, limits.MaxDaysSpentInStorage.Value);
             }
         }

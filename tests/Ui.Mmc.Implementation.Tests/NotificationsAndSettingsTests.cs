@@ -1,22 +1,25 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Common.Configuration.SubsetsInformation;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.ExchangeAuthentication;
+using Configuration.SecurityForExchange.Ksn;
 using Configuration.SecurityForExchange.Notifications;
 using Configuration.SecurityForExchange.Profiles;
 using Configuration.SecurityForExchange.SubsetsClassification;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Interop.Interfaces;
 using Enterprise.Common.Localizing;
+using Enterprise.Configuration.Subsets.Logging;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Dialogs.MailTemplateEditor;
 using Resources.Strings;
 using SecurityForExchange.Servers;
-using Ui.Mmc.Implementation.Controls.Configuration.ViewModel;
 using Ui.Mmc.Implementation.Nodes.Licensing.ViewModel;
 using Ui.Mmc.Implementation.Nodes.Notifications.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Settings.ViewModel;
 using Xunit;
 
 namespace Ui.Mmc.Implementation.Tests
@@ -125,7 +128,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var notifications = (NotificationListViewModel)node.PaneViewModel;
                 notifications.DoSendNotificationsToInternalUsersOnly = true;
                 RunningConsole.Await(node.SaveCommand, node.Apply);
-                var exportImport = (ConfigurationExportImportViewModel)((object[])console.Show("mail1", "Settings").Tag).Last();
+                var exportImport = Settings(console, "mail1").ConfigurationExportImportViewModel;
 
                 exportImport.ExportConfigurationToFile(file, new SubsetDescriptionProvider().WhereBelongsToConfigurationArea(ConfigurationArea.Notifications).Select(subset => subset.Type));
                 Assert.Contains(typeof(INotificationListSubset5).FullName, File.ReadAllText(file));
@@ -155,7 +158,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Directory.CreateDirectory(console.Home);
                 LicensingTests.ManageByProfile(server, console.AddProfile("Sales", "mail1").Name);
                 console.Start("mail1");
-                var exportImport = (ConfigurationExportImportViewModel)((object[])console.Show("mail1", "Settings").Tag).Last();
+                var exportImport = Settings(console, "mail1").ConfigurationExportImportViewModel;
                 exportImport.ExportConfigurationToFile(file, new[] { typeof(INotificationListSubset5) });
 
                 Assert.Throws<System.InvalidOperationException>(() => exportImport.ImportConfigurationFromFile(file));
@@ -173,7 +176,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var profile = console.AddProfile("Sales", "mail1");
                 console.Start();
                 var node = console.Show("Profiles", "Sales", "Settings");
-                var access = (AccessControlViewModel)node.PaneViewModel;
+                var access = ((SettingsPaneViewModel<IRenviliaDeploymentInformation>)node.PaneViewModel).AccessControlViewModel;
                 Assert.True(access.IsRoleModificationEnabled);
 
                 access.IsProductAdministratorEnabled = true;
@@ -215,6 +218,74 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.True(((LicensingPaneViewModel)console.Node("mail1", "Licensing").PaneViewModel).Licenses.SubscriptionLicenseViewModel.ActivationKeyViewModel.IsReadonly);
                 Assert.False(((LicensingPaneViewModel)console.Node("mail2", "Licensing").PaneViewModel).Licenses.SubscriptionLicenseViewModel.ActivationKeyViewModel.IsReadonly);
             }
+        }
+
+        [Fact]
+        public void PrivateKsnIsLoadedFromAFolderAndAMissingFileIsReported()
+        {
+            SecurityServer server;
+            using (var console = LicensingTests.StartConsole(out server))
+            {
+                var folder = Path.Combine(console.Home, "kpsn");
+                Directory.CreateDirectory(folder);
+                File.WriteAllBytes(Path.Combine(folder, "kc_private.xms"), new byte[] { 1, 2 });
+                File.WriteAllBytes(Path.Combine(folder, "kh_private.xms"), new byte[] { 3 });
+                console.Start("mail1");
+                var node = console.Show("mail1", "Settings");
+                var ksn = ((SettingsPaneViewModel<IRenviliaDeploymentInformation>)node.PaneViewModel).KsnSettingsViewModel;
+                console.SnapIn.DialogAnswerer = dialog =>
+                {
+                    ((InputRequest)dialog).Value = folder;
+                    return DialogResult.OK;
+                };
+
+                ksn.KsnCloudType = KsnCloudType.PrivateKpsn;
+                Assert.Equal(ResourceProvider.GetString_KsnSettings_KpsnConfigurationIsIncorrect(), ksn.ValidationInformation.Message);
+                ksn.LoadKpsnConfigurationCommand.Execute(null);
+                Assert.Equal(ResourceProvider.GetString_KsnSettings_KpsnFileNotFound(Path.Combine(folder, "ksncli_private.dat")), console.MessageBoxes.Last().Text);
+                Assert.Equal(ResourceProvider.GetString_KsnSettings_StatusNotConfigured(), ksn.KpsnStatus);
+
+                File.WriteAllBytes(Path.Combine(folder, "ksncli_private.dat"), new byte[] { 4, 5, 6 });
+                ksn.LoadKpsnConfigurationCommand.Execute(null);
+                Assert.Equal(ResourceProvider.GetString_KsnSettings_StatusConfigured(), ksn.KpsnStatus);
+                Assert.True(ksn.ValidationInformation.IsValid);
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                var saved = server.GetSubset<IKsnCloudSettingsSubset4>();
+                Assert.Equal(KsnCloudType.PrivateKpsn, saved.KsnCloudType);
+                Assert.Equal(new byte[] { 4, 5, 6 }, saved.KsncliPrivateDat);
+            }
+        }
+
+        [Fact]
+        public void LoggingSettingsAreSavedOnApply()
+        {
+            SecurityServer server;
+            using (var console = LicensingTests.StartConsole(out server))
+            {
+                console.Start("mail1");
+                var node = console.Show("mail1", "Settings");
+                var settings = (SettingsPaneViewModel<IRenviliaDeploymentInformation>)node.PaneViewModel;
+                console.SnapIn.DialogAnswerer = dialog =>
+                {
+                    ((InputRequest)dialog).Value = @"D:\Logs";
+                    return DialogResult.OK;
+                };
+
+                settings.Logging.IsEnabled = true;
+                settings.Logging.Level = TraceLevel.Verbose;
+                settings.LogFolder.BrowseCommand.Execute(null);
+                RunningConsole.Await(node.SaveCommand, node.Apply);
+
+                Assert.True(server.GetSubset<ITraceSettingsSubset>().IsEnabled);
+                Assert.Equal(TraceLevel.Verbose, server.GetSubset<ITraceSettingsSubset>().Level);
+                Assert.Equal(@"D:\Logs", server.GetSubset<ILogFolderSubset>().Folder);
+            }
+        }
+
+        private static SettingsPaneViewModel<IRenviliaDeploymentInformation> Settings(RunningConsole console, string server)
+        {
+            return (SettingsPaneViewModel<IRenviliaDeploymentInformation>)console.Show(server, "Settings").PaneViewModel;
         }
 
         private static int[] ChildIcons(RunningConsole console, string server)

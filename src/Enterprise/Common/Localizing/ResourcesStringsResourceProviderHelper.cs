@@ -994,6 +994,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("KeywordsEditor_DialogCaption");
         }
 
+        public static string GetString_KsnSettings_AgreementText(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("KsnSettings_AgreementText");
+        }
+
         public static string GetString_KsnSettings_KpsnConfigurationIsIncorrect(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("KsnSettings_KpsnConfigurationIsIncorrect");
