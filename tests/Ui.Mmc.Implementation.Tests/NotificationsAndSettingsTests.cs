@@ -193,6 +193,9 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal("S-1-5-21-7-1001", roles.ProductAdministratorSid);
                 Assert.Equal("S-1-5-21-7-1002", roles.AvSecurityOfficerSid);
                 Assert.False(roles.IsAvOperatorEnabled);
+
+                RunningConsole.Await(node.LoadCommand, node.Refresh);
+                Assert.Equal("DOMAIN\\alice", access.ProductAdministratorAccountName);
             }
         }
 
