@@ -63,6 +63,16 @@ namespace Common.ActiveDirectoryConfigurationStorage
             return domain.Accounts.TryGetValue(sid, out name) ? domain.Name + "\\" + name : "The account " + sid + " is not in the directory.";
         }
 
+        public string GetDisplayName(Guid objectGuid)
+        {
+            var selection = SecurityForExchange.Servers.DirectoryObjects.Find(objectGuid);
+            if (selection == null)
+            {
+                throw new InvalidOperationException("The object " + objectGuid.ToString("B") + " is not in the directory.");
+            }
+            return selection.Name;
+        }
+
         public IProductUserRoles CreateUserRoles(IProfileSettings profile)
         {
             var domain = Domain;

@@ -8,6 +8,8 @@ namespace Configuration.SecurityForExchange
         bool IsHub { get; set; }
 
         bool IsMailbox { get; set; }
+
+        bool IsEdge { get; set; }
     }
 
     [SubsetsClassification.BelongsTo(SubsetsClassification.ConfigurationArea.Notifications)]
@@ -22,6 +24,7 @@ namespace Configuration.SecurityForExchange.Antivirus
 {
     public interface IMailboxClusteringModeSubset
     {
+        bool IsDagGroupMember { get; set; }
     }
 }
 

@@ -26,6 +26,14 @@ namespace Enterprise.Common.Collections
             }
         }
 
+        public static void RemoveRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items.ToList())
+            {
+                collection.Remove(item);
+            }
+        }
+
         public static IEnumerable<T> Yield<T>(this T item)
         {
             yield return item;

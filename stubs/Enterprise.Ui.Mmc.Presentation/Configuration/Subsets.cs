@@ -8,16 +8,19 @@ using Castle.DynamicProxy;
 
 namespace Enterprise.Configuration
 {
-    public interface IConfigurationManager
+    public interface IConfigurationLoader
     {
         object Load(Type subsetInterface);
+    }
 
+    public interface IConfigurationManager : IConfigurationLoader
+    {
         void Save(object subset);
     }
 
     public static class ConfigurationManagerExtensions
     {
-        public static T Load<T>(this IConfigurationManager configurationManager)
+        public static T Load<T>(this IConfigurationLoader configurationManager)
         {
             return (T)configurationManager.Load(typeof(T));
         }
@@ -76,6 +79,8 @@ namespace Enterprise.Configuration.Persistence
     public interface ISubsetTypeManager
     {
         T CreateObject<T>();
+
+        Type GetImplementationType(Type subsetType);
     }
 
     public interface IDefaultSubsetProvider
@@ -104,6 +109,11 @@ namespace Enterprise.Configuration.Persistence
                 return Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
             }
             return Generator.CreateInterfaceProxyWithoutTarget(subsetType, new[] { typeof(ISubsetObject) }, new SubsetInterceptor(this, subsetType));
+        }
+
+        public Type GetImplementationType(Type subsetType)
+        {
+            return CreateObject(subsetType).GetType();
         }
 
         public T CloneObject<T>(T value)

@@ -5,6 +5,6 @@ namespace Enterprise.Ui.Mmc.Presentation
 {
     public interface ICancelableViewModel
     {
-        ICommand CancelCommand { get; set; }
+        ICommand CancelCommand { get; }
     }
 }

@@ -17,6 +17,10 @@ namespace SecurityForExchange.Servers
     {
         public void StartTask(string taskName)
         {
+            if (StartScan(taskName))
+            {
+                return;
+            }
             var type = (DatabaseType)Enum.Parse(typeof(DatabaseType), taskName.Replace("Update", string.Empty));
             var settings = (IUpdaterTaskSettings)GetSubset(type == DatabaseType.Antivirus ? typeof(IAntivirusUpdaterTaskSubset2) : typeof(IAntispamUpdaterTaskSubset));
             var previous = GetBases().Single(bases => bases.Type == type);

@@ -54,6 +54,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("AntispamExclusions_Comment");
         }
 
+        public static string GetString_AntispamExclusions_DeleteConfirmation(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("AntispamExclusions_DeleteConfirmation");
+        }
+
         public static string GetString_AntispamExclusions_ItemValue(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AntispamExclusions_ItemValue");
@@ -74,6 +79,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("AntispamWhitelist_ActionApplicationTitle");
         }
 
+        public static string GetString_AntispamWhitelist_Receiver(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("AntispamWhitelist_Receiver");
+        }
+
         public static string GetString_AntispamWhitelist_RecordFormTitle(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AntispamWhitelist_RecordFormTitle");
@@ -87,6 +97,11 @@ namespace Enterprise.Common.Localizing
         public static string GetString_AntispamWhitelist_ResolveActiveDirectoryDisplayNameCaption(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("AntispamWhitelist_ResolveActiveDirectoryDisplayNameCaption");
+        }
+
+        public static string GetString_AntispamWhitelist_Sender(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("AntispamWhitelist_Sender");
         }
 
         public static string GetString_AntispamWhitelist_SenderOrReceiver(this IResourceProvider resourceProvider)
@@ -729,6 +744,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("Backup_Verdict");
         }
 
+        public static string GetString_BlackWhiteLists_Exporting(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("BlackWhiteLists_Exporting");
+        }
+
         public static string GetString_BlackWhiteLists_ImportError(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("BlackWhiteLists_ImportError");
@@ -1362,6 +1382,11 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Protection_DagAntivirusPane(this IResourceProvider resourceProvider)
         {
             return (string)resourceProvider.GetResource("Protection_DagAntivirusPane");
+        }
+
+        public static string GetString_Protection_HubPane(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Protection_HubPane");
         }
 
         public static string GetString_Protection_MailboxAntivirusPane(this IResourceProvider resourceProvider)

@@ -26,16 +26,23 @@ namespace Enterprise.Common.Interop.Interfaces
     }
 }
 
-namespace Enterprise.Common.ActiveDirectory
+namespace Enterprise.Common.Interop.Interfaces
 {
     public interface IAdObjectPicker
     {
         IEnumerable<ActiveDirectoryItem> PickAdItems(bool multiSelect, bool pickComputers, bool pickUsersAndGroups);
-    }
 
+        IEnumerable<ObjectSelection> PickAdUsers();
+    }
+}
+
+namespace Enterprise.Common.ActiveDirectory
+{
     public interface IDirectoryEntryFactory
     {
         string GetDisplayNameWithDomainOrErrorMessageForSid(string sid, IResourceProvider resourceProvider);
+
+        string GetDisplayName(Guid objectGuid);
     }
 
     public sealed class AdObjectPickRequest
@@ -51,6 +58,16 @@ namespace Enterprise.Common.ActiveDirectory
         public List<ActiveDirectoryItem> Picked { get; private set; }
     }
 
+    public sealed class AdUserPickRequest
+    {
+        public AdUserPickRequest()
+        {
+            Picked = new List<ObjectSelection>();
+        }
+
+        public List<ObjectSelection> Picked { get; private set; }
+    }
+
     public sealed class DialogAdObjectPicker : IAdObjectPicker
     {
         private readonly Func<object, DialogResult> _showDialog;
@@ -64,6 +81,12 @@ namespace Enterprise.Common.ActiveDirectory
         {
             var request = new AdObjectPickRequest(multiSelect);
             return _showDialog(request) == DialogResult.OK ? request.Picked : new List<ActiveDirectoryItem>();
+        }
+
+        public IEnumerable<ObjectSelection> PickAdUsers()
+        {
+            var request = new AdUserPickRequest();
+            return _showDialog(request) == DialogResult.OK ? request.Picked : new List<ObjectSelection>();
         }
     }
 }

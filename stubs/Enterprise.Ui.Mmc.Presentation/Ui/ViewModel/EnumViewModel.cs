@@ -11,16 +11,16 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
     public class EnumViewModel<TSource, TEnum> : ViewModelBase
     {
         private readonly PropertyInfo _property;
-        private readonly AttributeBasedEnumValueLocalizer<TEnum> _localizer;
+        private readonly ITwoWayEnumValueLocalizer<TEnum> _localizer;
         private readonly Func<TEnum, bool> _isAvailable;
         private TSource _source;
 
-        public EnumViewModel(Expression<Func<TSource, TEnum>> property, AttributeBasedEnumValueLocalizer<TEnum> localizer)
+        public EnumViewModel(Expression<Func<TSource, TEnum>> property, ITwoWayEnumValueLocalizer<TEnum> localizer)
             : this(property, localizer, value => true)
         {
         }
 
-        public EnumViewModel(Expression<Func<TSource, TEnum>> property, AttributeBasedEnumValueLocalizer<TEnum> localizer, Func<TEnum, bool> isAvailable)
+        public EnumViewModel(Expression<Func<TSource, TEnum>> property, ITwoWayEnumValueLocalizer<TEnum> localizer, Func<TEnum, bool> isAvailable)
         {
             _property = (PropertyInfo)((MemberExpression)property.Body).Member;
             _localizer = localizer;
@@ -36,6 +36,12 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         {
             get { return (TEnum)_property.GetValue(_source, null); }
             set { SetValue(value); }
+        }
+
+        public TEnum EnumerationValue
+        {
+            get { return Value; }
+            set { Value = value; }
         }
 
         public void UpdatePropertySource(TSource source)

@@ -62,6 +62,17 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             get { return _source != null && _validator.Validate(_source).All(result => result.Key != _property.Name); }
         }
 
+        public Enterprise.Configuration.Validation.ValidationResult ValidateValue()
+        {
+            var error = _source == null ? null : _validator.Validate(_source).FirstOrDefault(result => result.Key == _property.Name);
+            return error == null ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(error.Message);
+        }
+
+        public void Revalidate()
+        {
+            OnPropertiesChanged();
+        }
+
         public void UpdatePropertySource(T source)
         {
             _source = source;

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+
+using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.Antivirus;
+using Configuration.SecurityForExchange.AttachmentFiltering;
+using Configuration.SecurityForExchange.Profiles;
+
+using Enterprise.Common.ActiveDirectory;
+using Enterprise.Common.Localizing;
+using Enterprise.Configuration;
+using Enterprise.Configuration.Validation;
+using Enterprise.Ui.Mmc;
+using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
+using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
+using Enterprise.Ui.Mmc.Presentation.Dialogs;
+using Enterprise.Ui.Mmc.Presentation.TaskManaging;
+using Enterprise.Ui.Mmc.Presentation.ViewModel;
+
+using Ui.Mmc.Implementation.Controls.AdObjectsEditableList;
+using Ui.Mmc.Implementation.Controls.Backup.Services;
+using Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning;
+using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
+
+namespace Ui.Mmc.Implementation {
+    public partial class SecurityForExchangeSnapIn
+    {
+        private const string BackgroundScanTaskId = "MailboxBackgroundScan";
+        private const string OnDemandScanTaskId = "MailboxOnDemandScan";
+        private static readonly TimeSpan ScanTaskPollingPeriod = TimeSpan.FromSeconds(1);
+
+        partial void AddProtectionPanes(ServerNodes server)
+        {
+            server.ProfileCentralization.PropertyChanged += (sender, args) => SetIcon(server.Protection,
+                server.ProfileCentralization.ProfileEnvironment.State == ProfileCentralizationState.AlreadyUsedAsService ? MmcIcons.ServerProtectionLocked : MmcIcons.ServerProtection);
+            var pages = new ProtectionPages();
+            pages.LoadTargets.Add(server.ProfileCentralization);
+            pages.Mailbox = CreateMailboxAntivirusPage(server, pages);
+            pages.Transport = new TransportAntivirusProtectionViewModel(_resourceProvider);
+            pages.General = CreateAntivirusGeneralSettingsPage(server);
+            pages.LoadTargets.AddRange(new object[] { pages.Mailbox, pages.Transport, pages.General, pages.General.KsnSettingsViewModel });
+            AddAntispamPages(server, pages);
+            SetUpProtectionPane(server, pages);
+        }
+
+        private void SetUpProtectionPane(ServerNodes server, ProtectionPages pages)
+        {
+            var loadTargets = pages.LoadTargets.ToArray();
+            server.Protection.Tag = loadTargets;
+            SetUpPane(server.Protection, null,
+                () =>
+                {
+                    server.Loader.LoadBatch(loadTargets);
+                    pages.Loaded();
+                },
+                () =>
+                {
+                    server.Loader.Save(loadTargets);
+                    pages.Saved();
+                });
+        }
+
+        private MailboxAntivirusProtectionViewModel CreateMailboxAntivirusPage(ServerNodes server, ProtectionPages pages)
+        {
+            var mailboxSettings = new VsapiScanningSettingsContainer();
+            var onDemandSettings = new OnDemandScanningSettingsContainer { OnDemandMailboxScanningSubset = _objectCreator.CreateObject<IOnDemandMailboxScanningSubset>() };
+            var onDemandPersistence = new SubsetsPersistenceManager(() => new object[] { onDemandSettings.OnDemandMailboxScanningSubset });
+            var backgroundScan = CreateScanTask(server, BackgroundScanTaskId);
+            var onDemandScan = CreateScanTask(server, OnDemandScanTaskId);
+            pages.Loaded += () =>
+            {
+                onDemandPersistence.AcceptChanges();
+                backgroundScan.Refresh();
+                onDemandScan.Refresh();
+            };
+            pages.Saved += onDemandPersistence.AcceptChanges;
+
+            var commonSettings = new MailboxAntivirusProtectionCommonSettingsViewModel(_resourceProvider, mailboxSettings);
+            var storages = new StoragesForBackgroundScanningSelectionViewModel(_resourceProvider, _objectCreator);
+            var backgroundScanning = new MailboxBackgroundScanningViewModel(
+                new MailboxBackgroundScanningTogglerViewModel(backgroundScan, _resourceProvider),
+                new MailboxBackgroundScanningProgressViewModel(_jobExecuter, _uiThread, backgroundScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IBackgroundScanningInformationSubset2>()),
+                _resourceProvider,
+                mailboxSettings);
+            var helpExecuter = new HelpExecuter(_helpPresenter);
+            var folderChoosingDialog = new PublicFolderChoosingDialog(helpExecuter, _dialogPresenter, _resourceProvider, server.Configuration,
+                new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)));
+            var onDemandScanning = new MailboxOnDemandScanningViewModel(
+                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName())),
+                new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
+                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new DialogAdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
+                onDemandSettings);
+            pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings, commonSettings, storages, backgroundScanning });
+            return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
+        }
+
+        private AsyncRemoteTaskOperator CreateScanTask(ServerNodes server, string taskId)
+        {
+            return new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), taskId, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter), _delayedJobExecuter, ScanTaskPollingPeriod);
+        }
+
+        private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
+        {
+            var defaults = DefaultSubsets.Create(_objectCreator);
+            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new DialogAdObjectPicker(ShowDialog),
+                new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator), false);
+            excludedAddresses.Init();
+            return new AntivirusGeneralSettingsViewModel(
+                "AvSettings_General",
+                new KsnSettingsViewModel<ICommonAntivirusSettings2>(server.Navigation.Create(server.Protection)),
+                _resourceProvider,
+                _dialogPresenter,
+                new HelpExecuter(_helpPresenter),
+                (IAntivirusReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
+                (IAttachmentFilteringReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
+            {
+                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator()), _objectCreator),
+                ExcludedEmailAddresses = excludedAddresses
+            };
+        }
+
+        private sealed class ProtectionPages
+        {
+            public ProtectionPages()
+            {
+                LoadTargets = new List<object>();
+                Loaded = Enterprise.Common.Actions.DoNothing;
+                Saved = Enterprise.Common.Actions.DoNothing;
+            }
+
+            public MailboxAntivirusProtectionViewModel Mailbox { get; set; }
+
+            public TransportAntivirusProtectionViewModel Transport { get; set; }
+
+            public AntivirusGeneralSettingsViewModel General { get; set; }
+
+            public List<object> LoadTargets { get; private set; }
+
+            public Action Loaded { get; set; }
+
+            public Action Saved { get; set; }
+        }
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model, Enterprise.Configuration.Subsets.Scheduling): the schedule model a schedule editor shows.
+using System;
+using Enterprise.Configuration.Subsets.Scheduling;
+
+namespace Enterprise.Configuration.Subsets.Scheduling
+{
+    public interface IEveryDaySchedule
+    {
+    }
+
+    public interface IWeeklySchedule
+    {
+    }
+
+    public interface IMonthlySchedule
+    {
+    }
+
+    public interface IDaysOfWeekSchedule
+    {
+    }
+
+    public interface IPeriodicalScheduleSubset
+    {
+    }
+}
+
+namespace Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model
+{
+    [Flags]
+    public enum ScheduleTypes
+    {
+        EveryDay = 1,
+        DaysOfWeek = 2,
+        Monthly = 4,
+        Manually = 8,
+        Weekly = 16,
+        Periodical = 32
+    }
+
+    public interface IScheduleModel
+    {
+        event Action ScheduleTypeChanged;
+
+        ScheduleTypes ScheduleType { get; set; }
+
+        ScheduleTypes AllowedScheduleTypes { get; }
+
+        IEveryDaySchedule EveryDaySchedule { get; }
+
+        IWeeklySchedule WeeklySchedule { get; }
+
+        IMonthlySchedule MonthlySchedule { get; }
+
+        IDaysOfWeekSchedule DaysOfWeekSchedule { get; }
+
+        IPeriodicalScheduleSubset PeriodicalSchedule { get; }
+    }
+}
