@@ -83,6 +83,7 @@ namespace Enterprise.Configuration.BatchLoading
 
         public void Save(params object[] targets)
         {
+            var changed = new List<Tuple<Dictionary<object, string>, object, string>>();
             foreach (var target in targets)
             {
                 Dictionary<object, string> loaded;
@@ -93,11 +94,15 @@ namespace Enterprise.Configuration.BatchLoading
                         var serialized = _serializer.SerializeSubset(subset);
                         if (serialized != loaded[subset])
                         {
-                            _configurationManager.Save(subset);
-                            loaded[subset] = serialized;
+                            changed.Add(Tuple.Create(loaded, subset, serialized));
                         }
                     }
                 }
+            }
+            foreach (var item in changed)
+            {
+                _configurationManager.Save(item.Item2);
+                item.Item1[item.Item2] = item.Item3;
             }
         }
     }
