@@ -7,34 +7,27 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 {
     public abstract class ViewModelBase : INotifyPropertyChanged
     {
-        private readonly System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>> _validations = new System.Collections.Generic.List<Func<Enterprise.Configuration.Validation.ValidationResult>>();
-
         public event PropertyChangedEventHandler PropertyChanged;
+
+        private readonly System.Collections.Generic.List<Tuple<Func<bool>, Func<string>>> _validatedProperties = new System.Collections.Generic.List<Tuple<Func<bool>, Func<string>>>();
 
         public virtual Enterprise.Configuration.Validation.ValidationResult ValidationInformation
         {
             get
             {
-                foreach (var validate in _validations)
-                {
-                    var result = validate();
-                    if (!result.IsValid)
-                    {
-                        return result;
-                    }
-                }
-                return Enterprise.Configuration.Validation.ValidationResult.Valid;
+                var failed = _validatedProperties.Find(rule => !rule.Item1());
+                return failed == null ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(failed.Item2());
             }
         }
 
-        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string errorText)
+        protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<bool> isValid, string message)
         {
-            _validations.Add(() => isValid() ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(errorText));
+            _validatedProperties.Add(Tuple.Create<Func<bool>, Func<string>>(isValid, () => message));
         }
 
         protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
         {
-            _validations.Add(() => string.IsNullOrEmpty(validate()) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
+            _validatedProperties.Add(Tuple.Create<Func<bool>, Func<string>>(() => string.IsNullOrEmpty(validate()), validate));
         }
 
         protected void OnThisPropertyChanged<T>(Expression<Func<T>> property)
