@@ -204,7 +204,7 @@ namespace Ui.Mmc.Implementation {
                 if (subsetInterface == typeof(IProfileCentralizationSubset))
                 {
                     var profileCentralization = _objectCreator.CreateObject<IProfileCentralizationSubset>();
-                    profileCentralization.ProfileEnvironment = new ProfileCentralizationEnvironment { State = ProfileCentralizationState.Enabled, OwningProfile = _profileName };
+                    profileCentralization.ProfileEnvironment = new ProfileCentralizationEnvironment { State = ProfileCentralizationState.ProfileServer, OwningProfile = _profileName };
                     return profileCentralization;
                 }
                 if (subsetInterface == typeof(IRenviliaDeploymentInformation))
