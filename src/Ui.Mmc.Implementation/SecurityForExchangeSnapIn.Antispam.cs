@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.ServiceModel;
@@ -41,6 +40,8 @@ using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
 namespace Ui.Mmc.Implementation {
     public partial class SecurityForExchangeSnapIn
     {
+        private readonly System.Collections.Generic.List<ServiceHost> _testFacadeHosts = new System.Collections.Generic.List<ServiceHost>();
+
         private void AddAntispamPages(ServerNodes server, ProtectionPages pages)
         {
             var antispam = CreateAntispamPages(server);
@@ -83,9 +84,7 @@ namespace Ui.Mmc.Implementation {
 
         private void HostTestFacade(string serverName, IManagementOfAttachmentFilteringSettingsTestFacade testFacade)
         {
-            var consoleHome = Environment.GetEnvironmentVariable(ConsoleHomeVariable) ??
-                              Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SecurityForExchange");
-            var address = new FileConfigurationManager(consoleHome, _serializerProvider, DefaultSubsets.Create(_objectCreator)).Load<ITestFacadeHostingSettings>().AttachmentFilteringTestFacadeAddress;
+            var address = _localConfiguration.Load<ITestFacadeHostingSettings>().AttachmentFilteringTestFacadeAddress;
             if (string.IsNullOrEmpty(address))
             {
                 return;
@@ -94,6 +93,7 @@ namespace Ui.Mmc.Implementation {
             host.Description.Behaviors.Find<ServiceBehaviorAttribute>().InstanceContextMode = InstanceContextMode.Single;
             host.AddServiceEndpoint(typeof(IManagementOfAttachmentFilteringSettingsTestFacade), new BasicHttpBinding(), string.Empty);
             host.Open();
+            _testFacadeHosts.Add(host);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -261,6 +261,7 @@ namespace Ui.Mmc.Implementation {
 
         protected override void OnShutdown()
         {
+            _testFacadeHosts.ForEach(host => host.Close());
             _delayedJobExecuter.Dispose();
             _uiThread.Dispose();
             _logger.Dispose();

@@ -10,6 +10,7 @@ using Configuration.SecurityForExchange.AttachmentFiltering;
 using Configuration.SecurityForExchange.Antispam.Engine;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
+using Enterprise.Configuration;
 using Enterprise.Configuration.FormatRecognizer;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.Antivirus;
@@ -423,6 +424,36 @@ namespace Ui.Mmc.Implementation.Tests
                 RunningConsole.Await(node.SaveCommand, node.Apply);
 
                 Assert.True(server.GetSubset<IAttachmentFilteringSettings4>().IsAttachmentFilteringEnabled);
+            }
+        }
+
+        [Fact]
+        public void TheAttachmentFilteringTestFacadeIsHostedWhereTheConsoleSettingPointsAndDrivesTheServersPage()
+        {
+            using (var console = new RunningConsole())
+            {
+                var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                var address = "http://localhost:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/facade";
+                listener.Stop();
+                var creator = new SubsetObjectCreator();
+                new FileConfigurationManager(console.Home, new Enterprise.Configuration.Storage.XmlSubsetSerializerProvider(creator), global::Configuration.SecurityForExchange.DefaultSubsets.Create(creator))
+                    .Modify<global::Configuration.SecurityForExchange.ITestFacadeHostingSettings>(settings => settings.AttachmentFilteringTestFacadeAddress = address);
+                SecurityServer server;
+                ResultPaneNode node;
+                StartAntispam(console, out server, out node);
+
+                var facade = new System.ServiceModel.ChannelFactory<Ui.Mmc.Implementation.Nodes.Protection.Tests.IManagementOfAttachmentFilteringSettingsTestFacade>(
+                    new System.ServiceModel.BasicHttpBinding(), address + "/mail1").CreateChannel();
+                try
+                {
+                    facade.TestChangeAttachmentFilteringSettingsThroughUi();
+                }
+                catch (System.ServiceModel.FaultException)
+                {
+                }
+
+                Assert.True(((object[])node.Tag).OfType<HubProtectionViewModel>().Single().AttachmentFilteringSettingsViewModel.IsAttachmentFilteringEnabled);
             }
         }
 
