@@ -207,7 +207,6 @@ namespace Common.Configuration
 {
     public interface IServerProfileStatusProvider
     {
-        ServerProfileStatus GetServerProfileStatus();
     }
 
     public sealed class ServerProfileStatus

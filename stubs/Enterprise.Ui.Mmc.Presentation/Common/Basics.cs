@@ -30,14 +30,6 @@ namespace Enterprise.Common
             }
         }
 
-        public static void CheckTrue(bool condition, Func<Exception> createException)
-        {
-            if (!condition)
-            {
-                throw createException();
-            }
-        }
-
         public static void CheckTrue(bool condition, string message)
         {
             if (!condition)

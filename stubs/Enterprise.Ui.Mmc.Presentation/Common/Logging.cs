@@ -74,8 +74,6 @@ namespace Enterprise.Common.Logging
 
     public interface IVerboseLogger
     {
-        bool WouldWriteNow { get; }
-
         void Write(Func<string> messageCreator);
     }
 

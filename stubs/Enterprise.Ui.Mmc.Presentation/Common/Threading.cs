@@ -32,8 +32,6 @@ namespace Enterprise.Common.Threading
     public interface ICancelableDelayedJob
     {
         void Cancel();
-
-        void BlockingCancel();
     }
 
     public interface IDelayedJobExecuter
@@ -230,11 +228,6 @@ namespace Enterprise.Common.Threading
             {
                 Interlocked.CompareExchange(ref _state, 2, 0);
                 _timer.Dispose();
-            }
-
-            public void BlockingCancel()
-            {
-                Cancel();
             }
         }
     }

@@ -7,11 +7,6 @@ namespace Enterprise.Common.Threading
 {
     public static class UiJobExecuterExtensions
     {
-        public static void Await(this IUiJobExecuter executer, Action action)
-        {
-            executer.GetJobAwaiter(action)();
-        }
-
         public static Action GetJobAwaiter(this IUiJobExecuter executer, Action action)
         {
             var uiThread = executer as UiThread;

@@ -23,21 +23,12 @@ namespace Enterprise.Ui.Mmc
 
     public interface IHelpExecuter
     {
-        void ExecuteHelp(string helpTopic);
     }
 
     public sealed class HelpExecuter : IHelpExecuter
     {
-        private readonly HelpPresenting.IHelpPresenter _helpPresenter;
-
         public HelpExecuter(HelpPresenting.IHelpPresenter helpPresenter)
         {
-            _helpPresenter = helpPresenter;
-        }
-
-        public void ExecuteHelp(string helpTopic)
-        {
-            _helpPresenter.ShowHelpTopic(helpTopic);
         }
     }
 

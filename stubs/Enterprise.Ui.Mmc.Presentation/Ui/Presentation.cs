@@ -10,7 +10,6 @@ namespace Enterprise.Ui.Mmc.Presentation
 {
     public interface IViewFactory
     {
-        FrameworkElement CreateView();
     }
 
     public interface IEmailConfigurationProvider
@@ -18,10 +17,6 @@ namespace Enterprise.Ui.Mmc.Presentation
         bool HasAdministratorAddressesSet { get; }
 
         bool IsMailServerConfigured { get; }
-
-        bool IsOutboundMailSenderSet { get; }
-
-        string CorrectedAdministratorEmailAddresses { get; }
 
         event Action OnConfigurationChanged;
     }

@@ -35,8 +35,6 @@ namespace BackupServices.ClientFacade
 
         BriefCollectionSummary GetBriefCollectionSummary(MetadataFilteringExpression conditions);
 
-        DetailedStatisticsItem[] GetDetailedStatisticsForObjects(MetadataFilteringExpression conditions);
-
         Stream GetObjectStream(long objectId);
     }
 

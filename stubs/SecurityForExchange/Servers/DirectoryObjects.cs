@@ -20,17 +20,6 @@ namespace SecurityForExchange.Servers
             return selection;
         }
 
-        public static ObjectSelection[] All
-        {
-            get
-            {
-                lock (Objects)
-                {
-                    return Objects.Values.ToArray();
-                }
-            }
-        }
-
         public static ObjectSelection Find(Guid objectGuid)
         {
             lock (Objects)

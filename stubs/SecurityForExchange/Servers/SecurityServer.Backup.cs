@@ -164,11 +164,6 @@ namespace SecurityForExchange.Servers
                 return new BriefCollectionSummary { ObjectCount = matching.Length, TotalSize = matching.Sum(metadata => metadata.Payload.Size) };
             }
 
-            public DetailedStatisticsItem[] GetDetailedStatisticsForObjects(MetadataFilteringExpression conditions)
-            {
-                return Select(conditions).GroupBy(metadata => metadata.Payload.Verdict).Select(group => new DetailedStatisticsItem { Verdict = group.Key, ObjectCount = group.Count() }).ToArray();
-            }
-
             public Stream GetObjectStream(long objectId)
             {
                 return new MemoryStream(_server.BackupDatabase.GetContent(objectId), false);

@@ -6,9 +6,5 @@ namespace Enterprise.Common.Services
     [Serializable]
     public class ConnectionEstablishFailedException : Exception
     {
-        public ConnectionEstablishFailedException(string message, Exception innerException)
-            : base(message, innerException)
-        {
-        }
     }
 }

@@ -50,11 +50,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel
             _emailConfigurationProvider = emailConfigurationProvider;
             _emailConfigurationProvider.OnConfigurationChanged += OnPropertiesChanged;
         }
-
-        public bool IsWarningShown
-        {
-            get { return !_emailConfigurationProvider.IsMailServerConfigured || !_emailConfigurationProvider.HasAdministratorAddressesSet; }
-        }
     }
 }
 

@@ -149,16 +149,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Notifications.ViewModel
 
         public CommandSkeleton EditTemplateCommand { get; private set; }
 
-        public bool IsEnabled
-        {
-            get { return _settings.IsEnabled; }
-            set
-            {
-                _settings.IsEnabled = value;
-                OnThisPropertyChanged();
-            }
-        }
-
         public string BodyTemplate
         {
             get { return _settings.BodyTemplate; }

@@ -44,16 +44,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model
 
         ScheduleTypes ScheduleType { get; set; }
 
-        ScheduleTypes AllowedScheduleTypes { get; }
-
-        IEveryDaySchedule EveryDaySchedule { get; }
-
         IWeeklySchedule WeeklySchedule { get; }
-
-        IMonthlySchedule MonthlySchedule { get; }
-
-        IDaysOfWeekSchedule DaysOfWeekSchedule { get; }
-
-        IPeriodicalScheduleSubset PeriodicalSchedule { get; }
     }
 }

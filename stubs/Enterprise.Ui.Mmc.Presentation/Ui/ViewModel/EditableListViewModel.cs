@@ -19,8 +19,6 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         bool CanBeAdded { get; }
 
         bool TryCommitAdding();
-
-        void Revalidate();
     }
 
     public abstract class ItemViewModel<T> : ViewModelBase, IAddableItemViewModel<T>

@@ -47,11 +47,6 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             _execute(parameter);
         }
 
-        public void RaiseCanExecuteChanged()
-        {
-            CanExecuteChanged(this, EventArgs.Empty);
-        }
-
         public void Dispose()
         {
             CanExecuteChanged = delegate { };

@@ -31,25 +31,10 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
             }
         }
 
-        public ReportGenerationTaskScheduleType ScheduleType
-        {
-            get { return _settings.ScheduleType; }
-            set { _settings.ScheduleType = value; }
-        }
-
         public TimeSpan StartTime
         {
             get { return _settings.StartTime; }
             set { _settings.StartTime = value; }
-        }
-
-        public void SetDayOfWeek(DayOfWeek day, bool isSpecified)
-        {
-            _settings.WeeklySchedule.SpecifiedDaysOfWeek.Remove(day);
-            if (isSpecified)
-            {
-                _settings.WeeklySchedule.SpecifiedDaysOfWeek.Add(day);
-            }
         }
     }
 }

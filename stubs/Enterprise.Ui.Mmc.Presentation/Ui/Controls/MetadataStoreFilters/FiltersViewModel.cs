@@ -42,11 +42,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.MetadataStoreFilters
 
         public event Action<MetadataFilteringExpression> FiltersApplied = delegate { };
 
-        public IEnumerable<FiltersSerializingItem> Filters
-        {
-            get { return _filters; }
-        }
-
         public IEnumerable<FiltersSerializingItem> AppliedFilters { get; private set; }
 
         public FilterExpressionViewModelBase AddFilter(FilterExpressionDescriptor descriptor)
