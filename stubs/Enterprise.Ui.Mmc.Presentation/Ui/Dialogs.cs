@@ -82,11 +82,8 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 
     public sealed class EditingDialogViewModel
     {
-        private readonly Action<DialogResult> _close;
-
         public EditingDialogViewModel(Func<ViewModelBase> edited, Action<DialogResult> close)
         {
-            _close = close;
             OkCommand = new CommandSkeleton(() => close(DialogResult.OK), () => edited() == null || edited().ValidationInformation.IsValid);
             CancelCommand = new CommandSkeleton(() => close(DialogResult.Cancel));
         }

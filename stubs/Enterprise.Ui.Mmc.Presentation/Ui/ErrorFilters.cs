@@ -108,11 +108,8 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
     public sealed class DefaultErrorFilter : ErrorFilter
     {
-        private readonly IResourceProvider _resourceProvider;
-
         public DefaultErrorFilter(IResourceProvider resourceProvider)
         {
-            _resourceProvider = resourceProvider;
         }
 
         public override bool CanHandle(Exception exception)

@@ -14,10 +14,6 @@ namespace Enterprise.Ui.Mmc.Presentation
 
     public interface IEmailConfigurationProvider
     {
-        bool HasAdministratorAddressesSet { get; }
-
-        bool IsMailServerConfigured { get; }
-
         event Action OnConfigurationChanged;
     }
 }

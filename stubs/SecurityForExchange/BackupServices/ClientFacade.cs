@@ -24,9 +24,6 @@ namespace BackupServices.ClientFacade
 
     public sealed class DetailedStatisticsItem
     {
-        public VerdictCodes Verdict { get; set; }
-
-        public int ObjectCount { get; set; }
     }
 
     public interface IBackupPresentation
