@@ -8,8 +8,6 @@ namespace Enterprise.Common.Updater
     {
         [LocalizedResource("Update_ResultSucceeded")]
         Succeeded,
-        [LocalizedResource("Update_ResultFailed")]
-        Failed,
         [LocalizedResource("Update_ResultSourceUnavailable")]
         SourceUnavailable
     }

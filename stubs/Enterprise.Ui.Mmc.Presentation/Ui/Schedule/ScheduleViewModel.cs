@@ -33,9 +33,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Schedule.Model
         EveryDay = 1,
         DaysOfWeek = 2,
         Monthly = 4,
-        Manually = 8,
-        Weekly = 16,
-        Periodical = 32
+        Manually = 8
     }
 
     public interface IScheduleModel
