@@ -275,8 +275,8 @@ namespace Ui.Mmc.Implementation.Tests
                     return DialogResult.OK;
                 };
 
-                settings.Logging.IsEnabled = true;
-                settings.Logging.Level = TraceLevel.Verbose;
+                settings.Logging.TraceSettings.IsEnabled = true;
+                settings.Logging.TraceSettings.Level = TraceLevel.Verbose;
                 settings.LogFolder.BrowseCommand.Execute(null);
                 RunningConsole.Await(node.SaveCommand, node.Apply);
 

@@ -52,26 +52,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Logging.ViewModel
                 OnPropertiesChanged();
             }
         }
-
-        public bool IsEnabled
-        {
-            get { return _traceSettings.IsEnabled; }
-            set
-            {
-                _traceSettings.IsEnabled = value;
-                OnThisPropertyChanged();
-            }
-        }
-
-        public TraceLevel Level
-        {
-            get { return _traceSettings.Level; }
-            set
-            {
-                _traceSettings.Level = value;
-                OnThisPropertyChanged();
-            }
-        }
     }
 
     public sealed class LogFolderViewModel : ViewModelBase
