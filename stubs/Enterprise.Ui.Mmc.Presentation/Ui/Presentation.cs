@@ -10,19 +10,10 @@ namespace Enterprise.Ui.Mmc.Presentation
 {
     public interface IViewFactory
     {
-        FrameworkElement CreateView();
     }
 
     public interface IEmailConfigurationProvider
     {
-        bool HasAdministratorAddressesSet { get; }
-
-        bool IsMailServerConfigured { get; }
-
-        bool IsOutboundMailSenderSet { get; }
-
-        string CorrectedAdministratorEmailAddresses { get; }
-
         event Action OnConfigurationChanged;
     }
 }

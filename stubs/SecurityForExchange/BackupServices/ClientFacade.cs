@@ -24,9 +24,6 @@ namespace BackupServices.ClientFacade
 
     public sealed class DetailedStatisticsItem
     {
-        public VerdictCodes Verdict { get; set; }
-
-        public int ObjectCount { get; set; }
     }
 
     public interface IBackupPresentation
@@ -34,8 +31,6 @@ namespace BackupServices.ClientFacade
         TypedQuarantineMetadata[] FetchPage(int pageSize, int pageIndex, int pagesCount, MetadataFilteringExpression filteringExpression, SortingRule orderBy);
 
         BriefCollectionSummary GetBriefCollectionSummary(MetadataFilteringExpression conditions);
-
-        DetailedStatisticsItem[] GetDetailedStatisticsForObjects(MetadataFilteringExpression conditions);
 
         Stream GetObjectStream(long objectId);
     }
