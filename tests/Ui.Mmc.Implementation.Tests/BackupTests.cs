@@ -348,7 +348,7 @@ namespace Ui.Mmc.Implementation.Tests
         }
 
         [Fact]
-        public void SavingAnObjectWarnsOfThreatsFirstAndReadsTheObjectContentFromItsServer()
+        public void SavingAnObjectWarnsOfThreatsFirstAndWritesItsContentToTheChosenFile()
         {
             using (var console = new RunningConsole())
             {
@@ -356,21 +356,25 @@ namespace Ui.Mmc.Implementation.Tests
                 var infected = Add(server, Message("invoice", VerdictCodes.Infected));
                 console.Start("mail1");
                 var backup = new Backup(console.Node("mail1", "Backup"));
+                var file = Path.Combine(console.Home, "saved.eml");
                 var dialogs = 0;
                 console.SnapIn.DialogAnswerer = dialog =>
                 {
                     dialogs++;
-                    return DialogResult.Cancel;
+                    ((SaveFileDialog)dialog).FileName = file;
+                    return DialogResult.OK;
                 };
 
                 Run(Action(backup.ActionsFor(infected), ResourceProvider.GetString_Backup_SaveObjectToDisk()));
                 Assert.Equal(ResourceProvider.GetString_Backup_ConfirmSavingObjectFromBackupToDiskWithPotentialVirusThreat(), console.MessageBoxes.Single().Text);
                 Assert.Equal(0, dialogs);
 
-                using (var reader = new StreamReader(Executer().GetObjectStream(infected)))
-                {
-                    Assert.Equal("content of invoice", reader.ReadToEnd());
-                }
+                console.Answer = _ => DialogResult.Yes;
+                Run(Action(backup.ActionsFor(infected), ResourceProvider.GetString_Backup_SaveObjectToDisk()));
+                Assert.Equal(1, dialogs);
+                Assert.True(SpinWait.SpinUntil(() => console.MessageBoxes.Count == 3, TimeSpan.FromSeconds(20)));
+                Assert.Equal(ResourceProvider.GetString_Backup_SaveObjectToDiskSucceded(), console.MessageBoxes[2].Text);
+                Assert.Equal("content of invoice", File.ReadAllText(file));
             }
         }
 
