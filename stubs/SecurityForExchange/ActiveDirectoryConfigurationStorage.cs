@@ -65,7 +65,7 @@ namespace Common.ActiveDirectoryConfigurationStorage
 
         public string GetDisplayName(Guid objectGuid)
         {
-            var selection = SecurityForExchange.Servers.DirectoryObjects.Find(objectGuid);
+            var selection = DirectoryObjects.Find(objectGuid);
             if (selection == null)
             {
                 throw new InvalidOperationException("The object " + objectGuid.ToString("B") + " is not in the directory.");

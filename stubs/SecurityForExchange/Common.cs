@@ -18,6 +18,8 @@ namespace Common.Services
 
     public sealed class RemoteProviderFactory : IProviderFactory
     {
+        private static readonly ProxyGenerator Generator = new ProxyGenerator();
+
         public IProvider GetProvider(string serverName)
         {
             return new RemoteProvider(serverName);
@@ -37,8 +39,6 @@ namespace Common.Services
                 return (T)Generator.CreateInterfaceProxyWithoutTarget(typeof(T), new RemoteCall<T>(_serverName));
             }
         }
-
-        private static readonly ProxyGenerator Generator = new ProxyGenerator();
 
         private sealed class RemoteCall<T> : IInterceptor
         {

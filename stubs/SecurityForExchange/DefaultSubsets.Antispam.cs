@@ -6,7 +6,7 @@ namespace Configuration.SecurityForExchange
 {
     public static partial class DefaultSubsets
     {
-        static partial void RegisterAntispam(DefaultSubsetProvider defaults)
+        private static void RegisterAntispam(DefaultSubsetProvider defaults)
         {
             defaults.Register<IAntispamGeneralSettings>(subset =>
             {

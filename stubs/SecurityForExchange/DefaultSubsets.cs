@@ -10,11 +10,9 @@ namespace Configuration.SecurityForExchange
         {
             var defaults = new DefaultSubsetProvider(creator);
             defaults.Register<IProfileCentralizationSubset>(subset => subset.ProfileEnvironment = ProfileCentralizationEnvironment.StandaloneServer);
-            AntivirusDefaults.Register(defaults);
+            RegisterAntivirus(defaults);
             RegisterAntispam(defaults);
             return defaults;
         }
-
-        static partial void RegisterAntispam(DefaultSubsetProvider defaults);
     }
 }

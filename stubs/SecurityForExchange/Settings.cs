@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Configuration.SecurityForExchange.SubsetsClassification;
 using Enterprise.Common.Localizing;
-using Microsoft.Practices.EnterpriseLibrary.Validation.Validators;
 
 namespace Configuration.SecurityForExchange.ExchangeAuthentication
 {

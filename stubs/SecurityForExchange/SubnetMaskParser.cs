@@ -1,4 +1,4 @@
-// Stand-in for the product's shared libraries (BusinessRules.Antispam.PreprocessFilters.SenderIpFilter): an IPv4 address with an optional mask length, such as 10.0.0.0/8.
+// Stand-in for the product's shared libraries (BusinessRules.Antispam.PreprocessFilters.SenderIpFilter): the parser of an IPv4 address with an optional mask length, such as 10.0.0.0/8.
 using System.Net;
 using System.Net.Sockets;
 
@@ -6,15 +6,6 @@ namespace BusinessRules.Antispam.PreprocessFilters.SenderIpFilter
 {
     public sealed class Subnet
     {
-        public Subnet(IPAddress address, int maskLength)
-        {
-            Address = address;
-            MaskLength = maskLength;
-        }
-
-        public IPAddress Address { get; private set; }
-
-        public int MaskLength { get; private set; }
     }
 
     public sealed class SubnetMaskParser
@@ -28,7 +19,7 @@ namespace BusinessRules.Antispam.PreprocessFilters.SenderIpFilter
             }
             var parts = value.Trim().Split('/');
             IPAddress address;
-            int maskLength = 32;
+            int maskLength;
             if (parts.Length > 2 || parts[0].Split('.').Length != 4 || !IPAddress.TryParse(parts[0], out address) || address.AddressFamily != AddressFamily.InterNetwork)
             {
                 return false;
@@ -37,7 +28,7 @@ namespace BusinessRules.Antispam.PreprocessFilters.SenderIpFilter
             {
                 return false;
             }
-            subnet = new Subnet(address, maskLength);
+            subnet = new Subnet();
             return true;
         }
     }

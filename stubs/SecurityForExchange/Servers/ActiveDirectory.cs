@@ -28,7 +28,7 @@ namespace SecurityForExchange.Servers
             ProfileArtifacts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         }
 
-        public string CurrentUser { get; set; }
+        public string CurrentUser { get; private set; }
 
         public HashSet<string> ProductAdministrators { get; private set; }
 
@@ -36,7 +36,7 @@ namespace SecurityForExchange.Servers
 
         public HashSet<string> ProfileArtifacts { get; private set; }
 
-        public string Name { get; set; } = "DOMAIN";
+        public string Name { get; } = "DOMAIN";
 
         public Dictionary<string, string> Accounts { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 

@@ -1,7 +1,6 @@
 // Stand-in for the directory objects of Active Directory (users, groups, containers) that the object picker returns and the directory entries name.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Enterprise.Common.Interop.Interfaces;
 
 namespace SecurityForExchange.Servers
@@ -12,10 +11,11 @@ namespace SecurityForExchange.Servers
 
         public static ObjectSelection Add(string name, string userPrincipalName, bool isContainer)
         {
-            var selection = new ObjectSelection(name, userPrincipalName, Guid.NewGuid(), isContainer);
+            var objectGuid = Guid.NewGuid();
+            var selection = new ObjectSelection(name, userPrincipalName, objectGuid, isContainer);
             lock (Objects)
             {
-                Objects[Enterprise.Common.Ui.ObjectSelectionExtensions.GetGuid(selection)] = selection;
+                Objects[objectGuid] = selection;
             }
             return selection;
         }

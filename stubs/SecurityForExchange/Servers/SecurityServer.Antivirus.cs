@@ -7,14 +7,13 @@ using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.ExchangeServer;
 using Enterprise.Configuration.ClientHolder.Helpers;
 using Enterprise.Scheduling;
-using Enterprise.Ui.Mmc.Presentation.TaskManaging;
 
 namespace SecurityForExchange.Servers
 {
     public partial class SecurityServer
     {
-        public const string BackgroundScanTaskId = "MailboxBackgroundScan";
-        public const string OnDemandScanTaskId = "MailboxOnDemandScan";
+        private const string BackgroundScanTaskId = "MailboxBackgroundScan";
+        private const string OnDemandScanTaskId = "MailboxOnDemandScan";
 
         private readonly Dictionary<IExchangeStore, string[]> _storeContents = new Dictionary<IExchangeStore, string[]>();
         private readonly Dictionary<string, CancellationTokenSource> _runningScans = new Dictionary<string, CancellationTokenSource>();

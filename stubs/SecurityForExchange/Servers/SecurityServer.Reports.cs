@@ -5,11 +5,9 @@ using System.Linq;
 using System.Xml.Linq;
 using Common.Dashboard;
 using Common.Statistics;
-using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.GlobalStorage;
 using Configuration.SecurityForExchange.Profiles;
 using Configuration.SecurityForExchange.Statistics;
-using Enterprise.Configuration.Subsets.DeploymentInformation;
 using Enterprise.Configuration.Subsets.Statistics;
 
 namespace SecurityForExchange.Servers
@@ -21,7 +19,7 @@ namespace SecurityForExchange.Servers
         private readonly Dictionary<string, SortedDictionary<DateTime, VerdictStatistics>> _statistics = StatisticsComponents.ToDictionary(component => component, component => new SortedDictionary<DateTime, VerdictStatistics>(), StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> _reportBodies = new Dictionary<string, string>();
 
-        public TimeZoneInfo TimeZone { get; set; } = TimeZoneInfo.Local;
+        public TimeZoneInfo TimeZone { get; } = TimeZoneInfo.Local;
 
         public void RecordStatistics(string componentId, DateTime day, VerdictStatistics statistics)
         {
@@ -31,7 +29,7 @@ namespace SecurityForExchange.Servers
             }
         }
 
-        public DatedVerdictStatistics[] GetStatistics(string componentId, DateTime from, DateTime to)
+        private DatedVerdictStatistics[] GetStatistics(string componentId, DateTime from, DateTime to)
         {
             lock (_statistics)
             {
@@ -129,47 +127,6 @@ namespace SecurityForExchange.Servers
             element.Add(new XAttribute("total", statistics.Total), new XAttribute("bad", statistics.Bad), new XAttribute("optionalBad", statistics.OptionalBad),
                 new XAttribute("good", statistics.Good), new XAttribute("unchecked", statistics.Unchecked));
             return element;
-        }
-
-        private bool TryLoadGlobalSubset(Type subsetType, out object subset)
-        {
-            subset = null;
-            var domain = ActiveDirectory.Current;
-            if (domain != null && subsetType == typeof(IServerProductInstallation3))
-            {
-                subset = domain.Load<IServerProductInstallationList3>().GetServerByIdentifier(Name);
-                subset = subset is Enterprise.Configuration.ISubsetObject ? subset : null;
-            }
-            else if (subsetType == typeof(Configuration.SecurityForExchange.Antivirus.IAntivirusUpdateStatusSubset) || subsetType == typeof(Configuration.SecurityForExchange.Updates.IAntispamUpdateStatusSubset))
-            {
-                subset = GetUpdateStatus(subsetType);
-            }
-            else if (subsetType == typeof(IServerInformationSubset))
-            {
-                var serverInformation = _creator.CreateObject<IServerInformationSubset>();
-                serverInformation.Version = ProductVersion;
-                subset = serverInformation;
-            }
-            else if (domain != null && IsGlobal(subsetType))
-            {
-                subset = domain.Load(subsetType);
-            }
-            return subset != null;
-        }
-
-        private bool TrySaveGlobalSubset(Type subsetType, object subset)
-        {
-            if (ActiveDirectory.Current == null || !IsGlobal(subsetType))
-            {
-                return false;
-            }
-            ActiveDirectory.Current.Save(subset);
-            return true;
-        }
-
-        private static bool IsGlobal(Type subsetType)
-        {
-            return subsetType == typeof(IProfilesListSubset) || subsetType.GetInterfaces().Any(type => type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IGlobalListSubset<>));
         }
     }
 }

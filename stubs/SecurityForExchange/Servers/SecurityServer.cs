@@ -7,6 +7,11 @@ using Common.Configuration.BigListStorage;
 using Common.Dashboard;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antispam.Engine;
+using Configuration.SecurityForExchange.Antivirus;
+using Configuration.SecurityForExchange.ExchangeServer;
+using Configuration.SecurityForExchange.GlobalStorage;
+using Configuration.SecurityForExchange.Profiles;
+using Configuration.SecurityForExchange.Updates;
 using Enterprise.Eka.Interfaces.Licensing;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Storage;
@@ -53,29 +58,20 @@ namespace SecurityForExchange.Servers
 
         public string ProductVersion { get; set; } = typeof(SecurityServer).Assembly.GetName().Version.ToString();
 
-        public ProductComponentState SqlServerState { get; set; } = ProductComponentState.Working;
-
         public LicensingService Licensing { get; } = new LicensingService();
 
-        public virtual T GetService<T>()
+        public T GetService<T>()
         {
             if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider) ||
                 typeof(T) == typeof(Common.Statistics.IReportGenerator) || typeof(T) == typeof(Common.Statistics.IReportBrowser) || typeof(T) == typeof(Common.Statistics.IReportGenerationTaskRunner) ||
-                typeof(T) == typeof(Enterprise.Ui.Mmc.Presentation.TaskManaging.IRemoteTaskManager))
+                typeof(T) == typeof(Enterprise.Ui.Mmc.Presentation.TaskManaging.IRemoteTaskManager) || typeof(T) == typeof(Common.Emailing.IExchangeWebServiceTester) ||
+                typeof(T) == typeof(IBigListSubsetModifier<IAntispamBlacklistItem>) || typeof(T) == typeof(IBigListSubsetModifier<IAntispamWhitelistItem>))
             {
                 return (T)(object)this;
             }
             if (typeof(T) == typeof(Enterprise.Common.Licensing.ILicensingProvider))
             {
                 return (T)(object)Licensing;
-            }
-            if (typeof(T) == typeof(Common.Emailing.IExchangeWebServiceTester))
-            {
-                return (T)(object)this;
-            }
-            if (typeof(T) == typeof(IBigListSubsetModifier<IAntispamBlacklistItem>) || typeof(T) == typeof(IBigListSubsetModifier<IAntispamWhitelistItem>))
-            {
-                return (T)(object)this;
             }
             var backupService = GetBackupService(typeof(T));
             if (backupService != null)
@@ -98,7 +94,7 @@ namespace SecurityForExchange.Servers
                     TransportAntivirus = state("AntivirusTransport"),
                     MailboxAntivirus = state("AntivirusEws"),
                     AttachmentFiltering = state("AntivirusTransport"),
-                    SqlServer = new ProductComponentStateWithDescription(SqlServerState, string.Empty),
+                    SqlServer = new ProductComponentStateWithDescription(GetComponentState("SqlServer"), string.Empty),
                     ProductVersion = ProductVersion
                 },
                 new LicensingDetails
@@ -136,7 +132,7 @@ namespace SecurityForExchange.Servers
             }
         }
 
-        public DatabaseUpdateStatus[] GetBases()
+        private DatabaseUpdateStatus[] GetBases()
         {
             lock (_bases)
             {
@@ -192,6 +188,47 @@ namespace SecurityForExchange.Servers
             {
                 _subsets[subsetType] = subset;
             }
+        }
+
+        private bool TryLoadGlobalSubset(Type subsetType, out object subset)
+        {
+            subset = null;
+            var domain = ActiveDirectory.Current;
+            if (domain != null && subsetType == typeof(IServerProductInstallation3))
+            {
+                var installation = domain.Load<IServerProductInstallationList3>().GetServerByIdentifier(Name);
+                subset = installation.IsUnknown() ? null : installation;
+            }
+            else if (subsetType == typeof(IAntivirusUpdateStatusSubset) || subsetType == typeof(IAntispamUpdateStatusSubset))
+            {
+                subset = GetUpdateStatus(subsetType);
+            }
+            else if (subsetType == typeof(IServerInformationSubset))
+            {
+                var serverInformation = _creator.CreateObject<IServerInformationSubset>();
+                serverInformation.Version = ProductVersion;
+                subset = serverInformation;
+            }
+            else if (domain != null && IsGlobal(subsetType))
+            {
+                subset = domain.Load(subsetType);
+            }
+            return subset != null;
+        }
+
+        private bool TrySaveGlobalSubset(Type subsetType, object subset)
+        {
+            if (ActiveDirectory.Current == null || !IsGlobal(subsetType))
+            {
+                return false;
+            }
+            ActiveDirectory.Current.Save(subset);
+            return true;
+        }
+
+        private static bool IsGlobal(Type subsetType)
+        {
+            return subsetType == typeof(IProfilesListSubset) || subsetType.GetInterfaces().Any(type => type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IGlobalListSubset<>));
         }
     }
 }

@@ -5,9 +5,9 @@ using Enterprise.Configuration.Persistence;
 
 namespace Configuration.SecurityForExchange
 {
-    public static class AntivirusDefaults
+    public static partial class DefaultSubsets
     {
-        public static void Register(DefaultSubsetProvider defaults)
+        private static void RegisterAntivirus(DefaultSubsetProvider defaults)
         {
             defaults.Register<IVsapiScanningSettings2>(subset =>
             {
