@@ -51,10 +51,7 @@ namespace Common.Dashboard
 
         public VerdictStatistics Statistics { get; private set; }
     }
-}
 
-namespace Common.Dashboard
-{
     public sealed class ContentReputationStatistics
     {
     }

@@ -23,18 +23,15 @@ namespace SecurityForExchange.Servers
         {
             _defaults = DefaultSubsets.Create(_creator);
             CurrentUser = currentUser;
-            ProductAdministrators = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            ProfileAdministrators = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
-            ProfileArtifacts = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         }
 
         public string CurrentUser { get; private set; }
 
-        public HashSet<string> ProductAdministrators { get; private set; }
+        public HashSet<string> ProductAdministrators { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
-        public Dictionary<string, HashSet<string>> ProfileAdministrators { get; private set; }
+        public Dictionary<string, HashSet<string>> ProfileAdministrators { get; } = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
 
-        public HashSet<string> ProfileArtifacts { get; private set; }
+        public HashSet<string> ProfileArtifacts { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public string Name { get; } = "DOMAIN";
 

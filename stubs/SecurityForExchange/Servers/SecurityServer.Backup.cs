@@ -150,9 +150,9 @@ namespace SecurityForExchange.Servers
             public TypedQuarantineMetadata[] FetchPage(int pageSize, int pageIndex, int pagesCount, MetadataFilteringExpression filteringExpression, SortingRule orderBy)
             {
                 var matching = Select(filteringExpression);
-                var sortKey = orderBy == null ? null : (Func<TypedQuarantineMetadata, object>)(metadata => ReadField(metadata.Payload, orderBy.ColumnName));
-                if (sortKey != null)
+                if (orderBy != null)
                 {
+                    Func<TypedQuarantineMetadata, object> sortKey = metadata => ReadField(metadata.Payload, orderBy.ColumnName);
                     matching = orderBy.SortDirection == ListSortDirection.Ascending ? matching.OrderBy(sortKey) : matching.OrderByDescending(sortKey);
                 }
                 return matching.Skip(pageIndex * pageSize).Take(pageSize * pagesCount).ToArray();
