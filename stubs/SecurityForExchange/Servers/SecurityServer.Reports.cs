@@ -5,8 +5,6 @@ using System.Linq;
 using System.Xml.Linq;
 using Common.Dashboard;
 using Common.Statistics;
-using Configuration.SecurityForExchange.GlobalStorage;
-using Configuration.SecurityForExchange.Profiles;
 using Configuration.SecurityForExchange.Statistics;
 using Enterprise.Configuration.Subsets.Statistics;
 
@@ -108,9 +106,7 @@ namespace SecurityForExchange.Servers
 
         public string Run(string taskId)
         {
-            var task = ActiveDirectory.Current.Load<IGlobalRenviliaReportGenerationTaskScheduleSettingsSubset>().LocalSubsets
-                .Where(tasks => string.Equals(tasks.Id, Name, StringComparison.OrdinalIgnoreCase))
-                .SelectMany(tasks => tasks.Items)
+            var task = ActiveDirectory.Current.Load<IGlobalRenviliaReportGenerationTaskScheduleSettingsSubset>().GetServerTaskListSubset(Name, _creator).Items
                 .Single(item => item.Id == taskId);
             var today = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, TimeZone).Date;
             var days = task.ReportGenerationTaskScheduleSettings.ScheduleType == ReportGenerationTaskScheduleType.Daily ? 1 : 7;
