@@ -47,11 +47,6 @@ namespace Enterprise.Common.Collections
             }
         }
 
-        public static string JoinToString(this IEnumerable<string> items, string separator)
-        {
-            return string.Join(separator, items);
-        }
-
         public static ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> items)
         {
             return items.ToList().AsReadOnly();
@@ -76,14 +71,6 @@ namespace Enterprise.Common.Collections
             while (Count > items.Length)
             {
                 RemoveAt(Count - 1);
-            }
-        }
-
-        public void AddRange(IEnumerable<T> items)
-        {
-            foreach (var item in items)
-            {
-                Add(item);
             }
         }
     }
@@ -113,7 +100,7 @@ namespace Enterprise.Common.Extensions
     {
         public static bool HasUserAccess(this IProductUserRoles roles)
         {
-            return roles.IsProductAdministrator || roles.IsProfileAdministrator;
+            return roles.IsNavigationAllowed();
         }
     }
 }

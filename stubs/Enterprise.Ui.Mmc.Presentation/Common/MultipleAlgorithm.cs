@@ -1,7 +1,6 @@
 // Stand-in for the maker's framework (Enterprise.Common.ExtensionAlgorithms): hands each value of a sequence to its own receiver.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Enterprise.Common.ExtensionAlgorithms
 {
@@ -9,11 +8,7 @@ namespace Enterprise.Common.ExtensionAlgorithms
     {
         public static void GetMultiple(IEnumerable<int> values, params Action<int>[] receivers)
         {
-            var index = 0;
-            foreach (var value in values.Take(receivers.Length))
-            {
-                receivers[index++](value);
-            }
+            values.GetMultiple(receivers);
         }
     }
 }

@@ -59,8 +59,6 @@ namespace Enterprise.Common.Threading
     public sealed class ThreadPoolJobExecuter : IJobExecuter
     {
         private readonly Action<Exception> _onError;
-        private int _pending;
-        private readonly object _sync = new object();
 
         public ThreadPoolJobExecuter(Action<Exception> onError)
         {
@@ -69,10 +67,6 @@ namespace Enterprise.Common.Threading
 
         public void Add(Job job)
         {
-            lock (_sync)
-            {
-                _pending++;
-            }
             ThreadPool.QueueUserWorkItem(_ =>
             {
                 try
@@ -82,14 +76,6 @@ namespace Enterprise.Common.Threading
                 catch (Exception exception)
                 {
                     _onError(exception);
-                }
-                finally
-                {
-                    lock (_sync)
-                    {
-                        _pending--;
-                        Monitor.PulseAll(_sync);
-                    }
                 }
             });
         }
@@ -319,10 +305,7 @@ namespace Enterprise.Common.Threading
             _queue.CompleteAdding();
         }
     }
-}
 
-namespace Enterprise.Common.Threading
-{
     public interface IBlockingQueue<T>
     {
         void Enqueue(T item);

@@ -28,13 +28,13 @@ namespace Enterprise.Configuration.BatchLoading
             _uiContext = uiContext;
         }
 
-        public static bool IsSubsetType(Type type)
+        private static bool IsSubsetType(Type type)
         {
             return type.IsInterface && type.Namespace != null &&
                 (type.Namespace.StartsWith("Configuration.SecurityForExchange", StringComparison.Ordinal) || type.Namespace.StartsWith("Enterprise.Configuration.Subsets", StringComparison.Ordinal));
         }
 
-        public static IEnumerable<PropertyInfo> GetSubsetProperties(object target)
+        private static IEnumerable<PropertyInfo> GetSubsetProperties(object target)
         {
             return target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
                 .Where(property => property.GetSetMethod() != null && property.GetIndexParameters().Length == 0 && IsSubsetType(property.PropertyType));

@@ -151,11 +151,6 @@ namespace Enterprise.Configuration.Persistence
             {
                 return Activator.CreateInstance(type);
             }
-            var itemType = SubsetTypes.GetItemType(type);
-            if (itemType != null && type.IsInterface)
-            {
-                return Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
-            }
             return type.IsInterface ? CreateObject(type) : null;
         }
 

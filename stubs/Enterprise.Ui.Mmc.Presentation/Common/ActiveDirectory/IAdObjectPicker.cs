@@ -9,25 +9,22 @@ namespace Enterprise.Common.Interop.Interfaces
 {
     public sealed class ActiveDirectoryItem
     {
+        private readonly string _sid;
+
         public ActiveDirectoryItem(string sid, string name)
         {
-            Sid = sid;
+            _sid = sid;
             Name = name;
         }
-
-        public string Sid { get; private set; }
 
         public string Name { get; private set; }
 
         public string GetSid()
         {
-            return Sid;
+            return _sid;
         }
     }
-}
 
-namespace Enterprise.Common.Interop.Interfaces
-{
     public interface IAdObjectPicker
     {
         IEnumerable<ActiveDirectoryItem> PickAdItems(bool multiSelect, bool pickComputers, bool pickUsersAndGroups);

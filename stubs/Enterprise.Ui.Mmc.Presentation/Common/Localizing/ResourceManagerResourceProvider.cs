@@ -1,5 +1,4 @@
 // Stand-in for the maker's framework (Enterprise.Common.Localizing): a resource provider over a ResourceManager.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Resources;
@@ -13,17 +12,16 @@ namespace Enterprise.Common.Localizing
 
         public ResourceManagerResourceProvider(ResourceManager resourceManager, CultureInfo culture = null)
         {
-            _resourceManager = resourceManager ?? throw new ArgumentNullException(nameof(resourceManager));
+            _resourceManager = resourceManager;
             _culture = culture;
         }
 
         public object GetResource(string resourceName)
         {
-            object resource = _resourceManager.GetObject(resourceName, _culture);
+            var resource = _resourceManager.GetObject(resourceName, _culture);
             if (resource == null)
             {
-                throw new KeyNotFoundException(string.Format(
-                    CultureInfo.InvariantCulture, "The resource '{0}' is not in '{1}'.", resourceName, _resourceManager.BaseName));
+                throw new KeyNotFoundException(string.Format(CultureInfo.InvariantCulture, "The resource '{0}' is not in '{1}'.", resourceName, _resourceManager.BaseName));
             }
             return resource;
         }

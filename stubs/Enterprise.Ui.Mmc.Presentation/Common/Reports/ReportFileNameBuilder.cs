@@ -1,7 +1,6 @@
 // Stand-in for the maker's framework (Enterprise.Common.Helpers): file names for saved reports.
 using System;
-using System.IO;
-using System.Linq;
+using Enterprise.Common.IO;
 
 namespace Enterprise.Common.Helpers
 {
@@ -9,8 +8,7 @@ namespace Enterprise.Common.Helpers
     {
         public static string BuildFileName(string name, string extension)
         {
-            var fileName = new string(name.Select(character => Path.GetInvalidFileNameChars().Contains(character) ? '_' : character).ToArray());
-            return fileName + extension;
+            return name.ReplaceInvalidFileNameChars('_') + extension;
         }
 
         public static string BuildReportNameWithTimeStamp(string name, DateTime localTime, IFormatProvider formatProvider)
