@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Enterprise.Common.Helpers.FlaggedEnum;
 using Enterprise.Common.Localizing;
 
 namespace Enterprise.Eka.Interfaces.Licensing
@@ -152,7 +153,6 @@ namespace Enterprise.Common.Licensing
 
     public static class LicensingStatusExtensions
     {
-
         public static bool IsFullyFunctional(this LicensingStatusInfo2 status)
         {
             return status.FunctionalityLevel == FunctionalityLevel.Full && status.ActiveKey.IsInstalled;
@@ -196,7 +196,7 @@ namespace Enterprise.Common.Licensing
     {
         public IDictionary<FunctionalityLevel, string> GetLocalizedValuesDictionary(IResourceProvider resourceProvider)
         {
-            return Enum.GetValues(typeof(FunctionalityLevel)).Cast<FunctionalityLevel>()
+            return EnumExtensions.GetValues<FunctionalityLevel>()
                 .ToDictionary(level => level, level => (string)resourceProvider.GetResource("Licensing_FunctionalityLevel_" + level));
         }
     }
@@ -218,7 +218,7 @@ namespace Enterprise.Common.Licensing
     {
         public IDictionary<InvalidityReason, string> GetLocalizedValuesDictionary(IResourceProvider resourceProvider)
         {
-            return Enum.GetValues(typeof(InvalidityReason)).Cast<InvalidityReason>()
+            return EnumExtensions.GetValues<InvalidityReason>()
                 .ToDictionary(reason => reason, reason => (string)resourceProvider.GetResource("Licensing_InvalidityReason_" + reason));
         }
     }

@@ -23,7 +23,6 @@ namespace Enterprise.Common
 
 namespace Enterprise.Common.Collections
 {
-    using System;
     using System.Collections.Generic;
     using System.Linq;
 
