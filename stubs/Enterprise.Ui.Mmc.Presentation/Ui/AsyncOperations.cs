@@ -132,7 +132,6 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 
     public enum OperationCancellationMode
     {
-        NoCancellation,
         AllowCancellation,
         ShowCancellingPrompt,
         Allowed = AllowCancellation,

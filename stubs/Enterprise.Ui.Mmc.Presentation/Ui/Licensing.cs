@@ -48,8 +48,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
 
         public bool IsInstalled { get; private set; }
 
-        public bool IsTicketInstalled { get; private set; }
-
         public KeyStatus Status { get; private set; }
 
         public string StatusText { get; private set; }
@@ -69,7 +67,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
         protected void UpdateKeyInformation(LicenseKeyInfo2 keyInfo, bool isTicketInstalled, KeyStatus status, InvalidityReason? invalidityReason)
         {
             IsInstalled = keyInfo.IsInstalled;
-            IsTicketInstalled = isTicketInstalled;
             RefreshKeyStatus(status, invalidityReason.HasValue ? new InvalidityReasonEnumLocalizer().GetLocalizedValuesDictionary(_resourceProvider)[invalidityReason.Value] : string.Empty);
         }
 

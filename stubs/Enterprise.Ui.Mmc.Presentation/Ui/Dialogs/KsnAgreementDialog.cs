@@ -43,12 +43,9 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel
 
     public class EmailConfigurationWarningViewModel : ViewModelBase
     {
-        private readonly IEmailConfigurationProvider _emailConfigurationProvider;
-
         public EmailConfigurationWarningViewModel(IEmailConfigurationProvider emailConfigurationProvider)
         {
-            _emailConfigurationProvider = emailConfigurationProvider;
-            _emailConfigurationProvider.OnConfigurationChanged += OnPropertiesChanged;
+            emailConfigurationProvider.OnConfigurationChanged += OnPropertiesChanged;
         }
     }
 }

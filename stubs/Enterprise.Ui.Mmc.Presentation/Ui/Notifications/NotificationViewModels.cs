@@ -202,11 +202,8 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Notifications.ViewModel
             : base(emailMessageSettings, templateEditor, title, defaultSubject, defaultBody)
         {
             _settings = emailMessageSettings;
-            TemplateHeader = templateHeader;
             AddValidatedProperty(() => Addresses, () => !IsEnabled || Addresses.IsNotBlank(), addressesNotSpecifiedMessage);
         }
-
-        public string TemplateHeader { get; private set; }
 
         public string Addresses
         {

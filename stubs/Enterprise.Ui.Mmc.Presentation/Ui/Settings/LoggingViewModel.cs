@@ -1,9 +1,8 @@
-// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Controls.Logging, .Proxy; Enterprise.Configuration.Subsets.Logging, .Proxy): the logging, log folder and proxy settings and their viewmodels.
+// Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Controls.Logging, .Proxy; Enterprise.Configuration.Subsets.Logging): the logging and log folder settings, their viewmodels and the proxy settings viewmodel.
 using System.Diagnostics;
 using System.Windows.Input;
 using Enterprise.Configuration.Subsets.DeploymentInformation;
 using Enterprise.Configuration.Subsets.Logging;
-using Enterprise.Configuration.Subsets.Proxy;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Commands;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
@@ -20,18 +19,6 @@ namespace Enterprise.Configuration.Subsets.Logging
     public interface ILogFolderSubset
     {
         string Folder { get; set; }
-    }
-}
-
-namespace Enterprise.Configuration.Subsets.Proxy
-{
-    public interface IProxySettingsSubset
-    {
-        bool UseProxy { get; set; }
-
-        string Address { get; set; }
-
-        int Port { get; set; }
     }
 }
 
@@ -91,6 +78,5 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Proxy
 {
     public sealed class ProxySettingViewModel : ViewModelBase
     {
-        public IProxySettingsSubset ProxySettings { get; set; }
     }
 }

@@ -30,12 +30,9 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         public RelayCommand(string name, Action<object> execute, Func<object, bool> canExecute)
             : this(execute, canExecute)
         {
-            Name = name;
         }
 
         public event EventHandler CanExecuteChanged = delegate { };
-
-        public string Name { get; private set; }
 
         public bool CanExecute(object parameter)
         {

@@ -11,11 +11,8 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.MetadataStoreFilters
     {
         public FiltersSerializingItem(FilterExpressionDescriptor descriptor, FilterExpressionViewModelBase viewModel)
         {
-            Descriptor = descriptor;
             ViewModel = viewModel;
         }
-
-        public FilterExpressionDescriptor Descriptor { get; private set; }
 
         public FilterExpressionViewModelBase ViewModel { get; private set; }
     }
