@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows.Input;
 using Enterprise.Common.Threading;
 using Enterprise.Common.Ui;
-using Enterprise.Ui.Mmc;
 
 namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 {

@@ -181,7 +181,6 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 
         protected abstract TEntity GetSuccessResult(TViewModel viewModel);
     }
-
 }
 
 namespace Enterprise.Ui.Mmc.Presentation

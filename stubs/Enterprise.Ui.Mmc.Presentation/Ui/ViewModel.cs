@@ -36,7 +36,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
         protected void AddValidatedProperty<T>(Expression<Func<T>> property, Func<string> validate)
         {
-            _validations.Add(() => string.IsNullOrEmpty(validate()) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(validate()));
+            _validations.Add(() =>
+            {
+                var error = validate();
+                return string.IsNullOrEmpty(error) ? Enterprise.Configuration.Validation.ValidationResult.Valid : new Enterprise.Configuration.Validation.ValidationResult(error);
+            });
         }
 
         internal void RaisePropertyChanged(string propertyName)

@@ -1,7 +1,6 @@
 // Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Dialogs): the modal dialog that hosts an editing view, with OK, Cancel and help.
 using System.Windows;
 using System.Windows.Forms;
-using Enterprise.Ui.Mmc;
 
 namespace Enterprise.Ui.Mmc.Presentation.Dialogs
 {
