@@ -129,17 +129,6 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
         }
     }
 
-    public enum OperationCancellationMode
-    {
-        AllowCancellation,
-        ShowCancellingPrompt,
-        Allowed = AllowCancellation,
-        OnlyExclusive,
-        RollbackAfterOperationCompletion,
-        PreemptivelyByThreadAbortion,
-        PermitAndPostpone
-    }
-
     public interface ITrackableAsyncOperationPerformer
     {
         void Execute(AsyncOperation asyncOperation);
