@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows.Input;
 using Enterprise.Common.Threading;
 using Enterprise.Common.Ui;
-using Enterprise.Ui.Mmc;
 
 namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 {
@@ -128,18 +127,6 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
                 _onComplete();
             }
         }
-    }
-
-    public enum OperationCancellationMode
-    {
-        NoCancellation,
-        AllowCancellation,
-        ShowCancellingPrompt,
-        Allowed = AllowCancellation,
-        OnlyExclusive,
-        RollbackAfterOperationCompletion,
-        PreemptivelyByThreadAbortion,
-        PermitAndPostpone
     }
 
     public interface ITrackableAsyncOperationPerformer
