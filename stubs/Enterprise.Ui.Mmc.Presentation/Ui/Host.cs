@@ -52,6 +52,11 @@ namespace Enterprise.Ui.Mmc
 
         public Func<object> ViewFactory { get; set; }
 
+        public object CreateView()
+        {
+            return ViewFactory == null ? null : ViewFactory();
+        }
+
         public void SelectNode(ScopeNode node)
         {
             SnapIn.SelectScopeNode(node);
