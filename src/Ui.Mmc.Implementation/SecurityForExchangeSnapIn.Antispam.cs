@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
@@ -40,11 +41,11 @@ using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
 namespace Ui.Mmc.Implementation {
     public partial class SecurityForExchangeSnapIn
     {
-        private readonly System.Collections.Generic.List<ServiceHost> _testFacadeHosts = new System.Collections.Generic.List<ServiceHost>();
+        private readonly List<ServiceHost> _testFacadeHosts = new List<ServiceHost>();
 
         private void AddAntispamPages(ServerNodes server, ProtectionPages pages)
         {
-            var antispam = CreateAntispamPages(server);
+            var antispamProtection = CreateAntispamProtectionPage(server, pages);
             var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator);
             var adObjectPicker = new DialogAdObjectPicker(ShowDialog);
             var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false);
@@ -67,7 +68,7 @@ namespace Ui.Mmc.Implementation {
                 adObjectsArguments,
                 _serializerProvider,
                 adObjectPicker);
-            var hub = new HubProtectionViewModel(pages.Transport, antispam.AntispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
+            var hub = new HubProtectionViewModel(pages.Transport, antispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
             var save = new CommandSkeleton(() =>
             {
                 server.Loader.Save(pages.LoadTargets.ToArray());
@@ -75,8 +76,6 @@ namespace Ui.Mmc.Implementation {
             });
             var testFacade = new ManagementOfAttachmentFilteringSettingsTestFacade(_uiThread, fileTypesQueue, fileMasksQueue, addressesQueue, server.Configuration, attachmentFiltering, new PersistenceManagerCommands(save));
             HostTestFacade(server.Name, testFacade);
-            pages.Loaded += antispam.Loaded;
-            pages.LoadTargets.AddRange(antispam.LoadTargets);
             pages.LoadTargets.AddRange(new object[] { hub, attachmentFiltering, bulkMessages, testFacade });
             var pane = new Lazy<object>(() => CreateProtectionPane(server, pages, hub));
             server.Protection.Showing += () => server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? pane;
@@ -102,7 +101,7 @@ namespace Ui.Mmc.Implementation {
             return new ProtectionPaneViewModel(pages.General, pages.Mailbox, hub, server.Features, server.ProfileCentralization);
         }
 
-        private AntispamPages CreateAntispamPages(ServerNodes server)
+        private AntispamProtectionViewModel CreateAntispamProtectionPage(ServerNodes server, ProtectionPages pages)
         {
             var productName = _resourceProvider.GetString_Common_ProductName();
             var persistence = new PersistenceManagerConfigurator(_uiThread);
@@ -139,21 +138,9 @@ namespace Ui.Mmc.Implementation {
                 CustomDNSBLList = new DnsListViewModel(dnsListParameters, _objectCreator),
                 CustomSURBLList = new DnsListViewModel(dnsListParameters, _objectCreator)
             };
-            return new AntispamPages
-            {
-                AntispamProtection = antispamProtection,
-                LoadTargets = new object[] { antispamProtection, ksn, container },
-                Loaded = persistence.NotifyLoaded
-            };
-        }
-
-        private sealed class AntispamPages
-        {
-            public AntispamProtectionViewModel AntispamProtection { get; set; }
-
-            public object[] LoadTargets { get; set; }
-
-            public System.Action Loaded { get; set; }
+            pages.Loaded += persistence.NotifyLoaded;
+            pages.LoadTargets.AddRange(new object[] { antispamProtection, ksn, container });
+            return antispamProtection;
         }
     }
 }

@@ -52,7 +52,6 @@ namespace Ui.Mmc.Implementation {
     {
         partial void AddLicensingNotificationsAndSettingsPanes(ServerNodes server)
         {
-            server.ProfileCentralization.PropertyChanged += (sender, args) => SetLockedIcons(server, server.ProfileCentralization.ProfileEnvironment);
             var provider = _providerFactory.GetProvider(server.Name);
             var serverTargets = new object[] { server.ProfileCentralization };
             AddLicensingPane(server.Licensing, server.ProfileCentralization, provider.GetService<ILicensingProvider>(), server.Loader, null, serverTargets);
@@ -68,20 +67,6 @@ namespace Ui.Mmc.Implementation {
             var licensingProvider = member == null ? null : _providerFactory.GetProvider(member.ServerIdentity).GetService<ILicensingProvider>();
             AddLicensingPane(profile.Licensing, profileCentralization, licensingProvider, _activeDirectoryLoader, profile.Profile.Name, new object[0]);
             AddSettingsPane(profile.Settings, profileCentralization, _activeDirectoryLoader, _activeDirectoryConfiguration, profile.Profile.Name, new object[0]);
-        }
-
-        private static void SetLockedIcons(ServerNodes server, ProfileCentralizationEnvironment environment)
-        {
-            var isLocked = environment.State == ProfileCentralizationState.AlreadyUsedAsService;
-            SetIcon(server.Licensing, isLocked ? MmcIcons.LicensingLocked : MmcIcons.Licensing);
-            SetIcon(server.Notifications, isLocked ? MmcIcons.NotificationsLocked : MmcIcons.Notifications);
-            SetIcon(server.Settings, isLocked ? MmcIcons.SettingsLocked : MmcIcons.Settings);
-        }
-
-        private static void SetIcon(ResultPaneNode node, int icon)
-        {
-            node.ImageIndex = icon;
-            node.SelectedImageIndex = icon;
         }
 
         private void AddLicensingPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, ILicensingProvider licensingProvider, BatchLoader loader, string profileName, object[] sharedTargets)
@@ -126,7 +111,6 @@ namespace Ui.Mmc.Implementation {
 
         private void AddNotificationsPane(ServerNodes server, IExchangeWebServiceTester exchangeWebServiceTester)
         {
-            var defaults = DefaultSubsets.Create(_objectCreator);
             var templateEditor = new DialogTemplateEditor(ShowDialog);
             var emailSending = new EmailSendingSettingsViewModel(
                 new DialogInputRequester(ShowDialog, InputKind.UserName),
@@ -135,8 +119,8 @@ namespace Ui.Mmc.Implementation {
                 server.ProfileCentralization);
             var emailConfiguration = new RenviliaEmailConfigurationProvider();
             var notifications = new NotificationListViewModel(_resourceProvider, server.ProfileCentralization, templateEditor, templateEditor, emailSending,
-                (INotificationListSubset5)defaults.GetDefaultSubset(typeof(INotificationListSubset5)),
-                (IAntispamNotificationSubset)defaults.GetDefaultSubset(typeof(IAntispamNotificationSubset)),
+                (INotificationListSubset5)_defaultSubsetProvider.GetDefaultSubset(typeof(INotificationListSubset5)),
+                (IAntispamNotificationSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAntispamNotificationSubset)),
                 new EmailConfigurationWarningViewModel(emailConfiguration));
             var targets = new object[] { server.ProfileCentralization, notifications, emailSending };
             server.Notifications.Tag = targets;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
-using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
@@ -31,8 +30,6 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProtectionPanes(ServerNodes server)
         {
-            server.ProfileCentralization.PropertyChanged += (sender, args) => SetIcon(server.Protection,
-                server.ProfileCentralization.ProfileEnvironment.State == ProfileCentralizationState.AlreadyUsedAsService ? MmcIcons.ServerProtectionLocked : MmcIcons.ServerProtection);
             var pages = new ProtectionPages();
             pages.LoadTargets.Add(server.ProfileCentralization);
             pages.Mailbox = CreateMailboxAntivirusPage(server, pages);
@@ -101,7 +98,6 @@ namespace Ui.Mmc.Implementation {
 
         private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
         {
-            var defaults = DefaultSubsets.Create(_objectCreator);
             var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new DialogAdObjectPicker(ShowDialog),
                 new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator), false);
             excludedAddresses.Init();
@@ -111,8 +107,8 @@ namespace Ui.Mmc.Implementation {
                 _resourceProvider,
                 _dialogPresenter,
                 new HelpExecuter(_helpPresenter),
-                (IAntivirusReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
-                (IAttachmentFilteringReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
+                (IAntivirusReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
+                (IAttachmentFilteringReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
             {
                 ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator()), _objectCreator),
                 ExcludedEmailAddresses = excludedAddresses

@@ -94,7 +94,7 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProfileReportsAndUpdatesPanes(ProfileNodes profile)
         {
-            AddReportsPane(profile.Reports, new BatchLoader(new ProfileScopedConfiguration(_activeDirectoryConfiguration, profile.Profile.Name), _uiThread),
+            AddReportsPane(profile.Reports, new BatchLoader(new ProfileScopedConfiguration(_activeDirectoryConfiguration, _objectCreator, profile.Profile.Name), _uiThread),
                 new ConfigurationViewModels.ProfileCentralizationViewModel(), true, null,
                 arguments => new ProfileGeneratedReportListViewModel(arguments, profile.Profile.Name),
                 () => new ProfileSubsetBasedReportGenerationTaskSettingsCollection(profile.Profile.Name));
@@ -178,24 +178,16 @@ namespace Ui.Mmc.Implementation {
             node.Tag = targets;
         }
 
-        private static class PaneViews
-        {
-            public static object Create(ResultPaneNode node, IComponentLogger<Controls.ContentPanePresenterEvents> logger)
-            {
-                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel },
-                    node.LoadCommand, node.LoadCommand, node.SaveCommand, node);
-            }
-        }
-
         private sealed class ProfileScopedConfiguration : IConfigurationManager
         {
             private readonly IConfigurationManager _activeDirectory;
+            private readonly SubsetObjectCreator _objectCreator;
             private readonly string _profileName;
-            private readonly SubsetObjectCreator _objectCreator = new SubsetObjectCreator();
 
-            public ProfileScopedConfiguration(IConfigurationManager activeDirectory, string profileName)
+            public ProfileScopedConfiguration(IConfigurationManager activeDirectory, SubsetObjectCreator objectCreator, string profileName)
             {
                 _activeDirectory = activeDirectory;
+                _objectCreator = objectCreator;
                 _profileName = profileName;
             }
 

@@ -73,6 +73,7 @@ namespace Ui.Mmc.Implementation {
         private ThreadPoolJobExecuter _jobExecuter;
         private TimerDelayedJobExecuter _delayedJobExecuter;
         private SubsetObjectCreator _objectCreator;
+        private DefaultSubsetProvider _defaultSubsetProvider;
         private XmlSubsetSerializerProvider _serializerProvider;
         private MmcLogger _logger;
         private MmcVerboseLogger _verboseLogger;
@@ -96,9 +97,9 @@ namespace Ui.Mmc.Implementation {
             var consoleHome = Environment.GetEnvironmentVariable(ConsoleHomeVariable) ??
                               Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SecurityForExchange");
             _objectCreator = new SubsetObjectCreator();
-            var defaultSubsetProvider = DefaultSubsets.Create(_objectCreator);
+            _defaultSubsetProvider = DefaultSubsets.Create(_objectCreator);
             _serializerProvider = new XmlSubsetSerializerProvider(_objectCreator);
-            var consoleConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, defaultSubsetProvider);
+            var consoleConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, _defaultSubsetProvider);
             _localConfiguration = consoleConfiguration;
 
             _logger = new MmcLogger(() => new FileLogger(Path.Combine(consoleHome, "console.log")), new ComponentLogger(new TraceLogger(), "Console"));
@@ -113,7 +114,7 @@ namespace Ui.Mmc.Implementation {
 
             _errorFilter = new MmcErrorFilterFactory(_consoleLogger, _resourceProvider).CreateErrorFilter();
             _providerFactory = new RemoteProviderFactory();
-            _configurationManagerFactory = new ConfigurationViewModels.UiRemoteConfigurationManagerFactory(_providerFactory, _serializerProvider, _objectCreator, defaultSubsetProvider, _resourceProvider);
+            _configurationManagerFactory = new ConfigurationViewModels.UiRemoteConfigurationManagerFactory(_providerFactory, _serializerProvider, _objectCreator, _defaultSubsetProvider, _resourceProvider);
             _helpPresenter = OnlineHelpPresenterFactory.CreateOnlineHelpPresenter(CultureInfo.CurrentUICulture, _resourceProvider);
 
             var productName = _resourceProvider.GetString_Common_ProductName();
@@ -183,16 +184,15 @@ namespace Ui.Mmc.Implementation {
 
         private ResultPaneNode CreateProfileNode(IProfileSettings profile)
         {
-            var profileNode = new ResultPaneNode { DisplayName = profile.DisplayName, ImageIndex = MmcIcons.Profile, SelectedImageIndex = MmcIcons.Profile };
+            var profileNode = CreateNode(profile.DisplayName, MmcIcons.Profile);
             var serverStates = new ServerStatesListViewModel(profile.Name, _profileManager, _profileListNode, _resourceProvider, _uiThread, new LocalTimeProvider(), _providerFactory, profileNode,
                 _asyncBatchRemoteOperationsPerformer, AntivirusBasesObsolescenceThreshold, AntispamBasesObsolescenceThreshold, _consoleLogger);
             profileNode.Tag = serverStates;
             SetUpPane(profileNode, new ProfileViewModel(profile.DisplayName, null, serverStates), () => _activeDirectoryLoader.Load(serverStates), Actions.DoNothing);
 
-            var serversNode = new ResultPaneNode { DisplayName = _resourceProvider.GetString_Profile_ServersNodeName(), ImageIndex = MmcIcons.Servers, SelectedImageIndex = MmcIcons.Servers };
+            var serversNode = AddNode(profileNode, _resourceProvider.GetString_Profile_ServersNodeName(), MmcIcons.Servers);
             var serverList = new ServerListViewModel(_resourceProvider, _profileManager, _profileListNode, serversNode, profile.Name, _activeDirectory.CreateUserRoles(profile).IsProductAdministrator);
             SetUpPane(serversNode, serverList, () => _activeDirectoryLoader.Load(serverList), Actions.DoNothing);
-            profileNode.Children.Add(serversNode);
             AddDagNodes(serversNode, profile);
             var profileNodes = new ProfileNodes(profile, profileNode, _resourceProvider, _profileListNode);
             AddProfileBackupPanes(profileNodes);
@@ -206,10 +206,9 @@ namespace Ui.Mmc.Implementation {
             var installations = _activeDirectoryConfiguration.Load<IServerProductInstallationList3>();
             foreach (var member in profile.Members.Where(member => installations.GetServerByIdentifier(member.ServerIdentity).IsUnknown() && installations.GetDagClusterMembers(member.ServerIdentity).Any()))
             {
-                var dagNode = new ResultPaneNode { DisplayName = member.ServerIdentity, ImageIndex = MmcIcons.Servers, SelectedImageIndex = MmcIcons.Servers };
+                var dagNode = AddNode(serversNode, member.ServerIdentity, MmcIcons.Servers);
                 var dagMembers = new DagMemberListViewModel(member.ServerIdentity, _profileListNode, dagNode, _resourceProvider);
                 SetUpPane(dagNode, dagMembers, () => _activeDirectoryLoader.Load(dagMembers), Actions.DoNothing);
-                serversNode.Children.Add(dagNode);
             }
         }
 
@@ -221,10 +220,7 @@ namespace Ui.Mmc.Implementation {
                 return;
             }
             var serversNode = profileNode.Children[0];
-            while (serversNode.Children.Count > 0)
-            {
-                serversNode.Children.RemoveAt(0);
-            }
+            serversNode.Children.Clear();
             AddDagNodes(serversNode, _profileManager.Profiles.GetProfileByName(profile.Name));
             ReloadShownPane((ResultPaneNode)profileNode);
             ReloadShownPane((ResultPaneNode)serversNode);
@@ -274,12 +270,13 @@ namespace Ui.Mmc.Implementation {
             var configuration = _configurationManagerFactory.GetConfigurationManager(_providerFactory.GetProvider(serverName).GetService<ISettingsService>(), subsetUpdateNotifier);
             var loader = new BatchLoader(configuration, _uiThread);
 
-            var serverNode = new ResultPaneNode { DisplayName = serverName, ImageIndex = MmcIcons.Server, SelectedImageIndex = MmcIcons.Server };
+            var serverNode = CreateNode(serverName, MmcIcons.Server);
             var server = new ServerNodes(serverName, configuration, loader, serverNode, _resourceProvider, _profileListNode);
             var dashboard = CreateDashboard(server);
             var viewModels = new object[] { server.Features, server.ProfileCentralization, dashboard };
             serverNode.Tag = viewModels;
             SetUpPane(serverNode, dashboard, () => { Array.ForEach(viewModels, loader.Load); dashboard.DashboardDataLoader.Load(); }, () => loader.Save(viewModels));
+            server.ProfileCentralization.PropertyChanged += (sender, args) => SetLockedIcons(server);
             AddProtectionPanes(server);
             AddBackupPanes(server);
             AddReportsAndUpdatesPanes(server);
@@ -303,11 +300,31 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProfileLicensingAndSettingsPanes(ProfileNodes profile);
 
+        private static ResultPaneNode CreateNode(string displayName, int icon)
+        {
+            return new ResultPaneNode { DisplayName = displayName, ImageIndex = icon, SelectedImageIndex = icon };
+        }
+
         private static ResultPaneNode AddNode(ScopeNode parent, string displayName, int icon)
         {
-            var node = new ResultPaneNode { DisplayName = displayName, ImageIndex = icon, SelectedImageIndex = icon };
+            var node = CreateNode(displayName, icon);
             parent.Children.Add(node);
             return node;
+        }
+
+        private static void SetLockedIcons(ServerNodes server)
+        {
+            var isLocked = server.ProfileCentralization.ProfileEnvironment.State == ProfileCentralizationState.AlreadyUsedAsService;
+            SetIcon(server.Protection, isLocked ? MmcIcons.ServerProtectionLocked : MmcIcons.ServerProtection);
+            SetIcon(server.Licensing, isLocked ? MmcIcons.LicensingLocked : MmcIcons.Licensing);
+            SetIcon(server.Notifications, isLocked ? MmcIcons.NotificationsLocked : MmcIcons.Notifications);
+            SetIcon(server.Settings, isLocked ? MmcIcons.SettingsLocked : MmcIcons.Settings);
+        }
+
+        private static void SetIcon(ResultPaneNode node, int icon)
+        {
+            node.ImageIndex = icon;
+            node.SelectedImageIndex = icon;
         }
 
         private class ChildNodes
@@ -412,6 +429,15 @@ namespace Ui.Mmc.Implementation {
             node.SaveCommand = new AsyncSaveCommand(new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(save), _jobExecuter, errorPresenter), node);
             node.ViewFactory = () => PaneViews.Create(node, new ComponentLogger<Controls.ContentPanePresenterEvents>(_logger));
             return refreshingManager;
+        }
+
+        private static class PaneViews
+        {
+            public static object Create(ResultPaneNode node, IComponentLogger<Controls.ContentPanePresenterEvents> logger)
+            {
+                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel },
+                    node.LoadCommand, node.LoadCommand, node.SaveCommand, node);
+            }
         }
 
         private sealed class DeferredEntityRequester<T> : IEntityRequester<T>

@@ -36,15 +36,5 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
         {
             return (_isReady ? 1 : 0) + (_exception == null ? 0 : 2);
         }
-
-        public static bool operator ==(BackupAspectViewState first, BackupAspectViewState second)
-        {
-            return ReferenceEquals(first, second);
-        }
-
-        public static bool operator !=(BackupAspectViewState first, BackupAspectViewState second)
-        {
-            return !(first == second);
-        }
     }
 }
