@@ -51,18 +51,17 @@ namespace Ui.Mmc.Implementation {
             var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false);
             whitelistedSenders.Init();
             var bulkMessages = new BulkMessagesFilteringSettingsViewModel(whitelistedSenders, _resourceProvider);
-            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
             var fileTypesQueue = new BlockingQueue<EditingViewModel<FileTypesViewModel>>();
             var fileMasksQueue = new BlockingQueue<EditingViewModel<EditableItemsViewModel>>();
             var addressesQueue = new BlockingQueue<EditingViewModel<AdObjectsEditableListViewModel>>();
             var formats = new RecognizedFormats();
             var validator = new SubsetValidator();
             var attachmentFiltering = new AttachmentFilteringSettingsViewModel(_objectCreator,
-                new FileMasksEditor(_resourceProvider, dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(validator)),
-                new KeywordsEditor(_resourceProvider, dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(validator), _objectCreator),
+                new FileMasksEditor(_resourceProvider, _dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(validator)),
+                new KeywordsEditor(_resourceProvider, _dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(validator), _objectCreator),
                 formats,
-                new FileFormatsChooseDialog(_resourceProvider, dataEditDialogPresenter, fileTypesQueue, formats),
-                dataEditDialogPresenter,
+                new FileFormatsChooseDialog(_resourceProvider, _dataEditDialogPresenter, fileTypesQueue, formats),
+                _dataEditDialogPresenter,
                 addressesQueue,
                 _resourceProvider,
                 adObjectsArguments,
@@ -103,34 +102,30 @@ namespace Ui.Mmc.Implementation {
 
         private AntispamProtectionViewModel CreateAntispamProtectionPage(ServerNodes server, ProtectionPages pages)
         {
-            var productName = _resourceProvider.GetString_Common_ProductName();
             var persistence = new PersistenceManagerConfigurator(_uiThread);
             var container = new AntispamSubsetsContainer(persistence);
             var ksn = new AntispamKsnSettingsViewModel(container, server.Navigation.Create(server.Protection));
-            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
-            var settingsDialogPresenter = new SettingsDialogPresenter(new DataEditDialogPresenter(ShowDialog));
-            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, productName);
-            var userNotifier = new MessageBoxUserNotifier(ShowMessageBox, productName);
-            var timeProvider = new LocalTimeProvider();
+            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter);
+            var settingsDialogPresenter = new SettingsDialogPresenter(_dataEditDialogPresenter);
             var actingUser = Environment.UserName;
             var provider = _providerFactory.GetProvider(server.Name);
 
-            var blacklistFile = new BlacklistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var blacklistFile = new BlacklistFileToIdentifiableListReaderWriter(_serializerProvider, _timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
             var columns = new ColumnDefinitionsSubsetFactory(_objectCreator);
             var blacklist = new AntispamBlacklistViewModel(new AntispamExclusionsViewModelArguments<IAntispamBlacklistItem, BlacklistItemEditDialogViewModel>(
-                new ColumnDefinitions(new AntispamBlacklistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamBlacklistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, confirmationRequester,
-                operationPerformer, timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
+                new ColumnDefinitions(new AntispamBlacklistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamBlacklistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, _confirmationRequester,
+                operationPerformer, _timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
                 new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile), blacklistFile,
                 provider.GetService<IBigListSubsetModifier<IAntispamBlacklistItem>>, new BlockingQueue<EditingViewModel<BlacklistItemEditDialogViewModel>>(),
-                new AntispamExclusionItemsListImportPerformer<IAntispamBlacklistItem>(blacklistFile, userNotifier, operationPerformer, _resourceProvider)));
+                new AntispamExclusionItemsListImportPerformer<IAntispamBlacklistItem>(blacklistFile, _userNotifier, operationPerformer, _resourceProvider)));
 
-            var whitelistFile = new WhitelistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var whitelistFile = new WhitelistFileToIdentifiableListReaderWriter(_serializerProvider, _timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
             var whitelist = new AntispamWhitelistViewModel(new AntispamWhitelistViewModelArguments(
                 new ColumnDefinitions(new AntispamWhitelistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamWhitelistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
-                provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, confirmationRequester, operationPerformer, timeProvider, actingUser, _objectCreator,
+                provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, _confirmationRequester, operationPerformer, _timeProvider, actingUser, _objectCreator,
                 settingsDialogPresenter, new DialogAdObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
                 _activeDirectory, _uiThread, new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile),
-                new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, userNotifier, operationPerformer, _resourceProvider), whitelistFile));
+                new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, _userNotifier, operationPerformer, _resourceProvider), whitelistFile));
 
             var dnsListParameters = new SubsetEditableListViewModelParameters(new SubsetValidator());
             var antispamProtection = new AntispamProtectionViewModel(_resourceProvider, ksn, whitelist, blacklist, container)

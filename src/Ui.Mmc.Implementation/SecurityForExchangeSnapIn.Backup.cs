@@ -43,7 +43,7 @@ namespace Ui.Mmc.Implementation {
         partial void AddProfileBackupPanes(ProfileNodes profile)
         {
             var paneModel = new BackupPaneModel(profile.Profile.Name);
-            var provider = new ProfileBackupPresentationProvider(_providerFactory, _resourceProvider, _activeDirectoryConfiguration, _localConfiguration, _objectCreator, profile.Profile.Name, new HelpExecuter(_helpPresenter), _dialogPresenter);
+            var provider = new ProfileBackupPresentationProvider(_providerFactory, _resourceProvider, _activeDirectoryConfiguration, _localConfiguration, _objectCreator, profile.Profile.Name, _helpExecuter, _dialogPresenter);
             SetUpBackupPane(profile.Backup, paneModel, new ProfileBackupContextLoader(provider, paneModel, _uiThread), provider.GetBackupPresentation, provider,
                 provider, Actions.DoNothing, Actions.DoNothing);
         }
@@ -51,11 +51,8 @@ namespace Ui.Mmc.Implementation {
         private void SetUpBackupPane(ResultPaneNode node, BackupPaneModel paneModel, BackupContextLoader contextLoader, Func<IBackupPresentation> presentation,
             ProfileBackupPresentationProvider profileProvider, object settings, System.Action loadSettings, System.Action saveSettings)
         {
-            var errorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
-            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, errorPresenter);
-            var dialogOperationPerformer = new SynchronousTrackableAsyncOperationPerformer(errorPresenter);
-            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _resourceProvider.GetString_Common_ProductName());
-            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter);
+            var dialogOperationPerformer = new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter);
             var executer = new BackupedObjectActionsExecuter(new BackupConnector(_providerFactory));
             var localLoader = new BatchLoader(_localConfiguration, _uiThread);
             object[] view = null;
@@ -66,23 +63,23 @@ namespace Ui.Mmc.Implementation {
                     RefreshBackupData(view[0]);
                 }
             };
-            var deleteAction = new DeleteObjectFromBackupAction(_resourceProvider, operationPerformer, confirmationRequester, executer);
+            var deleteAction = new DeleteObjectFromBackupAction(_resourceProvider, operationPerformer, _confirmationRequester, executer);
             var actions = new UserActivatableBackupActionBase[]
             {
-                new SaveObjectToDiskFromBackupAction(_resourceProvider, dialogOperationPerformer, confirmationRequester, executer, _dialogPresenter, operationPerformer),
-                new SendObjectToRecipientsFromBackupAction(_resourceProvider, operationPerformer, confirmationRequester, executer),
-                new SendToCustomAddressesBackupAction(_resourceProvider, CultureInfo.CurrentCulture, dialogOperationPerformer, confirmationRequester, executer,
-                    new DeferredEntityRequester<SendToCustomAddressesRequestEditingObject>(() => new SendToCustomAddressesDataRequester(_resourceProvider, null, dataEditDialogPresenter)), operationPerformer, reload),
-                new SendObjectForAnalysisBackupAction(_resourceProvider, operationPerformer, confirmationRequester, executer),
-                new SendClaimNotSpamMessageFromBackupAction(_resourceProvider, dialogOperationPerformer, confirmationRequester, executer,
-                    new DeferredEntityRequester<ClaimNotSpamRequestEditingObject>(() => new SendClaimNotSpamSenderAddressRequester(_resourceProvider, dataEditDialogPresenter, null)), _localConfiguration, operationPerformer, reload)
+                new SaveObjectToDiskFromBackupAction(_resourceProvider, dialogOperationPerformer, _confirmationRequester, executer, _dialogPresenter, operationPerformer),
+                new SendObjectToRecipientsFromBackupAction(_resourceProvider, operationPerformer, _confirmationRequester, executer),
+                new SendToCustomAddressesBackupAction(_resourceProvider, CultureInfo.CurrentCulture, dialogOperationPerformer, _confirmationRequester, executer,
+                    new DeferredEntityRequester<SendToCustomAddressesRequestEditingObject>(() => new SendToCustomAddressesDataRequester(_resourceProvider, null, _dataEditDialogPresenter)), operationPerformer, reload),
+                new SendObjectForAnalysisBackupAction(_resourceProvider, operationPerformer, _confirmationRequester, executer),
+                new SendClaimNotSpamMessageFromBackupAction(_resourceProvider, dialogOperationPerformer, _confirmationRequester, executer,
+                    new DeferredEntityRequester<ClaimNotSpamRequestEditingObject>(() => new SendClaimNotSpamSenderAddressRequester(_resourceProvider, _dataEditDialogPresenter, null)), _localConfiguration, operationPerformer, reload)
             };
             foreach (var action in actions.Concat(new[] { deleteAction }))
             {
                 action.BackupActionCompleted += reload;
             }
             var contextActions = new ContextActionsProvider(actions, new BackupActionExecuterFactory(_resourceProvider), _dialogPresenter, deleteAction, _resourceProvider, CultureInfo.CurrentCulture);
-            var filterFactory = new TypedQuarantineMetadataFilterExpressionFactory(_resourceProvider, new LocalTimeProvider());
+            var filterFactory = new TypedQuarantineMetadataFilterExpressionFactory(_resourceProvider, _timeProvider);
             var filters = new FiltersViewModel(filterFactory, new BackupFilterSerializer(_localConfiguration, _objectCreator, filterFactory, paneModel.ServerName));
             node.Tag = new[] { settings, paneModel, filters, contextActions };
             node.Showing += () =>

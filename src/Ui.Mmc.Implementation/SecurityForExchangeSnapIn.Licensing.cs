@@ -71,21 +71,20 @@ namespace Ui.Mmc.Implementation {
 
         private void AddLicensingPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, ILicensingProvider licensingProvider, BatchLoader loader, string profileName, object[] sharedTargets)
         {
-            var productName = _resourceProvider.GetString_Common_ProductName();
             LicensingWithSubscriptionUiServices licensingUiServices = null;
             licensingUiServices = new LicensingWithSubscriptionUiServices(
                 new DialogInputRequester(ShowDialog, InputKind.OpenFile),
-                new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)),
-                new MessageBoxUserNotifier(ShowMessageBox, productName),
+                new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter),
+                _userNotifier,
                 _resourceProvider,
                 licensingProvider,
-                new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                _confirmationRequester,
                 _resourceProvider.GetString_Licensing_DeleteActiveKeyQuestion,
                 _resourceProvider.GetString_Licensing_DeleteAdditionalKeyQuestion,
                 new AddDataWizardPresenter<LicenseWizardViewModel>(
                     wizard => LicenseWizardPages.Create(wizard, licensingUiServices, licensingProvider, _resourceProvider, _helpPresenter, _jobExecuter, _uiThread),
                     ShowDialog,
-                    new UserNotifier(_dialogPresenter, productName),
+                    new UserNotifier(_dialogPresenter, _productName),
                     new ComponentLogger<NavigationWindowViewModelEvents>(_logger)));
             var roles = _activeDirectory.CreateUserRoles();
             var subscription = new SubscriptionLicensingViewModel(licensingUiServices, roles, _profileListNode, profileCentralization, node, _resourceProvider);
@@ -115,7 +114,7 @@ namespace Ui.Mmc.Implementation {
             var emailSending = new EmailSendingSettingsViewModel(
                 new DialogInputRequester(ShowDialog, InputKind.UserName),
                 new SubsetValidator(),
-                new ExchangeWebServiceSettingsTester(exchangeWebServiceTester, new MessageBoxRemoteOperationTester(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()), _resourceProvider),
+                new ExchangeWebServiceSettingsTester(exchangeWebServiceTester, new MessageBoxRemoteOperationTester(ShowMessageBox, _productName), _resourceProvider),
                 server.ProfileCentralization);
             var emailConfiguration = new RenviliaEmailConfigurationProvider();
             var notifications = new NotificationListViewModel(_resourceProvider, server.ProfileCentralization, templateEditor, templateEditor, emailSending,
@@ -133,26 +132,25 @@ namespace Ui.Mmc.Implementation {
 
         private void AddSettingsPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, BatchLoader loader, IConfigurationManager configuration, string profileName, object[] sharedTargets)
         {
-            var errorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
-            var accessControl = new AccessControlViewModel(_resourceProvider, new DialogAdObjectPicker(ShowDialog), new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, errorPresenter),
+            var accessControl = new AccessControlViewModel(_resourceProvider, new DialogAdObjectPicker(ShowDialog), new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter),
                 _activeDirectory, _uiThread, _activeDirectory.CreateUserRoles(), _objectCreator, profileName);
             var exporter = new ConfigurationExporter(configuration, _serializerProvider);
             var exportImport = new ConfigurationExportImportViewModel(new ConfigurationExportImportViewModelParameters(
-                new ExportSubsetsProvider(_resourceProvider, new HelpExecuter(_helpPresenter), new SubsetDescriptionProvider(), _dialogPresenter),
+                new ExportSubsetsProvider(_resourceProvider, _helpExecuter, new SubsetDescriptionProvider(), _dialogPresenter),
                 exporter,
                 exporter,
                 exporter,
                 exporter,
                 new DialogInputRequester(ShowDialog, InputKind.SaveFile),
                 new DialogInputRequester(ShowDialog, InputKind.OpenFile),
-                new SynchronousTrackableAsyncOperationPerformer(errorPresenter),
+                new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter),
                 _resourceProvider,
                 _resourceProvider.GetString_ImportExportConfiguration_FileFilter(),
                 _resourceProvider.GetString_ImportExportConfiguration_DefaultFileName(),
                 profileCentralization,
-                new MessageBoxErrorViewModelPresenter(new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()))));
+                new MessageBoxErrorViewModelPresenter(_userNotifier)));
             var ksn = new KsnSettingsViewModel(new KsnAgreementDialog(ShowDialog, _resourceProvider.GetString_KsnSettings_AgreementText()), new DialogInputRequester(ShowDialog, InputKind.Folder),
-                new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()), _helpPresenter, _resourceProvider);
+                _userNotifier, _helpPresenter, _resourceProvider);
             var logging = new LoggingViewModel<IRenviliaDeploymentInformation>();
             var logFolder = new LogFolderViewModel(new DialogInputRequester(ShowDialog, InputKind.Folder));
             var backup = new BackupConfigurationViewModel();

@@ -79,13 +79,12 @@ namespace Ui.Mmc.Implementation {
                 new MailboxBackgroundScanningProgressViewModel(_jobExecuter, _uiThread, backgroundScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IBackgroundScanningInformationSubset2>()),
                 _resourceProvider,
                 mailboxSettings);
-            var helpExecuter = new HelpExecuter(_helpPresenter);
-            var folderChoosingDialog = new PublicFolderChoosingDialog(helpExecuter, _dialogPresenter, _resourceProvider, server.Configuration,
-                new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)));
+            var folderChoosingDialog = new PublicFolderChoosingDialog(_helpExecuter, _dialogPresenter, _resourceProvider, server.Configuration,
+                new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter));
             var onDemandScanning = new MailboxOnDemandScanningViewModel(
-                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName())),
+                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, _userNotifier),
                 new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
-                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new DialogAdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
+                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, _helpExecuter, new DialogAdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
                 onDemandSettings);
             pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings, commonSettings, storages, backgroundScanning });
             return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
@@ -93,7 +92,7 @@ namespace Ui.Mmc.Implementation {
 
         private AsyncRemoteTaskOperator CreateScanTask(ServerNodes server, string taskId)
         {
-            return new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), taskId, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter), _delayedJobExecuter, ScanTaskPollingPeriod);
+            return new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), taskId, _jobExecuter, _uiThread, _messageBoxErrorPresenter, _delayedJobExecuter, ScanTaskPollingPeriod);
         }
 
         private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
@@ -106,7 +105,7 @@ namespace Ui.Mmc.Implementation {
                 new KsnSettingsViewModel<ICommonAntivirusSettings2>(server.Navigation.Create(server.Protection)),
                 _resourceProvider,
                 _dialogPresenter,
-                new HelpExecuter(_helpPresenter),
+                _helpExecuter,
                 (IAntivirusReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
                 (IAttachmentFilteringReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
             {

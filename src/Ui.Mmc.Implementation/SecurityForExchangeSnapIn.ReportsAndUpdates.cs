@@ -54,8 +54,8 @@ namespace Ui.Mmc.Implementation {
             AddReportsPane(server.Reports, server.Loader, server.ProfileCentralization, false, server.Name,
                 arguments => new ServerGeneratedReportListViewModel(arguments, new DagMembersEnumerator(_activeDirectoryConfiguration), server.Configuration),
                 () => new StandaloneServerSubsetBasedReportGenerationTaskSettingsCollection());
-            var antivirus = new AntivirusUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntivirusUpdates, "AntivirusUpdate"), new AntivirusBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(new LocalTimeProvider())));
-            var antispam = new AntispamUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntispamUpdates, "AntispamUpdate"), new AntispamBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(new LocalTimeProvider())));
+            var antivirus = new AntivirusUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntivirusUpdates, "AntivirusUpdate"), new AntivirusBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(_timeProvider)));
+            var antispam = new AntispamUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntispamUpdates, "AntispamUpdate"), new AntispamBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(_timeProvider)));
             SetUpPane(server.AntivirusUpdates, antivirus, () => server.Loader.Load(antivirus), () => server.Loader.Save(antivirus));
             server.AntivirusUpdates.Tag = new object[] { antivirus };
             SetUpPane(server.AntispamUpdates, antispam, () => server.Loader.Load(antispam), () => server.Loader.Save(antispam));
@@ -119,12 +119,12 @@ namespace Ui.Mmc.Implementation {
         {
             return new DashboardViewModel(_resourceProvider, CultureInfo.CurrentCulture.DateTimeFormat, _providerFactory.GetProvider(server.Name).GetService<IDashboardDataProvider>(), _uiThread,
                 server.Navigation.Create(server.Node), _activeDirectory.CreateUserRoles(),
-                BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(new LocalTimeProvider()), BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(new LocalTimeProvider()));
+                BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(_timeProvider), BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(_timeProvider));
         }
 
         private BasesUpdateViewModelArguments CreateBasesUpdateArguments(ServerNodes server, ResultPaneNode node, string updateTaskName)
         {
-            var updateOperator = new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), updateTaskName, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
+            var updateOperator = new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), updateTaskName, _jobExecuter, _uiThread, _messageBoxErrorPresenter);
             updateOperator.TaskStarted += () => node.LoadCommand.Execute(null);
             return new BasesUpdateViewModelArguments(new DialogInputRequester(ShowDialog, InputKind.Folder), _delayedJobExecuter, UpdateRequestedStateDuration, new SubsetValidator(), _serializerProvider, updateOperator, _resourceProvider);
         }
@@ -135,42 +135,39 @@ namespace Ui.Mmc.Implementation {
         {
             object[] targets = null;
             var refreshingManager = SetUpPane(node, null, () => Array.ForEach(targets, loader.Load), Actions.DoNothing);
-            var timeProvider = new LocalTimeProvider();
-            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
-            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _resourceProvider.GetString_Common_ProductName());
-            var reportPresenter = new ReportPresenter(ShowDialog, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
-            var dateTimeFormatter = new ReportDateTimeFormatter(CultureInfo.CurrentCulture, timeProvider);
-            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter);
+            var reportPresenter = new ReportPresenter(ShowDialog, _messageBoxErrorPresenter);
+            var dateTimeFormatter = new ReportDateTimeFormatter(CultureInfo.CurrentCulture, _timeProvider);
             var emailConfiguration = new RenviliaEmailConfigurationProvider();
             var quickReportType = new ReportTypeAndDetalizationViewModel(_resourceProvider);
             var taskReportType = new ReportTypeAndDetalizationViewModel(_resourceProvider);
             var quickReportArea = new ReportAreaViewModel(_resourceProvider);
             var taskReportArea = new ReportAreaViewModel(_resourceProvider);
-            var quickReportArguments = new QuickReportGeneratingPropertiesViewModelArguments(quickReportType, new ReportGeneratingTimeFrameViewModel(timeProvider), new ReportFullNameGenerator(_resourceProvider), profileCentralization, timeProvider);
+            var quickReportArguments = new QuickReportGeneratingPropertiesViewModelArguments(quickReportType, new ReportGeneratingTimeFrameViewModel(_timeProvider), new ReportFullNameGenerator(_resourceProvider), profileCentralization, _timeProvider);
             QuickReportGeneratingPropertiesViewModelBase quickReport;
             ReportGeneratingTaskSettingsViewModelFactoryBase taskSettingsFactory;
             if (isProfile)
             {
                 quickReport = new ProfileQuickReportGeneratingPropertiesViewModel(quickReportArguments, quickReportArea);
-                taskSettingsFactory = new ProfileReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, taskReportArea);
+                taskSettingsFactory = new ProfileReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, taskReportArea);
             }
             else
             {
                 quickReport = new ServerQuickReportGeneratingPropertiesViewModel(quickReportArguments, serverName);
-                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName);
+                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName);
             }
             var generatedReports = createGeneratedReports(new GeneratedReportListViewModelArguments(_resourceProvider, operationPerformer, _asyncBatchRemoteOperationsPerformer, reportPresenter,
-                new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new DialogInputRequester(ShowDialog, InputKind.SaveFile), confirmationRequester, dateTimeFormatter,
-                new ComponentLogger<ReportsNodeEvent>(_logger), timeProvider, CultureInfo.CurrentCulture));
+                new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new DialogInputRequester(ShowDialog, InputKind.SaveFile), _confirmationRequester, dateTimeFormatter,
+                new ComponentLogger<ReportsNodeEvent>(_logger), _timeProvider, CultureInfo.CurrentCulture));
             var taskSettings = createTaskSettings();
             var settingsContainer = new ReportsSettingsContainer();
             var tasks = new ReportGenerationTaskListViewModel(new ReportGenerationTaskListViewModelArguments(taskSettings, dateTimeFormatter,
-                new DeferredEntityRequester<ReportGenerationTaskSettings>(() => new ReportGeneratingTaskSettingsRequester(taskSettingsFactory, _resourceProvider.GetString_Nodes_Reports(), dataEditDialogPresenter)),
-                _objectCreator, operationPerformer, _providerFactory, refreshingManager, confirmationRequester, reportPresenter, _configurationManagerFactory,
-                new ComponentLogger<ReportViewModelEvents>(_logger), new CommonServices(timeProvider, _resourceProvider, CultureInfo.CurrentCulture),
-                new ServerTimeProviderFactory(timeProvider, settingsContainer), settingsContainer));
+                new DeferredEntityRequester<ReportGenerationTaskSettings>(() => new ReportGeneratingTaskSettingsRequester(taskSettingsFactory, _resourceProvider.GetString_Nodes_Reports(), _dataEditDialogPresenter)),
+                _objectCreator, operationPerformer, _providerFactory, refreshingManager, _confirmationRequester, reportPresenter, _configurationManagerFactory,
+                new ComponentLogger<ReportViewModelEvents>(_logger), new CommonServices(_timeProvider, _resourceProvider, CultureInfo.CurrentCulture),
+                new ServerTimeProviderFactory(_timeProvider, settingsContainer), settingsContainer));
             node.PaneViewModel = new ReportsViewModel(new ReportViewModelArguments(reportPresenter, tasks, generatedReports,
-                new DeferredEntityRequester<ReportGeneratingProperties>(() => new ReportGeneratingPropertiesRequester(quickReport, _resourceProvider.GetString_Nodes_Reports(), dataEditDialogPresenter)),
+                new DeferredEntityRequester<ReportGeneratingProperties>(() => new ReportGeneratingPropertiesRequester(quickReport, _resourceProvider.GetString_Nodes_Reports(), _dataEditDialogPresenter)),
                 _providerFactory), refreshingManager.AsyncRefresh);
             targets = isProfile
                 ? new object[] { settingsContainer, taskSettings, generatedReports, quickReportType, taskReportType, quickReportArea, taskReportArea, profileCentralization, emailConfiguration }

@@ -68,7 +68,9 @@ namespace Ui.Mmc.Implementation {
         private static readonly TimeSpan AntispamBasesObsolescenceThreshold = TimeSpan.FromDays(1);
         private const int ServerRequestsParallelism = 8;
 
+        private readonly LocalTimeProvider _timeProvider = new LocalTimeProvider();
         private IResourceProvider _resourceProvider;
+        private string _productName;
         private UiThread _uiThread;
         private ThreadPoolJobExecuter _jobExecuter;
         private TimerDelayedJobExecuter _delayedJobExecuter;
@@ -84,6 +86,11 @@ namespace Ui.Mmc.Implementation {
         private IHelpPresenter _helpPresenter;
         private ComponentLogger<ConsoleLogEvents> _consoleLogger;
         private IDialogPresenter _dialogPresenter;
+        private MessageBoxErrorPresenter _messageBoxErrorPresenter;
+        private MessageBoxConfirmationRequester _confirmationRequester;
+        private MessageBoxUserNotifier _userNotifier;
+        private DataEditDialogPresenter _dataEditDialogPresenter;
+        private HelpExecuter _helpExecuter;
         private IConfigurationManager _activeDirectoryConfiguration;
         private BatchLoader _activeDirectoryLoader;
         private ActiveDirectoryConfigurationManager _activeDirectory;
@@ -116,11 +123,17 @@ namespace Ui.Mmc.Implementation {
             _providerFactory = new RemoteProviderFactory();
             _configurationManagerFactory = new ConfigurationViewModels.UiRemoteConfigurationManagerFactory(_providerFactory, _serializerProvider, _objectCreator, _defaultSubsetProvider, _resourceProvider);
             _helpPresenter = OnlineHelpPresenterFactory.CreateOnlineHelpPresenter(CultureInfo.CurrentUICulture, _resourceProvider);
+            _helpExecuter = new HelpExecuter(_helpPresenter);
+            _productName = _resourceProvider.GetString_Common_ProductName();
+            _dialogPresenter = new DialogPresenter(ShowMessageBox, ShowDialog);
+            _messageBoxErrorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
+            _confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _productName);
+            _userNotifier = new MessageBoxUserNotifier(ShowMessageBox, _productName);
+            _dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
 
-            var productName = _resourceProvider.GetString_Common_ProductName();
             var connectionTester = new ConnectionTester(
                 _providerFactory,
-                new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                _confirmationRequester,
                 new SynchronousTrackableAsyncOperationPerformer(new ViewModelBasedErrorPresenter(_errorFilter)),
                 _errorFilter,
                 new ServerDeploymentInformationRetriever(consoleConfiguration, _serializerProvider, _objectCreator),
@@ -129,19 +142,17 @@ namespace Ui.Mmc.Implementation {
             _connectionManager.ConnectionAdding += new ConnectionCreatingEventBinder(connectionTester.TestConnection).OnConnectionCreating;
             _connectionManager.ConnectionAdded += AddServerNode;
 
-            RootNode = new ScopeNode { DisplayName = productName, ImageIndex = MmcIcons.Logotype, SelectedImageIndex = MmcIcons.Logotype };
-            _dialogPresenter = new DialogPresenter(ShowMessageBox, ShowDialog);
-            RootNode.Children.Add(CreateProfileListNode(productName));
+            RootNode = new ScopeNode { DisplayName = _productName, ImageIndex = MmcIcons.Logotype, SelectedImageIndex = MmcIcons.Logotype };
+            RootNode.Children.Add(CreateProfileListNode());
         }
 
-        private ProfileListNode CreateProfileListNode(string productName)
+        private ProfileListNode CreateProfileListNode()
         {
             _activeDirectory = new ActiveDirectoryConfigurationManager();
             _activeDirectoryConfiguration = new ConfigurationViewModels.ProvidingNiceErrorsConfigurationManagerWrapper(_activeDirectory, _resourceProvider);
             _activeDirectoryLoader = new BatchLoader(_activeDirectoryConfiguration, _uiThread);
-            _asyncBatchRemoteOperationsPerformer = new AsyncBatchRemoteOperationsPerformer(_jobExecuter, _delayedJobExecuter, _jobExecuter, new LocalTimeProvider(), SingleServerRequestTimeout, ServerRequestsParallelism, _uiThread);
-            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
-            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            _asyncBatchRemoteOperationsPerformer = new AsyncBatchRemoteOperationsPerformer(_jobExecuter, _delayedJobExecuter, _jobExecuter, _timeProvider, SingleServerRequestTimeout, ServerRequestsParallelism, _uiThread);
+            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter);
             var profileNameRequesterFactory = new StringRequesterFactory(_resourceProvider.GetString_Profiles_ProfileNameDescription(), "ProfilesNode_General", _resourceProvider);
             _profileListNode = new ProfileListNode(CreateProfileNode, FindServerNode) { DisplayName = _resourceProvider.GetString_Profiles_NodeName(), ImageIndex = MmcIcons.Profiles, SelectedImageIndex = MmcIcons.Profiles };
             _profileListNode.ProfileNodeRemoved += profileNode => ((IDisposable)profileNode.Tag).Dispose();
@@ -153,10 +164,10 @@ namespace Ui.Mmc.Implementation {
                     _objectCreator,
                     _activeDirectory,
                     operationPerformer,
-                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_CreateProfileCaption(), dataEditDialogPresenter, profileNameRequesterFactory)),
-                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_RenameProfileCaption(), dataEditDialogPresenter, profileNameRequesterFactory)),
-                    new AddEntitiesToProfileWizard(_activeDirectoryConfiguration, _dialogPresenter, new HelpExecuter(_helpPresenter), _helpPresenter, _resourceProvider, operationPerformer, _uiThread, new ComponentLogger<NavigationWindowViewModelEvents>(_logger)),
-                    new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_CreateProfileCaption(), _dataEditDialogPresenter, profileNameRequesterFactory)),
+                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_RenameProfileCaption(), _dataEditDialogPresenter, profileNameRequesterFactory)),
+                    new AddEntitiesToProfileWizard(_activeDirectoryConfiguration, _dialogPresenter, _helpExecuter, _helpPresenter, _resourceProvider, operationPerformer, _uiThread, new ComponentLogger<NavigationWindowViewModelEvents>(_logger)),
+                    _confirmationRequester,
                     _jobExecuter,
                     _uiThread,
                     _resourceProvider,
@@ -185,7 +196,7 @@ namespace Ui.Mmc.Implementation {
         private ResultPaneNode CreateProfileNode(IProfileSettings profile)
         {
             var profileNode = CreateNode(profile.DisplayName, MmcIcons.Profile);
-            var serverStates = new ServerStatesListViewModel(profile.Name, _profileManager, _profileListNode, _resourceProvider, _uiThread, new LocalTimeProvider(), _providerFactory, profileNode,
+            var serverStates = new ServerStatesListViewModel(profile.Name, _profileManager, _profileListNode, _resourceProvider, _uiThread, _timeProvider, _providerFactory, profileNode,
                 _asyncBatchRemoteOperationsPerformer, AntivirusBasesObsolescenceThreshold, AntispamBasesObsolescenceThreshold, _consoleLogger);
             profileNode.Tag = serverStates;
             SetUpPane(profileNode, new ProfileViewModel(profile.DisplayName, null, serverStates), () => _activeDirectoryLoader.Load(serverStates), Actions.DoNothing);
