@@ -11,16 +11,12 @@ using Common.Configuration.BigListStorage;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antispam.Engine;
 
-using Enterprise.Common;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Threading;
-using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration;
 using Enterprise.Configuration.FormatRecognizer;
-using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Validation;
-using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;

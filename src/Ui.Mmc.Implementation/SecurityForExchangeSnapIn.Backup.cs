@@ -8,18 +8,14 @@ using BackupServices.ClientFacade;
 using Common.Logging;
 
 using Enterprise.Common;
-using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Threading;
 using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
 using Enterprise.Ui.Mmc;
-using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
 using Enterprise.Ui.Mmc.Presentation.Controls.MetadataStoreFilters;
-using Enterprise.Ui.Mmc.Presentation.Dialogs;
-using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
 using Ui.Mmc.Implementation.Controls.Backup.MVVM.View;
 using Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel;

@@ -28,7 +28,6 @@ using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Controls.Logging.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Controls.Proxy;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
-using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.Dialogs.KsnAgreement;
 using Enterprise.Ui.Mmc.Presentation.Dialogs.MailTemplateEditor;
 using Enterprise.Ui.Mmc.Presentation.InputServices;

@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
 
-using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
 
 using Enterprise.Common.ActiveDirectory;
-using Enterprise.Common.Localizing;
 using Enterprise.Configuration;
 using Enterprise.Configuration.Validation;
-using Enterprise.Ui.Mmc;
-using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
-using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.TaskManaging;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 

@@ -25,13 +25,10 @@ using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
-using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.MmcActions;
 using Enterprise.Ui.Mmc.Presentation.Presenters;
-using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.TaskManaging;
 
-using Ui.Mmc.Implementation.Application;
 using Ui.Mmc.Implementation.Controls.Backup.Services;
 using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;

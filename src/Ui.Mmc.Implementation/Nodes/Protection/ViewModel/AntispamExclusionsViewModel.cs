@@ -16,7 +16,6 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using Enterprise.Common.Localizing;
 	using Enterprise.Common.Threading;
 	using Enterprise.Configuration;
-	using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 	using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
 	using Enterprise.Ui.Mmc.Presentation.Commands;
 	using Enterprise.Ui.Mmc.Presentation.ViewModel;
