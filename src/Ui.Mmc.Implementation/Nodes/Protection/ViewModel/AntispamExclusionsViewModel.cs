@@ -3,7 +3,6 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using System;
 	using System.Collections.Generic;
 	using System.Collections.ObjectModel;
-	using System.ComponentModel;
 	using System.Linq;
 	using System.Threading;
 	using System.Windows.Input;
@@ -16,7 +15,6 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 	using Enterprise.Common.Localizing;
 	using Enterprise.Common.Threading;
 	using Enterprise.Configuration;
-	using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
 	using Enterprise.Ui.Mmc.Presentation.Commands;
 	using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
@@ -48,10 +46,6 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 		#region Properties
 
 		public ObservableCollection<TItemViewModel> Items { get; }
-
-		public ColumnDefinition[] ColumnDefinitions => _arguments.ColumnDefinitions;
-
-		public SortDescription SortDescription => _arguments.SortDescription;
 
 		public TItemViewModel SelectedItem
 		{
