@@ -32,20 +32,18 @@ namespace Ui.Mmc.Implementation {
         {
             var paneModel = new BackupPaneModel(server.Name);
             var presentation = _providerFactory.GetProvider(server.Name).GetService<IServerBackupPresentation>();
-            SetUpBackupPane(server.Backup, paneModel, new BackupContextLoader(new ServerBackupPresentationProvider(presentation), paneModel, _uiThread), () => presentation, null,
-                presentation, Actions.DoNothing, Actions.DoNothing);
+            SetUpBackupPane(server.Backup, paneModel, new BackupContextLoader(new ServerBackupPresentationProvider(presentation), paneModel, _uiThread), () => presentation, null, presentation);
         }
 
         partial void AddProfileBackupPanes(ProfileNodes profile)
         {
             var paneModel = new BackupPaneModel(profile.Profile.Name);
             var provider = new ProfileBackupPresentationProvider(_providerFactory, _resourceProvider, _activeDirectoryConfiguration, _localConfiguration, _objectCreator, profile.Profile.Name, _helpExecuter, _dialogPresenter);
-            SetUpBackupPane(profile.Backup, paneModel, new ProfileBackupContextLoader(provider, paneModel, _uiThread), provider.GetBackupPresentation, provider,
-                provider, Actions.DoNothing, Actions.DoNothing);
+            SetUpBackupPane(profile.Backup, paneModel, new ProfileBackupContextLoader(provider, paneModel, _uiThread), provider.GetBackupPresentation, provider, provider);
         }
 
         private void SetUpBackupPane(ResultPaneNode node, BackupPaneModel paneModel, BackupContextLoader contextLoader, Func<IBackupPresentation> presentation,
-            ProfileBackupPresentationProvider profileProvider, object settings, System.Action loadSettings, System.Action saveSettings)
+            ProfileBackupPresentationProvider profileProvider, object settings)
         {
             var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter);
             var dialogOperationPerformer = new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter);
@@ -100,8 +98,7 @@ namespace Ui.Mmc.Implementation {
                     ((ILoader)view[2]).Load();
                     _uiThread.Post(reload);
                 }
-                loadSettings();
-            }, saveSettings);
+            }, Actions.DoNothing);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -46,8 +46,8 @@ using Ui.Mmc.Implementation.Controls.Backup.Services;
 using Ui.Mmc.Implementation.Dialogs;
 using Ui.Mmc.Implementation.Dialogs.EntityRequester;
 using Ui.Mmc.Implementation.Dialogs.ProfileWizard.ViewModel;
-using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Ui.Mmc.Implementation.Logging;
+using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Ui.Mmc.Implementation.Nodes.ProfileList;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel;
@@ -199,7 +199,7 @@ namespace Ui.Mmc.Implementation {
             var serverStates = new ServerStatesListViewModel(profile.Name, _profileManager, _profileListNode, _resourceProvider, _uiThread, _timeProvider, _providerFactory, profileNode,
                 _asyncBatchRemoteOperationsPerformer, AntivirusBasesObsolescenceThreshold, AntispamBasesObsolescenceThreshold, _consoleLogger);
             profileNode.Tag = serverStates;
-            SetUpPane(profileNode, new ProfileViewModel(profile.DisplayName, null, serverStates), () => _activeDirectoryLoader.Load(serverStates), Actions.DoNothing);
+            SetUpPane(profileNode, null, () => _activeDirectoryLoader.Load(serverStates), Actions.DoNothing);
 
             var serversNode = AddNode(profileNode, _resourceProvider.GetString_Profile_ServersNodeName(), MmcIcons.Servers);
             var serverList = new ServerListViewModel(_resourceProvider, _profileManager, _profileListNode, serversNode, profile.Name, _activeDirectory.CreateUserRoles(profile).IsProductAdministrator);
