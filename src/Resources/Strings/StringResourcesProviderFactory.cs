@@ -6,7 +6,7 @@ namespace Resources.Strings
 {
     public sealed class StringResourcesProviderFactory
     {
-        public static ResourceManager ResourceManager { get; } =
+        private static readonly ResourceManager ResourceManager =
             new ResourceManager("Ui.Mmc.Implementation.Resources.Strings", typeof(StringResourcesProviderFactory).Assembly);
 
         public IResourceProvider CreateResourceProvider(CultureInfo culture)

@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Input;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Updater;
@@ -41,16 +40,6 @@ namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
             }
         }
 
-        public bool IsScheduleEnabled
-        {
-            get { return UpdaterTaskSettings != null && UpdaterTaskSettings.IsScheduleEnabled; }
-            set
-            {
-                UpdaterTaskSettings.IsScheduleEnabled = value;
-                OnThisPropertyChanged();
-            }
-        }
-
         public bool IsUpdateRunning
         {
             get { return _lastUpdateStatus != null && _lastUpdateStatus.IsUpdateRunning; }
@@ -77,11 +66,6 @@ namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
                 }
                 return AttributeBasedEnumValueLocalizer<UpdateResultCode>.GetLocalizedValue(_lastUpdateStatus.LastUpdateResultCode.Value, _arguments.ResourceProvider);
             }
-        }
-
-        public DateTime? DateOfLastUpdate
-        {
-            get { return _lastUpdateStatus == null ? null : _lastUpdateStatus.DateOfLastUpdate; }
         }
 
         protected IUpdateStatusSubset LastUpdateStatus
