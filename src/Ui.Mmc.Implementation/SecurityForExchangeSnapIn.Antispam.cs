@@ -11,12 +11,10 @@ using Common.Configuration.BigListStorage;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antispam.Engine;
 
-using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Threading;
 using Enterprise.Configuration;
 using Enterprise.Configuration.FormatRecognizer;
-using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
@@ -43,18 +41,16 @@ namespace Ui.Mmc.Implementation {
         {
             var antispamProtection = CreateAntispamProtectionPage(server, pages);
             var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator);
-            var adObjectPicker = new DialogAdObjectPicker(ShowDialog);
-            var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false);
+            var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, _adObjectPicker, adObjectsArguments, false);
             whitelistedSenders.Init();
             var bulkMessages = new BulkMessagesFilteringSettingsViewModel(whitelistedSenders, _resourceProvider);
             var fileTypesQueue = new BlockingQueue<EditingViewModel<FileTypesViewModel>>();
             var fileMasksQueue = new BlockingQueue<EditingViewModel<EditableItemsViewModel>>();
             var addressesQueue = new BlockingQueue<EditingViewModel<AdObjectsEditableListViewModel>>();
             var formats = new RecognizedFormats();
-            var validator = new SubsetValidator();
             var attachmentFiltering = new AttachmentFilteringSettingsViewModel(_objectCreator,
-                new FileMasksEditor(_resourceProvider, _dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(validator)),
-                new KeywordsEditor(_resourceProvider, _dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(validator), _objectCreator),
+                new FileMasksEditor(_resourceProvider, _dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(_validator)),
+                new KeywordsEditor(_resourceProvider, _dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(_validator), _objectCreator),
                 formats,
                 new FileFormatsChooseDialog(_resourceProvider, _dataEditDialogPresenter, fileTypesQueue, formats),
                 _dataEditDialogPresenter,
@@ -62,7 +58,7 @@ namespace Ui.Mmc.Implementation {
                 _resourceProvider,
                 adObjectsArguments,
                 _serializerProvider,
-                adObjectPicker);
+                _adObjectPicker);
             var hub = new HubProtectionViewModel(pages.Transport, antispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
             var save = new CommandSkeleton(() =>
             {
@@ -119,11 +115,11 @@ namespace Ui.Mmc.Implementation {
             var whitelist = new AntispamWhitelistViewModel(new AntispamWhitelistViewModelArguments(
                 new ColumnDefinitions(new AntispamWhitelistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamWhitelistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
                 provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, _confirmationRequester, operationPerformer, _timeProvider, actingUser, _objectCreator,
-                settingsDialogPresenter, new DialogAdObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
+                settingsDialogPresenter, _adObjectPicker, new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
                 _activeDirectory, _uiThread, new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile),
                 new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, _userNotifier, operationPerformer, _resourceProvider), whitelistFile));
 
-            var dnsListParameters = new SubsetEditableListViewModelParameters(new SubsetValidator());
+            var dnsListParameters = new SubsetEditableListViewModelParameters(_validator);
             var antispamProtection = new AntispamProtectionViewModel(_resourceProvider, ksn, whitelist, blacklist, container)
             {
                 CustomDNSBLList = new DnsListViewModel(dnsListParameters, _objectCreator),

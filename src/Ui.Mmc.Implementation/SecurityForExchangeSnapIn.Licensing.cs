@@ -11,14 +11,12 @@ using Configuration.SecurityForExchange.Notifications;
 using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common;
-using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Licensing;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Threading;
 using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
-using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.HelpPresenting;
 using Enterprise.Ui.Mmc.InputServices;
@@ -112,7 +110,7 @@ namespace Ui.Mmc.Implementation {
             var templateEditor = new DialogTemplateEditor(ShowDialog);
             var emailSending = new EmailSendingSettingsViewModel(
                 new DialogInputRequester(ShowDialog, InputKind.UserName),
-                new SubsetValidator(),
+                _validator,
                 new ExchangeWebServiceSettingsTester(exchangeWebServiceTester, new MessageBoxRemoteOperationTester(ShowMessageBox, _productName), _resourceProvider),
                 server.ProfileCentralization);
             var emailConfiguration = new RenviliaEmailConfigurationProvider();
@@ -131,7 +129,7 @@ namespace Ui.Mmc.Implementation {
 
         private void AddSettingsPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, BatchLoader loader, IConfigurationManager configuration, string profileName, object[] sharedTargets)
         {
-            var accessControl = new AccessControlViewModel(_resourceProvider, new DialogAdObjectPicker(ShowDialog), new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter),
+            var accessControl = new AccessControlViewModel(_resourceProvider, _adObjectPicker, new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter),
                 _activeDirectory, _uiThread, _activeDirectory.CreateUserRoles(), _objectCreator, profileName);
             var exporter = new ConfigurationExporter(configuration, _serializerProvider);
             var exportImport = new ConfigurationExportImportViewModel(new ConfigurationExportImportViewModelParameters(

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
 
-using Enterprise.Common.ActiveDirectory;
 using Enterprise.Configuration;
-using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.TaskManaging;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
@@ -79,7 +77,7 @@ namespace Ui.Mmc.Implementation {
             var onDemandScanning = new MailboxOnDemandScanningViewModel(
                 new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, _userNotifier),
                 new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
-                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, _helpExecuter, new DialogAdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
+                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, _helpExecuter, _adObjectPicker, _objectCreator, folderChoosingDialog, onDemandSettings),
                 onDemandSettings);
             pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings, commonSettings, storages, backgroundScanning });
             return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
@@ -92,7 +90,7 @@ namespace Ui.Mmc.Implementation {
 
         private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
         {
-            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new DialogAdObjectPicker(ShowDialog),
+            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, _adObjectPicker,
                 new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator), false);
             excludedAddresses.Init();
             return new AntivirusGeneralSettingsViewModel(
@@ -104,7 +102,7 @@ namespace Ui.Mmc.Implementation {
                 (IAntivirusReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
                 (IAttachmentFilteringReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
             {
-                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator()), _objectCreator),
+                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(_validator), _objectCreator),
                 ExcludedEmailAddresses = excludedAddresses
             };
         }

@@ -20,7 +20,6 @@ using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.DeploymentInformation;
-using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
@@ -123,7 +122,7 @@ namespace Ui.Mmc.Implementation {
         {
             var updateOperator = new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), updateTaskName, _jobExecuter, _uiThread, _messageBoxErrorPresenter);
             updateOperator.TaskStarted += () => node.LoadCommand.Execute(null);
-            return new BasesUpdateViewModelArguments(new DialogInputRequester(ShowDialog, InputKind.Folder), _delayedJobExecuter, UpdateRequestedStateDuration, new SubsetValidator(), _serializerProvider, updateOperator, _resourceProvider);
+            return new BasesUpdateViewModelArguments(new DialogInputRequester(ShowDialog, InputKind.Folder), _delayedJobExecuter, UpdateRequestedStateDuration, _validator, _serializerProvider, updateOperator, _resourceProvider);
         }
 
         private void AddReportsPane(ResultPaneNode node, BatchLoader loader, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, bool isProfile, string serverName,
@@ -146,12 +145,12 @@ namespace Ui.Mmc.Implementation {
             if (isProfile)
             {
                 quickReport = new ProfileQuickReportGeneratingPropertiesViewModel(quickReportArguments, quickReportArea);
-                taskSettingsFactory = new ProfileReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, taskReportArea);
+                taskSettingsFactory = new ProfileReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, taskReportArea);
             }
             else
             {
                 quickReport = new ServerQuickReportGeneratingPropertiesViewModel(quickReportArguments, serverName);
-                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName);
+                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName);
             }
             var generatedReports = createGeneratedReports(new GeneratedReportListViewModelArguments(_resourceProvider, operationPerformer, _asyncBatchRemoteOperationsPerformer, reportPresenter,
                 new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new DialogInputRequester(ShowDialog, InputKind.SaveFile), _confirmationRequester, dateTimeFormatter,

@@ -13,6 +13,7 @@ using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common;
+using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Patterns;
@@ -23,6 +24,7 @@ using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Storage;
 using Enterprise.Configuration.Transport;
 using Enterprise.Configuration.UpdateNotifications;
+using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.ConnectionManagement;
 using Enterprise.Ui.Mmc.HelpPresenting;
@@ -69,6 +71,7 @@ namespace Ui.Mmc.Implementation {
         private const int ServerRequestsParallelism = 8;
 
         private readonly LocalTimeProvider _timeProvider = new LocalTimeProvider();
+        private readonly SubsetValidator _validator = new SubsetValidator();
         private IResourceProvider _resourceProvider;
         private string _productName;
         private UiThread _uiThread;
@@ -91,6 +94,7 @@ namespace Ui.Mmc.Implementation {
         private MessageBoxUserNotifier _userNotifier;
         private DataEditDialogPresenter _dataEditDialogPresenter;
         private HelpExecuter _helpExecuter;
+        private DialogAdObjectPicker _adObjectPicker;
         private IConfigurationManager _activeDirectoryConfiguration;
         private BatchLoader _activeDirectoryLoader;
         private ActiveDirectoryConfigurationManager _activeDirectory;
@@ -130,6 +134,7 @@ namespace Ui.Mmc.Implementation {
             _confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _productName);
             _userNotifier = new MessageBoxUserNotifier(ShowMessageBox, _productName);
             _dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            _adObjectPicker = new DialogAdObjectPicker(ShowDialog);
 
             var connectionTester = new ConnectionTester(
                 _providerFactory,
