@@ -26,8 +26,6 @@ using Ui.Mmc.Implementation.Controls.Backup.Services;
 namespace Ui.Mmc.Implementation {
     public partial class SecurityForExchangeSnapIn
     {
-        private IConfigurationManager _localConfiguration;
-
         partial void AddBackupPanes(ServerNodes server)
         {
             var paneModel = new BackupPaneModel(server.Name);

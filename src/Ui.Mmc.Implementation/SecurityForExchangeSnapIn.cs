@@ -80,6 +80,7 @@ namespace Ui.Mmc.Implementation {
         private SubsetObjectCreator _objectCreator;
         private DefaultSubsetProvider _defaultSubsetProvider;
         private XmlSubsetSerializerProvider _serializerProvider;
+        private IConfigurationManager _localConfiguration;
         private MmcLogger _logger;
         private MmcVerboseLogger _verboseLogger;
         private IHandler<Exception, ErrorViewModel> _errorFilter;
@@ -110,8 +111,7 @@ namespace Ui.Mmc.Implementation {
             _objectCreator = new SubsetObjectCreator();
             _defaultSubsetProvider = DefaultSubsets.Create(_objectCreator);
             _serializerProvider = new XmlSubsetSerializerProvider(_objectCreator);
-            var consoleConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, _defaultSubsetProvider);
-            _localConfiguration = consoleConfiguration;
+            _localConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, _defaultSubsetProvider);
 
             _logger = new MmcLogger(() => new FileLogger(Path.Combine(consoleHome, "console.log")), new ComponentLogger(new TraceLogger(), "Console"));
             _consoleLogger = new ComponentLogger<ConsoleLogEvents>(_logger);
@@ -119,7 +119,7 @@ namespace Ui.Mmc.Implementation {
             _uiThread = new UiThread(_consoleLogger.WriteException);
             _jobExecuter = new ThreadPoolJobExecuter(_consoleLogger.WriteException);
             _delayedJobExecuter = new TimerDelayedJobExecuter(_jobExecuter);
-            var consoleLoader = new BatchLoader(consoleConfiguration, _uiThread);
+            var consoleLoader = new BatchLoader(_localConfiguration, _uiThread);
             consoleLoader.Load(_logger);
             consoleLoader.Load(_verboseLogger);
 
@@ -141,7 +141,7 @@ namespace Ui.Mmc.Implementation {
                 _confirmationRequester,
                 new SynchronousTrackableAsyncOperationPerformer(new ViewModelBasedErrorPresenter(_errorFilter)),
                 _errorFilter,
-                new ServerDeploymentInformationRetriever(consoleConfiguration, _serializerProvider, _objectCreator),
+                new ServerDeploymentInformationRetriever(_localConfiguration, _serializerProvider, _objectCreator),
                 _resourceProvider);
             _connectionManager = new ConnectionManager();
             _connectionManager.ConnectionAdding += new ConnectionCreatingEventBinder(connectionTester.TestConnection).OnConnectionCreating;
