@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.ServiceModel;
 
 using Common.Configuration.BigListStorage;
@@ -59,17 +58,11 @@ namespace Ui.Mmc.Implementation {
                 adObjectsArguments,
                 _serializerProvider,
                 _adObjectPicker);
-            var hub = new HubProtectionViewModel(pages.Transport, antispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
-            var save = new CommandSkeleton(() =>
-            {
-                server.Loader.Save(pages.LoadTargets.ToArray());
-                pages.Saved();
-            });
+            pages.Hub = new HubProtectionViewModel(pages.Transport, antispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
+            var save = new CommandSkeleton(() => SaveProtection(server, pages));
             var testFacade = new ManagementOfAttachmentFilteringSettingsTestFacade(_uiThread, fileTypesQueue, fileMasksQueue, addressesQueue, server.Configuration, attachmentFiltering, new PersistenceManagerCommands(save));
             HostTestFacade(server.Name, testFacade);
-            pages.LoadTargets.AddRange(new object[] { hub, attachmentFiltering, bulkMessages, testFacade });
-            var pane = new Lazy<object>(() => CreateProtectionPane(server, pages, hub));
-            server.Protection.Showing += () => server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? pane;
+            pages.LoadTargets.AddRange(new object[] { pages.Hub, attachmentFiltering, bulkMessages, testFacade });
         }
 
         private void HostTestFacade(string serverName, IManagementOfAttachmentFilteringSettingsTestFacade testFacade)
@@ -84,12 +77,6 @@ namespace Ui.Mmc.Implementation {
             host.AddServiceEndpoint(typeof(IManagementOfAttachmentFilteringSettingsTestFacade), new BasicHttpBinding(), string.Empty);
             host.Open();
             _testFacadeHosts.Add(host);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private object CreateProtectionPane(ServerNodes server, ProtectionPages pages, HubProtectionViewModel hub)
-        {
-            return new ProtectionPaneViewModel(pages.General, pages.Mailbox, hub, server.Features, server.ProfileCentralization);
         }
 
         private AntispamProtectionViewModel CreateAntispamProtectionPage(ServerNodes server, ProtectionPages pages)

@@ -10,7 +10,6 @@ using Common.Logging;
 using Enterprise.Common;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Threading;
-using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;

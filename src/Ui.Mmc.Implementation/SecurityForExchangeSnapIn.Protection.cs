@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
@@ -43,11 +44,25 @@ namespace Ui.Mmc.Implementation {
                     server.Loader.LoadBatch(loadTargets);
                     pages.Loaded();
                 },
-                () =>
-                {
-                    server.Loader.Save(loadTargets);
-                    pages.Saved();
-                });
+                () => SaveProtection(server, pages));
+            var createView = server.Protection.ViewFactory;
+            server.Protection.ViewFactory = () =>
+            {
+                server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? CreateProtectionPane(server, pages);
+                return createView();
+            };
+        }
+
+        private static void SaveProtection(ServerNodes server, ProtectionPages pages)
+        {
+            server.Loader.Save(pages.LoadTargets.ToArray());
+            pages.Saved();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static object CreateProtectionPane(ServerNodes server, ProtectionPages pages)
+        {
+            return new ProtectionPaneViewModel(pages.General, pages.Mailbox, pages.Hub, server.Features, server.ProfileCentralization);
         }
 
         private MailboxAntivirusProtectionViewModel CreateMailboxAntivirusPage(ServerNodes server, ProtectionPages pages)
@@ -121,6 +136,8 @@ namespace Ui.Mmc.Implementation {
             public TransportAntivirusProtectionViewModel Transport { get; set; }
 
             public AntivirusGeneralSettingsViewModel General { get; set; }
+
+            public HubProtectionViewModel Hub { get; set; }
 
             public List<object> LoadTargets { get; private set; }
 
