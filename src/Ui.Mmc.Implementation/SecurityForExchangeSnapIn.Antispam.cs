@@ -1,8 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.ServiceModel;
 
 using Common.Configuration.BigListStorage;
@@ -10,16 +10,10 @@ using Common.Configuration.BigListStorage;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antispam.Engine;
 
-using Enterprise.Common;
-using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Threading;
-using Enterprise.Common.XmlSerialization;
 using Enterprise.Configuration;
 using Enterprise.Configuration.FormatRecognizer;
-using Enterprise.Configuration.Persistence;
-using Enterprise.Configuration.Validation;
-using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
 using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
@@ -40,46 +34,35 @@ using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
 namespace Ui.Mmc.Implementation {
     public partial class SecurityForExchangeSnapIn
     {
-        private readonly System.Collections.Generic.List<ServiceHost> _testFacadeHosts = new System.Collections.Generic.List<ServiceHost>();
+        private readonly List<ServiceHost> _testFacadeHosts = new List<ServiceHost>();
 
         private void AddAntispamPages(ServerNodes server, ProtectionPages pages)
         {
-            var antispam = CreateAntispamPages(server);
+            var antispamProtection = CreateAntispamProtectionPage(server, pages);
             var adObjectsArguments = new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator);
-            var adObjectPicker = new DialogAdObjectPicker(ShowDialog);
-            var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, adObjectPicker, adObjectsArguments, false);
+            var whitelistedSenders = new AdObjectsEditableListViewModel(_serializerProvider, _adObjectPicker, adObjectsArguments, false);
             whitelistedSenders.Init();
             var bulkMessages = new BulkMessagesFilteringSettingsViewModel(whitelistedSenders, _resourceProvider);
-            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
             var fileTypesQueue = new BlockingQueue<EditingViewModel<FileTypesViewModel>>();
             var fileMasksQueue = new BlockingQueue<EditingViewModel<EditableItemsViewModel>>();
             var addressesQueue = new BlockingQueue<EditingViewModel<AdObjectsEditableListViewModel>>();
             var formats = new RecognizedFormats();
-            var validator = new SubsetValidator();
             var attachmentFiltering = new AttachmentFilteringSettingsViewModel(_objectCreator,
-                new FileMasksEditor(_resourceProvider, dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(validator)),
-                new KeywordsEditor(_resourceProvider, dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(validator), _objectCreator),
+                new FileMasksEditor(_resourceProvider, _dataEditDialogPresenter, fileMasksQueue, new EditableListViewModelParameters(_validator)),
+                new KeywordsEditor(_resourceProvider, _dataEditDialogPresenter, new BlockingQueue<EditingViewModel<KeywordListViewModel>>(), new SubsetEditableListViewModelParameters(_validator), _objectCreator),
                 formats,
-                new FileFormatsChooseDialog(_resourceProvider, dataEditDialogPresenter, fileTypesQueue, formats),
-                dataEditDialogPresenter,
+                new FileFormatsChooseDialog(_resourceProvider, _dataEditDialogPresenter, fileTypesQueue, formats),
+                _dataEditDialogPresenter,
                 addressesQueue,
                 _resourceProvider,
                 adObjectsArguments,
                 _serializerProvider,
-                adObjectPicker);
-            var hub = new HubProtectionViewModel(pages.Transport, antispam.AntispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
-            var save = new CommandSkeleton(() =>
-            {
-                server.Loader.Save(pages.LoadTargets.ToArray());
-                pages.Saved();
-            });
+                _adObjectPicker);
+            pages.Hub = new HubProtectionViewModel(pages.Transport, antispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
+            var save = new CommandSkeleton(() => SaveProtection(server, pages));
             var testFacade = new ManagementOfAttachmentFilteringSettingsTestFacade(_uiThread, fileTypesQueue, fileMasksQueue, addressesQueue, server.Configuration, attachmentFiltering, new PersistenceManagerCommands(save));
             HostTestFacade(server.Name, testFacade);
-            pages.Loaded += antispam.Loaded;
-            pages.LoadTargets.AddRange(antispam.LoadTargets);
-            pages.LoadTargets.AddRange(new object[] { hub, attachmentFiltering, bulkMessages, testFacade });
-            var pane = new Lazy<object>(() => CreateProtectionPane(server, pages, hub));
-            server.Protection.Showing += () => server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? pane;
+            pages.LoadTargets.AddRange(new object[] { pages.Hub, attachmentFiltering, bulkMessages, testFacade });
         }
 
         private void HostTestFacade(string serverName, IManagementOfAttachmentFilteringSettingsTestFacade testFacade)
@@ -96,64 +79,42 @@ namespace Ui.Mmc.Implementation {
             _testFacadeHosts.Add(host);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private object CreateProtectionPane(ServerNodes server, ProtectionPages pages, HubProtectionViewModel hub)
+        private AntispamProtectionViewModel CreateAntispamProtectionPage(ServerNodes server, ProtectionPages pages)
         {
-            return new ProtectionPaneViewModel(pages.General, pages.Mailbox, hub, server.Features, server.ProfileCentralization);
-        }
-
-        private AntispamPages CreateAntispamPages(ServerNodes server)
-        {
-            var productName = _resourceProvider.GetString_Common_ProductName();
             var persistence = new PersistenceManagerConfigurator(_uiThread);
             var container = new AntispamSubsetsContainer(persistence);
             var ksn = new AntispamKsnSettingsViewModel(container, server.Navigation.Create(server.Protection));
-            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
-            var settingsDialogPresenter = new SettingsDialogPresenter(new DataEditDialogPresenter(ShowDialog));
-            var confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, productName);
-            var userNotifier = new MessageBoxUserNotifier(ShowMessageBox, productName);
-            var timeProvider = new LocalTimeProvider();
+            var operationPerformer = new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter);
+            var settingsDialogPresenter = new SettingsDialogPresenter(_dataEditDialogPresenter);
             var actingUser = Environment.UserName;
             var provider = _providerFactory.GetProvider(server.Name);
 
-            var blacklistFile = new BlacklistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var blacklistFile = new BlacklistFileToIdentifiableListReaderWriter(_serializerProvider, _timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
             var columns = new ColumnDefinitionsSubsetFactory(_objectCreator);
             var blacklist = new AntispamBlacklistViewModel(new AntispamExclusionsViewModelArguments<IAntispamBlacklistItem, BlacklistItemEditDialogViewModel>(
-                new ColumnDefinitions(new AntispamBlacklistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamBlacklistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, confirmationRequester,
-                operationPerformer, timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
+                new ColumnDefinitions(new AntispamBlacklistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamBlacklistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture, _confirmationRequester,
+                operationPerformer, _timeProvider, actingUser, _objectCreator, settingsDialogPresenter, server.Configuration, _uiThread,
                 new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile), blacklistFile,
                 provider.GetService<IBigListSubsetModifier<IAntispamBlacklistItem>>, new BlockingQueue<EditingViewModel<BlacklistItemEditDialogViewModel>>(),
-                new AntispamExclusionItemsListImportPerformer<IAntispamBlacklistItem>(blacklistFile, userNotifier, operationPerformer, _resourceProvider)));
+                new AntispamExclusionItemsListImportPerformer<IAntispamBlacklistItem>(blacklistFile, _userNotifier, operationPerformer, _resourceProvider)));
 
-            var whitelistFile = new WhitelistFileToIdentifiableListReaderWriter(_serializerProvider, timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
+            var whitelistFile = new WhitelistFileToIdentifiableListReaderWriter(_serializerProvider, _timeProvider, _objectCreator, actingUser, _objectCreator, server.Configuration);
             var whitelist = new AntispamWhitelistViewModel(new AntispamWhitelistViewModelArguments(
                 new ColumnDefinitions(new AntispamWhitelistPermanentColumnSettingsFactory(_resourceProvider).Create(), new AntispamWhitelistViewAspectSubsetDefaultValuesProvider(_objectCreator, columns).Build()).ToArray(), new SortDescription("ItemValue", ListSortDirection.Ascending), _resourceProvider, CultureInfo.CurrentCulture,
-                provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, confirmationRequester, operationPerformer, timeProvider, actingUser, _objectCreator,
-                settingsDialogPresenter, new DialogAdObjectPicker(ShowDialog), new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
+                provider.GetService<IBigListSubsetModifier<IAntispamWhitelistItem>>, _confirmationRequester, operationPerformer, _timeProvider, actingUser, _objectCreator,
+                settingsDialogPresenter, _adObjectPicker, new BlockingQueue<EditingViewModel<WhitelistItemEditDialogViewModel>>(), server.Configuration,
                 _activeDirectory, _uiThread, new DialogInputRequester(ShowDialog, InputKind.OpenFile), new DialogInputRequester(ShowDialog, InputKind.SaveFile),
-                new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, userNotifier, operationPerformer, _resourceProvider), whitelistFile));
+                new AntispamExclusionItemsListImportPerformer<IAntispamWhitelistItem>(whitelistFile, _userNotifier, operationPerformer, _resourceProvider), whitelistFile));
 
-            var dnsListParameters = new SubsetEditableListViewModelParameters(new SubsetValidator());
+            var dnsListParameters = new SubsetEditableListViewModelParameters(_validator);
             var antispamProtection = new AntispamProtectionViewModel(_resourceProvider, ksn, whitelist, blacklist, container)
             {
                 CustomDNSBLList = new DnsListViewModel(dnsListParameters, _objectCreator),
                 CustomSURBLList = new DnsListViewModel(dnsListParameters, _objectCreator)
             };
-            return new AntispamPages
-            {
-                AntispamProtection = antispamProtection,
-                LoadTargets = new object[] { antispamProtection, ksn, container },
-                Loaded = persistence.NotifyLoaded
-            };
-        }
-
-        private sealed class AntispamPages
-        {
-            public AntispamProtectionViewModel AntispamProtection { get; set; }
-
-            public object[] LoadTargets { get; set; }
-
-            public System.Action Loaded { get; set; }
+            pages.Loaded += persistence.NotifyLoaded;
+            pages.LoadTargets.AddRange(new object[] { antispamProtection, ksn, container });
+            return antispamProtection;
         }
     }
 }

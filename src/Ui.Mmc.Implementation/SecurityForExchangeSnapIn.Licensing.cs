@@ -11,14 +11,12 @@ using Configuration.SecurityForExchange.Notifications;
 using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common;
-using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Licensing;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Threading;
 using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
-using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.HelpPresenting;
 using Enterprise.Ui.Mmc.InputServices;
@@ -28,7 +26,6 @@ using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Controls.Logging.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Controls.Proxy;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
-using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.Dialogs.KsnAgreement;
 using Enterprise.Ui.Mmc.Presentation.Dialogs.MailTemplateEditor;
 using Enterprise.Ui.Mmc.Presentation.InputServices;
@@ -52,7 +49,6 @@ namespace Ui.Mmc.Implementation {
     {
         partial void AddLicensingNotificationsAndSettingsPanes(ServerNodes server)
         {
-            server.ProfileCentralization.PropertyChanged += (sender, args) => SetLockedIcons(server, server.ProfileCentralization.ProfileEnvironment);
             var provider = _providerFactory.GetProvider(server.Name);
             var serverTargets = new object[] { server.ProfileCentralization };
             AddLicensingPane(server.Licensing, server.ProfileCentralization, provider.GetService<ILicensingProvider>(), server.Loader, null, serverTargets);
@@ -70,37 +66,22 @@ namespace Ui.Mmc.Implementation {
             AddSettingsPane(profile.Settings, profileCentralization, _activeDirectoryLoader, _activeDirectoryConfiguration, profile.Profile.Name, new object[0]);
         }
 
-        private static void SetLockedIcons(ServerNodes server, ProfileCentralizationEnvironment environment)
-        {
-            var isLocked = environment.State == ProfileCentralizationState.AlreadyUsedAsService;
-            SetIcon(server.Licensing, isLocked ? MmcIcons.LicensingLocked : MmcIcons.Licensing);
-            SetIcon(server.Notifications, isLocked ? MmcIcons.NotificationsLocked : MmcIcons.Notifications);
-            SetIcon(server.Settings, isLocked ? MmcIcons.SettingsLocked : MmcIcons.Settings);
-        }
-
-        private static void SetIcon(ResultPaneNode node, int icon)
-        {
-            node.ImageIndex = icon;
-            node.SelectedImageIndex = icon;
-        }
-
         private void AddLicensingPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, ILicensingProvider licensingProvider, BatchLoader loader, string profileName, object[] sharedTargets)
         {
-            var productName = _resourceProvider.GetString_Common_ProductName();
             LicensingWithSubscriptionUiServices licensingUiServices = null;
             licensingUiServices = new LicensingWithSubscriptionUiServices(
                 new DialogInputRequester(ShowDialog, InputKind.OpenFile),
-                new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)),
-                new MessageBoxUserNotifier(ShowMessageBox, productName),
+                new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter),
+                _userNotifier,
                 _resourceProvider,
                 licensingProvider,
-                new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                _confirmationRequester,
                 _resourceProvider.GetString_Licensing_DeleteActiveKeyQuestion,
                 _resourceProvider.GetString_Licensing_DeleteAdditionalKeyQuestion,
                 new AddDataWizardPresenter<LicenseWizardViewModel>(
                     wizard => LicenseWizardPages.Create(wizard, licensingUiServices, licensingProvider, _resourceProvider, _helpPresenter, _jobExecuter, _uiThread),
                     ShowDialog,
-                    new UserNotifier(_dialogPresenter, productName),
+                    new UserNotifier(_dialogPresenter, _productName),
                     new ComponentLogger<NavigationWindowViewModelEvents>(_logger)));
             var roles = _activeDirectory.CreateUserRoles();
             var subscription = new SubscriptionLicensingViewModel(licensingUiServices, roles, _profileListNode, profileCentralization, node, _resourceProvider);
@@ -126,17 +107,16 @@ namespace Ui.Mmc.Implementation {
 
         private void AddNotificationsPane(ServerNodes server, IExchangeWebServiceTester exchangeWebServiceTester)
         {
-            var defaults = DefaultSubsets.Create(_objectCreator);
             var templateEditor = new DialogTemplateEditor(ShowDialog);
             var emailSending = new EmailSendingSettingsViewModel(
                 new DialogInputRequester(ShowDialog, InputKind.UserName),
-                new SubsetValidator(),
-                new ExchangeWebServiceSettingsTester(exchangeWebServiceTester, new MessageBoxRemoteOperationTester(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()), _resourceProvider),
+                _validator,
+                new ExchangeWebServiceSettingsTester(exchangeWebServiceTester, new MessageBoxRemoteOperationTester(ShowMessageBox, _productName), _resourceProvider),
                 server.ProfileCentralization);
             var emailConfiguration = new RenviliaEmailConfigurationProvider();
             var notifications = new NotificationListViewModel(_resourceProvider, server.ProfileCentralization, templateEditor, templateEditor, emailSending,
-                (INotificationListSubset5)defaults.GetDefaultSubset(typeof(INotificationListSubset5)),
-                (IAntispamNotificationSubset)defaults.GetDefaultSubset(typeof(IAntispamNotificationSubset)),
+                (INotificationListSubset5)_defaultSubsetProvider.GetDefaultSubset(typeof(INotificationListSubset5)),
+                (IAntispamNotificationSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAntispamNotificationSubset)),
                 new EmailConfigurationWarningViewModel(emailConfiguration));
             var targets = new object[] { server.ProfileCentralization, notifications, emailSending };
             server.Notifications.Tag = targets;
@@ -149,26 +129,25 @@ namespace Ui.Mmc.Implementation {
 
         private void AddSettingsPane(ResultPaneNode node, ConfigurationViewModels.ProfileCentralizationViewModel profileCentralization, BatchLoader loader, IConfigurationManager configuration, string profileName, object[] sharedTargets)
         {
-            var errorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
-            var accessControl = new AccessControlViewModel(_resourceProvider, new DialogAdObjectPicker(ShowDialog), new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, errorPresenter),
+            var accessControl = new AccessControlViewModel(_resourceProvider, _adObjectPicker, new TrackableAsyncOperationPerformer(_jobExecuter, _uiThread, _messageBoxErrorPresenter),
                 _activeDirectory, _uiThread, _activeDirectory.CreateUserRoles(), _objectCreator, profileName);
             var exporter = new ConfigurationExporter(configuration, _serializerProvider);
             var exportImport = new ConfigurationExportImportViewModel(new ConfigurationExportImportViewModelParameters(
-                new ExportSubsetsProvider(_resourceProvider, new HelpExecuter(_helpPresenter), new SubsetDescriptionProvider(), _dialogPresenter),
+                new ExportSubsetsProvider(_resourceProvider, _helpExecuter, new SubsetDescriptionProvider(), _dialogPresenter),
                 exporter,
                 exporter,
                 exporter,
                 exporter,
                 new DialogInputRequester(ShowDialog, InputKind.SaveFile),
                 new DialogInputRequester(ShowDialog, InputKind.OpenFile),
-                new SynchronousTrackableAsyncOperationPerformer(errorPresenter),
+                new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter),
                 _resourceProvider,
                 _resourceProvider.GetString_ImportExportConfiguration_FileFilter(),
                 _resourceProvider.GetString_ImportExportConfiguration_DefaultFileName(),
                 profileCentralization,
-                new MessageBoxErrorViewModelPresenter(new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()))));
+                new MessageBoxErrorViewModelPresenter(_userNotifier)));
             var ksn = new KsnSettingsViewModel(new KsnAgreementDialog(ShowDialog, _resourceProvider.GetString_KsnSettings_AgreementText()), new DialogInputRequester(ShowDialog, InputKind.Folder),
-                new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName()), _helpPresenter, _resourceProvider);
+                _userNotifier, _helpPresenter, _resourceProvider);
             var logging = new LoggingViewModel<IRenviliaDeploymentInformation>();
             var logFolder = new LogFolderViewModel(new DialogInputRequester(ShowDialog, InputKind.Folder));
             var backup = new BackupConfigurationViewModel();

@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
-using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.AttachmentFiltering;
-using Configuration.SecurityForExchange.Profiles;
 
-using Enterprise.Common.ActiveDirectory;
-using Enterprise.Common.Localizing;
 using Enterprise.Configuration;
-using Enterprise.Configuration.Validation;
-using Enterprise.Ui.Mmc;
-using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker;
 using Enterprise.Ui.Mmc.Presentation.Controls.AdUserPicker.ViewModel;
-using Enterprise.Ui.Mmc.Presentation.Dialogs;
 using Enterprise.Ui.Mmc.Presentation.TaskManaging;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
 
@@ -31,8 +24,6 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProtectionPanes(ServerNodes server)
         {
-            server.ProfileCentralization.PropertyChanged += (sender, args) => SetIcon(server.Protection,
-                server.ProfileCentralization.ProfileEnvironment.State == ProfileCentralizationState.AlreadyUsedAsService ? MmcIcons.ServerProtectionLocked : MmcIcons.ServerProtection);
             var pages = new ProtectionPages();
             pages.LoadTargets.Add(server.ProfileCentralization);
             pages.Mailbox = CreateMailboxAntivirusPage(server, pages);
@@ -53,11 +44,25 @@ namespace Ui.Mmc.Implementation {
                     server.Loader.LoadBatch(loadTargets);
                     pages.Loaded();
                 },
-                () =>
-                {
-                    server.Loader.Save(loadTargets);
-                    pages.Saved();
-                });
+                () => SaveProtection(server, pages));
+            var createView = server.Protection.ViewFactory;
+            server.Protection.ViewFactory = () =>
+            {
+                server.Protection.PaneViewModel = server.Protection.PaneViewModel ?? CreateProtectionPane(server, pages);
+                return createView();
+            };
+        }
+
+        private static void SaveProtection(ServerNodes server, ProtectionPages pages)
+        {
+            server.Loader.Save(pages.LoadTargets.ToArray());
+            pages.Saved();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static object CreateProtectionPane(ServerNodes server, ProtectionPages pages)
+        {
+            return new ProtectionPaneViewModel(pages.General, pages.Mailbox, pages.Hub, server.Features, server.ProfileCentralization);
         }
 
         private MailboxAntivirusProtectionViewModel CreateMailboxAntivirusPage(ServerNodes server, ProtectionPages pages)
@@ -82,13 +87,12 @@ namespace Ui.Mmc.Implementation {
                 new MailboxBackgroundScanningProgressViewModel(_jobExecuter, _uiThread, backgroundScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IBackgroundScanningInformationSubset2>()),
                 _resourceProvider,
                 mailboxSettings);
-            var helpExecuter = new HelpExecuter(_helpPresenter);
-            var folderChoosingDialog = new PublicFolderChoosingDialog(helpExecuter, _dialogPresenter, _resourceProvider, server.Configuration,
-                new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter)));
+            var folderChoosingDialog = new PublicFolderChoosingDialog(_helpExecuter, _dialogPresenter, _resourceProvider, server.Configuration,
+                new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter));
             var onDemandScanning = new MailboxOnDemandScanningViewModel(
-                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, new MessageBoxUserNotifier(ShowMessageBox, _resourceProvider.GetString_Common_ProductName())),
+                new MailboxOnDemandScanningTogglerViewModel(onDemandScan, _resourceProvider, onDemandPersistence, _userNotifier),
                 new MailboxOnDemandScanningProgressViewModel(_jobExecuter, _uiThread, onDemandScan, server.Configuration, _resourceProvider, _objectCreator.CreateObject<IOnDemandScanningInformationSubset>()),
-                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, helpExecuter, new DialogAdObjectPicker(ShowDialog), _objectCreator, folderChoosingDialog, onDemandSettings),
+                new OnDemandScanningItemsChoosingDialog(_resourceProvider, _dialogPresenter, _helpExecuter, _adObjectPicker, _objectCreator, folderChoosingDialog, onDemandSettings),
                 onDemandSettings);
             pages.LoadTargets.AddRange(new object[] { mailboxSettings, onDemandSettings, commonSettings, storages, backgroundScanning });
             return new MailboxAntivirusProtectionViewModel(commonSettings, storages, backgroundScanning, onDemandScanning, _resourceProvider);
@@ -96,13 +100,12 @@ namespace Ui.Mmc.Implementation {
 
         private AsyncRemoteTaskOperator CreateScanTask(ServerNodes server, string taskId)
         {
-            return new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), taskId, _jobExecuter, _uiThread, new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter), _delayedJobExecuter, ScanTaskPollingPeriod);
+            return new AsyncRemoteTaskOperator(() => _providerFactory.GetProvider(server.Name), taskId, _jobExecuter, _uiThread, _messageBoxErrorPresenter, _delayedJobExecuter, ScanTaskPollingPeriod);
         }
 
         private AntivirusGeneralSettingsViewModel CreateAntivirusGeneralSettingsPage(ServerNodes server)
         {
-            var defaults = DefaultSubsets.Create(_objectCreator);
-            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, new DialogAdObjectPicker(ShowDialog),
+            var excludedAddresses = new AdObjectsEditableListViewModel(_serializerProvider, _adObjectPicker,
                 new AdObjectsEditableListViewModelArguments(_jobExecuter, _activeDirectory, _uiThread, _resourceProvider, _objectCreator), false);
             excludedAddresses.Init();
             return new AntivirusGeneralSettingsViewModel(
@@ -110,11 +113,11 @@ namespace Ui.Mmc.Implementation {
                 new KsnSettingsViewModel<ICommonAntivirusSettings2>(server.Navigation.Create(server.Protection)),
                 _resourceProvider,
                 _dialogPresenter,
-                new HelpExecuter(_helpPresenter),
-                (IAntivirusReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
-                (IAttachmentFilteringReplacementFileContentSubset)defaults.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
+                _helpExecuter,
+                (IAntivirusReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAntivirusReplacementFileContentSubset)),
+                (IAttachmentFilteringReplacementFileContentSubset)_defaultSubsetProvider.GetDefaultSubset(typeof(IAttachmentFilteringReplacementFileContentSubset)))
             {
-                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(new SubsetValidator()), _objectCreator),
+                ExcludedFileMasks = new FileMaskListViewModel(new SubsetEditableListViewModelParameters(_validator), _objectCreator),
                 ExcludedEmailAddresses = excludedAddresses
             };
         }
@@ -133,6 +136,8 @@ namespace Ui.Mmc.Implementation {
             public TransportAntivirusProtectionViewModel Transport { get; set; }
 
             public AntivirusGeneralSettingsViewModel General { get; set; }
+
+            public HubProtectionViewModel Hub { get; set; }
 
             public List<object> LoadTargets { get; private set; }
 

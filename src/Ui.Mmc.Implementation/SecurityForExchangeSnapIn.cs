@@ -13,6 +13,7 @@ using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Profiles;
 
 using Enterprise.Common;
+using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Patterns;
@@ -23,6 +24,7 @@ using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Storage;
 using Enterprise.Configuration.Transport;
 using Enterprise.Configuration.UpdateNotifications;
+using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.ConnectionManagement;
 using Enterprise.Ui.Mmc.HelpPresenting;
@@ -46,8 +48,8 @@ using Ui.Mmc.Implementation.Controls.Backup.Services;
 using Ui.Mmc.Implementation.Dialogs;
 using Ui.Mmc.Implementation.Dialogs.EntityRequester;
 using Ui.Mmc.Implementation.Dialogs.ProfileWizard.ViewModel;
-using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Ui.Mmc.Implementation.Logging;
+using Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel;
 using Ui.Mmc.Implementation.Nodes.ProfileList;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ServerList.ViewModel;
 using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel;
@@ -68,12 +70,17 @@ namespace Ui.Mmc.Implementation {
         private static readonly TimeSpan AntispamBasesObsolescenceThreshold = TimeSpan.FromDays(1);
         private const int ServerRequestsParallelism = 8;
 
+        private readonly LocalTimeProvider _timeProvider = new LocalTimeProvider();
+        private readonly SubsetValidator _validator = new SubsetValidator();
         private IResourceProvider _resourceProvider;
+        private string _productName;
         private UiThread _uiThread;
         private ThreadPoolJobExecuter _jobExecuter;
         private TimerDelayedJobExecuter _delayedJobExecuter;
         private SubsetObjectCreator _objectCreator;
+        private DefaultSubsetProvider _defaultSubsetProvider;
         private XmlSubsetSerializerProvider _serializerProvider;
+        private IConfigurationManager _localConfiguration;
         private MmcLogger _logger;
         private MmcVerboseLogger _verboseLogger;
         private IHandler<Exception, ErrorViewModel> _errorFilter;
@@ -83,6 +90,12 @@ namespace Ui.Mmc.Implementation {
         private IHelpPresenter _helpPresenter;
         private ComponentLogger<ConsoleLogEvents> _consoleLogger;
         private IDialogPresenter _dialogPresenter;
+        private MessageBoxErrorPresenter _messageBoxErrorPresenter;
+        private MessageBoxConfirmationRequester _confirmationRequester;
+        private MessageBoxUserNotifier _userNotifier;
+        private DataEditDialogPresenter _dataEditDialogPresenter;
+        private HelpExecuter _helpExecuter;
+        private DialogAdObjectPicker _adObjectPicker;
         private IConfigurationManager _activeDirectoryConfiguration;
         private BatchLoader _activeDirectoryLoader;
         private ActiveDirectoryConfigurationManager _activeDirectory;
@@ -96,10 +109,9 @@ namespace Ui.Mmc.Implementation {
             var consoleHome = Environment.GetEnvironmentVariable(ConsoleHomeVariable) ??
                               Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SecurityForExchange");
             _objectCreator = new SubsetObjectCreator();
-            var defaultSubsetProvider = DefaultSubsets.Create(_objectCreator);
+            _defaultSubsetProvider = DefaultSubsets.Create(_objectCreator);
             _serializerProvider = new XmlSubsetSerializerProvider(_objectCreator);
-            var consoleConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, defaultSubsetProvider);
-            _localConfiguration = consoleConfiguration;
+            _localConfiguration = new FileConfigurationManager(consoleHome, _serializerProvider, _defaultSubsetProvider);
 
             _logger = new MmcLogger(() => new FileLogger(Path.Combine(consoleHome, "console.log")), new ComponentLogger(new TraceLogger(), "Console"));
             _consoleLogger = new ComponentLogger<ConsoleLogEvents>(_logger);
@@ -107,40 +119,45 @@ namespace Ui.Mmc.Implementation {
             _uiThread = new UiThread(_consoleLogger.WriteException);
             _jobExecuter = new ThreadPoolJobExecuter(_consoleLogger.WriteException);
             _delayedJobExecuter = new TimerDelayedJobExecuter(_jobExecuter);
-            var consoleLoader = new BatchLoader(consoleConfiguration, _uiThread);
+            var consoleLoader = new BatchLoader(_localConfiguration, _uiThread);
             consoleLoader.Load(_logger);
             consoleLoader.Load(_verboseLogger);
 
             _errorFilter = new MmcErrorFilterFactory(_consoleLogger, _resourceProvider).CreateErrorFilter();
             _providerFactory = new RemoteProviderFactory();
-            _configurationManagerFactory = new ConfigurationViewModels.UiRemoteConfigurationManagerFactory(_providerFactory, _serializerProvider, _objectCreator, defaultSubsetProvider, _resourceProvider);
+            _configurationManagerFactory = new ConfigurationViewModels.UiRemoteConfigurationManagerFactory(_providerFactory, _serializerProvider, _objectCreator, _defaultSubsetProvider, _resourceProvider);
             _helpPresenter = OnlineHelpPresenterFactory.CreateOnlineHelpPresenter(CultureInfo.CurrentUICulture, _resourceProvider);
+            _helpExecuter = new HelpExecuter(_helpPresenter);
+            _productName = _resourceProvider.GetString_Common_ProductName();
+            _dialogPresenter = new DialogPresenter(ShowMessageBox, ShowDialog);
+            _messageBoxErrorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
+            _confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _productName);
+            _userNotifier = new MessageBoxUserNotifier(ShowMessageBox, _productName);
+            _dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            _adObjectPicker = new DialogAdObjectPicker(ShowDialog);
 
-            var productName = _resourceProvider.GetString_Common_ProductName();
             var connectionTester = new ConnectionTester(
                 _providerFactory,
-                new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                _confirmationRequester,
                 new SynchronousTrackableAsyncOperationPerformer(new ViewModelBasedErrorPresenter(_errorFilter)),
                 _errorFilter,
-                new ServerDeploymentInformationRetriever(consoleConfiguration, _serializerProvider, _objectCreator),
+                new ServerDeploymentInformationRetriever(_localConfiguration, _serializerProvider, _objectCreator),
                 _resourceProvider);
             _connectionManager = new ConnectionManager();
             _connectionManager.ConnectionAdding += new ConnectionCreatingEventBinder(connectionTester.TestConnection).OnConnectionCreating;
             _connectionManager.ConnectionAdded += AddServerNode;
 
-            RootNode = new ScopeNode { DisplayName = productName, ImageIndex = MmcIcons.Logotype, SelectedImageIndex = MmcIcons.Logotype };
-            _dialogPresenter = new DialogPresenter(ShowMessageBox, ShowDialog);
-            RootNode.Children.Add(CreateProfileListNode(productName));
+            RootNode = new ScopeNode { DisplayName = _productName, ImageIndex = MmcIcons.Logotype, SelectedImageIndex = MmcIcons.Logotype };
+            RootNode.Children.Add(CreateProfileListNode());
         }
 
-        private ProfileListNode CreateProfileListNode(string productName)
+        private ProfileListNode CreateProfileListNode()
         {
             _activeDirectory = new ActiveDirectoryConfigurationManager();
             _activeDirectoryConfiguration = new ConfigurationViewModels.ProvidingNiceErrorsConfigurationManagerWrapper(_activeDirectory, _resourceProvider);
             _activeDirectoryLoader = new BatchLoader(_activeDirectoryConfiguration, _uiThread);
-            _asyncBatchRemoteOperationsPerformer = new AsyncBatchRemoteOperationsPerformer(_jobExecuter, _delayedJobExecuter, _jobExecuter, new LocalTimeProvider(), SingleServerRequestTimeout, ServerRequestsParallelism, _uiThread);
-            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter));
-            var dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            _asyncBatchRemoteOperationsPerformer = new AsyncBatchRemoteOperationsPerformer(_jobExecuter, _delayedJobExecuter, _jobExecuter, _timeProvider, SingleServerRequestTimeout, ServerRequestsParallelism, _uiThread);
+            var operationPerformer = new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter);
             var profileNameRequesterFactory = new StringRequesterFactory(_resourceProvider.GetString_Profiles_ProfileNameDescription(), "ProfilesNode_General", _resourceProvider);
             _profileListNode = new ProfileListNode(CreateProfileNode, FindServerNode) { DisplayName = _resourceProvider.GetString_Profiles_NodeName(), ImageIndex = MmcIcons.Profiles, SelectedImageIndex = MmcIcons.Profiles };
             _profileListNode.ProfileNodeRemoved += profileNode => ((IDisposable)profileNode.Tag).Dispose();
@@ -152,10 +169,10 @@ namespace Ui.Mmc.Implementation {
                     _objectCreator,
                     _activeDirectory,
                     operationPerformer,
-                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_CreateProfileCaption(), dataEditDialogPresenter, profileNameRequesterFactory)),
-                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_RenameProfileCaption(), dataEditDialogPresenter, profileNameRequesterFactory)),
-                    new AddEntitiesToProfileWizard(_activeDirectoryConfiguration, _dialogPresenter, new HelpExecuter(_helpPresenter), _helpPresenter, _resourceProvider, operationPerformer, _uiThread, new ComponentLogger<NavigationWindowViewModelEvents>(_logger)),
-                    new MessageBoxConfirmationRequester(ShowMessageBox, productName),
+                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_CreateProfileCaption(), _dataEditDialogPresenter, profileNameRequesterFactory)),
+                    new DeferredEntityRequester<string>(() => new StringRequester(_resourceProvider.GetString_Profiles_RenameProfileCaption(), _dataEditDialogPresenter, profileNameRequesterFactory)),
+                    new AddEntitiesToProfileWizard(_activeDirectoryConfiguration, _dialogPresenter, _helpExecuter, _helpPresenter, _resourceProvider, operationPerformer, _uiThread, new ComponentLogger<NavigationWindowViewModelEvents>(_logger)),
+                    _confirmationRequester,
                     _jobExecuter,
                     _uiThread,
                     _resourceProvider,
@@ -183,16 +200,15 @@ namespace Ui.Mmc.Implementation {
 
         private ResultPaneNode CreateProfileNode(IProfileSettings profile)
         {
-            var profileNode = new ResultPaneNode { DisplayName = profile.DisplayName, ImageIndex = MmcIcons.Profile, SelectedImageIndex = MmcIcons.Profile };
-            var serverStates = new ServerStatesListViewModel(profile.Name, _profileManager, _profileListNode, _resourceProvider, _uiThread, new LocalTimeProvider(), _providerFactory, profileNode,
+            var profileNode = CreateNode(profile.DisplayName, MmcIcons.Profile);
+            var serverStates = new ServerStatesListViewModel(profile.Name, _profileManager, _profileListNode, _resourceProvider, _uiThread, _timeProvider, _providerFactory, profileNode,
                 _asyncBatchRemoteOperationsPerformer, AntivirusBasesObsolescenceThreshold, AntispamBasesObsolescenceThreshold, _consoleLogger);
             profileNode.Tag = serverStates;
-            SetUpPane(profileNode, new ProfileViewModel(profile.DisplayName, null, serverStates), () => _activeDirectoryLoader.Load(serverStates), Actions.DoNothing);
+            SetUpPane(profileNode, null, () => _activeDirectoryLoader.Load(serverStates), Actions.DoNothing);
 
-            var serversNode = new ResultPaneNode { DisplayName = _resourceProvider.GetString_Profile_ServersNodeName(), ImageIndex = MmcIcons.Servers, SelectedImageIndex = MmcIcons.Servers };
+            var serversNode = AddNode(profileNode, _resourceProvider.GetString_Profile_ServersNodeName(), MmcIcons.Servers);
             var serverList = new ServerListViewModel(_resourceProvider, _profileManager, _profileListNode, serversNode, profile.Name, _activeDirectory.CreateUserRoles(profile).IsProductAdministrator);
             SetUpPane(serversNode, serverList, () => _activeDirectoryLoader.Load(serverList), Actions.DoNothing);
-            profileNode.Children.Add(serversNode);
             AddDagNodes(serversNode, profile);
             var profileNodes = new ProfileNodes(profile, profileNode, _resourceProvider, _profileListNode);
             AddProfileBackupPanes(profileNodes);
@@ -206,10 +222,9 @@ namespace Ui.Mmc.Implementation {
             var installations = _activeDirectoryConfiguration.Load<IServerProductInstallationList3>();
             foreach (var member in profile.Members.Where(member => installations.GetServerByIdentifier(member.ServerIdentity).IsUnknown() && installations.GetDagClusterMembers(member.ServerIdentity).Any()))
             {
-                var dagNode = new ResultPaneNode { DisplayName = member.ServerIdentity, ImageIndex = MmcIcons.Servers, SelectedImageIndex = MmcIcons.Servers };
+                var dagNode = AddNode(serversNode, member.ServerIdentity, MmcIcons.Servers);
                 var dagMembers = new DagMemberListViewModel(member.ServerIdentity, _profileListNode, dagNode, _resourceProvider);
                 SetUpPane(dagNode, dagMembers, () => _activeDirectoryLoader.Load(dagMembers), Actions.DoNothing);
-                serversNode.Children.Add(dagNode);
             }
         }
 
@@ -221,10 +236,7 @@ namespace Ui.Mmc.Implementation {
                 return;
             }
             var serversNode = profileNode.Children[0];
-            while (serversNode.Children.Count > 0)
-            {
-                serversNode.Children.RemoveAt(0);
-            }
+            serversNode.Children.Clear();
             AddDagNodes(serversNode, _profileManager.Profiles.GetProfileByName(profile.Name));
             ReloadShownPane((ResultPaneNode)profileNode);
             ReloadShownPane((ResultPaneNode)serversNode);
@@ -274,12 +286,13 @@ namespace Ui.Mmc.Implementation {
             var configuration = _configurationManagerFactory.GetConfigurationManager(_providerFactory.GetProvider(serverName).GetService<ISettingsService>(), subsetUpdateNotifier);
             var loader = new BatchLoader(configuration, _uiThread);
 
-            var serverNode = new ResultPaneNode { DisplayName = serverName, ImageIndex = MmcIcons.Server, SelectedImageIndex = MmcIcons.Server };
+            var serverNode = CreateNode(serverName, MmcIcons.Server);
             var server = new ServerNodes(serverName, configuration, loader, serverNode, _resourceProvider, _profileListNode);
             var dashboard = CreateDashboard(server);
             var viewModels = new object[] { server.Features, server.ProfileCentralization, dashboard };
             serverNode.Tag = viewModels;
             SetUpPane(serverNode, dashboard, () => { Array.ForEach(viewModels, loader.Load); dashboard.DashboardDataLoader.Load(); }, () => loader.Save(viewModels));
+            server.ProfileCentralization.PropertyChanged += (sender, args) => SetLockedIcons(server);
             AddProtectionPanes(server);
             AddBackupPanes(server);
             AddReportsAndUpdatesPanes(server);
@@ -303,11 +316,31 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProfileLicensingAndSettingsPanes(ProfileNodes profile);
 
+        private static ResultPaneNode CreateNode(string displayName, int icon)
+        {
+            return new ResultPaneNode { DisplayName = displayName, ImageIndex = icon, SelectedImageIndex = icon };
+        }
+
         private static ResultPaneNode AddNode(ScopeNode parent, string displayName, int icon)
         {
-            var node = new ResultPaneNode { DisplayName = displayName, ImageIndex = icon, SelectedImageIndex = icon };
+            var node = CreateNode(displayName, icon);
             parent.Children.Add(node);
             return node;
+        }
+
+        private static void SetLockedIcons(ServerNodes server)
+        {
+            var isLocked = server.ProfileCentralization.ProfileEnvironment.State == ProfileCentralizationState.AlreadyUsedAsService;
+            SetIcon(server.Protection, isLocked ? MmcIcons.ServerProtectionLocked : MmcIcons.ServerProtection);
+            SetIcon(server.Licensing, isLocked ? MmcIcons.LicensingLocked : MmcIcons.Licensing);
+            SetIcon(server.Notifications, isLocked ? MmcIcons.NotificationsLocked : MmcIcons.Notifications);
+            SetIcon(server.Settings, isLocked ? MmcIcons.SettingsLocked : MmcIcons.Settings);
+        }
+
+        private static void SetIcon(ResultPaneNode node, int icon)
+        {
+            node.ImageIndex = icon;
+            node.SelectedImageIndex = icon;
         }
 
         private class ChildNodes
@@ -412,6 +445,15 @@ namespace Ui.Mmc.Implementation {
             node.SaveCommand = new AsyncSaveCommand(new AsyncCommandExecuterWithAwaiter(_uiThread, new CommandSkeleton(save), _jobExecuter, errorPresenter), node);
             node.ViewFactory = () => PaneViews.Create(node, new ComponentLogger<Controls.ContentPanePresenterEvents>(_logger));
             return refreshingManager;
+        }
+
+        private static class PaneViews
+        {
+            public static object Create(ResultPaneNode node, IComponentLogger<Controls.ContentPanePresenterEvents> logger)
+            {
+                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel },
+                    node.LoadCommand, node.LoadCommand, node.SaveCommand, node);
+            }
         }
 
         private sealed class DeferredEntityRequester<T> : IEntityRequester<T>
