@@ -451,7 +451,7 @@ namespace Ui.Mmc.Implementation {
         {
             public static object Create(ResultPaneNode node, IComponentLogger<Controls.ContentPanePresenterEvents> logger)
             {
-                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel },
+                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel, Resources = new PaneTemplates() },
                     node.LoadCommand, node.LoadCommand, node.SaveCommand, node);
             }
         }
