@@ -70,7 +70,7 @@ namespace Ui.Mmc.Implementation {
         private static readonly TimeSpan AntispamBasesObsolescenceThreshold = TimeSpan.FromDays(1);
         private const int ServerRequestsParallelism = 8;
 
-        private readonly LocalTimeProvider _timeProvider = new LocalTimeProvider();
+        private readonly CurrentTimeProvider _timeProvider = new CurrentTimeProvider();
         private readonly SubsetValidator _validator = new SubsetValidator();
         private IResourceProvider _resourceProvider;
         private string _productName;

@@ -163,7 +163,8 @@ namespace Configuration.SecurityForExchange.Antispam.Engine
         [LocalizedResource("AntispamExclusions_Email")]
         Email,
         [LocalizedResource("AntispamExclusions_Ip")]
-        Ip
+        Ip,
+        Recipient = Email
     }
 
     public enum AntispamWhitelistItemType
@@ -175,7 +176,9 @@ namespace Configuration.SecurityForExchange.Antispam.Engine
         [LocalizedResource("AntispamExclusions_AdGroup")]
         AdGroup,
         [LocalizedResource("AntispamExclusions_Ip")]
-        IP
+        IP,
+        GroupUser = AdUser,
+        Recipient = Email
     }
 
     public static class AntispamWhitelistItemTypeExtensions

@@ -45,7 +45,9 @@ namespace Configuration.SecurityForExchange.Profiles
         In = Enabled,
         StandaloneOrProfileTarget = Disabled,
         AlreadyUsedAsService = Enabled,
-        ProfileServer = Mixed
+        ProfileServer = Mixed,
+        State0 = ProfileServer,
+        State1 = AlreadyUsedAsService
     }
 
     public sealed class ProfileCentralizationEnvironment
@@ -294,7 +296,9 @@ namespace ClusterAwareness.Interfaces
         MicrosoftExchange2007Or2010Or2013,
         Standalone = NonClustered,
         MicrosoftCluster = MicrosoftExchange2007Or2010Or2013,
-        DatabaseAvailabilityGroup = MicrosoftExchange2007Or2010Or2013
+        DatabaseAvailabilityGroup = MicrosoftExchange2007Or2010Or2013,
+        Dag = DatabaseAvailabilityGroup,
+        DagMember = DatabaseAvailabilityGroup
     }
 }
 

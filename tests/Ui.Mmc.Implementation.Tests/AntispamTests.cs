@@ -297,6 +297,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Eventually(() => whitelist.Items.Count == 1);
                 AnswerDialogs<WhitelistItemEditDialogViewModel>(console, edited =>
                 {
+                    edited.UseEmailType = true;
                     edited.ItemValue = "partner@example.com";
                     edited.IsMassMailExclusionOnly = true;
                     return true;

@@ -17,7 +17,7 @@ namespace Ui.Mmc.Implementation.Tests
 
         private AsyncBatchRemoteOperationsPerformer CreatePerformer(TimeSpan singleHostTimeout, int degreeOfParallelism)
         {
-            return new AsyncBatchRemoteOperationsPerformer(_jobExecuter, new TimerDelayedJobExecuter(_jobExecuter), _jobExecuter, new LocalTimeProvider(), singleHostTimeout, degreeOfParallelism, _uiThread);
+            return new AsyncBatchRemoteOperationsPerformer(_jobExecuter, new TimerDelayedJobExecuter(_jobExecuter), _jobExecuter, new CurrentTimeProvider(), singleHostTimeout, degreeOfParallelism, _uiThread);
         }
 
         private void WaitForReports(int count)

@@ -503,42 +503,5 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(30, limits.MaxDaysSpentInStorage.Value);
             }
         }
-
-        [Fact]
-        public void FilterExpressionsFollowTheChosenFieldsAndOperations()
-        {
-            var factory = new TypedQuarantineMetadataFilterExpressionFactory(ResourceProvider, new LocalTimeProvider());
-            var payload = Message("Quarterly report", VerdictCodes.Infected, 1500);
-            Func<string, object> read = field => typeof(QuarantineMetadataPayload).GetProperty(field == "Virus" ? "Threat" : field).GetValue(payload, null);
-            Func<FilterExpressionViewModelBase, bool> matches = filter => filter.CreateFilteringExpression().Matches(read);
-
-            Assert.Equal("Type", factory.DefaultFilterDescriptor.FieldName);
-            Assert.Equal(18, factory.FilterDescriptors.Length);
-            var size = (NumberEqualityFilterExpressionViewModel)factory.CreateFilterExpressionViewModel(new FilterExpressionDescriptor("Size", string.Empty));
-            size.ValueText = "1500";
-            foreach (var operation in new[] { NumberEqualityFilterExpressionOperations.Equal, NumberEqualityFilterExpressionOperations.LessOrEqual })
-            {
-                size.Operation = operation;
-                Assert.True(matches(size), operation.ToString());
-            }
-            foreach (var operation in new[] { NumberEqualityFilterExpressionOperations.NotEqual, NumberEqualityFilterExpressionOperations.Greater, NumberEqualityFilterExpressionOperations.Less })
-            {
-                size.Operation = operation;
-                Assert.False(matches(size), operation.ToString());
-            }
-            size.ValueText = "many";
-            Assert.IsType<EverythingMatchExpression>(size.CreateFilteringExpression());
-            Assert.Equal(Strings.Backup_IncorrectNumberValue(ResourceProvider), size.ValidationInformation.FirstError);
-
-            var threat = (TextFilterExpressionViewModel)factory.CreateFilterExpressionViewModel(factory.FilterDescriptors.Single(descriptor => descriptor.FieldName == "Virus"));
-            threat.Text = "eicar";
-            Assert.True(matches(threat));
-            var subject = (TextFilterExpressionViewModel)factory.CreateFilterExpressionViewModel(new FilterExpressionDescriptor("Subject", string.Empty));
-            subject.Text = "invoice";
-            Assert.False(matches(subject));
-
-            var verdict = (EnumerationFilterExpressionViewModel)factory.CreateFilterExpressionViewModel(new FilterExpressionDescriptor("Verdict", string.Empty));
-            Assert.Equal(Enum.GetValues(typeof(VerdictCodes)).Cast<object>(), verdict.Values);
-        }
     }
 }

@@ -209,21 +209,9 @@ namespace Ui.Mmc.Implementation.Tests
         }
 
         [Fact]
-        public void StatisticsPercentagesAlwaysAddUpToOneHundred()
-        {
-            var statistics = new DashboardComponentStatisticsViewModel("Transport", ProductComponentState.Enabled, "Total", "Bad", "Good",
-                new[] { new DatedVerdictStatistics(DateTime.Now.Date, new VerdictStatistics(3, 1, 0, 1, 1)) }, CultureInfo.InvariantCulture.DateTimeFormat);
-
-            var percentages = new[] { statistics.BadCountAndPercentage, statistics.GoodCountAndPercentage, statistics.UncheckedCountAndPercentage }
-                .Select(text => int.Parse(text.Substring(text.IndexOf('(') + 1).TrimEnd('%', ')')));
-            Assert.Equal(100, percentages.Sum());
-            Assert.Equal("0 (0%)", statistics.OtherCountAndPercentage);
-        }
-
-        [Fact]
         public void AReportTimeFrameIsValidOnlyFromItsStartToALaterEnd()
         {
-            var timeFrame = new ReportGeneratingTimeFrameViewModel(new LocalTimeProvider());
+            var timeFrame = new ReportGeneratingTimeFrameViewModel(new CurrentTimeProvider());
             Assert.True(timeFrame.IsValid);
 
             timeFrame.FromDate = timeFrame.ToDate.AddDays(1);

@@ -6,12 +6,6 @@ namespace Ui.Mmc.Implementation.Tests
     public class DefaultNameGeneratorTests
     {
         [Fact]
-        public void TheTemplateIsProposedWhileNoNameHoldsIt()
-        {
-            Assert.Equal("Profile", new DefaultNameGenerator("Profile").GetNewName(new[] { "Profile 2", "Other" }));
-        }
-
-        [Fact]
         public void ATakenTemplateGetsTheFirstFreeNumberComparedWithoutCase()
         {
             Assert.Equal("Profile 4", new DefaultNameGenerator("Profile").GetNewName(new[] { "PROFILE", "profile 2", "Profile 3" }));

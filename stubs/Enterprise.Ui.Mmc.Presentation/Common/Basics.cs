@@ -293,7 +293,7 @@ namespace Enterprise.Common
         TimeSpan GetUtcOffset();
     }
 
-    public sealed class LocalTimeProvider : ICurrentTimeProvider
+    public sealed class CurrentTimeProvider : ICurrentTimeProvider
     {
         public DateTime GetCurrentUtcTime()
         {

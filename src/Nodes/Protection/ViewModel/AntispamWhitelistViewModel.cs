@@ -61,7 +61,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 		protected override void InitializeListItem(IAntispamWhitelistItem item)
 		{
-			item.ItemType = AntispamWhitelistItemType.Email;
+			item.ItemType = AntispamWhitelistItemType.GroupUser;
 			item.IsSender = true;
 		}
 

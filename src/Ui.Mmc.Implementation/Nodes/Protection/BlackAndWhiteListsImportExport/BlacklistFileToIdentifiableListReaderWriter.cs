@@ -17,7 +17,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport
 
         protected override void InitializeItem(IAntispamBlacklistItem item)
         {
-            item.ItemType = AntispamBlacklistItemType.Email;
+            item.ItemType = AntispamBlacklistItemType.Recipient;
         }
     }
 }

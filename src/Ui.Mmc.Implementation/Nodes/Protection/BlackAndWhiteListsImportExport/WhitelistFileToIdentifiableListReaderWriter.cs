@@ -17,7 +17,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport
 
         protected override void InitializeItem(IAntispamWhitelistItem item)
         {
-            item.ItemType = AntispamWhitelistItemType.Email;
+            item.ItemType = AntispamWhitelistItemType.Recipient;
             item.IsSender = true;
         }
     }

@@ -34,7 +34,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Model
 
         private IEnumerable<string> GetRelevantServerIds()
         {
-            if (ServerProductInstallation.ClusterType == ClusterType.DatabaseAvailabilityGroup)
+            if (ServerProductInstallation.ClusterType == ClusterType.DagMember)
                 return ServerProductInstallationList.GetDagClusterMembers(ServerProductInstallation.ClusterName).Select(item => item.ServerIdentifier);
 
             return new[] { ServerProductInstallation.ServerIdentifier };

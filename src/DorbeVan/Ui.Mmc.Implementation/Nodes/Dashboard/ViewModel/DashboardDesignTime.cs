@@ -128,7 +128,7 @@ namespace Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel
 		private static readonly CultureInfo UiCulture = CultureInfo.CreateSpecificCulture("ru");
 		private static readonly IResourceProvider ResourceProvider =
 			new ExceptionSuppressingResourceProvider(new StringResourcesProviderFactory().CreateResourceProvider(UiCulture));
-		private static readonly ICurrentTimeProvider CurrentTimeProvider = new LocalTimeProvider();
+		private static readonly ICurrentTimeProvider CurrentTimeProvider = new CurrentTimeProvider();
 
 		private sealed class DashboardDummyDataProvider : IDashboardDataProvider
 		{

@@ -71,7 +71,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 					return;
 				}
 
-				_vsapiScanningSettingsContainer.VsapiScanningSettings = value;
+				_vsapiScanningSettings = value;
 				InvokePropertyChanged(() => VirusProtectionTurnedOn);
 			}
 		}

@@ -25,7 +25,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 		{
 			IServerProductInstallation3 serverProductInstallation3 = _configurationManager.Load<IServerProductInstallation3>();
 
-			if (serverProductInstallation3.ClusterType == ClusterAwareness.Interfaces.ClusterType.DatabaseAvailabilityGroup)
+			if (serverProductInstallation3.ClusterType == ClusterAwareness.Interfaces.ClusterType.Dag)
 			{
 				return _dagMembersEnumerator.ListMembersOfDagCluster(serverProductInstallation3.ClusterName).ToArray();
 			}
