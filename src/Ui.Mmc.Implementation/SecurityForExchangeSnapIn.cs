@@ -451,8 +451,8 @@ namespace Ui.Mmc.Implementation {
         {
             public static object Create(ResultPaneNode node, IComponentLogger<Controls.ContentPanePresenterEvents> logger)
             {
-                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel, Resources = new PaneTemplates() },
-                    node.LoadCommand, node.LoadCommand, node.SaveCommand, node);
+                return new Controls.EventHandlingContentPanePresenter(logger, node.DisplayName, () => new System.Windows.Controls.ContentControl { Content = node.PaneViewModel },
+                    node.LoadCommand, node.LoadCommand, node.SaveCommand, node) { ErrorPane = node.ErrorPaneViewModel, Resources = new PaneTemplates() };
             }
         }
 

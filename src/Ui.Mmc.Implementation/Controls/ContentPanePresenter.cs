@@ -1,8 +1,8 @@
+using System;
+using System.Windows;
 using System.Windows.Controls;
 using Enterprise.Logging;
 using Enterprise.Common.Logging;
-using System;
-using System.Windows;
 
 namespace Ui.Mmc.Implementation.Controls {
     public enum ContentPanePresenterEvents
@@ -17,13 +17,10 @@ namespace Ui.Mmc.Implementation.Controls {
     {
         private UIElement _wrappedPane;
 
-        public bool IsBusy { get; private set; }
-
-        public Exception Error { get; private set; }
+        public object ErrorPane { get; set; }
 
         public virtual void LoadStarted()
         {
-            ShowBusy();
         }
 
         public virtual void LoadCompleted()
@@ -33,12 +30,11 @@ namespace Ui.Mmc.Implementation.Controls {
 
         public virtual void LoadFailed(Exception exception)
         {
-            ShowError(exception);
+            ShowError();
         }
 
         public virtual void SaveStarted()
         {
-            ShowBusy();
         }
 
         public virtual void SaveCompleted()
@@ -48,7 +44,7 @@ namespace Ui.Mmc.Implementation.Controls {
 
         public virtual void SaveFailed(Exception exception)
         {
-            ShowError(exception);
+            ShowError();
         }
 
         public virtual void OnShowing()
@@ -63,24 +59,14 @@ namespace Ui.Mmc.Implementation.Controls {
 
         protected abstract UIElement GetWrappedPane();
 
-        private void ShowBusy()
-        {
-            IsBusy = true;
-            Error = null;
-        }
-
         private void ShowPane()
         {
-            IsBusy = false;
-            Error = null;
             Content = _wrappedPane ?? (_wrappedPane = GetWrappedPane());
         }
 
-        private void ShowError(Exception exception)
+        private void ShowError()
         {
-            IsBusy = false;
-            Error = exception;
-            Content = exception.Message;
+            Content = ErrorPane;
         }
     }
 }
