@@ -53,11 +53,13 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.MetadataStoreFilters
             _filters.Clear();
             _filters.AddRange(_serializer.Deserialize());
             AppliedFilters = _filters.ToArray();
+            InvokePropertyChanged(() => AppliedFilters);
         }
 
         public void ApplyFilters()
         {
             AppliedFilters = _filters.ToArray();
+            InvokePropertyChanged(() => AppliedFilters);
             _serializer.Serialize(AppliedFilters);
             FiltersApplied(CreateFilteringExpression());
         }
