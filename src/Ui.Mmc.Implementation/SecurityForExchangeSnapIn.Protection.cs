@@ -25,7 +25,7 @@ namespace Ui.Mmc.Implementation {
         partial void AddProtectionPanes(ServerNodes server)
         {
             var pages = new ProtectionPages();
-            pages.LoadTargets.Add(server.ProfileCentralization);
+            pages.LoadTargets.AddRange(new object[] { server.Features, server.ProfileCentralization });
             pages.Mailbox = CreateMailboxAntivirusPage(server, pages);
             pages.Transport = new TransportAntivirusProtectionViewModel(_resourceProvider);
             pages.General = CreateAntivirusGeneralSettingsPage(server);

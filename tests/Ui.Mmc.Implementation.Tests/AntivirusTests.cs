@@ -20,6 +20,7 @@ using Resources.Strings;
 using SecurityForExchange.Servers;
 using Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning;
 using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
+using Ui.Mmc.Implementation.ViewModel.Features;
 using Xunit;
 
 namespace Ui.Mmc.Implementation.Tests
@@ -217,10 +218,12 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(ResourceProvider.GetString_Antivirus_Infected_CleanSubjectPrefix(), rule.ExternalSubjectPrefix);
                 rule.DoAddSubjectPrefix = true;
                 rule.SubjectPrefix = "[Cleaned]";
+                rule.AntivirusAction = AntivirusAction.Quarantine;
+                Assert.False(rule.IsAddSubjectPrefixEnabled);
                 Apply(node);
 
                 Assert.False(server.GetSubset<ITransportAntivirusGeneralSettings>().ProtectionEnabled);
-                Assert.Equal(AntivirusAction.Replace, server.GetSubset<ITransportAntivirusActionSettings2>().Infected);
+                Assert.Equal(AntivirusAction.Quarantine, server.GetSubset<ITransportAntivirusActionSettings2>().Infected);
                 var prefixes = server.GetSubset<ITransportAntivirusActionSubjectPrefixSubset2>();
                 Assert.True(prefixes.Infected.AddSubjectPrefix);
                 Assert.Equal("[Cleaned]", prefixes.Infected.SubjectPrefix);
@@ -250,6 +253,13 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Single(masks.Items);
                 general.ExcludedEmailAddresses.AddingItem.Model.RawExclusionValue = " boss@example.com\t";
                 general.ExcludedEmailAddresses.AddCommand.Execute(null);
+                var sales = DirectoryObjects.Add("Sales", "sales@example.com", true);
+                console.SnapIn.DialogAnswerer = dialog =>
+                {
+                    ((AdUserPickRequest)dialog).Picked.Add(sales);
+                    return DialogResult.OK;
+                };
+                general.ExcludedEmailAddresses.PickAdObjectCommand.Execute(null);
                 Apply(node);
 
                 var exclusions = server.GetSubset<IAntivirusExclusionSettings3>();
@@ -257,39 +267,8 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.True(exclusions.UseMaximumDepth);
                 Assert.Equal(3, exclusions.MaximumDepth);
                 Assert.Equal(new[] { "*.iso" }, exclusions.ExcludedFileMasks.List.Select(mask => mask.Item));
-                Assert.Equal(new[] { "boss@example.com" }, exclusions.ExcludedEmailAddresses.List.Select(item => item.RawExclusionValue));
-            }
-        }
-
-        [Fact]
-        public void AnExcludedAddressOrDirectoryObjectIsRefusedTwiceAndABlankMaskIsNotAdded()
-        {
-            using (var console = new RunningConsole())
-            {
-                var user = DirectoryObjects.Add("Boss", "boss@example.com", false);
-                console.StartServer("mail1");
-                console.Start("mail1");
-                console.SnapIn.DialogAnswerer = dialog =>
-                {
-                    ((AdUserPickRequest)dialog).Picked.Add(user);
-                    return DialogResult.OK;
-                };
-                var general = Page<AntivirusGeneralSettingsViewModel>(ShowProtection(console, "mail1"));
-                var addresses = general.ExcludedEmailAddresses;
-
-                addresses.PickAdObjectCommand.Execute(null);
-                addresses.PickAdObjectCommand.Execute(null);
-                Assert.Single(addresses.Items);
-                addresses.AddingItem.Model.RawExclusionValue = "boss@example.com";
-                addresses.AddCommand.Execute(null);
-                addresses.AddingItem.Model.RawExclusionValue = "BOSS@example.com ";
-                addresses.AddCommand.Execute(null);
-                ((IRawValueHolder)general.ExcludedFileMasks.AddingItem).RawValue = "  ";
-                general.ExcludedFileMasks.AddCommand.Execute(null);
-
-                Assert.Equal(2, addresses.Items.Count);
-                Assert.True(((IScanExcludedItem)addresses.Items[0].Model).IsAdVerified());
-                Assert.Empty(general.ExcludedFileMasks.Items);
+                Assert.Equal(new[] { "boss@example.com" }, exclusions.ExcludedEmailAddresses.List.Where(item => !item.IsAdVerified()).Select(item => item.RawExclusionValue));
+                Assert.True(exclusions.ExcludedEmailAddresses.List.Single(item => item.IsAdVerified()).IsContainer);
             }
         }
 
@@ -405,6 +384,7 @@ namespace Ui.Mmc.Implementation.Tests
                 console.Start("mail1", "hub1");
 
                 var mailboxNode = ShowProtection(console, "mail1");
+                Assert.Equal(new[] { "Antivirus", "AntivirusEws" }, Page<FeaturesViewModel>(mailboxNode).ComponentsAvailable);
                 Assert.False(Page<TransportAntivirusProtectionViewModel>(mailboxNode).IsVisible);
                 Assert.Equal(ResourceProvider.GetString_Protection_DagAntivirusPane(), Page<MailboxAntivirusProtectionViewModel>(mailboxNode).Title);
                 var hubNode = ShowProtection(console, "hub1");

@@ -151,7 +151,7 @@ namespace Enterprise.Configuration.Persistence
             {
                 return Activator.CreateInstance(type);
             }
-            return type.IsInterface ? CreateObject(type) : null;
+            return type.IsInterface ? CreateObject(type) : type == typeof(string) ? string.Empty : null;
         }
 
         private sealed class SubsetInterceptor : IInterceptor

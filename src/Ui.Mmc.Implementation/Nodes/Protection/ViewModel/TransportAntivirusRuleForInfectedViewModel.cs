@@ -66,6 +66,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 					SubjectPrefix = _resourceProvider.GetString_Antivirus_Infected_CleanSubjectPrefix();
 					ExternalSubjectPrefix = _resourceProvider.GetString_Antivirus_Infected_CleanSubjectPrefix();
 					break;
+				case AntivirusAction.Quarantine:
 				case AntivirusAction.BlockWithNotification:
 					break;
 				default:
