@@ -113,6 +113,11 @@ namespace Ui.Mmc.Implementation {
                 CustomSURBLList = new DnsListViewModel(dnsListParameters, _objectCreator)
             };
             pages.Loaded += persistence.NotifyLoaded;
+            pages.Loaded += () =>
+            {
+                blacklist.LoadCommand.Execute(null);
+                whitelist.LoadCommand.Execute(null);
+            };
             pages.LoadTargets.AddRange(new object[] { antispamProtection, ksn, container });
             return antispamProtection;
         }

@@ -133,7 +133,7 @@ namespace Ui.Mmc.Implementation {
             _messageBoxErrorPresenter = new MessageBoxErrorPresenter(_errorFilter, _dialogPresenter);
             _confirmationRequester = new MessageBoxConfirmationRequester(ShowMessageBox, _productName);
             _userNotifier = new MessageBoxUserNotifier(ShowMessageBox, _productName);
-            _dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog);
+            _dataEditDialogPresenter = new DataEditDialogPresenter(ShowDialog, _uiThread);
             _adObjectPicker = new DialogAdObjectPicker(ShowDialog);
 
             var connectionTester = new ConnectionTester(

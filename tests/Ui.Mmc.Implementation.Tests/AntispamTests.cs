@@ -87,6 +87,14 @@ namespace Ui.Mmc.Implementation.Tests
             return server.GetSubset<IAntispamBlacklistSettings2>().Items.ToArray();
         }
 
+        private static void AddToBlacklist(SecurityServer server, string value)
+        {
+            var item = new SubsetObjectCreator().CreateObject<IAntispamBlacklistItem>();
+            item.Id = Guid.NewGuid().ToString();
+            item.ItemValue = value;
+            ((Common.Configuration.BigListStorage.IBigListSubsetModifier<IAntispamBlacklistItem>)server).AddItems(new[] { item });
+        }
+
         private static IAntispamWhitelistItem[] Whitelist(SecurityServer server)
         {
             return server.GetSubset<IAntispamWhitelistSettings2>().Items.ToArray();
@@ -218,7 +226,6 @@ namespace Ui.Mmc.Implementation.Tests
                 SecurityServer server;
                 ResultPaneNode node;
                 var blacklist = StartAntispam(console, out server, out node).AntispamBlacklistViewModel;
-                blacklist.LoadCommand.Execute(null);
 
                 AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
                 {
@@ -266,6 +273,43 @@ namespace Ui.Mmc.Implementation.Tests
                 blacklist.DeleteCommand.Execute(null);
                 Eventually(() => blacklist.Items.Count == 1);
                 Assert.Equal(AntispamBlacklistItemType.Ip, Blacklist(server).Single().ItemType);
+
+                AddToBlacklist(server, "other@example.com");
+                node.Refresh();
+                Eventually(() => blacklist.Items.Count == 2);
+            }
+        }
+
+        [Fact]
+        public void AnEntryDialogWaitingOnTheUiThreadIsAnsweredByWorkQueuedToThatThread()
+        {
+            using (var console = new RunningConsole())
+            {
+                SecurityServer server;
+                ResultPaneNode node;
+                var blacklist = StartAntispam(console, out server, out node).AntispamBlacklistViewModel;
+                EditingViewModel<BlacklistItemEditDialogViewModel> open = null;
+                console.SnapIn.DialogAnswerer = dialog =>
+                {
+                    open = (EditingViewModel<BlacklistItemEditDialogViewModel>)dialog;
+                    open.Edited.ItemValue = "spammer@example.com";
+                    return DialogResult.OK;
+                };
+                blacklist.PropertyChanged += (sender, args) =>
+                {
+                    if (open == null)
+                    {
+                        blacklist.AddCommand.Execute(null);
+                    }
+                    else
+                    {
+                        open.Dialog.OkCommand.Execute(null);
+                    }
+                };
+                blacklist.LoadCommand.Execute(null);
+                Eventually(() => open != null);
+                node.Refresh();
+                Eventually(() => Blacklist(server).Length == 1);
             }
         }
 
@@ -279,7 +323,6 @@ namespace Ui.Mmc.Implementation.Tests
                 var user = DirectoryObjects.Add("jsmith", "jsmith@example.com", false);
                 ResultPaneNode node;
                 var whitelist = ShowAntispam(console, "mail1", out node).AntispamWhitelistViewModel;
-                whitelist.LoadCommand.Execute(null);
 
                 AnswerDialogs<WhitelistItemEditDialogViewModel>(console, edited =>
                 {
@@ -319,16 +362,11 @@ namespace Ui.Mmc.Implementation.Tests
         {
             using (var console = new RunningConsole())
             {
-                SecurityServer server;
+                var server = console.StartServer("mail1");
+                AddToBlacklist(server, "known@example.com");
+                console.Start("mail1");
                 ResultPaneNode node;
-                var blacklist = StartAntispam(console, out server, out node).AntispamBlacklistViewModel;
-                blacklist.LoadCommand.Execute(null);
-                AnswerDialogs<BlacklistItemEditDialogViewModel>(console, edited =>
-                {
-                    edited.ItemValue = "known@example.com";
-                    return true;
-                });
-                blacklist.AddCommand.Execute(null);
+                var blacklist = ShowAntispam(console, "mail1", out node).AntispamBlacklistViewModel;
                 Eventually(() => blacklist.Items.Count == 1);
 
                 var file = Path.Combine(console.Home, "senders.txt");
@@ -353,7 +391,6 @@ namespace Ui.Mmc.Implementation.Tests
                 console.Start("mail1", "mail2");
                 ResultPaneNode node;
                 var whitelist = ShowAntispam(console, "mail1", out node).AntispamWhitelistViewModel;
-                whitelist.LoadCommand.Execute(null);
                 AnswerDialogs<WhitelistItemEditDialogViewModel>(console, edited =>
                 {
                     edited.UseIPType = true;

@@ -112,7 +112,10 @@ namespace Ui.Mmc.Implementation.Tests
             using (var console = new RunningConsole())
             {
                 console.StartServer("mail1");
-                console.Start("mail1");
+                console.StartServer("av1", "Antivirus");
+                console.Start("mail1", "av1");
+                var reports = console.Show("av1", ResourceProvider.GetString_Nodes_Reports());
+                Assert.Contains("Non of product components installed.", ((RefreshingErrorPaneViewModel)reports.ErrorPaneViewModel).Error.Message);
                 var node = console.Show("mail1");
 
                 SecurityForExchange.Servers.Network.Stop("mail1");

@@ -220,6 +220,7 @@ namespace Enterprise.Common.Threading
 
     public sealed class UiThread : ISynchronizationContext, IUiJobExecuter
     {
+        private static readonly TimeSpan NestedPumpPeriod = TimeSpan.FromMilliseconds(10);
         private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
         private readonly Thread _thread;
         private readonly Action<Exception> _onError;
@@ -241,13 +242,31 @@ namespace Enterprise.Common.Threading
         {
             foreach (var action in _queue.GetConsumingEnumerable())
             {
-                try
+                Execute(action);
+            }
+        }
+
+        private void Execute(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception exception)
+            {
+                _onError(exception);
+            }
+        }
+
+        public void RunQueuedWorkUntil(Func<bool> isDone, TimeSpan timeout)
+        {
+            var deadline = DateTime.UtcNow + timeout;
+            Action action;
+            while (!isDone() && !_queue.IsCompleted && DateTime.UtcNow < deadline)
+            {
+                if (_queue.TryTake(out action, NestedPumpPeriod))
                 {
-                    action();
-                }
-                catch (Exception exception)
-                {
-                    _onError(exception);
+                    Execute(action);
                 }
             }
         }
@@ -281,7 +300,7 @@ namespace Enterprise.Common.Threading
             }
             if (error != null)
             {
-                throw new System.Reflection.TargetInvocationException(error);
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
             }
         }
 

@@ -129,10 +129,12 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
         private static readonly TimeSpan AnswerTimeout = TimeSpan.FromSeconds(30);
 
         private readonly Func<object, DialogResult> _showDialog;
+        private readonly UiThread _uiThread;
 
-        public DataEditDialogPresenter(Func<object, DialogResult> showDialog)
+        public DataEditDialogPresenter(Func<object, DialogResult> showDialog, UiThread uiThread)
         {
             _showDialog = showDialog;
+            _uiThread = uiThread;
         }
 
         public void EditData<T>(string caption, T viewModel, object view, Action<T> onOk, IBlockingQueue<EditingViewModel<T>> editStartedQueue) where T : ViewModelBase
@@ -142,7 +144,14 @@ namespace Enterprise.Ui.Mmc.Presentation.Dialogs
             if (!editing.WaitClosed(TimeSpan.Zero) && editStartedQueue != null)
             {
                 editStartedQueue.Enqueue(editing);
-                editing.WaitClosed(AnswerTimeout);
+                if (_uiThread.IsCurrent)
+                {
+                    _uiThread.RunQueuedWorkUntil(() => editing.WaitClosed(TimeSpan.Zero), AnswerTimeout);
+                }
+                else
+                {
+                    editing.WaitClosed(AnswerTimeout);
+                }
             }
             if (editing.Result == DialogResult.OK)
             {
