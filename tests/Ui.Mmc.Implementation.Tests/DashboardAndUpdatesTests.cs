@@ -54,6 +54,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(ResourceProvider.GetString_Profile_ServerProfiless(), dashboard.ProfileHeader);
                 Assert.Equal(4, dashboard.ProductComponents.Count);
                 Assert.Equal(ProductComponentState.Degraded, dashboard.ProductComponents.Single(component => component.Description.Contains(ResourceProvider.GetString_Antivirus_VsapiAgent())).State);
+                Assert.Equal(ProductComponentState.Disabled, dashboard.ProductComponents.Single(component => component.Description.Contains(ResourceProvider.GetString_Dashboard_AttachmentFilteringModule())).State);
                 Assert.Equal(KeyStatus.Invalid, dashboard.BaseLicense.KeyStatus);
                 Assert.Equal(ResourceProvider.GetString_Licensing_KeyDoesNotProvideSupport(), dashboard.BaseLicense.Functionality);
                 Assert.False(Bases(dashboard, DashboardDatabaseType.Antivirus).BasesIssueDateViewModel.AreBasesArePresentAndUpToDate);

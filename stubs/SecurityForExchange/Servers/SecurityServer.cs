@@ -8,6 +8,7 @@ using Common.Dashboard;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antispam.Engine;
 using Configuration.SecurityForExchange.Antivirus;
+using Configuration.SecurityForExchange.AttachmentFiltering;
 using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.GlobalStorage;
 using Configuration.SecurityForExchange.Profiles;
@@ -87,13 +88,14 @@ namespace SecurityForExchange.Servers
             Func<string, ProductComponentStateWithDescription> state = componentId => new ProductComponentStateWithDescription(
                 deployment.Components.Any(component => component.ComponentId == componentId) ? GetComponentState(componentId) : ProductComponentState.NotInstalled, string.Empty);
             var licensing = Licensing.GetLicensingStatus();
+            var attachmentFiltering = GetSubset<IAttachmentFilteringSettings4>().IsAttachmentFilteringEnabled ? ProductComponentState.Working : ProductComponentState.Disabled;
             return new DashboardBriefData(
                 new ProductDeploymentDetails
                 {
                     Antispam = state("Antispam"),
                     TransportAntivirus = state("AntivirusTransport"),
                     MailboxAntivirus = state("AntivirusEws"),
-                    AttachmentFiltering = state("AntivirusTransport"),
+                    AttachmentFiltering = new ProductComponentStateWithDescription(deployment.Components.Any(component => component.ComponentId == "AntivirusTransport") ? attachmentFiltering : ProductComponentState.NotInstalled, string.Empty),
                     SqlServer = new ProductComponentStateWithDescription(GetComponentState("SqlServer"), string.Empty),
                     ProductVersion = ProductVersion
                 },
