@@ -50,6 +50,11 @@ namespace Ui.Mmc.Implementation {
             AddReportsPane(server.Reports, server.Loader, server.ProfileCentralization, false, server.Name,
                 arguments => new ServerGeneratedReportListViewModel(arguments, new DagMembersEnumerator(_activeDirectoryConfiguration), server.Configuration),
                 () => new StandaloneServerSubsetBasedReportGenerationTaskSettingsCollection());
+            AddUpdatesPanes(server);
+        }
+
+        private void AddUpdatesPanes(ServerNodes server)
+        {
             var antivirus = new AntivirusUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntivirusUpdates, "AntivirusUpdate"), new AntivirusBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(_timeProvider)));
             var antispam = new AntispamUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntispamUpdates, "AntispamUpdate"), new AntispamBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(_timeProvider)));
             SetUpPane(server.AntivirusUpdates, antivirus, () => server.Loader.Load(antivirus), () => server.Loader.Save(antivirus));
@@ -60,8 +65,8 @@ namespace Ui.Mmc.Implementation {
             {
                 BoundItems = new[]
                 {
-                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntivirusBasesNow(), MmcIcons.UpdateAv, server.AntivirusUpdates, () => antivirus.StartUpdateCommand.Execute(null)), ComponentId = "Antivirus" },
-                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntispamBasesNow(), MmcIcons.UpdateAs, server.AntispamUpdates, () => antispam.StartUpdateCommand.Execute(null)), ComponentId = "Antispam" }
+                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntivirusBasesNow(), MmcIcons.UpdateAv, server.AntivirusUpdates, () => ExecuteIfPossible(antivirus.StartUpdateCommand)), ComponentId = "Antivirus" },
+                    new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntispamBasesNow(), MmcIcons.UpdateAs, server.AntispamUpdates, () => ExecuteIfPossible(antispam.StartUpdateCommand)), ComponentId = "Antispam" }
                 }
             };
             var updatesTargets = new object[] { server.Features, actions, antivirus, antispam };
@@ -111,6 +116,14 @@ namespace Ui.Mmc.Implementation {
             profile.Node.SubscribeOnRefreshing(feedLicense);
         }
 
+        private static void ExecuteIfPossible(System.Windows.Input.ICommand command)
+        {
+            if (command.CanExecute(null))
+            {
+                command.Execute(null);
+            }
+        }
+
         private DashboardViewModel CreateDashboard(ServerNodes server)
         {
             return new DashboardViewModel(_resourceProvider, CultureInfo.CurrentCulture.DateTimeFormat, _providerFactory.GetProvider(server.Name).GetService<IDashboardDataProvider>(), _uiThread,
@@ -145,12 +158,12 @@ namespace Ui.Mmc.Implementation {
             if (isProfile)
             {
                 quickReport = new ProfileQuickReportGeneratingPropertiesViewModel(quickReportArguments, quickReportArea);
-                taskSettingsFactory = new ProfileReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, taskReportArea);
+                taskSettingsFactory = new ProfileReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, taskReportArea, _resourceProvider);
             }
             else
             {
                 quickReport = new ServerQuickReportGeneratingPropertiesViewModel(quickReportArguments, serverName);
-                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName);
+                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName, _resourceProvider);
             }
             var generatedReports = createGeneratedReports(new GeneratedReportListViewModelArguments(_resourceProvider, operationPerformer, _asyncBatchRemoteOperationsPerformer, reportPresenter,
                 new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new DialogInputRequester(ShowDialog, InputKind.SaveFile), _confirmationRequester, dateTimeFormatter,

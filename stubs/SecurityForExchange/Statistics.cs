@@ -43,8 +43,6 @@ namespace Configuration.SecurityForExchange.Statistics
     {
         string Name { get; set; }
 
-        bool IsEnabled { get; set; }
-
         string Id { get; set; }
 
         ReportArea ReportArea { get; set; }

@@ -43,7 +43,9 @@ namespace Ui.Mmc.Implementation.Tests
                 console.StartDomain();
                 var server = console.StartServer("mail1", "Antispam", "AntivirusEws", "AntivirusTransport");
                 server.ProductVersion = "9.1.2";
-                server.SetComponentState("AntivirusEws", ProductComponentState.WorksWithErrors);
+                server.SetComponentState("AntivirusEws", ProductComponentState.WorksWithErrors, "The agent stopped.");
+                server.IsWatchdogServiceAccountInWatchdogGroup = false;
+                console.AddProfile("Sales", "mail1");
                 server.RecordStatistics("AntivirusTransport", DateTime.Now.Date.AddDays(-1), new VerdictStatistics(200, 20, 10, 170, 0));
                 console.Start("mail1");
 
@@ -51,7 +53,9 @@ namespace Ui.Mmc.Implementation.Tests
 
                 Assert.Equal("v.9.1.2", dashboard.ProductVersion);
                 Assert.Equal("mail1", dashboard.InstanceName);
-                Assert.Equal(ResourceProvider.GetString_Profile_ServerProfiless(), dashboard.ProfileHeader);
+                Assert.Equal(ResourceProvider.GetString_Profile_ServerProfile("Sales"), dashboard.ProfileHeader);
+                Assert.Equal(new[] { "The agent stopped.", ResourceProvider.GetString_Dashbord_WatchdogServiceAccountNotMemberOfSecurityGroupError("Renvilia Watchdog Service") },
+                    dashboard.ComponentsErrors.Select(error => error.Description));
                 Assert.Equal(4, dashboard.ProductComponents.Count);
                 Assert.Equal(ProductComponentState.Degraded, dashboard.ProductComponents.Single(component => component.Description.Contains(ResourceProvider.GetString_Antivirus_VsapiAgent())).State);
                 Assert.Equal(KeyStatus.Invalid, dashboard.BaseLicense.KeyStatus);
@@ -123,6 +127,9 @@ namespace Ui.Mmc.Implementation.Tests
                 server.SetBases(new DatabaseUpdateStatus(DatabaseType.Antispam, true, true, DateTime.UtcNow.AddHours(-50)));
                 console.Start("mail1");
                 var folder = Directory.CreateDirectory(Path.Combine(console.Home, "bases")).FullName;
+                var bases = Path.Combine(folder, "antispam.dat");
+                File.WriteAllText(bases, "bases");
+                File.SetLastWriteTimeUtc(bases, DateTime.UtcNow.AddHours(-30));
                 console.SnapIn.DialogAnswerer = dialog =>
                 {
                     ((InputRequest)dialog).Value = folder;
@@ -136,14 +143,23 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(ResourceProvider.GetString_Update_AsBasesOutdated("50"), antispam.BasesIssueDate.HeavilyOutdatedBasesTooltip);
                 Assert.Equal(ResourceProvider.GetString_Update_HasNotBeenRun(), antispam.LastUpdateResult);
 
+                antispam.UpdateSourceFolder = "bases";
+                Assert.False(antispam.IsValidationSucceeded);
+                Assert.Null(antispam.UpdateSourceFolder);
                 antispam.SelectUpdateSourceCommand.Execute(null);
+                Assert.True(antispam.IsValidationSucceeded);
                 RunningConsole.Await(node.LoadCommand, () => RunningConsole.Await(node.SaveCommand, node.Apply));
                 Assert.Equal(folder, server.GetSubset<IAntispamUpdaterTaskSubset>().UpdateSourceFolder);
 
                 RunningConsole.Await(node.LoadCommand, () => ((MmcActionsPaneItem)node.ActionsPaneItems.Single().Tag).Execute());
                 Assert.True(antispam.IsUpdateRequested);
                 Assert.Equal(AttributeBasedEnumValueLocalizer<UpdateResultCode>.GetLocalizedValue(UpdateResultCode.Succeeded, ResourceProvider), antispam.LastUpdateResult);
-                Assert.True(antispam.BasesIssueDate.AreBasesArePresentAndUpToDate);
+                Assert.Equal(ResourceProvider.GetString_Update_AsBasesOutdated("30"), antispam.BasesIssueDate.HeavilyOutdatedBasesTooltip);
+
+                File.Delete(bases);
+                ((MmcActionsPaneItem)node.ActionsPaneItems.Single().Tag).Execute();
+                RunningConsole.Await(node.LoadCommand, node.Refresh);
+                Assert.Equal(AttributeBasedEnumValueLocalizer<UpdateResultCode>.GetLocalizedValue(UpdateResultCode.Succeeded, ResourceProvider), antispam.LastUpdateResult);
             }
         }
 

@@ -9,14 +9,18 @@ using Common.Dashboard;
 using Common.Statistics;
 using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Statistics;
+using Enterprise.Common;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.Statistics;
+using Enterprise.Configuration.Validation;
 using Enterprise.Statistics;
 using Enterprise.Ui.Mmc.InputServices;
+using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.ResultPane.ViewModel;
 using Resources.Strings;
 using SecurityForExchange.Servers;
+using Ui.Mmc.Implementation.Configuration;
 using Ui.Mmc.Implementation.Nodes.Reports.Model;
 using Ui.Mmc.Implementation.Nodes.Reports.ViewModel;
 using Xunit;
@@ -86,14 +90,26 @@ namespace Ui.Mmc.Implementation.Tests
                 console.StartDomain();
                 console.StartServer("mail1");
                 console.StartServer("mail2");
+                console.AddProfile("Sales", "mail1");
                 console.Start("mail1", "mail2");
                 var shown = ShownDialogs(console);
                 var node = console.Show("mail1", "Reports");
                 Assert.Null(((ErrorPaneViewModel)node.ErrorPaneViewModel).Error);
+                foreach (var reportTypes in ((object[])node.Tag).OfType<ReportTypeAndDetalizationViewModel>())
+                {
+                    Assert.Equal(new[] { ReportType.Antispam, ReportType.AntivirusEws, ReportType.AntivirusTransport }, reportTypes.ReportTypeViewModel.Values.Keys);
+                }
+                var taskDialog = new ServerReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), new LocalTimeProvider(), new ProfileCentralizationViewModel(), new RenviliaEmailConfigurationProvider(),
+                    new EmailConfigurationWarningViewModel(new RenviliaEmailConfigurationProvider()), ((object[])node.Tag).OfType<ReportTypeAndDetalizationViewModel>().Last(), () => "mail1", ResourceProvider)
+                    .Create(new ReportGenerationTaskSettingsFactory(new SubsetObjectCreator(), new LocalTimeProvider(), ResourceProvider).Create());
+                Assert.True(taskDialog.IsValidationSucceeded);
+                taskDialog.Name = " ";
+                Assert.Equal(ResourceProvider.GetString_Report_TaskNameMustBeSet(), taskDialog.ValidationInformation.Message);
                 var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
                 var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
                 settings.Id = Guid.NewGuid().ToString();
                 settings.Name = "Weekly anti-spam";
+                settings.IsEnabled = true;
                 settings.ReportType = ReportType.Antispam;
                 settings.ReportGenerationTaskScheduleSettings.ScheduleType = ReportGenerationTaskScheduleType.Weekly;
                 settings.ReportGenerationTaskScheduleSettings.StartTime = TimeSpan.FromHours(1);
@@ -104,15 +120,18 @@ namespace Ui.Mmc.Implementation.Tests
                 var task = tasks.Tasks.Single();
                 Assert.Equal("Weekly anti-spam", task.Name);
                 Assert.Equal(Today.AddDays(2).AddHours(1).ToString("D") + " " + Today.AddDays(2).AddHours(1).ToString("T"), task.NextLaunchDate);
+                Assert.Equal("Weekly anti-spam", ((ReportsViewModel)console.Show("Profiles", "Sales", "Reports").PaneViewModel).ReportGenerationTasks.Tasks.Single().Name);
 
                 tasks.SelectedTask = task;
                 RunningConsole.Await(node.LoadCommand, () => tasks.LaunchTaskCommand.Execute(null));
                 Assert.Equal("Weekly anti-spam", ((Report)shown.Single()).Name);
 
+                task.TaskSettings.IsEnabled = false;
                 RunningConsole.Await(node.LoadCommand, () => tasks.ReplaceCurrentTaskWith(new ReportGenerationTaskSettings(task.TaskSettings, "mail2")));
                 Assert.Empty(tasks.Tasks);
                 var mail2Tasks = ((ReportsViewModel)console.Show("mail2", "Reports").PaneViewModel).ReportGenerationTasks;
                 Assert.Equal("mail2", mail2Tasks.Tasks.Single().ReportGeneratingServer);
+                Assert.Empty(mail2Tasks.Tasks.Single().NextLaunchDate);
 
                 mail2Tasks.SelectedTask = mail2Tasks.Tasks.Single();
                 RunningConsole.Await(console.Node("mail2", "Reports").LoadCommand, () => mail2Tasks.DeleteTaskCommand.Execute(null));
@@ -183,6 +202,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var serverNow = DateTime.UtcNow.Add(offset);
                 var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
                 settings.Id = Guid.NewGuid().ToString();
+                settings.IsEnabled = true;
                 settings.ReportGenerationTaskScheduleSettings.ScheduleType = ReportGenerationTaskScheduleType.Weekly;
                 settings.ReportGenerationTaskScheduleSettings.StartTime = TimeSpan.FromMinutes((int)serverNow.TimeOfDay.TotalMinutes + 60);
                 settings.ReportGenerationTaskScheduleSettings.WeeklySchedule.SpecifiedDaysOfWeek.Add(serverNow.DayOfWeek);

@@ -67,7 +67,7 @@ namespace SecurityForExchange.Servers
                 var installation = _creator.CreateObject<IServerProductInstallation3>();
                 installation.ServerFqdn = server.Name;
                 installation.ServerIdentifier = server.Name;
-                installation.Id = server.Name;
+                installation.Id = Guid.NewGuid().ToString();
                 installation.SerializedTimeZoneInfo = server.TimeZone.ToSerializedString();
                 installation.ClusterType = server.ClusterType;
                 installation.ClusterName = server.ClusterName;

@@ -25,8 +25,9 @@ namespace SecurityForExchange.Servers
             var settings = (IUpdaterTaskSettings)GetSubset(type == DatabaseType.Antivirus ? typeof(IAntivirusUpdaterTaskSubset2) : typeof(IAntispamUpdaterTaskSubset));
             var previous = GetBases().Single(bases => bases.Type == type);
             var now = DateTime.UtcNow;
-            SetBases(string.IsNullOrEmpty(settings.UpdateSourceFolder) || Directory.Exists(settings.UpdateSourceFolder)
-                ? new DatabaseUpdateStatus(type, true, true, UpdateResultCode.Succeeded, now, now, TimeSpan.Zero, false)
+            var bases = string.IsNullOrEmpty(settings.UpdateSourceFolder) || !Directory.Exists(settings.UpdateSourceFolder) ? new FileInfo[0] : new DirectoryInfo(settings.UpdateSourceFolder).GetFiles();
+            SetBases(bases.Length > 0
+                ? new DatabaseUpdateStatus(type, true, true, UpdateResultCode.Succeeded, now, bases.Max(file => file.LastWriteTimeUtc), TimeSpan.Zero, false)
                 : new DatabaseUpdateStatus(type, previous.IsConsistent, false, UpdateResultCode.SourceUnavailable, now, previous.IssueDate, TimeSpan.Zero, false));
         }
 
@@ -48,11 +49,11 @@ namespace SecurityForExchange.Servers
             return new DashboardData(
                 new ProductDeploymentDetails(Name, ClusterName, ClusterType == ClusterType.DatabaseAvailabilityGroup ? MailboxConfigurationType.DataAvailabilityGroup : MailboxConfigurationType.Standalone,
                     ToDashboardState(details.Antispam), ToDashboardState(details.TransportAntivirus), ToDashboardState(details.MailboxAntivirus), ToDashboardState(details.AttachmentFiltering),
-                    ToDashboardState(details.SqlServer), details.ProductVersion, true),
+                    ToDashboardState(details.SqlServer), details.ProductVersion, IsWatchdogServiceAccountInWatchdogGroup),
                 brief.BaseLicensingDetails,
                 brief.DatabaseUpdateStatuses.ToArray(),
                 new StatisticsDetails(LastWeek("AntivirusEws"), LastWeek("AntivirusTransport"), new AntispamStatisticsDetails(new ContentReputationStatistics(), LastWeek("Antispam"))),
-                profile == null ? null : profile.Name);
+                profile == null ? null : profile.DisplayName);
         }
 
         private DatedVerdictStatistics[] LastWeek(string componentId)

@@ -25,7 +25,7 @@ namespace SecurityForExchange.Servers
         public static readonly string[] AllComponents = { "Antispam", "Antivirus", "AntivirusEws", "AntivirusTransport" };
 
         private readonly Dictionary<Type, object> _subsets = new Dictionary<Type, object>();
-        private readonly Dictionary<string, ProductComponentState> _componentStates = new Dictionary<string, ProductComponentState>();
+        private readonly Dictionary<string, ProductComponentStateWithDescription> _componentStates = new Dictionary<string, ProductComponentStateWithDescription>();
         private readonly Dictionary<DatabaseType, DatabaseUpdateStatus> _bases = new Dictionary<DatabaseType, DatabaseUpdateStatus>();
         private readonly SubsetObjectCreator _creator = new SubsetObjectCreator();
         private readonly XmlSubsetSerializerProvider _serializer;
@@ -60,6 +60,8 @@ namespace SecurityForExchange.Servers
 
         public LicensingService Licensing { get; } = new LicensingService();
 
+        public bool IsWatchdogServiceAccountInWatchdogGroup { get; set; } = true;
+
         public T GetService<T>()
         {
             if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider) ||
@@ -84,8 +86,8 @@ namespace SecurityForExchange.Servers
         public DashboardBriefData ProvideBriefData(bool requestedByScom)
         {
             var deployment = GetSubset<IRenviliaDeploymentInformation>();
-            Func<string, ProductComponentStateWithDescription> state = componentId => new ProductComponentStateWithDescription(
-                deployment.Components.Any(component => component.ComponentId == componentId) ? GetComponentState(componentId) : ProductComponentState.NotInstalled, string.Empty);
+            Func<string, ProductComponentStateWithDescription> state = componentId => deployment.Components.Any(component => component.ComponentId == componentId)
+                ? GetComponentState(componentId) : new ProductComponentStateWithDescription(ProductComponentState.NotInstalled, string.Empty);
             var licensing = Licensing.GetLicensingStatus();
             return new DashboardBriefData(
                 new ProductDeploymentDetails
@@ -94,7 +96,7 @@ namespace SecurityForExchange.Servers
                     TransportAntivirus = state("AntivirusTransport"),
                     MailboxAntivirus = state("AntivirusEws"),
                     AttachmentFiltering = state("AntivirusTransport"),
-                    SqlServer = new ProductComponentStateWithDescription(GetComponentState("SqlServer"), string.Empty),
+                    SqlServer = GetComponentState("SqlServer"),
                     ProductVersion = ProductVersion
                 },
                 new LicensingDetails
@@ -107,20 +109,20 @@ namespace SecurityForExchange.Servers
                 GetBases());
         }
 
-        public void SetComponentState(string componentId, ProductComponentState state)
+        public void SetComponentState(string componentId, ProductComponentState state, string errorDescription = "")
         {
             lock (_componentStates)
             {
-                _componentStates[componentId] = state;
+                _componentStates[componentId] = new ProductComponentStateWithDescription(state, errorDescription);
             }
         }
 
-        private ProductComponentState GetComponentState(string componentId)
+        private ProductComponentStateWithDescription GetComponentState(string componentId)
         {
             lock (_componentStates)
             {
-                ProductComponentState state;
-                return _componentStates.TryGetValue(componentId, out state) ? state : ProductComponentState.Working;
+                ProductComponentStateWithDescription state;
+                return _componentStates.TryGetValue(componentId, out state) ? state : new ProductComponentStateWithDescription(ProductComponentState.Working, string.Empty);
             }
         }
 

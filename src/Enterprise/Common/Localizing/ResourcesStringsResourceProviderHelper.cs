@@ -1449,6 +1449,11 @@ namespace Enterprise.Common.Localizing
             return (string)resourceProvider.GetResource("Report_TaskSavingCaption");
         }
 
+        public static string GetString_Report_TaskNameMustBeSet(this IResourceProvider resourceProvider)
+        {
+            return (string)resourceProvider.GetResource("Report_TaskNameMustBeSet");
+        }
+
         public static string GetString_Reports_CannotConnectToTargetServer(this IResourceProvider resourceProvider, object serverName)
         {
             return string.Format(CultureInfo.CurrentCulture, (string)resourceProvider.GetResource("Reports_CannotConnectToTargetServer"), serverName);

@@ -25,7 +25,7 @@ namespace Enterprise.Statistics.Reports
                 for (var day = 0; day <= 7; day++)
                 {
                     var launch = now.Date.AddDays(day) + schedule.StartTime;
-                    if (launch > now && (schedule.ScheduleType == ReportGenerationTaskScheduleType.Daily || schedule.WeeklySchedule.SpecifiedDaysOfWeek.Contains(launch.DayOfWeek)))
+                    if (taskSettings.IsEnabled && launch > now && (schedule.ScheduleType == ReportGenerationTaskScheduleType.Daily || schedule.WeeklySchedule.SpecifiedDaysOfWeek.Contains(launch.DayOfWeek)))
                     {
                         return launch;
                     }

@@ -32,6 +32,8 @@ namespace Enterprise.Configuration.Subsets.Statistics
 
     public interface IReportGenerationTaskSettingsBase
     {
+        bool IsEnabled { get; set; }
+
         IReportGenerationTaskScheduleSettings ReportGenerationTaskScheduleSettings { get; set; }
 
         IEmailSendingSettings EmailSendingSettings { get; set; }

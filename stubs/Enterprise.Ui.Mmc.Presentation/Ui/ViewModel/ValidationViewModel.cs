@@ -1,13 +1,28 @@
 // Stand-in for the maker's framework (Enterprise.Ui.Mmc.Presentation.Validation): the validation errors a dialog shows.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Enterprise.Ui.Mmc.Presentation.Validation
 {
     public sealed class ValidationViewModel
     {
+        private readonly bool _showErrors;
+        private readonly List<Tuple<Func<bool>, string>> _validations = new List<Tuple<Func<bool>, string>>();
+
         public ValidationViewModel(bool showErrors)
         {
-            ErrorString = string.Empty;
+            _showErrors = showErrors;
         }
 
-        public string ErrorString { get; set; }
+        public string ErrorString
+        {
+            get { return _showErrors ? string.Join(Environment.NewLine, _validations.Where(validation => !validation.Item1()).Select(validation => validation.Item2)) : string.Empty; }
+        }
+
+        public void AddValidation(Func<bool> isValid, string errorText)
+        {
+            _validations.Add(Tuple.Create(isValid, errorText));
+        }
     }
 }

@@ -1,4 +1,5 @@
 using Enterprise.Common;
+using Enterprise.Common.Localizing;
 using Enterprise.Configuration.Validation;
 using Enterprise.Ui.Mmc.Presentation;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
@@ -11,17 +12,21 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Model
     {
         private readonly ReportTypeAndDetalizationViewModel _reportTypeAndDetalization;
         private readonly ReportAreaViewModel _reportArea;
+        private readonly IResourceProvider _resourceProvider;
 
-        public ProfileReportGeneratingTaskSettingsViewModelFactory(ISubsetValidator validator, ICurrentTimeProvider currentTimeProvider, ProfileCentralizationViewModel profileCentralization, IEmailConfigurationProvider emailConfigurationProvider, EmailConfigurationWarningViewModel emailConfigurationWarningViewModel, ReportTypeAndDetalizationViewModel reportTypeAndDetalization, ReportAreaViewModel reportArea)
+        public ProfileReportGeneratingTaskSettingsViewModelFactory(ISubsetValidator validator, ICurrentTimeProvider currentTimeProvider, ProfileCentralizationViewModel profileCentralization, IEmailConfigurationProvider emailConfigurationProvider, EmailConfigurationWarningViewModel emailConfigurationWarningViewModel, ReportTypeAndDetalizationViewModel reportTypeAndDetalization, ReportAreaViewModel reportArea, IResourceProvider resourceProvider)
             : base(validator, currentTimeProvider, profileCentralization, emailConfigurationProvider, emailConfigurationWarningViewModel)
         {
             _reportTypeAndDetalization = reportTypeAndDetalization;
             _reportArea = reportArea;
+            _resourceProvider = resourceProvider;
         }
 
         public override ReportGeneratingTaskSettingsViewModelBase Create(ReportGenerationTaskSettings settings)
         {
-            return new ProfileReportGeneratingTaskSettingsViewModel(settings, new ReportGeneratingTaskSettingsViewModelArguments(Validator, _reportTypeAndDetalization, CurrentTimeProvider, ProfileCentralization, EmailConfigurationWarningViewModel, EmailConfigurationProvider), _reportArea);
+            var viewModel = new ProfileReportGeneratingTaskSettingsViewModel(settings, new ReportGeneratingTaskSettingsViewModelArguments(Validator, _reportTypeAndDetalization, CurrentTimeProvider, ProfileCentralization, EmailConfigurationWarningViewModel, EmailConfigurationProvider), _reportArea);
+            viewModel.ValidationViewModel.AddValidation(() => viewModel.Name.IsNotBlank(), _resourceProvider.GetString_Report_TaskNameMustBeSet());
+            return viewModel;
         }
     }
 }

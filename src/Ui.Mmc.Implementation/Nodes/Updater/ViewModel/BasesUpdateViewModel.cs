@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Input;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Updater;
@@ -12,6 +13,7 @@ namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
         private readonly BasesUpdateViewModelArguments _arguments;
         private IUpdateStatusSubset _lastUpdateStatus;
         private bool _isUpdateRequested;
+        private string _updateSourceFolderError;
 
         protected BasesUpdateViewModel(BasesUpdateViewModelArguments arguments, BasesIssueDateViewModel basesIssueDate, bool isUpdateSourceSelectable)
         {
@@ -20,6 +22,7 @@ namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
             IsUpdateSourceSelectable = isUpdateSourceSelectable;
             StartUpdateCommand = new CommandSkeleton(StartUpdate, () => !IsUpdateRequested && !IsUpdateRunning);
             SelectUpdateSourceCommand = new CommandSkeleton(() => _arguments.UserFolderRequester.RequestFolder(folder => UpdateSourceFolder = folder, true), () => IsUpdateSourceSelectable && UpdaterTaskSettings != null);
+            AddValidatedProperty(() => UpdateSourceFolder, () => _updateSourceFolderError);
         }
 
         public BasesIssueDateViewModel BasesIssueDate { get; private set; }
@@ -35,7 +38,14 @@ namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
             get { return UpdaterTaskSettings == null ? null : UpdaterTaskSettings.UpdateSourceFolder; }
             set
             {
-                UpdaterTaskSettings.UpdateSourceFolder = value;
+                var serializer = _arguments.XmlSerializerProvider;
+                var candidate = serializer.Deserialize<IUpdaterTaskSettings>(serializer.Serialize(UpdaterTaskSettings), UpdaterTaskSettings.GetType());
+                candidate.UpdateSourceFolder = value;
+                _updateSourceFolderError = _arguments.Validator.Validate(candidate).Select(result => result.Message).FirstOrDefault();
+                if (_updateSourceFolderError == null)
+                {
+                    UpdaterTaskSettings.UpdateSourceFolder = value;
+                }
                 OnThisPropertyChanged();
             }
         }

@@ -105,7 +105,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 
 		private bool GetReportTypeAvailability(ReportType reportType)
 		{
-			return DeploymentInformation.IsComponentInstalled(ConvertReportTypeToFeatureId(reportType));
+			return reportType != ReportType.General && DeploymentInformation.IsComponentInstalled(ConvertReportTypeToFeatureId(reportType));
 		}
 
 		private string ConvertReportTypeToFeatureId(ReportType reportType)
