@@ -61,7 +61,7 @@ namespace Ui.Mmc.Implementation {
             pages.Hub = new HubProtectionViewModel(pages.Transport, antispamProtection, attachmentFiltering, bulkMessages, _resourceProvider.GetString_Protection_HubPane());
             var save = new CommandSkeleton(() => SaveProtection(server, pages));
             var testFacade = new ManagementOfAttachmentFilteringSettingsTestFacade(_uiThread, fileTypesQueue, fileMasksQueue, addressesQueue, server.Configuration, attachmentFiltering, new PersistenceManagerCommands(save));
-            HostTestFacade(server.Name, testFacade);
+            HostTestFacade(server.Node.DisplayName, testFacade);
             pages.LoadTargets.AddRange(new object[] { pages.Hub, attachmentFiltering, bulkMessages, testFacade });
         }
 

@@ -95,10 +95,10 @@ namespace Ui.Mmc.Implementation {
 
         partial void AddProfileReportsAndUpdatesPanes(ProfileNodes profile)
         {
-            AddReportsPane(profile.Reports, new BatchLoader(new ProfileScopedConfiguration(_activeDirectoryConfiguration, _objectCreator, profile.Profile.Name), _uiThread),
-                new ConfigurationViewModels.ProfileCentralizationViewModel(), true, null,
+            AddReportsPane(profile.Reports, profile.Loader, new ConfigurationViewModels.ProfileCentralizationViewModel(), true, null,
                 arguments => new ProfileGeneratedReportListViewModel(arguments, profile.Profile.Name),
                 () => new ProfileSubsetBasedReportGenerationTaskSettingsCollection(profile.Profile.Name));
+            AddUpdatesPanes(profile);
             var license = new ProfileDashboardLicenseViewModel(profile.Navigation.Create(profile.Node), _resourceProvider, _resourceProvider.GetString_Dashbord_Licence(), _activeDirectoryConfiguration,
                 _resourceProvider.GetString_Licensing_KeyDoesNotProvideSupport(), _activeDirectory.CreateUserRoles(profile.Profile));
             profile.Node.PaneViewModel = new ProfileViewModel(profile.Profile.DisplayName, license, (ServerStatesListViewModel)profile.Node.Tag);

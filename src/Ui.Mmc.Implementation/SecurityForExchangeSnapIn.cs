@@ -210,7 +210,10 @@ namespace Ui.Mmc.Implementation {
             var serverList = new ServerListViewModel(_resourceProvider, _profileManager, _profileListNode, serversNode, profile.Name, _activeDirectory.CreateUserRoles(profile).IsProductAdministrator);
             SetUpPane(serversNode, serverList, () => _activeDirectoryLoader.Load(serverList), Actions.DoNothing);
             AddDagNodes(serversNode, profile);
-            var profileNodes = new ProfileNodes(profile, profileNode, _resourceProvider, _profileListNode);
+            var configuration = new ProfileScopedConfiguration(_activeDirectoryConfiguration, _objectCreator, profile.Name);
+            var member = profile.Members(_activeDirectoryConfiguration.Load<IServerProductInstallationList3>()).FirstOrDefault();
+            var profileNodes = new ProfileNodes(profile, member == null ? profile.Name : member.ServerFqdn, configuration, new BatchLoader(configuration, _uiThread), profileNode, _resourceProvider, _profileListNode);
+            AddProtectionPanes(profileNodes);
             AddProfileBackupPanes(profileNodes);
             AddProfileReportsAndUpdatesPanes(profileNodes);
             AddProfileLicensingAndSettingsPanes(profileNodes);
@@ -380,10 +383,10 @@ namespace Ui.Mmc.Implementation {
             public IResultPaneNavigationManagerFactory Navigation { get; private set; }
         }
 
-        private sealed class ServerNodes : ChildNodes
+        private class ServerNodes : ChildNodes
         {
-            public ServerNodes(string name, IConfigurationManager configuration, BatchLoader loader, ResultPaneNode node, IResourceProvider resourceProvider, ScopeNode profilesNode)
-                : base(node, resourceProvider, profilesNode, true)
+            public ServerNodes(string name, IConfigurationManager configuration, BatchLoader loader, ResultPaneNode node, IResourceProvider resourceProvider, ScopeNode profilesNode, bool withNotifications = true)
+                : base(node, resourceProvider, profilesNode, withNotifications)
             {
                 Name = name;
                 Configuration = configuration;
@@ -404,18 +407,15 @@ namespace Ui.Mmc.Implementation {
             public ConfigurationViewModels.ProfileCentralizationViewModel ProfileCentralization { get; } = new ConfigurationViewModels.ProfileCentralizationViewModel();
         }
 
-        private sealed class ProfileNodes : ChildNodes
+        private sealed class ProfileNodes : ServerNodes
         {
-            public ProfileNodes(IProfileSettings profile, ResultPaneNode node, IResourceProvider resourceProvider, ScopeNode profilesNode)
-                : base(node, resourceProvider, profilesNode, false)
+            public ProfileNodes(IProfileSettings profile, string serverName, IConfigurationManager configuration, BatchLoader loader, ResultPaneNode node, IResourceProvider resourceProvider, ScopeNode profilesNode)
+                : base(serverName, configuration, loader, node, resourceProvider, profilesNode, false)
             {
                 Profile = profile;
-                Node = node;
             }
 
             public IProfileSettings Profile { get; private set; }
-
-            public ResultPaneNode Node { get; private set; }
         }
 
         private void ReloadPanes(ScopeNode node, BatchLoader loader, Type subsetType)

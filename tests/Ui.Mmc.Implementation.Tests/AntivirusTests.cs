@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Configuration.SecurityForExchange;
 using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.ExchangeServer;
+using Configuration.SecurityForExchange.Profiles;
 using Configuration.SecurityForExchange.ScanExcludedItem;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
@@ -19,7 +20,9 @@ using Enterprise.Ui.Mmc.Presentation.ViewModel;
 using Resources.Strings;
 using SecurityForExchange.Servers;
 using Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning;
+using Ui.Mmc.Implementation.Configuration;
 using Ui.Mmc.Implementation.Nodes.Protection.ViewModel;
+using Ui.Mmc.Implementation.Nodes.Updater.ViewModel;
 using Xunit;
 
 namespace Ui.Mmc.Implementation.Tests
@@ -475,6 +478,16 @@ namespace Ui.Mmc.Implementation.Tests
                 ShowProtection(console, "mail2");
                 Assert.Equal(MmcIcons.ServerProtectionLocked, console.Node("mail1", ResourceProvider.GetString_Nodes_ServerProtection()).ImageIndex);
                 Assert.Equal(MmcIcons.ServerProtection, console.Node("mail2", ResourceProvider.GetString_Nodes_ServerProtection()).ImageIndex);
+
+                var profileNode = console.Show("Profiles", "Sales", ResourceProvider.GetString_Nodes_ServerProtection());
+                Assert.Equal(ProfileCentralizationState.ProfileServer, Page<ProfileCentralizationViewModel>(profileNode).ProfileEnvironment.State);
+                Page<MailboxAntivirusProtectionViewModel>(profileNode).MailboxAntivirusProtectionCommonSettingsViewModel.VirusProtectionTurnedOn = false;
+                Apply(profileNode);
+                Assert.False(console.Domain.Load<IVsapiScanningSettings2>().Enabled);
+                Assert.True(member.GetSubset<IVsapiScanningSettings2>().Enabled);
+                Assert.True(((UpdatesPaneViewModel)console.Show("Profiles", "Sales", "Updates").PaneViewModel).AntivirusUpdateSettingsVisible);
+                Assert.NotNull(((AntivirusUpdaterViewModel)console.Show("Profiles", "Sales", "Updates", "Antivirus bases update").PaneViewModel).Settings);
+                Assert.Empty(console.MessageBoxes);
             }
         }
     }
