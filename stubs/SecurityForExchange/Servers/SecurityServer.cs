@@ -26,7 +26,7 @@ namespace SecurityForExchange.Servers
         public static readonly string[] AllComponents = { "Antispam", "Antivirus", "AntivirusEws", "AntivirusTransport" };
 
         private readonly Dictionary<Type, object> _subsets = new Dictionary<Type, object>();
-        private readonly Dictionary<string, ProductComponentState> _componentStates = new Dictionary<string, ProductComponentState>();
+        private readonly Dictionary<string, ProductComponentStateWithDescription> _componentStates = new Dictionary<string, ProductComponentStateWithDescription>();
         private readonly Dictionary<DatabaseType, DatabaseUpdateStatus> _bases = new Dictionary<DatabaseType, DatabaseUpdateStatus>();
         private readonly SubsetObjectCreator _creator = new SubsetObjectCreator();
         private readonly XmlSubsetSerializerProvider _serializer;
@@ -61,6 +61,8 @@ namespace SecurityForExchange.Servers
 
         public LicensingService Licensing { get; } = new LicensingService();
 
+        public bool IsWatchdogServiceAccountInWatchdogGroup { get; set; } = true;
+
         public T GetService<T>()
         {
             if (typeof(T) == typeof(ISettingsService) || typeof(T) == typeof(IDashboardDataProvider) ||
@@ -85,8 +87,8 @@ namespace SecurityForExchange.Servers
         public DashboardBriefData ProvideBriefData(bool requestedByScom)
         {
             var deployment = GetSubset<IRenviliaDeploymentInformation>();
-            Func<string, ProductComponentStateWithDescription> state = componentId => new ProductComponentStateWithDescription(
-                deployment.Components.Any(component => component.ComponentId == componentId) ? GetComponentState(componentId) : ProductComponentState.NotInstalled, string.Empty);
+            Func<string, ProductComponentStateWithDescription> state = componentId => deployment.Components.Any(component => component.ComponentId == componentId)
+                ? GetComponentState(componentId) : new ProductComponentStateWithDescription(ProductComponentState.NotInstalled, string.Empty);
             var licensing = Licensing.GetLicensingStatus();
             var attachmentFiltering = GetSubset<IAttachmentFilteringSettings4>().IsAttachmentFilteringEnabled ? ProductComponentState.Working : ProductComponentState.Disabled;
             return new DashboardBriefData(
@@ -96,7 +98,7 @@ namespace SecurityForExchange.Servers
                     TransportAntivirus = state("AntivirusTransport"),
                     MailboxAntivirus = state("AntivirusEws"),
                     AttachmentFiltering = new ProductComponentStateWithDescription(deployment.Components.Any(component => component.ComponentId == "AntivirusTransport") ? attachmentFiltering : ProductComponentState.NotInstalled, string.Empty),
-                    SqlServer = new ProductComponentStateWithDescription(GetComponentState("SqlServer"), string.Empty),
+                    SqlServer = GetComponentState("SqlServer"),
                     ProductVersion = ProductVersion
                 },
                 new LicensingDetails
@@ -109,20 +111,20 @@ namespace SecurityForExchange.Servers
                 GetBases());
         }
 
-        public void SetComponentState(string componentId, ProductComponentState state)
+        public void SetComponentState(string componentId, ProductComponentState state, string errorDescription = "")
         {
             lock (_componentStates)
             {
-                _componentStates[componentId] = state;
+                _componentStates[componentId] = new ProductComponentStateWithDescription(state, errorDescription);
             }
         }
 
-        private ProductComponentState GetComponentState(string componentId)
+        private ProductComponentStateWithDescription GetComponentState(string componentId)
         {
             lock (_componentStates)
             {
-                ProductComponentState state;
-                return _componentStates.TryGetValue(componentId, out state) ? state : ProductComponentState.Working;
+                ProductComponentStateWithDescription state;
+                return _componentStates.TryGetValue(componentId, out state) ? state : new ProductComponentStateWithDescription(ProductComponentState.Working, string.Empty);
             }
         }
 
