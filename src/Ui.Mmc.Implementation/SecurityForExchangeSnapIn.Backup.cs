@@ -7,9 +7,12 @@ using BackupServices.ClientFacade;
 
 using Common.Logging;
 
+using Configuration.SecurityForExchange.Backup;
+
 using Enterprise.Common;
 using Enterprise.Common.Logging;
 using Enterprise.Common.Threading;
+using Enterprise.Configuration;
 using Enterprise.Configuration.BatchLoading;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.Presentation.AsyncOperations;
@@ -46,12 +49,14 @@ namespace Ui.Mmc.Implementation {
             var dialogOperationPerformer = new SynchronousTrackableAsyncOperationPerformer(_messageBoxErrorPresenter);
             var executer = new BackupedObjectActionsExecuter(new BackupConnector(_providerFactory));
             var localLoader = new BatchLoader(_localConfiguration, _uiThread);
-            object[] view = null;
+            object viewModel = null;
+            object uiStateManager = null;
+            ILoader postLoadAdjuster = null;
             System.Action reload = () =>
             {
-                if (view != null)
+                if (viewModel != null)
                 {
-                    RefreshBackupData(view[0]);
+                    RefreshBackupData(viewModel);
                 }
             };
             var deleteAction = new DeleteObjectFromBackupAction(_resourceProvider, operationPerformer, _confirmationRequester, executer);
@@ -75,34 +80,55 @@ namespace Ui.Mmc.Implementation {
             node.Tag = new[] { settings, paneModel, filters, contextActions };
             node.Showing += () =>
             {
-                if (view == null)
+                if (viewModel == null)
                 {
                     var arguments = new FilteredBackupDataViewModelArguments(paneModel, _uiThread,
                         new ColumnDefinitions(new BackupObjectsPermanentColumnSettingsFactory(_resourceProvider).Create(), new BackupViewAspectSubsetDefaultValuesProvider(_objectCreator, new ColumnDefinitionsSubsetFactory(_objectCreator)).Build()),
                         _resourceProvider, _objectCreator, () => new BackupCleanerDialog(operationPerformer, presentation(), executer, _resourceProvider),
                         CultureInfo.CurrentCulture, new ComponentLogger<BackupNodeEvent>(_logger), _jobExecuter, filters);
-                    view = CreateBackupDataView(arguments, profileProvider, contextActions);
-                    node.PaneViewModel = view[0];
+                    viewModel = CreateBackupDataView(arguments, profileProvider, contextActions, out uiStateManager, out postLoadAdjuster);
+                    node.PaneViewModel = viewModel;
                 }
             };
             SetUpPane(node, null, () =>
             {
+                if (profileProvider != null)
+                {
+                    KeepChosenBackupSource(paneModel);
+                }
                 localLoader.Load(paneModel);
                 filters.LoadFilters();
                 contextLoader.Load();
-                if (view != null)
+                if (viewModel != null)
                 {
-                    ((ILoader)view[2]).Load();
+                    postLoadAdjuster.Load();
                     _uiThread.Post(reload);
                 }
             }, Actions.DoNothing);
         }
 
+        private void KeepChosenBackupSource(BackupPaneModel paneModel)
+        {
+            var chosen = paneModel.Filters == null ? null : paneModel.Filters.ServerUserFilters.FirstOrDefault(filter => filter.ServerName == paneModel.ServerName);
+            if (chosen != null)
+            {
+                _localConfiguration.Modify<IUserFiltersListsForAllServersSubset>(subset =>
+                {
+                    var kept = new ServerNameToUserFiltersMap(_objectCreator, subset.ServerUserFilters).EnsureSubsetForServerExists(paneModel.ServerName);
+                    kept.BackupSource = chosen.BackupSource;
+                    kept.SelectedWatchdogName = chosen.SelectedWatchdogName;
+                });
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private object[] CreateBackupDataView(FilteredBackupDataViewModelArguments arguments, ProfileBackupPresentationProvider profileProvider, IContextActionsProvider contextActions)
+        private object CreateBackupDataView(FilteredBackupDataViewModelArguments arguments, ProfileBackupPresentationProvider profileProvider, IContextActionsProvider contextActions,
+            out object uiStateManager, out ILoader postLoadAdjuster)
         {
             var viewModel = profileProvider == null ? new FilteredBackupDataViewModel(arguments) : new FilteredProfileBackupDataViewModel(arguments, profileProvider);
-            return new object[] { viewModel, new BackupAspectUiStateManager(viewModel, _resourceProvider), new PostLoadViewModelAdjuster(viewModel, _uiThread, contextActions) };
+            uiStateManager = new BackupAspectUiStateManager(viewModel, _resourceProvider);
+            postLoadAdjuster = new PostLoadViewModelAdjuster(viewModel, _uiThread, contextActions);
+            return viewModel;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

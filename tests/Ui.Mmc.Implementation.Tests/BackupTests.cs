@@ -160,6 +160,22 @@ namespace Ui.Mmc.Implementation.Tests
             }
         }
 
+        private sealed class CancelledOperationPerformer : ITrackableAsyncOperationPerformer
+        {
+            private readonly ITrackableAsyncOperationPerformer _performer;
+
+            public CancelledOperationPerformer(ITrackableAsyncOperationPerformer performer)
+            {
+                _performer = performer;
+            }
+
+            public void Execute(Enterprise.Ui.Mmc.Presentation.AsyncOperations.AsyncOperation asyncOperation)
+            {
+                asyncOperation.Cancel();
+                _performer.Execute(asyncOperation);
+            }
+        }
+
         private static BackupedObjectActionsExecuter Executer()
         {
             return new BackupedObjectActionsExecuter(new BackupConnector(new RemoteProviderFactory()));
@@ -189,6 +205,8 @@ namespace Ui.Mmc.Implementation.Tests
                 var size = (NumberEqualityFilterExpressionViewModel)backup.Filters.AddFilter(new FilterExpressionDescriptor("Size", string.Empty));
                 size.Operation = NumberEqualityFilterExpressionOperations.Greater;
                 size.ValueText = "1000";
+                var received = (DateTimeFilterExpressionViewModel)backup.Filters.AddFilter(new FilterExpressionDescriptor("TimeReceived", string.Empty));
+                received.From = received.To.AddDays(-2);
                 backup.Filters.ApplyFilters();
                 var filtered = backup.Fetch(0, 10);
                 Assert.Equal(new[] { "new", "old" }, Subjects(filtered));
@@ -196,9 +214,11 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(3, filtered.CollectionSummary.ObjectCount);
 
                 var reloaded = new Backup(backup.Node);
-                var kept = (NumberEqualityFilterExpressionViewModel)reloaded.Filters.AppliedFilters.Single().ViewModel;
+                var kept = (NumberEqualityFilterExpressionViewModel)reloaded.Filters.AppliedFilters.First().ViewModel;
                 Assert.Equal("1000", kept.ValueText);
                 Assert.Equal(NumberEqualityFilterExpressionOperations.Greater, kept.Operation);
+                Assert.Equal(received.From, ((DateTimeFilterExpressionViewModel)reloaded.Filters.AppliedFilters.Last().ViewModel).From);
+                Assert.Equal(new[] { "new", "old" }, Subjects(reloaded.Fetch(0, 10)));
                 Assert.Empty(new Backup(console.Node("mail2", "Backup")).Filters.AppliedFilters);
             }
         }
@@ -241,6 +261,10 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(new[] { "mail1", "mail2" }, source.AffectedServers);
                 Assert.Equal("mail2", source.SelectedWatchdogName);
                 Assert.Equal(new[] { "from mail1", "from mail2" }, Subjects(backup.Fetch(0, 10)));
+
+                backup.PaneModel.Filters.ServerUserFilters.Single(filter => filter.ServerName == profile.Name).SelectedWatchdogName = "mail1";
+                new Backup(node);
+                Assert.Equal("mail1", ((object[])node.Tag).OfType<ProfileBackupPresentationProvider>().Single().SavedConfiguration.SelectedWatchdogName);
             }
         }
 
@@ -289,9 +313,17 @@ namespace Ui.Mmc.Implementation.Tests
                 Add(server, Message("infected", VerdictCodes.Infected));
                 var presentation = new RemoteProviderFactory().GetProvider("mail1").GetService<IServerBackupPresentation>();
                 var errors = new ErrorCollector();
+                var spam = new BinaryPredicate("Verdict", BinaryPredicateTypes.Equal, VerdictCodes.Spam);
+                using (var ui = new UiThread(_ => { }))
+                {
+                    new BackupCleanerDialog(new CancelledOperationPerformer(new TrackableAsyncOperationPerformer(ui, ui, errors)), presentation, Executer(), ResourceProvider)
+                        .ShowBackupCleanerDialog(spam, Newest);
+                    ui.Send(Enterprise.Common.Actions.DoNothing);
+                }
+                Assert.Equal(231, server.BackupDatabase.Objects.Length);
 
                 new BackupCleanerDialog(new SynchronousTrackableAsyncOperationPerformer(errors), presentation, Executer(), ResourceProvider)
-                    .ShowBackupCleanerDialog(new BinaryPredicate("Verdict", BinaryPredicateTypes.Equal, VerdictCodes.Spam), Newest);
+                    .ShowBackupCleanerDialog(spam, Newest);
 
                 Assert.Null(errors.Error);
                 Assert.Equal(new[] { "infected" }, server.BackupDatabase.Objects.Select(metadata => metadata.Payload.Subject));

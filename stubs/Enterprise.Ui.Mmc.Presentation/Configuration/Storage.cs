@@ -148,6 +148,10 @@ namespace Enterprise.Configuration.Storage
                 return list;
             }
             var underlying = Nullable.GetUnderlyingType(type) ?? type;
+            if (underlying == typeof(DateTime))
+            {
+                return DateTime.Parse(element.Value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            }
             return TypeDescriptor.GetConverter(underlying).ConvertFromInvariantString(element.Value);
         }
     }

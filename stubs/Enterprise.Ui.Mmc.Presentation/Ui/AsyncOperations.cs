@@ -104,6 +104,7 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
     {
         private readonly Func<IOperationTracker, Action> _body;
         private readonly Action _onComplete;
+        private volatile bool _isCancelled;
 
         public AsyncOperation(string caption, Func<IOperationTracker, Action> body, Action onComplete = null)
         {
@@ -114,6 +115,16 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
         public int TotalWork { get; set; }
 
         public OperationCancellationMode CancellationMode { get; set; }
+
+        internal bool IsCancelled
+        {
+            get { return _isCancelled; }
+        }
+
+        public void Cancel()
+        {
+            _isCancelled = true;
+        }
 
         public Action ExecuteOperationBody(IOperationTracker tracker)
         {

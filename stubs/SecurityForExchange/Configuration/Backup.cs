@@ -21,7 +21,7 @@ namespace Configuration.SecurityForExchange.Backup
         NumberEqualityFilterExpressionOperations NumberEqualityFilterOperation { get; set; }
     }
 
-    public interface IBackupFilterSettings : IFilterItemSettings, INumberEqualityFilterSettings, ITextFilterSettings, IEnumerationFilterSettings
+    public interface IBackupFilterSettings : IFilterItemSettings, INumberEqualityFilterSettings, ITextFilterSettings, IEnumerationFilterSettings, IDateTimeFilterSettings
     {
     }
 

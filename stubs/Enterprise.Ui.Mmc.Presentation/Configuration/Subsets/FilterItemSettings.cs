@@ -15,4 +15,11 @@ namespace Enterprise.Configuration.Subsets.Ui.Mmc.Filters
     {
         string EnumerationFilterValue { get; set; }
     }
+
+    public interface IDateTimeFilterSettings
+    {
+        System.DateTime DateTimeFilterFrom { get; set; }
+
+        System.DateTime DateTimeFilterTo { get; set; }
+    }
 }

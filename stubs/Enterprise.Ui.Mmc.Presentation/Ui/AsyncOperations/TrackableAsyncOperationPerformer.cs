@@ -36,7 +36,7 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
             {
                 try
                 {
-                    var continuation = asyncOperation.ExecuteOperationBody(new Tracker());
+                    var continuation = asyncOperation.ExecuteOperationBody(new Tracker(asyncOperation));
                     _uiContext.Send(continuation);
                 }
                 catch (Exception exception)
@@ -52,6 +52,13 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 
         private sealed class Tracker : IOperationTracker
         {
+            private readonly AsyncOperation _operation;
+
+            public Tracker(AsyncOperation operation)
+            {
+                _operation = operation;
+            }
+
             public int TotalWork { get; set; }
 
             public int WorkProcessed { get; set; }
@@ -60,7 +67,7 @@ namespace Enterprise.Ui.Mmc.Presentation.AsyncOperations
 
             public bool ShouldStop
             {
-                get { return false; }
+                get { return _operation.IsCancelled; }
             }
         }
     }

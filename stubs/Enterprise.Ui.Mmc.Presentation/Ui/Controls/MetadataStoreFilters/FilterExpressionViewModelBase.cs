@@ -156,10 +156,14 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.MetadataStoreFilters
 
         protected override void SaveFilterSettings(IFilterItemSettings settings)
         {
+            ((IDateTimeFilterSettings)settings).DateTimeFilterFrom = From;
+            ((IDateTimeFilterSettings)settings).DateTimeFilterTo = To;
         }
 
         protected override void LoadFilterSettings(IFilterItemSettings settings)
         {
+            From = ((IDateTimeFilterSettings)settings).DateTimeFilterFrom;
+            To = ((IDateTimeFilterSettings)settings).DateTimeFilterTo;
         }
     }
 
