@@ -68,6 +68,15 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(KeyStatus.Error, activationKey.Status);
                 Assert.Equal(KeyStatus.Error, licenses.BaseLicenses.ActiveLicense.Status);
                 Assert.Equal(new InvalidityReasonEnumLocalizer().GetLocalizedValuesDictionary(ResourceProvider)[InvalidityReason.FeatureIsNotAvailable], activationKey.StatusText);
+                Assert.False(activationKey.IsTicketInstalled);
+
+                var selected = console.SnapIn.SelectedNode;
+                activationKey.NavigateToProfileDashboard.Execute(null);
+                Assert.Same(selected, console.SnapIn.SelectedNode);
+
+                console.Answer = _ => DialogResult.No;
+                ((LicensingViewModel)licenses.BaseLicenses).AdditionalLicense.DeleteCommand.Execute(null);
+                Assert.Equal(ResourceProvider.GetString_Licensing_DeleteAdditionalKeyQuestion(), console.MessageBoxes.Last().Text);
             }
         }
 
@@ -95,6 +104,7 @@ namespace Ui.Mmc.Implementation.Tests
                     WaitFor(() => wizard.CurrentPage is LicenseResultViewModel);
                     result = (LicenseResultViewModel)wizard.CurrentPage;
                     Assert.False(wizard.NextCommand.CanExecute(null));
+                    wizard.NextCommand.Execute(null);
                     return DialogResult.Cancel;
                 };
 
@@ -102,6 +112,7 @@ namespace Ui.Mmc.Implementation.Tests
                 activationKey.ChangeCommand.Execute(null);
 
                 Assert.Equal(Refusal, result.LicenseWizardViewModel.Error);
+                Assert.DoesNotContain(console.MessageBoxes, box => box.Text == Refusal);
                 Assert.True(result.IsErrorResult);
                 Assert.Equal(ResourceProvider.GetString_Common_Add(), result.NextCommandText);
                 Assert.Equal(KeyStatus.Error, activationKey.Status);
@@ -136,6 +147,7 @@ namespace Ui.Mmc.Implementation.Tests
                 RunningConsole.Await(node.LoadCommand, () => activationKey.RefreshCommand.Execute(null));
 
                 Assert.Equal(Refusal, console.MessageBoxes.Last().Text);
+                Assert.Equal(LicenseOperationStatusCode.Rejected, activationKey.ActivationTicketRefreshStatusSubset.LastStatusCode);
                 Assert.Equal(KeyStatus.Error, activationKey.Status);
             }
         }

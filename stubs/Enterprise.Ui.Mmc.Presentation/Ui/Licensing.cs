@@ -48,6 +48,8 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
 
         public bool IsInstalled { get; private set; }
 
+        public bool IsTicketInstalled { get; private set; }
+
         public KeyStatus Status { get; private set; }
 
         public string StatusText { get; private set; }
@@ -67,6 +69,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
         protected void UpdateKeyInformation(LicenseKeyInfo2 keyInfo, bool isTicketInstalled, KeyStatus status, InvalidityReason? invalidityReason)
         {
             IsInstalled = keyInfo.IsInstalled;
+            IsTicketInstalled = isTicketInstalled;
             RefreshKeyStatus(status, invalidityReason.HasValue ? new InvalidityReasonEnumLocalizer().GetLocalizedValuesDictionary(_resourceProvider)[invalidityReason.Value] : string.Empty);
         }
 
@@ -128,10 +131,13 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
     public sealed class LicensingViewModel : LicensingViewModelBase, ILicensingViewModel
     {
         private readonly LicenseViewModel _activeLicense;
+        private readonly LicenseViewModel _additionalLicense;
 
         public LicensingViewModel(LicensingUiServices uiServices, Func<bool> isChangeAllowed, IResourceProvider resourceProvider)
         {
             _activeLicense = new LicenseViewModel(string.Empty, new CommandSkeleton(uiServices.ChangeActiveLicense, isChangeAllowed), new CommandSkeleton(uiServices.DeleteActiveLicense, isChangeAllowed), resourceProvider);
+            Func<bool> isAdditionalChangeAllowed = () => isChangeAllowed() && CanAddOrChangeAdditionalKey;
+            _additionalLicense = new LicenseViewModel(string.Empty, new CommandSkeleton(uiServices.ChangeActiveLicense, isAdditionalChangeAllowed), new CommandSkeleton(uiServices.DeleteAdditionalLicense, isAdditionalChangeAllowed), resourceProvider);
         }
 
         public LicenseViewModelBase ActiveLicense
@@ -139,14 +145,24 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
             get { return _activeLicense; }
         }
 
+        public LicenseViewModelBase AdditionalLicense
+        {
+            get { return _additionalLicense; }
+        }
+
         public override bool IsReadonly
         {
-            set { _activeLicense.IsReadonly = value; }
+            set
+            {
+                _activeLicense.IsReadonly = value;
+                _additionalLicense.IsReadonly = value;
+            }
         }
 
         protected override void UpdateLicenses(LicensingStatusInfo2 licensingStatus)
         {
             _activeLicense.Update(licensingStatus.ActiveKey, licensingStatus.IsFullyFunctional(), licensingStatus.InvalidityReason);
+            _additionalLicense.Update(licensingStatus.AdditionalKey, licensingStatus.IsFullyFunctional(), licensingStatus.InvalidityReason);
         }
     }
 
@@ -178,6 +194,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
         private readonly IResourceProvider _resourceProvider;
         private readonly IConfirmationRequester _confirmationRequester;
         private readonly Func<string> _getDeleteActiveKeyQuestion;
+        private readonly Func<string> _getDeleteAdditionalKeyQuestion;
 
         public LicensingUiServices(IFilePathRequester openFileDialog, ITrackableAsyncOperationPerformer operationPerformer, IUserNotifier userNotifier, IResourceProvider resourceProvider,
             ILicensingProvider licensingProvider, IConfirmationRequester confirmationRequester, Func<string> getDeleteActiveKeyQuestion, Func<string> getDeleteAdditionalKeyQuestion)
@@ -189,6 +206,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
             LicensingProvider = licensingProvider;
             _confirmationRequester = confirmationRequester;
             _getDeleteActiveKeyQuestion = getDeleteActiveKeyQuestion;
+            _getDeleteAdditionalKeyQuestion = getDeleteAdditionalKeyQuestion;
         }
 
         public event Action LicensingChanged = delegate { };
@@ -208,6 +226,15 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
         public void DeleteActiveLicense()
         {
             _confirmationRequester.RequestConfirmation(_getDeleteActiveKeyQuestion(), () => OperateLicensing(LicensingProvider.RemoveActiveKey));
+        }
+
+        public void DeleteAdditionalLicense()
+        {
+            _confirmationRequester.RequestConfirmation(_getDeleteAdditionalKeyQuestion(), () => OperateLicensing(() =>
+            {
+                LicensingProvider.RemoveAdditionalKey();
+                return new LicenseOperationResult(LicenseOperationStatusCode.Ok);
+            }));
         }
 
         public virtual void RefreshActivationKey()

@@ -142,6 +142,10 @@ namespace Enterprise.Ui.Mmc.Presentation.Navigation.ViewModel
             }
             if (_pageIndex == _arguments.Pages.Length - 1)
             {
+                if (!CurrentPage.IsNextEnabled)
+                {
+                    return;
+                }
                 CurrentPage.Submit.Execute(null);
                 _arguments.DialogCloser.CloseWithResult(DialogResult.OK);
                 return;

@@ -1,11 +1,19 @@
-// Stand-in for the product's licensing service: it has no licence to give and refuses every key and activation code.
+// Stand-in for the product's licensing service: it has no licence to give and refuses every key, activation code and ticket refresh, keeping the last refresh's refusal on its server.
 using Enterprise.Common.Licensing;
+using Enterprise.Configuration.Subsets.Licensing;
 using Enterprise.Eka.Interfaces.Licensing;
 
 namespace SecurityForExchange.Servers
 {
     public sealed class LicensingService : ILicensingProvider
     {
+        private readonly SecurityServer _server;
+
+        public LicensingService(SecurityServer server)
+        {
+            _server = server;
+        }
+
         public LicensingStatusInfo2 GetLicensingStatus()
         {
             return new LicensingStatusInfo2 { FunctionalityLevel = FunctionalityLevel.KeyExpired, InvalidityReason = InvalidityReason.FeatureIsNotAvailable };
@@ -37,7 +45,11 @@ namespace SecurityForExchange.Servers
 
         public LicenseOperationResult RefreshTicket()
         {
-            return Refuse();
+            var result = Refuse();
+            var status = _server.GetSubset<IActivationTicketRefreshStatusSubset>();
+            status.LastStatusCode = result.StatusCode;
+            _server.SetSubset(status);
+            return result;
         }
 
         private static LicenseOperationResult Refuse()

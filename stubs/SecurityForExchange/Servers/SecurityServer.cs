@@ -35,6 +35,7 @@ namespace SecurityForExchange.Servers
         {
             Name = name;
             _defaults = defaults;
+            Licensing = new LicensingService(this);
             _serializer = new XmlSubsetSerializerProvider(_creator);
             var deployment = _creator.CreateObject<IRenviliaDeploymentInformation>();
             foreach (var componentId in components)
@@ -58,7 +59,7 @@ namespace SecurityForExchange.Servers
 
         public string ProductVersion { get; set; } = typeof(SecurityServer).Assembly.GetName().Version.ToString();
 
-        public LicensingService Licensing { get; } = new LicensingService();
+        public LicensingService Licensing { get; }
 
         public T GetService<T>()
         {

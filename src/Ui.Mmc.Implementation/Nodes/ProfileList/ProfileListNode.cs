@@ -41,7 +41,7 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList {
         public bool TryFindProfileNode(string profileName, out ScopeNode node)
         {
             ResultPaneNode profileNode;
-            node = _profileNodes.TryGetValue(profileName, out profileNode) ? profileNode : null;
+            node = profileName != null && _profileNodes.TryGetValue(profileName, out profileNode) ? profileNode : null;
             return node != null;
         }
 
