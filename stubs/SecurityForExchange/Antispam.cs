@@ -3,6 +3,7 @@ using Configuration.SecurityForExchange.Antispam.Engine.AntispamAction;
 using Enterprise.Configuration.Subsets.Ksn;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration.Subsets;
+using Configuration.SecurityForExchange.SubsetsClassification;
 
 namespace Configuration.SecurityForExchange.Antispam.Engine.AntispamAction
 {
@@ -40,6 +41,7 @@ namespace Configuration.SecurityForExchange.Antispam.BusinessRules
         DeleteMessage
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntispamGeneralSettings
     {
         bool ProtectionEnabled { get; set; }
@@ -53,6 +55,7 @@ namespace Configuration.SecurityForExchange.Antispam.BusinessRules
         FiltrationSeverity Severity { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntispamAdvancedSettings2 : IKsnSettings
     {
         bool EnablePostmasterAddressExclusion { get; set; }
@@ -92,11 +95,13 @@ namespace Configuration.SecurityForExchange.Antispam.BusinessRules
         bool TreatJapaneseAsSpam { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IContentReputationSettings
     {
         bool IsContentReputationEnabled { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntispamActionSettings2
     {
         IAntispamAction Spam { get; set; }
@@ -110,6 +115,7 @@ namespace Configuration.SecurityForExchange.Antispam.BusinessRules
         IAntispamAction MassMail { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntiphishingSettings2
     {
         bool UseStandardChecker { get; set; }
@@ -119,14 +125,17 @@ namespace Configuration.SecurityForExchange.Antispam.BusinessRules
         IAntispamAction PhishingAction { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntispamDnsBlacklistSettings : IEntityListSettings<IDnsListItem>
     {
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntispamSpamUrlRealtimeBlocklistSettings : IEntityListSettings<IDnsListItem>
     {
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntispamPerformanceSettings3
     {
         int TimeoutInSeconds { get; set; }
@@ -134,6 +143,7 @@ namespace Configuration.SecurityForExchange.Antispam.BusinessRules
         int MessageMaximumSizeInKb { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IMoebiusSettings
     {
         bool IsMoebiusEnabled { get; set; }

@@ -9,6 +9,7 @@ using Enterprise.Configuration.Subsets.Ksn;
 using Enterprise.Configuration.Subsets.Miscellaneous;
 using Enterprise.Configuration.Subsets.Scheduling;
 using Configuration.SecurityForExchange.ScanExcludedItem;
+using Configuration.SecurityForExchange.SubsetsClassification;
 
 namespace Enterprise.Configuration.Subsets.Antivirus
 {
@@ -40,6 +41,7 @@ namespace Configuration.SecurityForExchange
 
 namespace Configuration.SecurityForExchange.AttachmentFiltering
 {
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAttachmentFilteringReplacementFileContentSubset : IReplacementFileContent
     {
     }
@@ -98,6 +100,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         bool ProtectionEnabled { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface ITransportAntivirusGeneralSettings : IAntivirusGeneralSettings
     {
     }
@@ -107,6 +110,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         bool SaveOriginalCopyToBackup { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IMailboxAntivirusActionSettings : IAntivirusActionSettings
     {
         AntivirusAction Infected { get; set; }
@@ -114,6 +118,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         AntivirusRestrictedAction Protected { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface ITransportAntivirusActionSettings2 : IAntivirusActionSettings
     {
         AntivirusAction Infected { get; set; }
@@ -126,6 +131,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         string SubjectPrefix { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface ITransportAntivirusActionSubjectPrefixSubset2
     {
         IAntivirusActionSubjectPrefixSettings Infected { get; set; }
@@ -133,6 +139,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         IAntivirusActionSubjectPrefixSettings InfectedForExternal { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntivirusExclusionSettings3
     {
         bool ExcludeArchives { get; set; }
@@ -146,14 +153,17 @@ namespace Configuration.SecurityForExchange.Antivirus
         IEntityListSettings<IScanExcludedItem> ExcludedEmailAddresses { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface ICommonAntivirusSettings2 : IKsnSettings
     {
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAntivirusReplacementFileContentSubset : IReplacementFileContent
     {
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IVsapiScanningSettings2
     {
         bool Enabled { get; set; }
@@ -165,6 +175,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         bool BackgroundScanningAttachmentMessagesOnly { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IVsapiBackgroundScanningLowerAgeLimitSettings
     {
         bool Enabled { get; set; }
@@ -172,6 +183,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         int DayCount { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IVsapiBackgroundScanningScheduleSettings
     {
         BackgroundScanningScheduleType Type { get; set; }
@@ -221,6 +233,7 @@ namespace Configuration.SecurityForExchange.Antivirus
         string PublicFolderPath { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IOnDemandMailboxScanningSubset
     {
         IList<IOnDemandMailboxScanningObject> ObjectsToScan { get; }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Configuration.SecurityForExchange.ScanExcludedItem;
 using Enterprise.Configuration.Subsets;
 using Enterprise.Configuration.Subsets.Antivirus;
+using Configuration.SecurityForExchange.SubsetsClassification;
 
 namespace Configuration.SecurityForExchange.AttachmentFiltering
 {
@@ -93,6 +94,7 @@ namespace Configuration.SecurityForExchange.AttachmentFiltering
         IEntityListSettings<IAttachmentFilteringKeyword> Keywords { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IAttachmentFilteringSettings4
     {
         bool IsAttachmentFilteringEnabled { get; set; }
@@ -103,6 +105,7 @@ namespace Configuration.SecurityForExchange.AttachmentFiltering
 
 namespace Configuration.SecurityForExchange.Antivirus
 {
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IBulkMessagesFilteringSettings
     {
         bool IsProtectionEnabled { get; set; }

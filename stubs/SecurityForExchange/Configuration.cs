@@ -15,7 +15,7 @@ namespace Configuration.SecurityForExchange
     [SubsetsClassification.BelongsTo(SubsetsClassification.ConfigurationArea.Notifications)]
     public interface IEmailSendingSettingsSubset : Enterprise.Configuration.Subsets.EmailSendingSettings.IExchangeWebServicesSettings
     {
-        [Microsoft.Practices.EnterpriseLibrary.Validation.Validators.RegexValidator(@"^$|^[^@\s]+@[^@\s]+$")]
+        [Microsoft.Practices.EnterpriseLibrary.Validation.Validators.RegexValidator(@"^$|^[^@\s]+@[^@\s]+$", MessageTemplate = "The e-mail address is not valid.")]
         string AdministratorEmailAddress { get; set; }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Configuration.SecurityForExchange.ExchangeServer;
 using Enterprise.Configuration.Persistence;
+using Configuration.SecurityForExchange.SubsetsClassification;
 
 namespace Configuration.SecurityForExchange.ExchangeServer
 {
@@ -36,6 +37,7 @@ namespace Configuration.SecurityForExchange.ExchangeServer
         bool ScanningEnabled { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Protection)]
     public interface IGlobalExchangeStoreStates2
     {
         IList<IExchangeStoreState> StoreStates { get; }

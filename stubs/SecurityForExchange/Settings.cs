@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Configuration.SecurityForExchange.SubsetsClassification;
 using Enterprise.Common.Localizing;
+using Enterprise.Configuration.Subsets.Logging;
 
 namespace Configuration.SecurityForExchange.ExchangeAuthentication
 {
@@ -37,7 +38,7 @@ namespace Configuration.SecurityForExchange.Ksn
         PrivateKpsn
     }
 
-    [BelongsTo(ConfigurationArea.Settings)]
+    [BelongsTo(ConfigurationArea.Protection | ConfigurationArea.Settings)]
     public interface IKsnCloudSettingsSubset4
     {
         KsnCloudType KsnCloudType { get; set; }
@@ -191,11 +192,24 @@ namespace Common.Configuration.SubsetsInformation
 
     public sealed class SubsetDescriptionProvider : ISubsetDescriptionProvider
     {
+        private static readonly Dictionary<Type, ConfigurationArea> FrameworkSubsetAreas = new Dictionary<Type, ConfigurationArea>
+        {
+            { typeof(ITraceSettingsSubset), ConfigurationArea.Settings },
+            { typeof(ILogFolderSubset), ConfigurationArea.Settings }
+        };
+
         public IEnumerable<SubsetDescription> GetSubsetDescriptions()
         {
             return typeof(BelongsToAttribute).Assembly.GetTypes()
                 .Where(type => type.IsInterface && type.IsDefined(typeof(BelongsToAttribute), false))
+                .Concat(FrameworkSubsetAreas.Keys)
                 .Select(type => new SubsetDescription(type));
+        }
+
+        internal static ConfigurationArea GetArea(Type subsetType)
+        {
+            ConfigurationArea area;
+            return FrameworkSubsetAreas.TryGetValue(subsetType, out area) ? area : subsetType.GetCustomAttributes(typeof(BelongsToAttribute), false).Cast<BelongsToAttribute>().Single().Area;
         }
     }
 
@@ -203,7 +217,7 @@ namespace Common.Configuration.SubsetsInformation
     {
         public static IEnumerable<SubsetDescription> WhereBelongsToConfigurationArea(this ISubsetDescriptionProvider provider, ConfigurationArea areas)
         {
-            return provider.GetSubsetDescriptions().Where(subset => (subset.Type.GetCustomAttributes(typeof(BelongsToAttribute), false).Cast<BelongsToAttribute>().Single().Area & areas) != 0);
+            return provider.GetSubsetDescriptions().Where(subset => (SubsetDescriptionProvider.GetArea(subset.Type) & areas) != 0);
         }
     }
 }

@@ -4,7 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using Common.Configuration.SubsetsInformation;
 using Configuration.SecurityForExchange;
+using Configuration.SecurityForExchange.Antivirus;
 using Configuration.SecurityForExchange.ExchangeAuthentication;
+using Configuration.SecurityForExchange.ExchangeServer;
+using Configuration.SecurityForExchange.ExchangeWebServices;
 using Configuration.SecurityForExchange.Ksn;
 using Configuration.SecurityForExchange.Notifications;
 using Configuration.SecurityForExchange.Profiles;
@@ -12,6 +15,7 @@ using Configuration.SecurityForExchange.SubsetsClassification;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Interop.Interfaces;
 using Enterprise.Common.Localizing;
+using Enterprise.Configuration.BatchLoading;
 using Enterprise.Configuration.Subsets.Logging;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Dialogs.MailTemplateEditor;
@@ -92,6 +96,7 @@ namespace Ui.Mmc.Implementation.Tests
                     Assert.False(email.SendEmailCommand.CanExecute(null));
                     email.EmailAddress.Value = "not an address";
                     Assert.False(email.SendEmailCommand.CanExecute(null));
+                    Assert.NotEmpty(email.EmailAddress.ValidateValue().FirstError);
                     email.EmailAddress.Value = "admin@example.com";
                     Assert.True(email.SendEmailCommand.CanExecute(null));
 
@@ -133,6 +138,14 @@ namespace Ui.Mmc.Implementation.Tests
                 exportImport.ExportConfigurationToFile(file, new SubsetDescriptionProvider().WhereBelongsToConfigurationArea(ConfigurationArea.Notifications).Select(subset => subset.Type));
                 Assert.Contains(typeof(INotificationListSubset5).FullName, File.ReadAllText(file));
                 Assert.DoesNotContain("IKsnCloudSettingsSubset4", File.ReadAllText(file));
+                var loader = new BatchLoader(null, null);
+                var stateOnly = new[] { typeof(IProfileCentralizationSubset), typeof(IRenviliaDeploymentInformation), typeof(IStoragesSubset), typeof(IMailboxClusteringModeSubset), typeof(IExchangeWebServicesSubset), typeof(IProfilesRolesListSubset) };
+                foreach (var area in new[] { ConfigurationArea.Protection, ConfigurationArea.Notifications, ConfigurationArea.Settings })
+                {
+                    var targets = (object[])console.Node("mail1", area == ConfigurationArea.Protection ? "Server protection" : area.ToString()).Tag;
+                    var edited = targets.SelectMany(target => target.GetType().GetProperties().Select(property => property.PropertyType).Where(type => loader.Loads(target, type)));
+                    Assert.Empty(edited.Except(stateOnly).Except(new SubsetDescriptionProvider().WhereBelongsToConfigurationArea(area).Select(subset => subset.Type)));
+                }
 
                 var changed = server.GetSubset<INotificationListSubset5>();
                 changed.SendNotificationsToInternalUsersOnly = false;

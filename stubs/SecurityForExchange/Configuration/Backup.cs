@@ -1,5 +1,6 @@
 // Stand-in for the product's shared libraries (Configuration.SecurityForExchange.Backup): the subsets of the backup and of its view in the console.
 using System.Collections.Generic;
+using Configuration.SecurityForExchange.SubsetsClassification;
 using Enterprise.Configuration.Subsets.Ui.Mmc.Filters;
 using Enterprise.Ui.Mmc.Presentation.AttachedBehaviour;
 
@@ -46,6 +47,7 @@ namespace Configuration.SecurityForExchange.Backup
         string SenderAddress { get; set; }
     }
 
+    [BelongsTo(ConfigurationArea.Settings)]
     public interface IBackupConfigurationSubset2
     {
         int MaxDaysSpentInStorage { get; set; }
