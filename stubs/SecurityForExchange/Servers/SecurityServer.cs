@@ -36,6 +36,7 @@ namespace SecurityForExchange.Servers
         {
             Name = name;
             _defaults = defaults;
+            Licensing = new LicensingService(this);
             _serializer = new XmlSubsetSerializerProvider(_creator);
             var deployment = _creator.CreateObject<IRenviliaDeploymentInformation>();
             foreach (var componentId in components)
@@ -59,7 +60,7 @@ namespace SecurityForExchange.Servers
 
         public string ProductVersion { get; set; } = typeof(SecurityServer).Assembly.GetName().Version.ToString();
 
-        public LicensingService Licensing { get; } = new LicensingService();
+        public LicensingService Licensing { get; }
 
         public bool IsWatchdogServiceAccountInWatchdogGroup { get; set; } = true;
 
