@@ -75,8 +75,11 @@ namespace Ui.Mmc.Implementation {
             pages.Loaded += () =>
             {
                 onDemandPersistence.AcceptChanges();
-                backgroundScan.Refresh();
-                onDemandScan.Refresh();
+                if (server.Features.IsFeatureDeployed("AntivirusEws"))
+                {
+                    backgroundScan.Refresh();
+                    onDemandScan.Refresh();
+                }
             };
             pages.Saved += onDemandPersistence.AcceptChanges;
 

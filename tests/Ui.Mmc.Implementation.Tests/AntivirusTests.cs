@@ -452,6 +452,7 @@ namespace Ui.Mmc.Implementation.Tests
             {
                 console.StartServer("mail2");
                 LicensingTests.ManageByProfile(member, console.AddProfile("Sales", "mail1").Name);
+                console.AddProfile("Empty");
                 console.Start("mail1", "mail2");
 
                 ShowProtection(console, "mail1");
@@ -467,6 +468,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.True(member.GetSubset<IVsapiScanningSettings2>().Enabled);
                 Assert.True(((UpdatesPaneViewModel)console.Show("Profiles", "Sales", "Updates").PaneViewModel).AntivirusUpdateSettingsVisible);
                 Assert.NotNull(((AntivirusUpdaterViewModel)console.Show("Profiles", "Sales", "Updates", "Antivirus bases update").PaneViewModel).Settings);
+                console.Show("Profiles", "Empty", ResourceProvider.GetString_Nodes_ServerProtection());
                 Assert.Empty(console.MessageBoxes);
             }
         }

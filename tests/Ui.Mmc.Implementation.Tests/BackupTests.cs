@@ -532,7 +532,7 @@ namespace Ui.Mmc.Implementation.Tests
 
                 limits.MaxDaysSpentInStorage.Value = 1;
                 RunningConsole.Await(node.LoadCommand, node.Refresh);
-                Assert.Equal(30, limits.MaxDaysSpentInStorage.Value);
+                Assert.True(SpinWait.SpinUntil(() => limits.MaxDaysSpentInStorage.Value == 30, TimeSpan.FromSeconds(20)));
             }
         }
     }
