@@ -255,7 +255,8 @@ namespace Ui.Mmc.Implementation {
 
         private ScopeNode FindServerNode(string serverIdentity)
         {
-            Func<ScopeNode, bool> named = node => string.Equals(node.DisplayName, serverIdentity, StringComparison.OrdinalIgnoreCase);
+            var installation = _activeDirectoryConfiguration.Load<IServerProductInstallationList3>().GetServerByIdentifier(serverIdentity);
+            Func<ScopeNode, bool> named = node => new[] { serverIdentity, installation.ServerIdentifier, installation.ServerFqdn }.Contains(node.DisplayName, StringComparer.OrdinalIgnoreCase);
             var serverNode = RootNode.Children.FirstOrDefault(node => !(node is ProfileListNode) && named(node)) ??
                              _profileListNode.Children.SelectMany(profileNode => profileNode.Children[0].Children).FirstOrDefault(named);
             if (serverNode == null)

@@ -136,7 +136,7 @@ namespace Configuration.SecurityForExchange.Profiles
 
         public static IEnumerable<IServerProductInstallation3> Members(this IProfileSettings profile, IServerProductInstallationList3 installations)
         {
-            return installations.LocalSubsets.Where(installation => profile.ContainsServer(installation.ServerFqdn)
+            return installations.LocalSubsets.Where(installation => profile.ContainsServer(installation.ServerFqdn) || profile.ContainsServer(installation.ServerIdentifier)
                 || installation.ClusterType.IsClustered() && profile.ContainsServer(installation.ClusterName));
         }
     }
@@ -254,7 +254,7 @@ namespace Configuration.SecurityForExchange.ExchangeServer
 
         public static IServerProductInstallation3 GetServerByIdentifier(this IServerProductInstallationList3 list, string identity)
         {
-            return list.LocalSubsets.FirstOrDefault(installation => string.Equals(installation.ServerFqdn, identity, StringComparison.OrdinalIgnoreCase)) ?? Unknown;
+            return list.LocalSubsets.FirstOrDefault(installation => string.Equals(installation.ServerFqdn, identity, StringComparison.OrdinalIgnoreCase) || string.Equals(installation.ServerIdentifier, identity, StringComparison.OrdinalIgnoreCase)) ?? Unknown;
         }
 
         public static bool IsUnknown(this IServerProductInstallation3 installation)

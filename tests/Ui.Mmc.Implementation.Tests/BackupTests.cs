@@ -248,7 +248,7 @@ namespace Ui.Mmc.Implementation.Tests
                     var chosen = creator.CreateObject<IUserFiltersListSubset>();
                     chosen.ServerName = profile.Name;
                     chosen.BackupSource = "SQL1\\BACKUP";
-                    chosen.SelectedWatchdogName = "mail2";
+                    chosen.SelectedWatchdogName = "mail2.domain.local";
                     subset.ServerUserFilters.Add(chosen);
                 });
                 console.Start();
@@ -258,13 +258,13 @@ namespace Ui.Mmc.Implementation.Tests
                 var backup = new Backup(node);
                 var source = ((object[])node.Tag).OfType<ProfileBackupPresentationProvider>().Single().SavedConfiguration;
                 Assert.Equal("SQL1\\BACKUP", source.BackupName);
-                Assert.Equal(new[] { "mail1", "mail2" }, source.AffectedServers);
-                Assert.Equal("mail2", source.SelectedWatchdogName);
+                Assert.Equal(new[] { "mail1.domain.local", "mail2.domain.local" }, source.AffectedServers);
+                Assert.Equal("mail2.domain.local", source.SelectedWatchdogName);
                 Assert.Equal(new[] { "from mail1", "from mail2" }, Subjects(backup.Fetch(0, 10)));
 
-                backup.PaneModel.Filters.ServerUserFilters.Single(filter => filter.ServerName == profile.Name).SelectedWatchdogName = "mail1";
+                backup.PaneModel.Filters.ServerUserFilters.Single(filter => filter.ServerName == profile.Name).SelectedWatchdogName = "mail1.domain.local";
                 new Backup(node);
-                Assert.Equal("mail1", ((object[])node.Tag).OfType<ProfileBackupPresentationProvider>().Single().SavedConfiguration.SelectedWatchdogName);
+                Assert.Equal("mail1.domain.local", ((object[])node.Tag).OfType<ProfileBackupPresentationProvider>().Single().SavedConfiguration.SelectedWatchdogName);
             }
         }
 

@@ -166,7 +166,7 @@ namespace Ui.Mmc.Implementation.Tests
                 server.SetSubset(serverCount);
                 var counts = creator.CreateObject<IExchangeMailboxCountList>();
                 var count = creator.CreateObject<IExchangeMailboxCount>();
-                count.ServerFqdn = "mail1";
+                count.ServerFqdn = "mail1.domain.local";
                 count.MailboxCount = 250;
                 counts.Servers.Add(count);
                 console.Domain.Save(counts);

@@ -54,7 +54,7 @@ namespace Ui.Mmc.Implementation.Tests
 
                 var list = ProfileList(console);
                 Assert.Equal(new[] { "Sales", "Support" }, list.Profiles.Select(profile => profile.DisplayName));
-                Assert.Equal(new[] { "mail1" }, list.Profiles[0].MembersWithSearchQuery.Select(member => member.DisplayName));
+                Assert.Equal(new[] { "mail1.domain.local" }, list.Profiles[0].MembersWithSearchQuery.Select(member => member.DisplayName));
 
                 list.SearchString = "MAIL2";
                 Assert.Equal(new[] { "Support" }, list.Profiles.Select(profile => profile.DisplayName));
@@ -148,13 +148,13 @@ namespace Ui.Mmc.Implementation.Tests
                 console.Start();
 
                 var servers = (ServerListViewModel)console.Show("Profiles", "Sales", "Servers").PaneViewModel;
-                Assert.Equal(new[] { "dag1 (db1, db2)", "mail1", "mail2", "mail3" }, servers.FilteredServersList.Select(server => server.DisplayName));
+                Assert.Equal(new[] { "dag1 (db1.domain.local, db2.domain.local)", "mail1", "mail2", "mail3" }, servers.FilteredServersList.Select(server => server.DisplayName));
                 servers.FilteredServersList.Single(server => server.Name == "dag1").GoToServer.Execute(null);
                 Assert.Same(console.Node("Profiles", "Sales", "Servers", "dag1"), console.SnapIn.SelectedNode);
                 servers.FilteredServersList.Single(server => server.Name == "mail3").GoToServer.Execute(null);
                 Assert.Same(console.Node("mail3"), console.SnapIn.SelectedNode);
                 var dagMembers = (DagMemberListViewModel)console.Show("Profiles", "Sales", "Servers", "dag1").PaneViewModel;
-                Assert.Equal(new[] { "db1", "db2" }, dagMembers.FilteredServersList.Select(server => server.Name));
+                Assert.Equal(new[] { "db1.domain.local", "db2.domain.local" }, dagMembers.FilteredServersList.Select(server => server.Name));
 
                 servers.SearchString = "mail2";
                 var mail2 = servers.FilteredServersList.Single();
@@ -188,7 +188,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var gettingData = ResourceProvider.GetString_ProfileDashboard_GettingComponentData();
                 Assert.True(SpinWait.SpinUntil(() => states.Count == 3 && states.All(state => state.UpdateComponentStateDescriptorProvider?.Description is string description && description != gettingData) && states.Count(state => state.ProductVersion != null) == 2, TimeSpan.FromSeconds(20)));
 
-                Assert.Equal(new[] { "gone1", "hub1", "mailbox1" }, states.Select(state => state.ServerName));
+                Assert.Equal(new[] { "gone1.domain.local", "hub1.domain.local", "mailbox1.domain.local" }, states.Select(state => state.ServerName));
                 Assert.Equal(ResourceProvider.GetString_ProfileDashboard_ServerIsUnavailable(), states[0].UpdateComponentStateDescriptorProvider.Description);
                 Assert.Equal(ComponentState.Disabled, states[1].AntispamProtectionStateDescriptorProvider.ComponentState);
                 Assert.Equal(ComponentState.Running, states[1].AntivirusProtectionStateDescriptorProvider.ComponentState);

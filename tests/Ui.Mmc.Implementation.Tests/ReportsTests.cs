@@ -121,6 +121,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal("Weekly anti-spam", task.Name);
                 Assert.Equal(Today.AddDays(2).AddHours(1).ToString("D") + " " + Today.AddDays(2).AddHours(1).ToString("T"), task.NextLaunchDate);
                 Assert.Equal("Weekly anti-spam", ((ReportsViewModel)console.Show("Profiles", "Sales", "Reports").PaneViewModel).ReportGenerationTasks.Tasks.Single().Name);
+                Assert.Equal(task.ReportGeneratingServer, ((object[])console.Node("Profiles", "Sales", "Reports").Tag).OfType<ReportAreaViewModel>().Last().ServerName);
 
                 tasks.SelectedTask = task;
                 RunningConsole.Await(node.LoadCommand, () => tasks.LaunchTaskCommand.Execute(null));
@@ -180,7 +181,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var profileReports = ((ReportsViewModel)profileNode.PaneViewModel).GeneratedReports;
                 WaitUntil(() => profileReports.Reports.Count == 3);
                 var other = profileReports.Reports.Single(report => report.Name == "Other server");
-                Assert.Equal("mail2", other.ServerName);
+                Assert.Equal("mail2.domain.local", other.ServerName);
                 profileReports.DeleteReportCommand.Execute(new[] { other });
                 WaitUntil(() => profileReports.Reports.Count == 2);
                 Assert.Throws<KeyNotFoundException>(() => mail2.GetReportBody(other.Id));

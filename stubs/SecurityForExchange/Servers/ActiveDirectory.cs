@@ -35,6 +35,8 @@ namespace SecurityForExchange.Servers
 
         public string Name { get; } = "DOMAIN";
 
+        public string DnsName { get; } = "domain.local";
+
         public Dictionary<string, string> Accounts { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public object Load(Type subsetType)
@@ -65,7 +67,7 @@ namespace SecurityForExchange.Servers
             if (installations.GetServerByIdentifier(server.Name).IsUnknown())
             {
                 var installation = _creator.CreateObject<IServerProductInstallation3>();
-                installation.ServerFqdn = server.Name;
+                installation.ServerFqdn = server.Name + "." + DnsName;
                 installation.ServerIdentifier = server.Name;
                 installation.Id = Guid.NewGuid().ToString();
                 installation.SerializedTimeZoneInfo = server.TimeZone.ToSerializedString();

@@ -1,4 +1,4 @@
-// Stand-in for the network of servers that run the product's service: the servers this machine can reach, by name.
+// Stand-in for the network of servers that run the product's service: the servers this machine can reach, by name or, as DNS resolves a host of the domain, by FQDN.
 using System;
 using System.Collections.Generic;
 
@@ -30,10 +30,11 @@ namespace SecurityForExchange.Servers
 
         public static SecurityServer Find(string name)
         {
+            var domainSuffix = ActiveDirectory.Current == null ? null : "." + ActiveDirectory.Current.DnsName;
             lock (Servers)
             {
                 SecurityServer server;
-                return Servers.TryGetValue(name, out server) ? server : null;
+                return Servers.TryGetValue(domainSuffix != null && name.EndsWith(domainSuffix, StringComparison.OrdinalIgnoreCase) ? name.Substring(0, name.Length - domainSuffix.Length) : name, out server) ? server : null;
             }
         }
     }

@@ -5,6 +5,7 @@ using System.Linq;
 using ClusterAwareness.Interfaces;
 using Common.Dashboard;
 using Configuration.SecurityForExchange.Antivirus;
+using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Profiles;
 using Configuration.SecurityForExchange.Updates;
 using Enterprise.Common.Updater;
@@ -45,7 +46,8 @@ namespace SecurityForExchange.Servers
         {
             var brief = ProvideBriefData(false);
             var details = brief.DeploymentDetails;
-            var profile = ActiveDirectory.Current == null ? null : ActiveDirectory.Current.Load<IProfilesListSubset>().Profiles.GetServerProfile(Name);
+            var domain = ActiveDirectory.Current;
+            var profile = domain == null ? null : domain.Load<IProfilesListSubset>().Profiles.FirstOrDefault(item => item.Members(domain.Load<IServerProductInstallationList3>()).Any(member => member.ServerIdentifier == Name));
             return new DashboardData(
                 new ProductDeploymentDetails(Name, ClusterName, ClusterType == ClusterType.DatabaseAvailabilityGroup ? MailboxConfigurationType.DataAvailabilityGroup : MailboxConfigurationType.Standalone,
                     ToDashboardState(details.Antispam), ToDashboardState(details.TransportAntivirus), ToDashboardState(details.MailboxAntivirus), ToDashboardState(details.AttachmentFiltering),
