@@ -50,6 +50,7 @@ namespace Ui.Mmc.Implementation {
             var executer = new BackupedObjectActionsExecuter(new BackupConnector(_providerFactory));
             var localLoader = new BatchLoader(_localConfiguration, _uiThread);
             object viewModel = null;
+            // keeps the state manager, which follows the view model through a weak subscription, as long as the pane
             object uiStateManager = null;
             ILoader postLoadAdjuster = null;
             System.Action reload = () =>
@@ -90,12 +91,12 @@ namespace Ui.Mmc.Implementation {
                     node.PaneViewModel = viewModel;
                 }
             };
+            if (profileProvider != null)
+            {
+                profileProvider.SourceChanged += () => KeepChosenBackupSource(paneModel.ServerName, profileProvider.SavedConfiguration);
+            }
             SetUpPane(node, null, () =>
             {
-                if (profileProvider != null)
-                {
-                    KeepChosenBackupSource(paneModel);
-                }
                 localLoader.Load(paneModel);
                 filters.LoadFilters();
                 contextLoader.Load();
@@ -107,18 +108,14 @@ namespace Ui.Mmc.Implementation {
             }, Actions.DoNothing);
         }
 
-        private void KeepChosenBackupSource(BackupPaneModel paneModel)
+        private void KeepChosenBackupSource(string profileName, ProfileBackupSourceViewModel chosen)
         {
-            var chosen = paneModel.Filters == null ? null : paneModel.Filters.ServerUserFilters.FirstOrDefault(filter => filter.ServerName == paneModel.ServerName);
-            if (chosen != null)
+            _localConfiguration.Modify<IUserFiltersListsForAllServersSubset>(subset =>
             {
-                _localConfiguration.Modify<IUserFiltersListsForAllServersSubset>(subset =>
-                {
-                    var kept = new ServerNameToUserFiltersMap(_objectCreator, subset.ServerUserFilters).EnsureSubsetForServerExists(paneModel.ServerName);
-                    kept.BackupSource = chosen.BackupSource;
-                    kept.SelectedWatchdogName = chosen.SelectedWatchdogName;
-                });
-            }
+                var kept = new ServerNameToUserFiltersMap(_objectCreator, subset.ServerUserFilters).EnsureSubsetForServerExists(profileName);
+                kept.BackupSource = chosen == null ? string.Empty : chosen.BackupName;
+                kept.SelectedWatchdogName = chosen == null ? string.Empty : chosen.SelectedWatchdogName;
+            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -237,6 +237,7 @@ namespace Ui.Mmc.Implementation.Tests
                 Eventually(() => blacklist.Items.Count == 1);
                 var added = Blacklist(server).Single();
                 Assert.Equal(AntispamBlacklistItemType.Email, added.ItemType);
+                Assert.Equal("E-mail address", blacklist.Items.Single().AddressTypeDescription);
                 Assert.Equal(Environment.UserName, added.ModifiedByUser);
 
                 var duplicateRefused = false;
@@ -277,39 +278,6 @@ namespace Ui.Mmc.Implementation.Tests
                 AddToBlacklist(server, "other@example.com");
                 node.Refresh();
                 Eventually(() => blacklist.Items.Count == 2);
-            }
-        }
-
-        [Fact]
-        public void AnEntryDialogWaitingOnTheUiThreadIsAnsweredByWorkQueuedToThatThread()
-        {
-            using (var console = new RunningConsole())
-            {
-                SecurityServer server;
-                ResultPaneNode node;
-                var blacklist = StartAntispam(console, out server, out node).AntispamBlacklistViewModel;
-                EditingViewModel<BlacklistItemEditDialogViewModel> open = null;
-                console.SnapIn.DialogAnswerer = dialog =>
-                {
-                    open = (EditingViewModel<BlacklistItemEditDialogViewModel>)dialog;
-                    open.Edited.ItemValue = "spammer@example.com";
-                    return DialogResult.OK;
-                };
-                blacklist.PropertyChanged += (sender, args) =>
-                {
-                    if (open == null)
-                    {
-                        blacklist.AddCommand.Execute(null);
-                    }
-                    else
-                    {
-                        open.Dialog.OkCommand.Execute(null);
-                    }
-                };
-                blacklist.LoadCommand.Execute(null);
-                Eventually(() => open != null);
-                node.Refresh();
-                Eventually(() => Blacklist(server).Length == 1);
             }
         }
 

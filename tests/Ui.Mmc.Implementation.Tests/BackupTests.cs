@@ -241,16 +241,6 @@ namespace Ui.Mmc.Implementation.Tests
                 Add(mail1, Message("from mail1"));
                 Add(mail2, Message("from mail2", hoursAgo: 2));
                 var profile = console.AddProfile("Sales", "mail1", "mail2");
-                var creator = new SubsetObjectCreator();
-                var localConfiguration = new FileConfigurationManager(console.Home, new XmlSubsetSerializerProvider(creator), DefaultSubsets.Create(creator));
-                localConfiguration.Modify<IUserFiltersListsForAllServersSubset>(subset =>
-                {
-                    var chosen = creator.CreateObject<IUserFiltersListSubset>();
-                    chosen.ServerName = profile.Name;
-                    chosen.BackupSource = "SQL1\\BACKUP";
-                    chosen.SelectedWatchdogName = "mail2.domain.local";
-                    subset.ServerUserFilters.Add(chosen);
-                });
                 console.Start();
 
                 var node = console.Node("Profiles", "Sales", "Backup");
@@ -259,12 +249,16 @@ namespace Ui.Mmc.Implementation.Tests
                 var source = ((object[])node.Tag).OfType<ProfileBackupPresentationProvider>().Single().SavedConfiguration;
                 Assert.Equal("SQL1\\BACKUP", source.BackupName);
                 Assert.Equal(new[] { "mail1.domain.local", "mail2.domain.local" }, source.AffectedServers);
-                Assert.Equal("mail2.domain.local", source.SelectedWatchdogName);
+                Assert.Equal("mail1.domain.local", source.SelectedWatchdogName);
                 Assert.Equal(new[] { "from mail1", "from mail2" }, Subjects(backup.Fetch(0, 10)));
 
-                backup.PaneModel.Filters.ServerUserFilters.Single(filter => filter.ServerName == profile.Name).SelectedWatchdogName = "mail1.domain.local";
+                var creator = new SubsetObjectCreator();
+                var localConfiguration = new FileConfigurationManager(console.Home, new XmlSubsetSerializerProvider(creator), DefaultSubsets.Create(creator));
+                var kept = localConfiguration.Load<IUserFiltersListsForAllServersSubset>().ServerUserFilters.Single(filter => filter.ServerName == profile.Name);
+                Assert.Equal(new[] { "SQL1\\BACKUP", "mail1.domain.local" }, new[] { kept.BackupSource, kept.SelectedWatchdogName });
+                localConfiguration.Modify<IUserFiltersListsForAllServersSubset>(subset => subset.ServerUserFilters.Single(filter => filter.ServerName == profile.Name).SelectedWatchdogName = "mail2.domain.local");
                 new Backup(node);
-                Assert.Equal("mail1.domain.local", ((object[])node.Tag).OfType<ProfileBackupPresentationProvider>().Single().SavedConfiguration.SelectedWatchdogName);
+                Assert.Equal("mail2.domain.local", ((object[])node.Tag).OfType<ProfileBackupPresentationProvider>().Single().SavedConfiguration.SelectedWatchdogName);
             }
         }
 

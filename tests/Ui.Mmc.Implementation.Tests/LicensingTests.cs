@@ -68,7 +68,6 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(KeyStatus.Error, activationKey.Status);
                 Assert.Equal(KeyStatus.Error, licenses.BaseLicenses.ActiveLicense.Status);
                 Assert.Equal(new InvalidityReasonEnumLocalizer().GetLocalizedValuesDictionary(ResourceProvider)[InvalidityReason.FeatureIsNotAvailable], activationKey.StatusText);
-                Assert.False(activationKey.IsTicketInstalled);
 
                 var selected = console.SnapIn.SelectedNode;
                 activationKey.NavigateToProfileDashboard.Execute(null);

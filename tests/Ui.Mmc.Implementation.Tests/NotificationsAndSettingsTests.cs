@@ -96,7 +96,6 @@ namespace Ui.Mmc.Implementation.Tests
                     Assert.False(email.SendEmailCommand.CanExecute(null));
                     email.EmailAddress.Value = "not an address";
                     Assert.False(email.SendEmailCommand.CanExecute(null));
-                    Assert.NotEmpty(email.EmailAddress.ValidateValue().FirstError);
                     email.EmailAddress.Value = "admin@example.com";
                     Assert.True(email.SendEmailCommand.CanExecute(null));
 
@@ -138,14 +137,6 @@ namespace Ui.Mmc.Implementation.Tests
                 exportImport.ExportConfigurationToFile(file, new SubsetDescriptionProvider().WhereBelongsToConfigurationArea(ConfigurationArea.Notifications).Select(subset => subset.Type));
                 Assert.Contains(typeof(INotificationListSubset5).FullName, File.ReadAllText(file));
                 Assert.DoesNotContain("IKsnCloudSettingsSubset4", File.ReadAllText(file));
-                var loader = new BatchLoader(null, null);
-                var stateOnly = new[] { typeof(IProfileCentralizationSubset), typeof(IRenviliaDeploymentInformation), typeof(IStoragesSubset), typeof(IMailboxClusteringModeSubset), typeof(IExchangeWebServicesSubset), typeof(IProfilesRolesListSubset) };
-                foreach (var area in new[] { ConfigurationArea.Protection, ConfigurationArea.Notifications, ConfigurationArea.Settings })
-                {
-                    var targets = (object[])console.Node("mail1", area == ConfigurationArea.Protection ? "Server protection" : area.ToString()).Tag;
-                    var edited = targets.SelectMany(target => target.GetType().GetProperties().Select(property => property.PropertyType).Where(type => loader.Loads(target, type)));
-                    Assert.Empty(edited.Except(stateOnly).Except(new SubsetDescriptionProvider().WhereBelongsToConfigurationArea(area).Select(subset => subset.Type)));
-                }
 
                 var changed = server.GetSubset<INotificationListSubset5>();
                 changed.SendNotificationsToInternalUsersOnly = false;

@@ -178,7 +178,6 @@ namespace Ui.Mmc.Implementation.Tests
                 var mailbox = console.StartServer("mailbox1", "AntivirusEws");
                 mailbox.ProductVersion = "9.0.2000";
                 mailbox.SetBases(new DatabaseUpdateStatus(DatabaseType.Antivirus, true, true, DateTime.UtcNow.AddHours(-1)));
-                mailbox.SetBases(new DatabaseUpdateStatus(DatabaseType.Antispam, true, true, DateTime.UtcNow.AddHours(-1)));
                 console.StartServer("gone1");
                 SecurityForExchange.Servers.Network.Stop("gone1");
                 console.AddProfile("Sales", "hub1", "mailbox1", "gone1");

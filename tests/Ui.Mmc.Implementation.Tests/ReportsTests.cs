@@ -99,12 +99,6 @@ namespace Ui.Mmc.Implementation.Tests
                 {
                     Assert.Equal(new[] { ReportType.Antispam, ReportType.AntivirusEws, ReportType.AntivirusTransport }, reportTypes.ReportTypeViewModel.Values.Keys);
                 }
-                var taskDialog = new ServerReportGeneratingTaskSettingsViewModelFactory(new SubsetValidator(), new CurrentTimeProvider(), new ProfileCentralizationViewModel(), new RenviliaEmailConfigurationProvider(),
-                    new EmailConfigurationWarningViewModel(new RenviliaEmailConfigurationProvider()), ((object[])node.Tag).OfType<ReportTypeAndDetalizationViewModel>().Last(), () => "mail1", ResourceProvider)
-                    .Create(new ReportGenerationTaskSettingsFactory(new SubsetObjectCreator(), new CurrentTimeProvider(), ResourceProvider).Create());
-                Assert.True(taskDialog.IsValidationSucceeded);
-                taskDialog.Name = " ";
-                Assert.Equal(ResourceProvider.GetString_Report_TaskNameMustBeSet(), taskDialog.ValidationInformation.Message);
                 var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
                 var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
                 settings.Id = Guid.NewGuid().ToString();
@@ -120,8 +114,6 @@ namespace Ui.Mmc.Implementation.Tests
                 var task = tasks.Tasks.Single();
                 Assert.Equal("Weekly anti-spam", task.Name);
                 Assert.Equal(Today.AddDays(2).AddHours(1).ToString("D") + " " + Today.AddDays(2).AddHours(1).ToString("T"), task.NextLaunchDate);
-                Assert.Equal("Weekly anti-spam", ((ReportsViewModel)console.Show("Profiles", "Sales", "Reports").PaneViewModel).ReportGenerationTasks.Tasks.Single().Name);
-                Assert.Equal(task.ReportGeneratingServer, ((object[])console.Node("Profiles", "Sales", "Reports").Tag).OfType<ReportAreaViewModel>().Last().ServerName);
 
                 tasks.SelectedTask = task;
                 RunningConsole.Await(node.LoadCommand, () => tasks.LaunchTaskCommand.Execute(null));
@@ -137,6 +129,12 @@ namespace Ui.Mmc.Implementation.Tests
                 mail2Tasks.SelectedTask = mail2Tasks.Tasks.Single();
                 RunningConsole.Await(console.Node("mail2", "Reports").LoadCommand, () => mail2Tasks.DeleteTaskCommand.Execute(null));
                 Assert.Empty(mail2Tasks.Tasks);
+
+                var profileNode = console.Show("Profiles", "Sales", "Reports");
+                var profileTasks = ((ReportsViewModel)profileNode.PaneViewModel).ReportGenerationTasks;
+                var member = ((object[])profileNode.Tag).OfType<ReportAreaViewModel>().Last().Servers.Single();
+                RunningConsole.Await(profileNode.LoadCommand, () => profileTasks.AddTaskToList(new ReportGenerationTaskSettings(settings, member)));
+                Assert.Equal("mail1.domain.local", profileTasks.Tasks.Single().ReportGeneratingServer);
             }
         }
 

@@ -137,7 +137,7 @@ namespace Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel
         {
             _activeLicense = new LicenseViewModel(string.Empty, new CommandSkeleton(uiServices.ChangeActiveLicense, isChangeAllowed), new CommandSkeleton(uiServices.DeleteActiveLicense, isChangeAllowed), resourceProvider);
             Func<bool> isAdditionalChangeAllowed = () => isChangeAllowed() && CanAddOrChangeAdditionalKey;
-            _additionalLicense = new LicenseViewModel(string.Empty, new CommandSkeleton(uiServices.ChangeActiveLicense, isAdditionalChangeAllowed), new CommandSkeleton(uiServices.DeleteAdditionalLicense, isAdditionalChangeAllowed), resourceProvider);
+            _additionalLicense = new LicenseViewModel(string.Empty, null, new CommandSkeleton(uiServices.DeleteAdditionalLicense, isAdditionalChangeAllowed), resourceProvider);
         }
 
         public LicenseViewModelBase ActiveLicense

@@ -69,7 +69,7 @@ namespace SecurityForExchange.Servers
                 var installation = _creator.CreateObject<IServerProductInstallation3>();
                 installation.ServerFqdn = server.Name + "." + DnsName;
                 installation.ServerIdentifier = server.Name;
-                installation.Id = Guid.NewGuid().ToString();
+                installation.Id = installation.ServerFqdn;
                 installation.SerializedTimeZoneInfo = server.TimeZone.ToSerializedString();
                 installation.ClusterType = server.ClusterType;
                 installation.ClusterName = server.ClusterName;

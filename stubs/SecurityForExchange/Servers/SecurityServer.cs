@@ -109,7 +109,7 @@ namespace SecurityForExchange.Servers
                     LicenseStatus = licensing.InvalidityReason,
                     AdditionalLicenseStatus = AdditionalLicenseStatus.NotLicensed
                 },
-                GetBases());
+                GetBases().Where(bases => deployment.Components.Any(component => component.ComponentId.StartsWith(bases.Type == DatabaseType.Antispam ? "Antispam" : "Antivirus"))).ToArray());
         }
 
         public void SetComponentState(string componentId, ProductComponentState state, string errorDescription = "")

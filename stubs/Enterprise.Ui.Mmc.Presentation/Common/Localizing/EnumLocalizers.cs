@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace Enterprise.Common.Localizing
 {
@@ -37,8 +38,10 @@ namespace Enterprise.Common.Localizing
 
         public static string GetLocalizedValue(T value, IResourceProvider resourceProvider)
         {
-            var field = typeof(T).GetField(value.ToString());
-            var attribute = field == null ? null : field.GetCustomAttributes(typeof(LocalizedResourceAttribute), false).Cast<LocalizedResourceAttribute>().FirstOrDefault();
+            var attribute = typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(field => Equals(field.GetValue(null), value))
+                .SelectMany(field => field.GetCustomAttributes(typeof(LocalizedResourceAttribute), false).Cast<LocalizedResourceAttribute>())
+                .FirstOrDefault();
             if (attribute == null)
             {
                 throw new InvalidEnumValueException(value);

@@ -55,7 +55,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Model
         private IEnumerable<string> GetProfileServerIds()
         {
             return ProfilesListSubset.GetProfileByName(_profileName).Members(ServerProductInstallationList)
-                .Select(item => item.ServerIdentifier);
+                .Select(item => item.Id);
         }
     }
 }

@@ -139,7 +139,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 		private void FillServers()
 		{
 			var profileSettings = ProfilesListSubset.GetProfileByName(ProfileCentralizationSubset.ProfileEnvironment.OwningProfile);
-			string[] memberNames = profileSettings.Members(ServerProductInstallationList).Select(member => member.ServerIdentifier).OrderBy(s => s).ToArray();
+			string[] memberNames = profileSettings.Members(ServerProductInstallationList).Select(member => member.ServerFqdn).OrderBy(s => s).ToArray();
 
 			Servers.ReplaceContentWithRange(memberNames);
 		}
