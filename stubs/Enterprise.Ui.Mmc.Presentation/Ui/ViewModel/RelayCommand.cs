@@ -32,7 +32,11 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
         {
         }
 
-        public event EventHandler CanExecuteChanged = delegate { };
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
 
         public bool CanExecute(object parameter)
         {
@@ -46,7 +50,6 @@ namespace Enterprise.Ui.Mmc.Presentation.ViewModel
 
         public void Dispose()
         {
-            CanExecuteChanged = delegate { };
         }
     }
 }
