@@ -144,8 +144,11 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Equal(ResourceProvider.GetString_Update_AsBasesOutdated("50"), antispam.BasesIssueDate.HeavilyOutdatedBasesTooltip);
                 Assert.Equal(ResourceProvider.GetString_Update_HasNotBeenRun(), antispam.LastUpdateResult);
 
+                string changed = null;
+                antispam.PropertyChanged += (sender, args) => changed = args.PropertyName;
                 antispam.UpdateSourceFolder = "bases";
                 Assert.False(antispam.IsValidationSucceeded);
+                Assert.Equal("ValidationInformation", changed);
                 Assert.Empty(antispam.UpdateSourceFolder);
                 antispam.SelectUpdateSourceCommand.Execute(null);
                 Assert.True(antispam.IsValidationSucceeded);

@@ -103,8 +103,11 @@ namespace Ui.Mmc.Implementation.Tests
                     new EmailConfigurationWarningViewModel(new RenviliaEmailConfigurationProvider()), ((object[])node.Tag).OfType<ReportTypeAndDetalizationViewModel>().Last(), () => "mail1", ResourceProvider)
                     .Create(new ReportGenerationTaskSettingsFactory(new SubsetObjectCreator(), new CurrentTimeProvider(), ResourceProvider).Create());
                 Assert.True(taskDialog.IsValidationSucceeded);
+                string refreshed = null;
+                taskDialog.ValidationViewModel.PropertyChanged += (sender, args) => refreshed = args.PropertyName;
                 taskDialog.Name = " ";
                 Assert.Equal(ResourceProvider.GetString_Report_TaskNameMustBeSet(), taskDialog.ValidationInformation.Message);
+                Assert.Equal("ErrorString", refreshed);
                 var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
                 var settings = new SubsetObjectCreator().CreateObject<IRenviliaReportGenerationTaskScheduleSettings>();
                 settings.Id = Guid.NewGuid().ToString();

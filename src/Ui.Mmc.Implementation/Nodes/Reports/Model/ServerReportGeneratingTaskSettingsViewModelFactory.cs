@@ -27,6 +27,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Model
         {
             var viewModel = new ServerReportGeneratingTaskSettingsViewModel(settings, new ReportGeneratingTaskSettingsViewModelArguments(Validator, _reportTypeAndDetalization, CurrentTimeProvider, ProfileCentralization, EmailConfigurationWarningViewModel, EmailConfigurationProvider), _getServerName);
             viewModel.ValidationViewModel.AddValidation(() => viewModel.Name.IsNotBlank(), _resourceProvider.GetString_Report_TaskNameMustBeSet());
+            viewModel.PropertyChanged += delegate { viewModel.ValidationViewModel.Validate(); };
             return viewModel;
         }
     }

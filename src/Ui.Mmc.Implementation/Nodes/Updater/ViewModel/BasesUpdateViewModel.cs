@@ -47,6 +47,7 @@ namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
                     UpdaterTaskSettings.UpdateSourceFolder = value;
                 }
                 OnThisPropertyChanged();
+                OnThisPropertyChanged(() => ValidationInformation);
             }
         }
 
