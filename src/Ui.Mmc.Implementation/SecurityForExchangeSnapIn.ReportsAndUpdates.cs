@@ -55,12 +55,14 @@ namespace Ui.Mmc.Implementation {
 
         private void AddUpdatesPanes(ServerNodes server)
         {
-            var antivirus = new AntivirusUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntivirusUpdates, "AntivirusUpdate"), new AntivirusBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(_timeProvider)));
-            var antispam = new AntispamUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntispamUpdates, "AntispamUpdate"), new AntispamBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(_timeProvider)));
-            SetUpPane(server.AntivirusUpdates, antivirus, () => server.Loader.Load(antivirus), () => server.Loader.Save(antivirus));
-            server.AntivirusUpdates.Tag = new object[] { antivirus };
-            SetUpPane(server.AntispamUpdates, antispam, () => server.Loader.Load(antispam), () => server.Loader.Save(antispam));
-            server.AntispamUpdates.Tag = new object[] { antispam };
+            var antivirus = new AntivirusUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntivirusUpdates, "AntivirusUpdate"), new AntivirusBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntivirusBasesAgeCalculator(_timeProvider))) { ProfileCentralization = server.ProfileCentralization };
+            var antispam = new AntispamUpdaterViewModel(CreateBasesUpdateArguments(server, server.AntispamUpdates, "AntispamUpdate"), new AntispamBasesIssueDateViewModel(_resourceProvider, BasesAgeStatusCalculator.CreateAntispamBasesAgeCalculator(_timeProvider))) { ProfileCentralization = server.ProfileCentralization };
+            var antivirusTargets = new object[] { server.ProfileCentralization, antivirus };
+            var antispamTargets = new object[] { server.ProfileCentralization, antispam };
+            SetUpPane(server.AntivirusUpdates, antivirus, () => Array.ForEach(antivirusTargets, server.Loader.Load), () => server.Loader.Save(antivirus));
+            server.AntivirusUpdates.Tag = antivirusTargets;
+            SetUpPane(server.AntispamUpdates, antispam, () => Array.ForEach(antispamTargets, server.Loader.Load), () => server.Loader.Save(antispam));
+            server.AntispamUpdates.Tag = antispamTargets;
             var actions = new ActionPaneItemsToComponentBinder
             {
                 BoundItems = new[]
@@ -69,11 +71,11 @@ namespace Ui.Mmc.Implementation {
                     new ActionPaneItemToComponentBinding { Item = new MmcActionsPaneItem(_resourceProvider.GetString_Update_UpdateAntispamBasesNow(), MmcIcons.UpdateAs, server.AntispamUpdates, () => ExecuteIfPossible(antispam.StartUpdateCommand)), ComponentId = "Antispam" }
                 }
             };
-            var updatesTargets = new object[] { server.Features, actions, antivirus, antispam };
+            var updatesTargets = new object[] { server.Features, server.ProfileCentralization, actions, antivirus, antispam };
             SetUpPane(server.Updates, null, () =>
             {
                 Array.ForEach(updatesTargets, server.Loader.Load);
-                _uiThread.Send(() => server.Updates.PaneViewModel = new UpdatesPaneViewModel(server.Features)
+                _uiThread.Send(() => server.Updates.PaneViewModel = server.Updates.PaneViewModel ?? new UpdatesPaneViewModel(server.Features)
                 {
                     AntivirusUpdates = antivirus,
                     AntispamUpdates = antispam,

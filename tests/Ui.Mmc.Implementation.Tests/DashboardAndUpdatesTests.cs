@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Common.Dashboard;
+using Configuration.SecurityForExchange.Profiles;
 using Configuration.SecurityForExchange.Updates;
 using Enterprise.Common;
 using Enterprise.Common.Localizing;
@@ -164,6 +165,7 @@ namespace Ui.Mmc.Implementation.Tests
                 ((MmcActionsPaneItem)node.ActionsPaneItems.Single().Tag).Execute();
                 RunningConsole.Await(node.LoadCommand, node.Refresh);
                 Assert.Equal(AttributeBasedEnumValueLocalizer<UpdateResultCode>.GetLocalizedValue(UpdateResultCode.Succeeded, ResourceProvider), antispam.LastUpdateResult);
+                Assert.Same(updates, console.Show("mail1", "Updates").PaneViewModel);
             }
         }
 
@@ -202,6 +204,19 @@ namespace Ui.Mmc.Implementation.Tests
                 var updates = (UpdatesPaneViewModel)console.Show("mail1", "Updates").PaneViewModel;
                 Assert.True(updates.AntivirusUpdateSettingsVisible);
                 Assert.False(updates.AntispamUpdateSettingsVisible);
+            }
+        }
+
+        [Fact]
+        public void ABasesUpdatePaneOfAProfileMemberIsManagedByTheProfile()
+        {
+            using (var console = LicensingTests.StartConsole(out var member))
+            {
+                LicensingTests.ManageByProfile(member, console.AddProfile("Sales", "mail1").Name);
+                console.Start("mail1");
+
+                var antispam = (AntispamUpdaterViewModel)console.Show("mail1", "Updates", "Antispam bases update").PaneViewModel;
+                Assert.Equal(ProfileCentralizationState.AlreadyUsedAsService, antispam.ProfileCentralization.ProfileEnvironment.State);
             }
         }
 

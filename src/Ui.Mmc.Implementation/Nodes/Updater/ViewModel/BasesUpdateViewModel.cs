@@ -5,6 +5,7 @@ using Enterprise.Common.Updater;
 using Enterprise.Configuration.Subsets.Updates;
 using Enterprise.Ui.Mmc.Presentation.Commands;
 using Enterprise.Ui.Mmc.Presentation.ViewModel;
+using Ui.Mmc.Implementation.Configuration;
 
 namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
 {
@@ -26,6 +27,8 @@ namespace Ui.Mmc.Implementation.Nodes.Updater.ViewModel
         }
 
         public BasesIssueDateViewModel BasesIssueDate { get; private set; }
+
+        public ProfileCentralizationViewModel ProfileCentralization { get; set; }
 
         public bool IsUpdateSourceSelectable { get; private set; }
 
