@@ -50,7 +50,7 @@ namespace Ui.Mmc.Implementation {
             var executer = new BackupedObjectActionsExecuter(new BackupConnector(_providerFactory));
             var localLoader = new BatchLoader(_localConfiguration, _uiThread);
             object viewModel = null;
-            // keeps the state manager, which follows the view model through a weak subscription, as long as the pane
+            // holds the state manager, which follows the view model through a weak subscription, for the pane's lifetime
             object uiStateManager = null;
             ILoader postLoadAdjuster = null;
             System.Action reload = () =>
