@@ -14,7 +14,6 @@ using Enterprise.Configuration;
 using Enterprise.Configuration.FormatRecognizer;
 using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.Antivirus;
-using Enterprise.Configuration.Subsets;
 using Configuration.SecurityForExchange.Ksn;
 using Enterprise.Ui.Mmc.InputServices;
 using Enterprise.Ui.Mmc.Presentation.Dialogs;
