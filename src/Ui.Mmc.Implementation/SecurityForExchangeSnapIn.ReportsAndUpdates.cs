@@ -155,6 +155,7 @@ namespace Ui.Mmc.Implementation {
             var quickReportArea = new ReportAreaViewModel(_resourceProvider);
             var taskReportArea = new ReportAreaViewModel(_resourceProvider);
             var quickReportArguments = new QuickReportGeneratingPropertiesViewModelArguments(quickReportType, new ReportGeneratingTimeFrameViewModel(_timeProvider), new ReportFullNameGenerator(_resourceProvider), profileCentralization, _timeProvider);
+            var taskSettings = createTaskSettings();
             QuickReportGeneratingPropertiesViewModelBase quickReport;
             ReportGeneratingTaskSettingsViewModelFactoryBase taskSettingsFactory;
             if (isProfile)
@@ -165,12 +166,11 @@ namespace Ui.Mmc.Implementation {
             else
             {
                 quickReport = new ServerQuickReportGeneratingPropertiesViewModel(quickReportArguments, serverName);
-                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => serverName, _resourceProvider);
+                taskSettingsFactory = new ServerReportGeneratingTaskSettingsViewModelFactory(_validator, _timeProvider, profileCentralization, emailConfiguration, new EmailConfigurationWarningViewModel(emailConfiguration), taskReportType, () => ((StandaloneServerSubsetBasedReportGenerationTaskSettingsCollection)taskSettings).ServerProductInstallation.ServerIdentifier, _resourceProvider);
             }
             var generatedReports = createGeneratedReports(new GeneratedReportListViewModelArguments(_resourceProvider, operationPerformer, _asyncBatchRemoteOperationsPerformer, reportPresenter,
                 new DistributedReportBrowser(_providerFactory), _configurationManagerFactory, refreshingManager, new DialogInputRequester(ShowDialog, InputKind.SaveFile), _confirmationRequester, dateTimeFormatter,
                 new ComponentLogger<ReportsNodeEvent>(_logger), _timeProvider, CultureInfo.CurrentCulture));
-            var taskSettings = createTaskSettings();
             var settingsContainer = new ReportsSettingsContainer();
             var tasks = new ReportGenerationTaskListViewModel(new ReportGenerationTaskListViewModelArguments(taskSettings, dateTimeFormatter,
                 new DeferredEntityRequester<ReportGenerationTaskSettings>(() => new ReportGeneratingTaskSettingsRequester(taskSettingsFactory, _resourceProvider.GetString_Nodes_Reports(), _dataEditDialogPresenter)),
@@ -182,7 +182,7 @@ namespace Ui.Mmc.Implementation {
                 _providerFactory), refreshingManager.AsyncRefresh);
             targets = isProfile
                 ? new object[] { settingsContainer, taskSettings, generatedReports, quickReportType, taskReportType, quickReportArea, taskReportArea, profileCentralization, emailConfiguration }
-                : new object[] { settingsContainer, taskSettings, generatedReports, quickReportType, taskReportType, emailConfiguration };
+                : new object[] { settingsContainer, taskSettings, generatedReports, quickReportType, taskReportType, emailConfiguration, taskSettingsFactory };
             node.Tag = targets;
         }
 

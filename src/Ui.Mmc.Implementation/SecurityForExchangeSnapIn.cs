@@ -256,7 +256,7 @@ namespace Ui.Mmc.Implementation {
         private ScopeNode FindServerNode(string serverIdentity)
         {
             var installation = _activeDirectoryConfiguration.Load<IServerProductInstallationList3>().GetServerByIdentifier(serverIdentity);
-            Func<ScopeNode, bool> named = node => new[] { serverIdentity, installation.ServerIdentifier, installation.ServerFqdn }.Contains(node.DisplayName, StringComparer.OrdinalIgnoreCase);
+            Func<ScopeNode, bool> named = node => new[] { serverIdentity, installation.ServerIdentifier, installation.ServerFqdn, installation.ServerFqdn?.Split('.')[0] }.Contains(node.DisplayName, StringComparer.OrdinalIgnoreCase);
             var serverNode = RootNode.Children.FirstOrDefault(node => !(node is ProfileListNode) && named(node)) ??
                              _profileListNode.Children.SelectMany(profileNode => profileNode.Children[0].Children).FirstOrDefault(named);
             if (serverNode == null)

@@ -136,7 +136,7 @@ namespace Configuration.SecurityForExchange.Profiles
 
         public static IEnumerable<IServerProductInstallation3> Members(this IProfileSettings profile, IServerProductInstallationList3 installations)
         {
-            return installations.LocalSubsets.Where(installation => profile.ContainsServer(installation.ServerFqdn) || profile.ContainsServer(installation.ServerIdentifier)
+            return installations.LocalSubsets.Where(installation => profile.Members.Any(member => installation.IsIdentifiedBy(member.ServerIdentity))
                 || installation.ClusterType.IsClustered() && profile.ContainsServer(installation.ClusterName));
         }
     }
@@ -254,7 +254,12 @@ namespace Configuration.SecurityForExchange.ExchangeServer
 
         public static IServerProductInstallation3 GetServerByIdentifier(this IServerProductInstallationList3 list, string identity)
         {
-            return list.LocalSubsets.FirstOrDefault(installation => string.Equals(installation.ServerFqdn, identity, StringComparison.OrdinalIgnoreCase) || string.Equals(installation.ServerIdentifier, identity, StringComparison.OrdinalIgnoreCase)) ?? Unknown;
+            return list.LocalSubsets.FirstOrDefault(installation => installation.IsIdentifiedBy(identity)) ?? Unknown;
+        }
+
+        public static bool IsIdentifiedBy(this IServerProductInstallation3 installation, string identity)
+        {
+            return new[] { installation.ServerFqdn, installation.ServerIdentifier, installation.ServerFqdn.Split('.')[0] }.Contains(identity, StringComparer.OrdinalIgnoreCase);
         }
 
         public static bool IsUnknown(this IServerProductInstallation3 installation)

@@ -144,12 +144,12 @@ namespace Ui.Mmc.Implementation.Tests
                 }
                 console.StartServer("mail3");
                 SecurityForExchange.Servers.Network.Stop("mail3");
-                console.AddProfile("Sales", "mail1", "mail2", "mail3", "dag1");
-                console.Start();
+                console.AddProfile("Sales", "mail1", "mail2.domain.local", "mail3", "dag1");
+                console.Start("mail2");
 
                 var servers = (ServerListViewModel)console.Show("Profiles", "Sales", "Servers").PaneViewModel;
-                Assert.Equal(new[] { "dag1 (db1.domain.local, db2.domain.local)", "mail1", "mail2", "mail3" }, servers.FilteredServersList.Select(server => server.DisplayName));
-                servers.FilteredServersList.Single(server => server.Name == "dag1").GoToServer.Execute(null);
+                Assert.Equal(new[] { "dag1 (db1.domain.local, db2.domain.local)", "mail1", "mail2.domain.local", "mail3" }, servers.FilteredServersList.Select(server => server.DisplayName));
+                RunningConsole.Await(console.Node("Profiles", "Sales", "Servers", "dag1").LoadCommand, () => servers.FilteredServersList.Single(server => server.Name == "dag1").GoToServer.Execute(null));
                 Assert.Same(console.Node("Profiles", "Sales", "Servers", "dag1"), console.SnapIn.SelectedNode);
                 servers.FilteredServersList.Single(server => server.Name == "mail3").GoToServer.Execute(null);
                 Assert.Same(console.Node("mail3"), console.SnapIn.SelectedNode);
@@ -159,7 +159,7 @@ namespace Ui.Mmc.Implementation.Tests
                 servers.SearchString = "mail2";
                 var mail2 = servers.FilteredServersList.Single();
                 mail2.GoToServer.Execute(null);
-                Assert.Equal("mail2", console.SnapIn.SelectedNode.DisplayName);
+                Assert.Same(console.Node("mail2"), console.SnapIn.SelectedNode);
                 SecurityForExchange.Servers.Network.Stop("db1");
                 SecurityForExchange.Servers.Network.Stop("db2");
             }

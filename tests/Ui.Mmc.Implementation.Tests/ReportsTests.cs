@@ -105,32 +105,36 @@ namespace Ui.Mmc.Implementation.Tests
                 settings.ReportGenerationTaskScheduleSettings.StartTime = TimeSpan.FromHours(1);
                 settings.ReportGenerationTaskScheduleSettings.WeeklySchedule.SpecifiedDaysOfWeek.Add(Today.AddDays(2).DayOfWeek);
 
-                RunningConsole.Await(node.LoadCommand, () => tasks.AddTaskToList(new ReportGenerationTaskSettings(settings, "mail1")));
+                var taskDialog = ((object[])node.Tag).OfType<ServerReportGeneratingTaskSettingsViewModelFactory>().Single().Create(new ReportGenerationTaskSettings(settings));
+
+                RunningConsole.Await(node.LoadCommand, () => tasks.AddTaskToList(taskDialog.GetSettings()));
 
                 var task = tasks.Tasks.Single();
                 Assert.Equal("Weekly anti-spam", task.Name);
                 Assert.Equal(Today.AddDays(2).AddHours(1).ToString("D") + " " + Today.AddDays(2).AddHours(1).ToString("T"), task.NextLaunchDate);
+                var profileNode = console.Show("Profiles", "Sales", "Reports");
+                var profileTasks = ((ReportsViewModel)profileNode.PaneViewModel).ReportGenerationTasks;
+                Assert.Equal("Weekly anti-spam", profileTasks.Tasks.Single().Name);
 
                 tasks.SelectedTask = task;
                 RunningConsole.Await(node.LoadCommand, () => tasks.LaunchTaskCommand.Execute(null));
                 Assert.Equal("Weekly anti-spam", ((Report)shown.Single()).Name);
 
                 task.TaskSettings.IsEnabled = false;
-                RunningConsole.Await(node.LoadCommand, () => tasks.ReplaceCurrentTaskWith(new ReportGenerationTaskSettings(task.TaskSettings, "mail2")));
+                RunningConsole.Await(node.LoadCommand, () => tasks.ReplaceCurrentTaskWith(new ReportGenerationTaskSettings(task.TaskSettings, "mail2.domain.local")));
                 Assert.Empty(tasks.Tasks);
                 var mail2Tasks = ((ReportsViewModel)console.Show("mail2", "Reports").PaneViewModel).ReportGenerationTasks;
-                Assert.Equal("mail2", mail2Tasks.Tasks.Single().ReportGeneratingServer);
+                Assert.Equal("mail2.domain.local", mail2Tasks.Tasks.Single().ReportGeneratingServer);
                 Assert.Empty(mail2Tasks.Tasks.Single().NextLaunchDate);
 
                 mail2Tasks.SelectedTask = mail2Tasks.Tasks.Single();
                 RunningConsole.Await(console.Node("mail2", "Reports").LoadCommand, () => mail2Tasks.DeleteTaskCommand.Execute(null));
                 Assert.Empty(mail2Tasks.Tasks);
 
-                var profileNode = console.Show("Profiles", "Sales", "Reports");
-                var profileTasks = ((ReportsViewModel)profileNode.PaneViewModel).ReportGenerationTasks;
                 var member = ((object[])profileNode.Tag).OfType<ReportAreaViewModel>().Last().Servers.Single();
                 RunningConsole.Await(profileNode.LoadCommand, () => profileTasks.AddTaskToList(new ReportGenerationTaskSettings(settings, member)));
                 Assert.Equal("mail1.domain.local", profileTasks.Tasks.Single().ReportGeneratingServer);
+                Assert.Equal("Weekly anti-spam", ((ReportsViewModel)console.Show("mail1", "Reports").PaneViewModel).ReportGenerationTasks.Tasks.Single().Name);
             }
         }
 
@@ -205,7 +209,7 @@ namespace Ui.Mmc.Implementation.Tests
                 var node = console.Show("mail1", "Reports");
                 var tasks = ((ReportsViewModel)node.PaneViewModel).ReportGenerationTasks;
 
-                RunningConsole.Await(node.LoadCommand, () => tasks.AddTaskToList(new ReportGenerationTaskSettings(settings, "mail1")));
+                RunningConsole.Await(node.LoadCommand, () => tasks.AddTaskToList(new ReportGenerationTaskSettings(settings, "mail1.domain.local")));
 
                 var launch = serverNow.Date + settings.ReportGenerationTaskScheduleSettings.StartTime;
                 Assert.Equal(launch.ToString("D") + " " + launch.ToString("T"), tasks.Tasks.Single().NextLaunchDate);

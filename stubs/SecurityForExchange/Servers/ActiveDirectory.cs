@@ -68,7 +68,7 @@ namespace SecurityForExchange.Servers
             {
                 var installation = _creator.CreateObject<IServerProductInstallation3>();
                 installation.ServerFqdn = server.Name + "." + DnsName;
-                installation.ServerIdentifier = server.Name;
+                installation.ServerIdentifier = installation.ServerFqdn;
                 installation.Id = installation.ServerFqdn;
                 installation.SerializedTimeZoneInfo = server.TimeZone.ToSerializedString();
                 installation.ClusterType = server.ClusterType;

@@ -47,7 +47,8 @@ namespace SecurityForExchange.Servers
             var brief = ProvideBriefData(false);
             var details = brief.DeploymentDetails;
             var domain = ActiveDirectory.Current;
-            var profile = domain == null ? null : domain.Load<IProfilesListSubset>().Profiles.FirstOrDefault(item => item.Members(domain.Load<IServerProductInstallationList3>()).Any(member => member.ServerIdentifier == Name));
+            var installations = domain == null ? null : domain.Load<IServerProductInstallationList3>();
+            var profile = domain == null ? null : domain.Load<IProfilesListSubset>().Profiles.FirstOrDefault(item => item.Members(installations).Contains(installations.GetServerByIdentifier(Name)));
             return new DashboardData(
                 new ProductDeploymentDetails(Name, ClusterName, ClusterType == ClusterType.DatabaseAvailabilityGroup ? MailboxConfigurationType.DataAvailabilityGroup : MailboxConfigurationType.Standalone,
                     ToDashboardState(details.Antispam), ToDashboardState(details.TransportAntivirus), ToDashboardState(details.MailboxAntivirus), ToDashboardState(details.AttachmentFiltering),

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Common.Dashboard;
 using Common.Statistics;
+using Configuration.SecurityForExchange.ExchangeServer;
 using Configuration.SecurityForExchange.Statistics;
 using Enterprise.Configuration.Subsets.Statistics;
 
@@ -106,7 +107,8 @@ namespace SecurityForExchange.Servers
 
         public string Run(string taskId)
         {
-            var task = ActiveDirectory.Current.Load<IGlobalRenviliaReportGenerationTaskScheduleSettingsSubset>().GetServerTaskListSubset(Name, _creator).Items
+            var serverIdentifier = ActiveDirectory.Current.Load<IServerProductInstallationList3>().GetServerByIdentifier(Name).ServerIdentifier;
+            var task = ActiveDirectory.Current.Load<IGlobalRenviliaReportGenerationTaskScheduleSettingsSubset>().GetServerTaskListSubset(serverIdentifier, _creator).Items
                 .Single(item => item.Id == taskId);
             var today = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, TimeZone).Date;
             var days = task.ReportGenerationTaskScheduleSettings.ScheduleType == ReportGenerationTaskScheduleType.Daily ? 1 : 7;
