@@ -111,7 +111,7 @@ namespace Ui.Mmc.Implementation.Controls.Configuration.ViewModel
       PropertyChanged += ( sender, args ) =>
       {
       // notify dirty state only if profile exist( to not accidently override default values due we set profile to wiev first time )
-        if ( _isSubsetLoaded )
+        if ( _isSubsetLoaded && args.PropertyName?.EndsWith( "AccountName" ) != true )
         {
           _profileSettings.ChangeTrackingValue = Guid.NewGuid();
 

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
+using System.Reactive.Concurrency;
 using System.Threading;
 using Enterprise.Common;
 using Enterprise.Common.Threading;
 using Ui.Mmc.Implementation.AsyncBatchRemoteOperations;
+using Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel;
 using Xunit;
 
 namespace Ui.Mmc.Implementation.Tests
@@ -43,18 +45,28 @@ namespace Ui.Mmc.Implementation.Tests
         }
 
         [Fact]
-        public void AStoppedBatchAsksNoFurtherHosts()
+        public void AStoppedBatchAsksNoFurtherHostsAlsoOnceTheListOfItsHostsIsIn()
+        {
+            AssertAStoppedBatchAsksNoFurtherHosts((performer, ask) => performer.StartBatchRemoteOperations(Enumerable.Range(1, 3).Select(index => new Operation("mail" + index, _reports, ask)).ToList()));
+            AssertAStoppedBatchAsksNoFurtherHosts((performer, ask) => performer.StartBatchRemoteOperations(() => new[] { "mail1", "mail2", "mail3" }, host =>
+            {
+                ask();
+                return host;
+            }, _reports.Enqueue));
+        }
+
+        private void AssertAStoppedBatchAsksNoFurtherHosts(Func<AsyncBatchRemoteOperationsPerformer, Action, IDisposable> startBatch)
         {
             using (var firstHostReleased = new ManualResetEventSlim())
             {
                 var asked = 0;
-                var batch = CreatePerformer(TimeSpan.FromSeconds(10), 1).StartBatchRemoteOperations(Enumerable.Range(1, 3).Select(index => new Operation("mail" + index, _reports, () =>
+                var batch = startBatch(CreatePerformer(TimeSpan.FromSeconds(10), 1), () =>
                 {
                     Interlocked.Increment(ref asked);
                     firstHostReleased.Wait(TimeSpan.FromSeconds(10));
-                })).ToList());
+                });
                 SpinWait.SpinUntil(() => asked == 1, TimeSpan.FromSeconds(10));
-                batch.Dispose();
+                _uiThread.Send(batch.Dispose);
                 firstHostReleased.Set();
                 Thread.Sleep(300);
 
@@ -62,9 +74,83 @@ namespace Ui.Mmc.Implementation.Tests
             }
         }
 
+        [Fact]
+        public void HostsWaitingForTheirTurnAreGivenTheirWholeTimeFromTheirOwnStart()
+        {
+            CreatePerformer(TimeSpan.FromSeconds(1), 1).StartBatchRemoteOperations(Enumerable.Range(1, 3).Select(index => new Operation("mail" + index, _reports, () => Thread.Sleep(400))).ToList());
+            WaitForReports(3);
+
+            Assert.Equal(new[] { "mail1: ready", "mail2: ready", "mail3: ready" }, _reports.OrderBy(report => report));
+        }
+
+        [Fact]
+        public void TheSchedulerCancelsWhatADisposedJobScheduledAndADelayedJobWhoseDelayIsOver()
+        {
+            using (var blockerReleased = new ManualResetEventSlim())
+            using (var followUpScheduled = new ManualResetEventSlim())
+            {
+                var ran = new ConcurrentQueue<string>();
+                var scheduler = new JobExecutingScheduler(new CurrentTimeProvider(), _jobExecuter, new TimerDelayedJobExecuter(_jobExecuter));
+                var job = scheduler.Schedule(0, (self, _) =>
+                {
+                    var followUp = self.Schedule(TimeSpan.FromMilliseconds(200), () => ran.Enqueue("follow-up"));
+                    followUpScheduled.Set();
+                    return followUp;
+                });
+                followUpScheduled.Wait(TimeSpan.FromSeconds(10));
+                job.Dispose();
+
+                var oneAtATime = new LimitedDegreeOfParallelismJobExecuterWrapper(_jobExecuter, 1);
+                oneAtATime.Add(() => blockerReleased.Wait(TimeSpan.FromSeconds(10)));
+                var delayed = new JobExecutingScheduler(new CurrentTimeProvider(), oneAtATime, new TimerDelayedJobExecuter(_jobExecuter)).Schedule(TimeSpan.FromMilliseconds(50), () => ran.Enqueue("delayed"));
+                Thread.Sleep(300);
+                delayed.Dispose();
+                blockerReleased.Set();
+                Thread.Sleep(300);
+
+                Assert.Empty(ran);
+            }
+        }
+
+        [Fact]
+        public void TheSchedulerRunsAJobDueAtATimeByItsOwnClock()
+        {
+            using (var ran = new ManualResetEventSlim())
+            {
+                var scheduler = new JobExecutingScheduler(new ClockAnHourAhead(), _jobExecuter, new TimerDelayedJobExecuter(_jobExecuter));
+
+                scheduler.Schedule(scheduler.Now.AddMilliseconds(100), ran.Set);
+
+                Assert.True(ran.Wait(TimeSpan.FromSeconds(10)));
+            }
+        }
+
         public void Dispose()
         {
             _uiThread.Dispose();
+        }
+
+        private sealed class ClockAnHourAhead : ICurrentTimeProvider
+        {
+            public DateTime GetCurrentUtcTime()
+            {
+                return DateTime.UtcNow.AddHours(1);
+            }
+
+            public DateTime GetCurrentLocalTime()
+            {
+                return DateTime.Now.AddHours(1);
+            }
+
+            public DateTime ToLocalTime(DateTime utcTime)
+            {
+                return utcTime.ToLocalTime();
+            }
+
+            public TimeSpan GetUtcOffset()
+            {
+                return TimeZoneInfo.Local.GetUtcOffset(DateTime.Now);
+            }
         }
 
         private sealed class Operation : IAsyncOperation<string>

@@ -128,6 +128,11 @@ namespace Ui.Mmc.Implementation.Tests
                 Assert.Empty(mail2Tasks.Tasks.Single().NextLaunchDate);
 
                 mail2Tasks.SelectedTask = mail2Tasks.Tasks.Single();
+                console.Answer = parameters =>
+                {
+                    mail2Tasks.SelectedTask = null;
+                    return parameters.GetDefaultResult();
+                };
                 RunningConsole.Await(console.Node("mail2", "Reports").LoadCommand, () => mail2Tasks.DeleteTaskCommand.Execute(null));
                 Assert.Empty(mail2Tasks.Tasks);
 

@@ -92,8 +92,8 @@ namespace Ui.Mmc.Implementation.AsyncBatchRemoteOperations
             BooleanDisposable cancellationSign)
         {
             return remoteOperations.ToObservable().SelectMany(
-                remoteOperation => Observable.Start(() => ExecuteRemoteOperation(remoteOperation, cancellationSign), _remoteOperationsScheduler).
-                    Timeout(_singleHostOperationTimeOut, Observable.Return<Action>(() => ReportRemoteOperationTimeout(remoteOperation)), _timeoutScheduler),
+                remoteOperation => Observable.Defer(() => Observable.Return(ExecuteRemoteOperation(remoteOperation, cancellationSign))).
+                    Timeout(_singleHostOperationTimeOut, Observable.Return<Action>(() => ReportRemoteOperationTimeout(remoteOperation)), _timeoutScheduler).SubscribeOn(_remoteOperationsScheduler),
                 (remoteOperation, requestEvents) => requestEvents);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 
 using Ui.Mmc.Implementation.AsyncBatchRemoteOperations;
 
@@ -45,13 +46,14 @@ namespace Ui.Mmc.Implementation.AsyncBatchRemoteOperations
             Func<TInput, TResult> getResult, 
             Action<TResult> onResultReady)
         {
-            return operationsPerformer.StartBatchRemoteOperations(
+            var remoteOperations = new SerialDisposable();
+            return new CompositeDisposable(operationsPerformer.StartBatchRemoteOperations(
                 new IAsyncOperation<IEnumerable<TInput>>[] {
                     new DelegatingAsyncOperation<IEnumerable<TInput>>(getRemoteOperationInputs, remoteOperationInputs =>
-                        operationsPerformer.StartBatchRemoteOperations(
+                        remoteOperations.Disposable = operationsPerformer.StartBatchRemoteOperations(
                             remoteOperationInputs.Select(input => new DelegatingAsyncOperation<TResult>(() => getResult(input), onResultReady, Actions.DoNothing))),
                         Actions.DoNothing)
-                });
+                }), remoteOperations);
         }
     }
 }

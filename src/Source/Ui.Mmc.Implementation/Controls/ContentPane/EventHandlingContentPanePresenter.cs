@@ -52,7 +52,6 @@ namespace Ui.Mmc.Implementation.Controls
             base.LoadCompleted ();
 
             _logger.Write ( _name , ContentPanePresenterEvents.PanePresentingSucceeded );
-            _logger.Write ( ContentPanePresenterEvents.PanePresentingSucceeded );
         }
 
         protected override UIElement GetWrappedPane ()

@@ -117,7 +117,8 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.ViewModel
 					profileName,
 					(profilesList, profileToRename) =>
 					{
-						this.CheckProfileDisplayNameIsUnique(changedProfileDisplayName, profilesList);
+						if (string.Compare(profileToRename.DisplayName, changedProfileDisplayName, StringComparison.OrdinalIgnoreCase) != 0)
+							this.CheckProfileDisplayNameIsUnique(changedProfileDisplayName, profilesList);
 
 						profileToRename.DisplayName = changedProfileDisplayName;
 					},

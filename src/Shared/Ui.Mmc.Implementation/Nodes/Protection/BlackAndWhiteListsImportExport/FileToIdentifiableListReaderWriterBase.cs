@@ -89,7 +89,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.BlackAndWhiteListsImportExport
 			if (extension == null)
 				return false;
 
-			return _exportedSubsetRelatedFileExtension == extension.TrimStart('.');
+			return string.Equals(_exportedSubsetRelatedFileExtension, extension.TrimStart('.'), StringComparison.OrdinalIgnoreCase);
 		}
 
 		private List<TItem> DeserializeItemsFromSubsetFile(string content)

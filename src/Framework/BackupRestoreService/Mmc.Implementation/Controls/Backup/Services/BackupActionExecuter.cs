@@ -93,6 +93,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.Services
 
 			ReportDoingOperationOnObjects(operationTracker);
 
+			operationTracker.TotalWork = objectIds.Length;
 			operationTracker.WorkProcessed = 0;
 			var processedObjectCount = 0;
 

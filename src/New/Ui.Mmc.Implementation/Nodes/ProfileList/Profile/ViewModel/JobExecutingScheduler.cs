@@ -37,18 +37,20 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
 
         public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action)
         {
-            var job = _delayedJobExecuter.AddDelayedJob(dueTime, () => Schedule(state, action));
-            return Disposable.Create(job.Cancel);
+            var scheduled = new SingleAssignmentDisposable();
+            var job = _delayedJobExecuter.AddDelayedJob(dueTime, () => scheduled.Disposable = Schedule(state, action));
+            return new CompositeDisposable(Disposable.Create(job.Cancel), scheduled);
         }
 
         public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action)
         {
-            return Schedule(state, dueTime - DateTimeOffset.Now, action);
+            return Schedule(state, dueTime - Now, action);
         }
 
         private class WaitingAction<TState> : IDisposable
         {
             private Func<IScheduler, TState, IDisposable> _action;
+            private readonly SingleAssignmentDisposable _scheduled = new SingleAssignmentDisposable();
 
             public WaitingAction(Func<IScheduler, TState, IDisposable> action)
             {
@@ -57,12 +59,13 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
 
             public void Execute(IScheduler sheduler, TState state)
             {
-                _action(sheduler, state);
+                _scheduled.Disposable = _action(sheduler, state);
             }
 
             public void Dispose()
             {
                 _action = (sheduler, state) => Disposable.Empty;
+                _scheduled.Dispose();
             }
         }
     }

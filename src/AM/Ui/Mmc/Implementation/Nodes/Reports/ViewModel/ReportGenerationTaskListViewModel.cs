@@ -96,13 +96,14 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 
         public void ReplaceCurrentTaskWith(ReportGenerationTaskSettings editedSettings)
         {
+            var selectedTask = SelectedTask;
             // launch task with configuration download has the potential to hang ui thread
             ExecuteTaskMaintenanceAction(
                 () => GetRemoteConfigurationManagerToSupportInTimeSubsetUpdate(editedSettings.ServerIdentifier).Modify<IGlobalRenviliaReportGenerationTaskScheduleSettingsSubset>(
                     subset =>
                         {
                             var oldServerTaskList =
-                                subset.GetServerTaskListSubset(SelectedTask.ReportGeneratingServer, _parameters.ObjectCreator);
+                                subset.GetServerTaskListSubset(selectedTask.ReportGeneratingServer, _parameters.ObjectCreator);
 
                             var oldSettings =
                                 oldServerTaskList
@@ -154,24 +155,25 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
         private void DeleteTask()
         {
             var resourceProvider = _parameters.CommonServices.ResourceProvider;
+            var selectedTask = SelectedTask;
             _parameters.ConfirmationRequester.RequestConfirmation(
                 resourceProvider.GetString_Report_DeleteScheduledTaskConfirmation(),
                 () =>
                     {
                         // launch task with configuration download has the potential to hang ui thread
                         ExecuteTaskMaintenanceAction(
-                            () => GetRemoteConfigurationManagerToSupportInTimeSubsetUpdate(SelectedTask.ReportGeneratingServer).Modify<IGlobalRenviliaReportGenerationTaskScheduleSettingsSubset>(
+                            () => GetRemoteConfigurationManagerToSupportInTimeSubsetUpdate(selectedTask.ReportGeneratingServer).Modify<IGlobalRenviliaReportGenerationTaskScheduleSettingsSubset>(
                                 globalTaskSettingsSubset =>
                                 {
                                     var localSubset = globalTaskSettingsSubset.LocalSubsets.Single(
-                                        settingsSubset => string.Equals(settingsSubset.Id, SelectedTask.ReportGeneratingServer, StringComparison.OrdinalIgnoreCase));
+                                        settingsSubset => string.Equals(settingsSubset.Id, selectedTask.ReportGeneratingServer, StringComparison.OrdinalIgnoreCase));
 
                                     localSubset.Items.Remove(
                                         localSubset.Items.Single(
-                                            task => task.Id == SelectedTask.TaskSettings.Id));
+                                            task => task.Id == selectedTask.TaskSettings.Id));
                                 }),
                             resourceProvider.GetString_Report_TaskDeletingCaption(),
-                            SelectedTask.ReportGeneratingServer);
+                            selectedTask.ReportGeneratingServer);
                     },
                 ConfirmationDefaultMessageBoxButton.Button1);
         }
