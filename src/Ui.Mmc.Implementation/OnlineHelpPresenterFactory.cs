@@ -19,8 +19,7 @@ namespace Ui.Mmc.Implementation
         {
             var shellLauncher = new WindowsShellLauncher();
             var urlBuilder = new OnlineHelpReferenceBuilder(resourceProvider, productCulture);
-            var helpNavigator = new OnlineHelpPresenter(shellLauncher, urlBuilder);
-            return helpNavigator;
+            return new OnlineHelpPresenter(shellLauncher, urlBuilder);
         }
     }
 }

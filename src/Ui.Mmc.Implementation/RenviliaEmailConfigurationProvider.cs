@@ -1,5 +1,4 @@
 using Configuration.SecurityForExchange;
-using Enterprise.Configuration.Subsets.EmailSendingSettings;
 using Enterprise.Ui.Mmc.Presentation;
 using System;
 
@@ -34,7 +33,7 @@ namespace Ui.Mmc.Implementation
         /// </summary>
         public bool IsMailServerConfigured
         {
-            get { return !string.IsNullOrEmpty(((IExchangeWebServicesSettings)_emailSendingSettings).WebServiceAddress); }
+            get { return !string.IsNullOrEmpty(_emailSendingSettings.WebServiceAddress); }
         }
 
         /// <summary>

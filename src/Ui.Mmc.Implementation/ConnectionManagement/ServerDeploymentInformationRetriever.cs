@@ -58,8 +58,7 @@ namespace Ui.Mmc.Implementation.ConnectionManagement
 
 			var serializedSettings = settingsService.GetSerializedSettings(typeof (IRenviliaDeploymentInformation).AssemblyQualifiedName);
 
-			var deserialized = (IRenviliaDeploymentInformation) _serializerProvider.DeserializeSubset(typeof (IRenviliaDeploymentInformation), serializedSettings);
-			return deserialized;
+			return (IRenviliaDeploymentInformation) _serializerProvider.DeserializeSubset(typeof (IRenviliaDeploymentInformation), serializedSettings);
 		}
 
 		private IDeploymentInformation GetCachedServerDeploymentInformation(string serverName)
@@ -70,8 +69,7 @@ namespace Ui.Mmc.Implementation.ConnectionManagement
 
 			if (serverDeploymentDetails == null)
 			{
-				var unknownServerDeploymentInformation = _objectCreator.CreateObject<IRenviliaDeploymentInformation>();
-				return unknownServerDeploymentInformation;
+				return _objectCreator.CreateObject<IRenviliaDeploymentInformation>();
 			}
 
 			return serverDeploymentDetails.DeploymentInformation;

@@ -61,7 +61,7 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
 
             _onDemandScanSettingsContainer = onDemandScanSettingsContainer;
 
-            onDemandScanSettingsContainer.SettingsUpdated += Weak.Action(new System.Action(RefreshItemsList));
+            onDemandScanSettingsContainer.SettingsUpdated += Weak.Action(RefreshItemsList);
         }
 
         public void ChooseItems()
@@ -160,7 +160,7 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
             AddFolders(result.ChosenFolders.OrderBy(item => item).ToArray());
         }
 
-        private void AddUser(string displayName, string userPrincipalName, System.Guid usedGuid)
+        private void AddUser(string displayName, string userPrincipalName, System.Guid userGuid)
         {
             if (Items.Any(item => item.Value == userPrincipalName))
             {
@@ -170,7 +170,7 @@ namespace Ui.Mmc.Implementation.Dialogs.OnDemandMailboxScanning
             var userToScan = _objectCreator.CreateObject<global::Configuration.SecurityForExchange.Antivirus.IOnDemandMailboxScanningObject>();
             userToScan.IsMailbox = true;
             userToScan.UserName = userPrincipalName;
-            userToScan.UserGuid = usedGuid;
+            userToScan.UserGuid = userGuid;
 
             Items.Add(new OnDemandScanningItemViewModel(userToScan));
         }
