@@ -47,13 +47,11 @@ namespace Ui.Mmc.Implementation.Dialogs.ProfileWizard.ViewModel {
 
         public AddEntitiesToProfileWizardRunner CreateWizardRunner(Action<string> addEntityToProfile) {
             var addEntitiesToProfileWizardRunnerParameters = new AddEntitiesToProfileWizardRunnerParameters(this.ProfileDisplayName, addEntityToProfile, this._configurationManager, this._executor, this._context, this._dialogPresenter, this._helpExecutor, this._helpPresenter, this._resourceProvider, this._logger);
-            var wizardRunner = new AddEntitiesToProfileWizardRunner(addEntitiesToProfileWizardRunnerParameters);
-            return wizardRunner;
+            return new AddEntitiesToProfileWizardRunner(addEntitiesToProfileWizardRunnerParameters);
         }
 
         public void Request(Action<string> entityProvidedContinuation, [NullIsOk] string proposedEntityObject = null) {
-            var wizardRunner = this.CreateWizardRunner(entityProvidedContinuation);
-            wizardRunner.RunWizard();
+            this.CreateWizardRunner(entityProvidedContinuation).RunWizard();
         }
     }
 }

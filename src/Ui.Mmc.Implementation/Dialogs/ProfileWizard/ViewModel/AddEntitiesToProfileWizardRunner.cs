@@ -83,12 +83,10 @@ namespace Ui.Mmc.Implementation.Dialogs.ProfileWizard.ViewModel {
             var profileList = configurationManager.Load<IProfilesListSubset>().Profiles;
             var productsList = configurationManager.Load<IServerProductInstallationList3>();
 
-            var entries = productsList.LocalSubsets
+            return productsList.LocalSubsets
                 .GroupBy(productOnServer => new ServerProductGrouping(productOnServer))
                 .Where(productGroup => !profileList.Any(profile => profile.ContainsServer(productGroup.Key.Name)))
                 .Select(productGroup => productGroup.Key.ToPickableEntryViewModel(productGroup));
-
-            return entries;
         }
 
         private IAsyncCommandExecuter CreateSubmitCommand(

@@ -304,9 +304,7 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.ViewModel
 				? normalized.Substring(0, maxSubsetNamePartLength)
 				: normalized;
 
-			var subsetName = subsetNamePart + Guid.NewGuid().ToString("D");
-
-			return subsetName;
+			return subsetNamePart + Guid.NewGuid().ToString("D");
 		}
 
 		private static string ReplaceInvalidCharacters(string profileName)

@@ -90,7 +90,7 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
 
         private ServerStateViewModel CreateServerState(global::Configuration.SecurityForExchange.ExchangeServer.IServerProductInstallation3 serverInstallation)
         {
-            var serverStateViewModel = new ServerStateViewModel(
+            return new ServerStateViewModel(
                 serverInstallation,
                 new CommandSkeleton(
                     () =>
@@ -107,7 +107,6 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
                 _antivirusBaseObsolescenceThreshold,
                 _antispamBaseObsolescenceThreshold,
                 _logger);
-            return serverStateViewModel;
         }
 
         private void InitiateServerUpdaterStatusFetching()
