@@ -18,14 +18,14 @@ namespace Ui.Mmc.Implementation.Nodes.ProfileList.Profile.ViewModel
                     .Select(
                         status =>
                             {
-                                bool isUpdateOk = status.IsConsistent;
-                                bool isUpToDate = status.LastUpdateSucceeded;
-                                bool isPeriodicUpdateEnabled = status.IssueDate.HasValue
+                                bool isConsistent = status.IsConsistent;
+                                bool lastUpdateSucceeded = status.LastUpdateSucceeded;
+                                bool basesUpToDate = status.IssueDate.HasValue
                                     && currentTimeProvider.GetCurrentUtcTime().Subtract(status.IssueDate.Value)
                                         <= (status.Type == DatabaseType.Antivirus
                                             ? antivirusBaseObsolescenceThreshold
                                             : antispamBaseObsolescenceThreshold);
-                                return new ComponentUpdaterState(isUpdateOk, isUpToDate, isPeriodicUpdateEnabled);
+                                return new ComponentUpdaterState(isConsistent, lastUpdateSucceeded, basesUpToDate);
                             }).ToArray());
             ComponentStateViewModel = updaterState.ToComponentStateViewModel(resourceProvider);
         }
