@@ -351,7 +351,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
                 };
             _subsetsContainer.ActionSettingsChanged += OnActionListLoaded;
             _subsetsContainer.AntispamPerformanceSettingsChanged += OnPerformanceChanged;
-            _subsetsContainer.MoebiusSettingsSettingsChanged += () => InvokePropertyChanged(() => UseMoebius);
+            _subsetsContainer.MoebiusSettingsChanged += () => InvokePropertyChanged(() => UseMoebius);
             _subsetsContainer.AntiphishingSettingsChanged += OnAntiphishingSettingsChanged;
         }
 

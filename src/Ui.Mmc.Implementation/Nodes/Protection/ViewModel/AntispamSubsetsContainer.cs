@@ -28,7 +28,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 				.AddPersistedProperty(() => AntispamDnsBlacklistSettings, () => AntispamDnsBlacklistSettingsChanged())
 				.AddPersistedProperty(() => AntispamSpamUrlRealtimeBlocklistSettings, () => AntispamSpamUrlRealtimeBlocklistSettingsChanged())
 				.AddPersistedProperty(() => AntispamPerformanceSettings, () => AntispamPerformanceSettingsChanged())
-				.AddPersistedProperty(() => MoebiusSettings, () => MoebiusSettingsSettingsChanged())
+				.AddPersistedProperty(() => MoebiusSettings, () => MoebiusSettingsChanged())
 				.AddPersistedProperty(() => AntiphishingSettings, () => AntiphishingSettingsChanged());
 		}
 
@@ -92,7 +92,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 		public event Action AntispamPerformanceSettingsChanged = Actions.DoNothing;
 
-		public event Action MoebiusSettingsSettingsChanged = Actions.DoNothing;
+		public event Action MoebiusSettingsChanged = Actions.DoNothing;
 
 		#endregion
 	}

@@ -97,8 +97,8 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
 		private void OnOkCommand(IReplacementFileContent antivirusReplacementFileContentSubset, IDialogCloser dialogCloser)
 		{
-			var normalizedBody = MessageBodyFormatter.Denormalize(antivirusReplacementFileContentSubset.Content);
-			var isUpdated = !normalizedBody.Equals(Body, StringComparison.Ordinal);
+			var denormalizedBody = MessageBodyFormatter.Denormalize(antivirusReplacementFileContentSubset.Content);
+			var isUpdated = !denormalizedBody.Equals(Body, StringComparison.Ordinal);
 			if (isUpdated)
 			{
 				antivirusReplacementFileContentSubset.Content = Body;

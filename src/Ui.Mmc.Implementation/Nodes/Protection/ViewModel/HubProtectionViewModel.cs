@@ -6,13 +6,13 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
     {
         public HubProtectionViewModel(TransportAntivirusProtectionViewModel antivirusProtectionViewModel,
                                       AntispamProtectionViewModel antispamProtectionViewModel,
-                                      AttachmentFilteringSettingsViewModel attachmentFilteringSettingsViewModel1,
+                                      AttachmentFilteringSettingsViewModel attachmentFilteringSettingsViewModel,
                                       BulkMessagesFilteringSettingsViewModel bulkMessagesFilteringSettingsViewModel,
                                       string title)
         {
             AntivirusProtectionViewModel = antivirusProtectionViewModel;
             AntispamProtectionViewModel = antispamProtectionViewModel;
-            AttachmentFilteringSettingsViewModel = attachmentFilteringSettingsViewModel1;
+            AttachmentFilteringSettingsViewModel = attachmentFilteringSettingsViewModel;
             BulkMessagesFilteringSettingsViewModel = bulkMessagesFilteringSettingsViewModel;
             Title = title;
         }

@@ -70,7 +70,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
                         () => ActionSettings.Infected,
                         value => ActionSettings.Infected = value,
 			SubjectPrefixSubset.Infected,
-                        actionSettings => actionSettings != AntivirusAction.Quarantine,
+                        action => action != AntivirusAction.Quarantine,
 			SubjectPrefixSubset.InfectedForExternal,
                         _antivirusActionLocalizer,
                         ResourceProvider)
