@@ -378,7 +378,7 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
 
         private void OnActionListLoaded()
         {
-            var rules = new List<Implementation.Nodes.Protection.Model.AntispamRuleAdapter>
+            _rules = new List<Implementation.Nodes.Protection.Model.AntispamRuleAdapter>
             {
                 new Implementation.Nodes.Protection.Model.AntispamRuleAdapter(_resourceProvider.GetString_Antispam_Spam(),
                     () => _subsetsContainer.ActionSettings.Spam),
@@ -395,8 +395,6 @@ namespace Ui.Mmc.Implementation.Nodes.Protection.ViewModel
                 new Implementation.Nodes.Protection.Model.AntispamRuleAdapter(_resourceProvider.GetString_Antispam_MassMail(),
                     () => _subsetsContainer.ActionSettings.MassMail)
             };
-
-            _rules = rules;
 
             AntispamRules = new ObservableCollection<AntispamRuleViewModel>(
                 _rules.Select(
