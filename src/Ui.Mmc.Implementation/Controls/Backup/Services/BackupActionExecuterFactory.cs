@@ -106,16 +106,12 @@ namespace Ui.Mmc.Implementation.Controls.Backup.Services
 
 		private void ReportPreparingForOperation(IOperationTracker operationTracker)
 		{
-			var preparingText = _resourceProvider.GetString_Backup_BackupOperationsPreparing(_action.Description);
-
-			operationTracker.CurrentStageCaption = preparingText;
+			operationTracker.CurrentStageCaption = _resourceProvider.GetString_Backup_BackupOperationsPreparing(_action.Description);
 		}
 
 		private void ReportNothingToDo(IOperationTracker operationTracker)
 		{
-			var nothingToDoText = _resourceProvider.GetString_Backup_BackupOperationsNothingToDo(_action.Description);
-
-			operationTracker.CurrentStageCaption = nothingToDoText;
+			operationTracker.CurrentStageCaption = _resourceProvider.GetString_Backup_BackupOperationsNothingToDo(_action.Description);
 		}
 
 		private void ReportDoingOperationOnObjects(IOperationTracker operationTracker)

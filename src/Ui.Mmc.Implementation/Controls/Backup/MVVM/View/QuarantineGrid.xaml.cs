@@ -82,8 +82,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.View
         {
             var pageNavigationType = _wellKnownKeyboardHandlers.Handle(e);
 
-            var pageNavigationCommand = ViewModel.PageNavigationCommand;
-            pageNavigationCommand.Execute(pageNavigationType);
+            ViewModel.PageNavigationCommand.Execute(pageNavigationType);
             e.Handled = pageNavigationType != default(PageNavigationType);
         }
 

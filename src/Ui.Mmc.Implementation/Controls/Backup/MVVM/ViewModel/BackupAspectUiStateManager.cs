@@ -72,8 +72,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
 				return;
 
 			var aspect = (FilteredBackupDataViewModel) sender;
-			var state = aspect.CurrentState;
-			_stateChangeReactions[state](aspect);
+			_stateChangeReactions[aspect.CurrentState](aspect);
 		}
 	}
 

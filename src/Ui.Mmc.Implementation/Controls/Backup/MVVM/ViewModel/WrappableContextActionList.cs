@@ -185,9 +185,8 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
 		private DomainModel.CompositeAction WrapActionsAt(IEnumerable<DomainModel.CompositeAction> actions)
 		{
 			var additionalActions = actions.ToArray();
-			var wrappedActions = new DomainModel.CompositeAction(_resourceProvider.GetString_Backup_Additionally(),
+			return new DomainModel.CompositeAction(_resourceProvider.GetString_Backup_Additionally(),
 					string.Empty, -1, RelayCommand.EmptyCommand, additionalActions);
-			return wrappedActions;
 		}
 
 		private string[] CreateCommandNames()

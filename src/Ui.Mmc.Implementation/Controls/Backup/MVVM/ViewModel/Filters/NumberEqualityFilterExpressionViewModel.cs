@@ -42,8 +42,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.Filters
 				return EverythingFilterValue;
 			}
 
-			var predicate = new BinaryPredicate(FieldName, ToPredicateType(_operation), intValues.Single());
-			return predicate;
+			return new BinaryPredicate(FieldName, ToPredicateType(_operation), intValues.Single());
 		}
 
 		protected override void SaveSettingsCore(INumberEqualityFilterSettings settingsBase)
