@@ -33,8 +33,8 @@ namespace Ui.Mmc.Implementation.Controls.Backup.Services
 		{
 			ExecuteRemoteBackupAction(objectMetadatas, (hostname, metadataId) =>
 			{
-				var backupObjectSender = _backupConnector.GetBackupObjectDeleter(hostname);
-				backupObjectSender.DeleteMetadata(metadataId);
+				var backupObjectDeleter = _backupConnector.GetBackupObjectDeleter(hostname);
+				backupObjectDeleter.DeleteMetadata(metadataId);
 			});
 		}
 

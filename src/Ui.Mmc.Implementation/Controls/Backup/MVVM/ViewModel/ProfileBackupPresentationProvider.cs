@@ -88,8 +88,8 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
         public void UpdateSources()
         {
             var selectSourceDataBaseViewModel = new SelectSourceDataBaseViewModel(GetProfileStorages(), _resourceProvider);
-            var profile = _localConfigurationManager.Load<IUserFiltersListsForAllServersSubset>();
-            var currentFilter = new ServerNameToUserFiltersMap(_objectFactory, profile.ServerUserFilters).EnsureSubsetForServerExists(_profileName);
+            var filtersForAllServers = _localConfigurationManager.Load<IUserFiltersListsForAllServersSubset>();
+            var currentFilter = new ServerNameToUserFiltersMap(_objectFactory, filtersForAllServers.ServerUserFilters).EnsureSubsetForServerExists(_profileName);
             ProfileBackupSourceViewModel profileBackupSourceViewModel = String.IsNullOrEmpty(currentFilter.BackupSource)
                 ? selectSourceDataBaseViewModel.Sources.FirstOrDefault()
                 : selectSourceDataBaseViewModel.Sources.FirstOrDefault(source => source.BackupName.Equals(currentFilter.BackupSource));

@@ -48,7 +48,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
             if (sourceToSelect == null)
                 return;
 
-            var source = Sources.FirstOrDefault(source1 => source1.BackupName == sourceToSelect.BackupName);
+            var source = Sources.FirstOrDefault(candidate => candidate.BackupName == sourceToSelect.BackupName);
             if (source == null)
                 return;
             SelectedSource = source;

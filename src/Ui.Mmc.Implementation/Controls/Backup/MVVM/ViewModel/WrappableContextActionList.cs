@@ -139,10 +139,10 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
 		private void RepopulateSelf()
 		{
 			var fullActionList = BuildFullActionList(_gridViewModel.ContextMenuItems.ActionsList);
-			var temp = new List<DomainModel.CompositeAction>();
-			temp.ReplaceContentWithRange(fullActionList);
+			var newItems = new List<DomainModel.CompositeAction>();
+			newItems.ReplaceContentWithRange(fullActionList);
 
-			Items = temp;
+			Items = newItems;
 
 			InvokePropertyChanged(() => ShowPropertiesAction);
 			InvokePropertyChanged(() => DeleteObjectAction);
