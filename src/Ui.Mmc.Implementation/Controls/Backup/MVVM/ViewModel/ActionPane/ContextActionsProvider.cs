@@ -57,7 +57,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel.ActionPane
             return new CompositeAction(
                 _resourceProvider.GetString_Common_Properties(),
                 _resourceProvider.GetString_Backup_EmailPropertiesDescription(),
-                9,
+                MmcIcons.SendToRecipient,
                 new RelayCommand(
                     _resourceProvider.GetString_Common_Properties(),
                     _ =>
