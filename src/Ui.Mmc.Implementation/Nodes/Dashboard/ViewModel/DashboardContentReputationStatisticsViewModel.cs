@@ -7,11 +7,11 @@ namespace Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel
     {
         private readonly Common.Dashboard.ProductComponentState _state;
 
-        public DashboardContentReputationStatisticsViewModel(Common.Dashboard.ContentReputationStatistics contentReputationStatisticslong, Common.Dashboard.ProductComponentState state)
+        public DashboardContentReputationStatisticsViewModel(Common.Dashboard.ContentReputationStatistics contentReputationStatistics, Common.Dashboard.ProductComponentState state)
         {
-            AdvancedGuard.CheckValuesNotNull(new { contentReputationStatisticslong });
+            AdvancedGuard.CheckValuesNotNull(new { contentReputationStatistics });
 
-            Statistics = contentReputationStatisticslong;
+            Statistics = contentReputationStatistics;
             _state = state;
         }
 

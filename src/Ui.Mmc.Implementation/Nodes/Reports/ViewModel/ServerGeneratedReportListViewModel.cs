@@ -23,13 +23,13 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 
 		protected override string[] GetReportHostServerNames()
 		{
-			IServerProductInstallation3 serverProductInstallation3 = _configurationManager.Load<IServerProductInstallation3>();
+			IServerProductInstallation3 serverProductInstallation = _configurationManager.Load<IServerProductInstallation3>();
 
-			if (serverProductInstallation3.ClusterType == ClusterAwareness.Interfaces.ClusterType.Dag)
+			if (serverProductInstallation.ClusterType == ClusterAwareness.Interfaces.ClusterType.Dag)
 			{
-				return _dagMembersEnumerator.ListMembersOfDagCluster(serverProductInstallation3.ClusterName).ToArray();
+				return _dagMembersEnumerator.ListMembersOfDagCluster(serverProductInstallation.ClusterName).ToArray();
 			}
-			return new [] { serverProductInstallation3.ServerFqdn };
+			return new [] { serverProductInstallation.ServerFqdn };
 		}
 	}
 }
