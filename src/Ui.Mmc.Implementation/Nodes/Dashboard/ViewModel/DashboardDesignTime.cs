@@ -22,8 +22,6 @@ namespace Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel
 			get
 			{
 				InplaceSynchronizationContext context = new InplaceSynchronizationContext();
-				IResourceProvider resourceProvider = ResourceProvider;
-				DateTimeFormatInfo dateTimeFormat = UiCulture.DateTimeFormat;
 				DashboardDummyDataProvider dataProvider = new DashboardDummyDataProvider
 				                                          	{
 				                                          		DeploymentDetails = new ProductDeploymentDetails(
@@ -78,8 +76,8 @@ namespace Ui.Mmc.Implementation.Nodes.Dashboard.ViewModel
 				                                          				),
 				                                          	};
 				DashboardViewModel viewModel = new DashboardViewModel(
-					resourceProvider,
-					dateTimeFormat,
+					ResourceProvider,
+					UiCulture.DateTimeFormat,
 					dataProvider,
 					new JobExecuterWithSynchronizationContext(context),
 					new ResultPaneNavigationManager(),

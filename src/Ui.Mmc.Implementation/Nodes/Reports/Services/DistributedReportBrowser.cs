@@ -20,9 +20,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Services
         {
             IReportBrowser reportBrowserForServer = GetReportBrowserForServer(serverIdentity);
 
-            string result = reportBrowserForServer.GetReportBody(reportId);
-
-            return result;
+            return reportBrowserForServer.GetReportBody(reportId);
         }
 
         public void Remove(string serverIdentity, string reportId)
@@ -36,9 +34,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.Services
         {
             IProvider provider = _serviceProviderFactory.GetProvider(serverIdentity);
 
-            IReportBrowser result = provider.GetService<IReportBrowser>();
-
-            return result;
+            return provider.GetService<IReportBrowser>();
         }
     }
 }

@@ -29,9 +29,7 @@ namespace Ui.Mmc.Implementation.Nodes.Reports.ViewModel
 		{
 			if (!string.IsNullOrEmpty(serializedTimeZoneInfo))
 			{
-				var serverTimeProvider = new ChangingTimeZoneCurrentTimeProviderDecorator(_localTimeProvider, TimeZoneInfo.FromSerializedString(serializedTimeZoneInfo));
-
-				return serverTimeProvider;
+				return new ChangingTimeZoneCurrentTimeProviderDecorator(_localTimeProvider, TimeZoneInfo.FromSerializedString(serializedTimeZoneInfo));
 			}
 			return _localTimeProvider;
 		}
