@@ -45,9 +45,7 @@ namespace Configuration.SecurityForExchange.Profiles
         In = Enabled,
         StandaloneOrProfileTarget = Disabled,
         AlreadyUsedAsService = Enabled,
-        ProfileServer = Mixed,
-        State0 = ProfileServer,
-        State1 = AlreadyUsedAsService
+        ProfileServer = Mixed
     }
 
     public sealed class ProfileCentralizationEnvironment

@@ -57,7 +57,7 @@ namespace Ui.Mmc.Implementation.Nodes.Licensing.ViewModel
 		{
 			ProfileCentralizationState profileCentralizationState = ProfileCentralizationSubset.ProfileEnvironment.State;
 
-			Licenses.IsReadonly = profileCentralizationState == ProfileCentralizationState.State1;
+			Licenses.IsReadonly = profileCentralizationState == ProfileCentralizationState.AlreadyUsedAsService;
 
 			_mailboxCount = GetMailboxCount(profileCentralizationState);
 			OnPropertyChanged("MailboxCountText");
@@ -65,7 +65,7 @@ namespace Ui.Mmc.Implementation.Nodes.Licensing.ViewModel
 
 		private string GetMailboxCountTextResource(ProfileCentralizationState profileCentralizationState)
 		{
-			return profileCentralizationState == ProfileCentralizationState.State0
+			return profileCentralizationState == ProfileCentralizationState.ProfileServer
 					? _resourceProvider.GetString_Licensing_MailboxCountOnProfileText(_mailboxCount)
 					: _resourceProvider.GetString_Licensing_MailboxCountOnServerText(_mailboxCount);
 		}
