@@ -32,14 +32,14 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
 		private static void SwitchToNormalMode(FilteredBackupDataViewModel aspect)
 		{
 			ShowErrorPane(aspect, false);
-			((HideableAndDisableableViewModel) aspect.PageNavigator).Enabled = true;
+			aspect.PageNavigator.Enabled = true;
 			aspect.CurrentPageData.ViewModel.Enabled = true;
 		}
 
 		private static void SwitchToDataWaitingMode(FilteredBackupDataViewModel aspect)
 		{
 			ShowErrorPane(aspect, false);
-			((HideableAndDisableableViewModel) aspect.PageNavigator).Enabled = false;
+			aspect.PageNavigator.Enabled = false;
 			aspect.CurrentPageData.ViewModel.Enabled = false;
 		}
 
@@ -60,7 +60,7 @@ namespace Ui.Mmc.Implementation.Controls.Backup.MVVM.ViewModel
 		private static void ShowErrorPane(FilteredBackupDataViewModel aspect, bool isVisible)
 		{
 			aspect.IsMainGridVisible = !isVisible;
-			((HideableAndDisableableViewModel) aspect.PageNavigator).Visible = !isVisible;
+			aspect.PageNavigator.Visible = !isVisible;
 			aspect.CurrentPageData.ViewModel.Visible = !isVisible;
 			aspect.ConsolidatedProperties.Visible = !isVisible;
 			aspect.ErrorDetails.Visible = isVisible;
