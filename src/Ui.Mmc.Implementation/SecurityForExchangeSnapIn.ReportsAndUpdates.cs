@@ -22,7 +22,6 @@ using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Subsets.DeploymentInformation;
 using Enterprise.Ui.Mmc;
 using Enterprise.Ui.Mmc.InputServices;
-using Enterprise.Ui.Mmc.Presentation.Controls.Licensing.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.Controls.Reports.ViewModel;
 using Enterprise.Ui.Mmc.Presentation.MmcActions;
 using Enterprise.Ui.Mmc.Presentation.Presenters;
@@ -111,7 +110,7 @@ namespace Ui.Mmc.Implementation {
                     .FirstOrDefault(licensing => licensing != null);
                 if (status != null)
                 {
-                    _uiThread.Send(() => ((ILicensingStatusConsumer)license).UpdateLicensingStatus(status));
+                    _uiThread.Send(() => license.UpdateLicensingStatus(status));
                 }
             });
             profile.Node.Showing += feedLicense;

@@ -41,7 +41,7 @@ namespace Ui.Mmc.Implementation.Dialogs
 			_dataEditDialogPresenter.EditData(_resourceProvider.GetString_FileMaskEditor_AttachmentNameMask(),
 				viewModel, new StringItemEditorView { DataContext = viewModel },
 				model => namePatterns.ReplaceContentWithRange(
-					((EditableListViewModel<StringItem>)viewModel).Items.Select(item => item.Model.Item).ToList()),
+					viewModel.Items.Select(item => item.Model.Item).ToList()),
 				_editStartedQueue);
 		}
 	}

@@ -45,7 +45,7 @@ namespace Ui.Mmc.Implementation.Dialogs
 			_dataEditDialogPresenter.EditData(_resourceProvider.GetString_KeywordsEditor_DialogCaption(),
 				viewModel,
 				new StringItemEditorView { DataContext = viewModel },
-				model => ((IEntityList<IAttachmentFilteringKeyword>)keywords).List.ReplaceContentWithRange(
+				model => keywords.List.ReplaceContentWithRange(
 					viewModel.Items.Select(item => item.Model).ToList()),
 				_editStartedQueue);
 		}
